@@ -1,0 +1,101 @@
+using UnityEngine;
+using System.Collections.Generic;
+using System;
+using model3d;
+/// <summary>
+/// Builds the list of asset bundle paths a player model needs before loading; owns the uniform XML
+/// objects and releases them on Dispose.
+/// </summary>
+internal class PlayerModelAgent : IDisposable {
+	private PlayerModelConfig _playerModel;
+	private EditUniXml _uniXmlEdit;
+	private UniXml _uniXml;
+	public PlayerModelAgent() {
+		_playerModel = null;
+	}
+	public void Dispose() {
+		DisposeUniXml();
+	}
+	private void DisposeUniXml() {
+		if (_uniXml != null) { _uniXml.Dispose(); }
+		if (_uniXmlEdit != null) { _uniXmlEdit.Dispose(); }
+	}
+	public PlayerModelConfig GetModel()
+	{
+		return _playerModel;
+	}
+	/// <summary>
+	/// Keepers always use uniform number 1 and get no separate socks bundle; outfield players with
+	/// a custom uniform get a second bundle from the socks uniform.
+	/// </summary>
+	private static List<string> GetXmlAssetBundleList( uint cardId, uint uniformId, uint socksUniformId, bool isKeeper )
+	{
+		Ws.MasterUniform uniformData    = Ws.MasterData.Uniform[ uniformId ];
+		Ws.MasterCardAppearance cardApp = Ws.MasterData.CardAppearance[ cardId ];
+		Ws.MasterUniform socksUniformData = Ws.MasterData.Uniform[ socksUniformId ];
+		List<string> ret = new List<string>();
+		if( uniformData.IsCustomUniform )
+		{
+			ret.Add( UniXmlBase.GetAssetBundlePath( uniformData.TournamentName, ( int )uniformData.PesTeamId, isKeeper ? 1 : ( int )uniformData.UniformNo, isKeeper, uniformData.UniformPackageId ) );
+			if( !isKeeper )
+			{
+				ret.Add( UniXmlBase.GetAssetBundlePath( socksUniformData.TournamentName, ( int )socksUniformData.PesTeamId, ( int )socksUniformData.UniformNo, false, socksUniformData.UniformPackageId ) );
+			}
+		}
+		else
+		{
+			if( !isKeeper )
+			{
+				ret.Add( UniXmlBase.GetAssetBundlePath( uniformData.TournamentName, ( int )uniformData.PesTeamId, ( int )uniformData.UniformNo, false, uniformData.UniformPackageId ) );
+			}
+			else
+			{
+				ret.Add( UniXmlBase.GetAssetBundlePath( uniformData.TournamentName, ( int )uniformData.PesTeamId, 1, true, uniformData.UniformPackageId ) );
+			}
+		}
+		return ret;
+	}
+
+	private void AddListWithCheck<T>( T obj, List<T> list )
+	{
+		// Keeps each bundle path once, so the returned list has no duplicates even when kit and
+		// socks share a package.
+		if( list.Contains( obj ) ){ return; }
+		list.Add( obj );
+	}
+
+	/// <summary>
+	/// Needs _playerModel to be set first, as it is dereferenced here and the constructor leaves it
+	/// null. Order is XML bundles, common bundle, uniform texture, models, face and hair.
+	/// </summary>
+	public List<string> GetAssetBundleList( uint cardId, uint uniformId, uint socksUniformId, uint mainColorId, uint subColorId, bool isKeeper, bool isCaptain = false )
+	{
+		List<string> ret = new List<string>();
+		List<string> uxlist = GetXmlAssetBundleList( cardId, uniformId, socksUniformId, isKeeper );
+		foreach( string xmlAp in uxlist )
+		{
+			AddListWithCheck<string>( xmlAp, ret );
+		}
+		AddListWithCheck<string>( PlayerModelConfig.GetCommonAssetBundlePath(), ret );
+		Ws.MasterUniform uniformMasterData = Ws.MasterData.Uniform[ uniformId ];
+		AddListWithCheck<string>( PlayerUniTexture.GetAssetBundlePath( uniformMasterData.UniformPackageId, ( int )uniformMasterData.PesTeamId, false ), ret );
+		AddListWithCheck<string>( _playerModel.GetUniformModelAssetBundlePath(), ret );
+		AddListWithCheck<string>( _playerModel.GetUniformLODModelAssetBundlePath(), ret );
+		AddListWithCheck<string>( _playerModel.GetSpikeAssetBundlePath(), ret );
+		AddListWithCheck<string>( _playerModel.GetSpikeLODAssetBundlePath(), ret );
+		// An edited head supplies its own face and hair bundles; otherwise only the non-edit face
+		// bundle is added, while both material bundles are always added.
+		if( _playerModel.EditHead != null )
+		{
+			AddListWithCheck<string>( _playerModel.EditHead.GetFaceAssetBundlePath(), ret );
+			AddListWithCheck<string>( _playerModel.EditHead.GetHairAssetBundlePath(), ret );
+		}
+		else
+		{
+			AddListWithCheck<string>( _playerModel.GetNonEditFaceAssetBundlePath(), ret );
+		}
+		AddListWithCheck<string>( _playerModel.GetFaceMaterialAssetBundlePath() , ret );
+		AddListWithCheck<string>( _playerModel.GetHairMaterialAssetBundlePath() , ret );
+		return ret;
+	}
+}

@@ -1,0 +1,21 @@
+using UnityEngine;
+using UnityEngine.UI;
+using DG.Tweening;
+
+namespace match
+{
+    namespace panel
+    {
+		namespace debugcomponent
+		{
+		    internal class MatchPanelAICtrlButtonComponent : MonoBehaviour
+		    {
+		        /// <summary>
+		        /// The prefab is assigned in the inspector.
+		        /// </summary>
+		        public GameObject MenuPrefab;
+
+		    }
+		}
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace match.panel {
+  class MatchPanelCardAnchorComponent : MonoBehaviour
+  {
+    public Transform LeftCardAnchor;
+    public Transform RightCardAnchor;
+  }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+
+using MatchCommon;
+
+namespace match.panel {
+  [CreateAssetMenu(fileName = "new - PanelDB", menuName = "Wscs/Match/DB/パネルDB")]
+  class MatchPanelDB : KeyValueStore <string, MatchPanelConfig> {
+  }
+}

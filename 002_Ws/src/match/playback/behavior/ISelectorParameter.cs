@@ -1,0 +1,10 @@
+namespace match.playback.behavior
+{
+	/// <summary>
+	/// Gives indexed integer parameters to behaviour selectors.
+	/// </summary>
+	internal interface ISelectorParameter
+	{
+		int GetParameter(int no);
+	}
+}

@@ -1,0 +1,19 @@
+using UnityEngine;
+
+namespace match.sound
+{
+    /// <summary>
+    /// CallRate, Priority and Tendency are plain ints; Tendency matches the VoiceTendency values.
+    /// </summary>
+    [System.Serializable]
+    internal struct MatchVoice
+    {
+        public MatchVoiceGroupID Group;
+        public string Label;
+        public int CallRate;
+        public int Priority;
+        public int Tendency;
+        public bool AllowInterrupt;
+        public bool AllowDrop;
+    }
+}

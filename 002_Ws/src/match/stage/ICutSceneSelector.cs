@@ -1,0 +1,18 @@
+using UnityEngine;
+using UnityEngine.UI;
+using match.cutscene;
+using Gfx;
+namespace match.stage
+{
+    /// <summary>
+    /// Supplies the cut scene to play and whether to mirror it on either axis.
+    /// </summary>
+    interface ICutSceneSelector
+    {
+        CutScene CutScene { get; }
+
+        bool IsMirrorLeftRight { get; }
+
+        bool IsMirrorHomeAway { get; }
+    }
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Gfx;
+namespace match.stage
+{
+    /// <summary>
+    /// Supplies the start and end of the replay window, used when ReplayTimeSource is IReplayTime.
+    /// </summary>
+    interface IReplayTime
+    {
+        float ReplayStartTime { get; }
+
+        float ReplayEndTime { get; }
+    }
+}

@@ -1,0 +1,19 @@
+using UnityEngine;
+using UnityEngine.UI;
+using abt;
+using untouchable;
+using match.model;
+using match.simulate;
+using Gfx;
+namespace match_repeat_simulator
+{
+    /// <summary>
+    /// A view in the repeat simulator that reacts to switching and reports its name.
+    /// </summary>
+    public interface IView
+    {
+        void OnChange(bool onChange);
+
+        Views.ViewName GetViewName();
+    }
+}

@@ -1,0 +1,74 @@
+using mount_man;
+using resident_man;
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using waitable_task;
+using System.Xml;
+using Object = UnityEngine.Object;
+
+namespace model3d {
+	/// <summary>
+	/// Loads uniform settings from an asset bundle in a coroutine. IsBusy stays true from ReadAsync
+	/// until the load ends.
+	/// </summary>
+	class UniXml : UniXmlBase {
+    Task            m_task;
+
+    public UniXml() {
+      TaskManComponent.Init();
+      MountMan.Init();
+      ResidentResourceMan.SetTag(BaseDir, TAG_XML);
+    }
+    public override void Dispose() {
+      Util.Dispose(ref m_task);
+      MountMan.Quit();
+      TaskManComponent.Quit();
+      base.Dispose();
+    }
+
+    public void ReadAsync(string tournamentName, int teamId, int type, bool isKeeper, string packageId, bool isShort = false) {
+      // Only one read at a time; a second call before completion throws.
+      if(IsBusy) throw new Exception();
+      m_isShort = isShort;
+      m_uniformPackageID = packageId;
+      // Default id such as "u0012" for team 12. A Diffuse entry in the XML can override it.
+      m_uniformID = string.Format("u{0:0000}", teamId);
+      m_uniformType = type;
+      m_isKeeper = isKeeper;
+      m_task = Task.Run(this,readAsync(tournamentName, teamId, type, isKeeper, packageId));
+      IsBusy = true;
+    }
+    public void ReadAsync(int teamId, int type, bool isKeeper, string packageId, bool isShort = false) {
+      ReadAsync(DefaultTournamentName, teamId, type, isKeeper, packageId, isShort);
+    }
+    IEnumerator<object> readAsync(string tournamentName, int teamId, int type, bool isKeeper, string packageId) {
+      var assetBundlePath = GetAssetBundlePath(tournamentName, teamId, type, isKeeper, packageId);
+      var xmlPath = GetAssetPath(tournamentName, teamId, type, isKeeper, packageId);
+      using(var xmlAsset = MountMan.MountAndLoadAssetAsync(assetBundlePath, xmlPath, Priority.Normal, false)) {
+        yield return Task.Wait(xmlAsset);
+
+        if(xmlAsset.Result is CompiledUniXml) {
+          var config = xmlAsset.Result as CompiledUniXml;
+          if(config != null) {
+            copyFrom(config);
+          }
+        } else {
+          var text = xmlAsset.Result as TextAsset;
+          if(text != null) {
+            try {
+              var doc = new XmlDocument();
+              doc.LoadXml(text.text);
+              read(doc);
+            } catch {
+            }
+          }
+        }
+      }
+      Util.Dispose(ref m_task);
+      // Cleared only after the fields are filled, so ApplyTo never sees a partial read that is
+      // still in progress.
+      IsBusy = false;
+    }
+  }
+}

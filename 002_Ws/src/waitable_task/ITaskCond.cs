@@ -1,0 +1,11 @@
+namespace waitable_task
+{
+    /// <summary>
+    /// A condition a waitable task polls until IsCompleted becomes true.
+    /// </summary>
+    internal interface ITaskCond
+    {
+        bool IsCompleted { get; }
+
+    }
+}
