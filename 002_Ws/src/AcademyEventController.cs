@@ -2,7 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Ws;
-using CSDEF;
+using static CSDEF;
 
 
 /// <summary>

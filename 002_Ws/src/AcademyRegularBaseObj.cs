@@ -800,7 +800,7 @@ AcademyButtonChanger.IEventNotify
 		{
 			// _isBusy is cleared only on this path; when entry is allowed the scene change takes
 			// over and the lock stays set.
-			yield return TMDataManager.ShowDialogLevelLimit();
+			yield return TMDataManager.ShowDialogLevelLimit(false);
 			_isBusy = false;
 		}
 	}

@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Ws;
-using Ws.UI;
 using USnd;
 
 /// <summary>

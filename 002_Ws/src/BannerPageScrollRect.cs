@@ -115,6 +115,11 @@ public class BannerPageScrollRect : UnityEngine.UI.ScrollRect {
 		prevPageIndex = pageIndex;
 	}
 	
+	// バナーをページとして加える
+	public void SetObjBanner(GameObject objBanner) {
+		objBanner.transform.SetParent(content, false);
+	}
+	
 	// バナー自動スライド開始
 	public void startAutoBannerImage() {
 		_corBannerImage = StartCoroutine( autoBannerImage() );

@@ -6,7 +6,6 @@ using Ws;
 using Ws.Net;
 using Ws.Net.Mode.Rtg;
 using Ws.WorkData;
-using Ws.WorkTrigger;
 using AssetBundles;
 using LWF;
 using UnityEngine.UI;

@@ -2,11 +2,9 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using System.Collections;
 using System.Collections.Generic;
-using SMS = Ws.MasterData.SoldierMasterManager;
 using Ws;
 using Ws.Net;
 using Ws.WorkData;
-using Ws.WorkTrigger;
 using UnityEngine.SceneManagement;
 using AssetBundles;
 

@@ -8,7 +8,6 @@ using UnityEngine.UI;
 
 using Ws.WorkData;
 using Ws.WorkData.Result.Common;
-using Ws.WorkTrigger;
 
 using AssetBundles;
 using LWF;

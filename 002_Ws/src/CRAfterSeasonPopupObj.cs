@@ -1,8 +1,6 @@
 using UnityEngine;
 using Ws;
 using Ws.WorkData;
-using Ws.Cmd;
-using Ws.WorkTrigger;
 using UnityEngine.UI;
 using System.Linq;
 

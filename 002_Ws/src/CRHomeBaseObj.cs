@@ -5,7 +5,6 @@ using System.Collections;
 using Ws;
 using Ws.Net;
 using Ws.Net.Mode.Rtg;
-using Ws.Net.Result.Rtg;
 
 
 public class CRHomeBaseObj: MonoBehaviour {
@@ -693,7 +692,7 @@ public class CRHomeBaseObj: MonoBehaviour {
 		// Help is blocked while any dialog, reset or next-unlock dialog is active.
 		if (SingletonMonoBehaviour<DialogManager>.Instance.IsActive() || is_do_reset_confirm || _bNextOpenDialog == true ) { return; }
 
-		WebViewManager.OpenWebViewWcSite( Constants.Menu.Common.GetDetailHelpUrl( (uint) Constants.Menu.Common.HelpType.ROAD_TO_GLORY ), isCookie:false );
+		WebViewManager.OpenWebViewWcSite( Constants.Menu.Common.GetDetailHelpUrl( (uint) Constants.Menu.Common.HelpType.ROAD_TO_GLORY ), false );
 	}
 
 	/// <summary>

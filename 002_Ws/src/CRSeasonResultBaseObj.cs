@@ -6,10 +6,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 using Ws.WorkData.Common;
-using Mode = Ws.WorkData.Mode.Normal;
-using RTG = Ws.WorkData.Game.Result.Rtg;
 using Result = Ws.WorkData.Result;
-using EndData = Ws.WorkData.Game.Result.Rtg;
 
 /// <summary>
 /// Season result screen: shows the player's rank and record, then on OK runs the reward,

@@ -4,8 +4,6 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Ws.WorkData.Common;
-using Mode = Ws.WorkData.Mode.Normal;
-using RTG = Ws.WorkData.Game.Result.Rtg;
 
 /// <summary>
 /// Loads the result and ranking prefabs, plays the victory sequence for first place, then builds

@@ -31,6 +31,7 @@ public static class CSDEF
 			WEB = 0,
 			LWF = 1,
 			MOVIE = 2,
+			WEBPAGE = WEB,
 		}
 	}
 
@@ -325,6 +326,12 @@ public static class CSDEF
 		}
 	}
 
+	public static class CONST
+	{
+		/// <summary>Players per side in a match (TEAM.MEMBER.MAX).</summary>
+		public const int MATCH_MEMBER_MAX = (int)TEAM.MEMBER.MAX;
+	}
+
 	public static class COIN_STORE
 	{
 		public const int STORE_ID_COUNT = 6;
@@ -343,6 +350,7 @@ public static class CSDEF
 			EM = 3,
 			TM = 5,
 			VS = 6,
+			ST_NONE = NONE,
 		}
 	}
 
@@ -457,6 +465,15 @@ public static class CSDEF
 		}
 	}
 
+	public static class FORMATION
+	{
+		public enum POSITION_NO
+		{
+			/// <summary>Positions on the pitch; deck slots from here on are subs.</summary>
+			MAX = TEAM.MEMBER.START_MAX,
+		}
+	}
+
 	public static class GACHA
 	{
 		public const int COUNTER_RESET_CAT_COUNT = 4;
@@ -528,6 +545,15 @@ public static class CSDEF
 		}
 	}
 
+	public static class HOME_BANNER
+	{
+		public enum DISP_POS
+		{
+			NONE = 0,
+			TOP_LEFT = 1,
+		}
+	}
+
 	public static class ITEM
 	{
 		public const int SP_MATCH_UNLOCK_ITEM_ID = 1;
@@ -544,6 +570,7 @@ public static class CSDEF
 			SP_SKILL_MATERIAL = 2,
 			CARD_EXP = 3,
 			SP_MATCH_UNLOCK = 4,
+			TRAIN_SUPPORT_CARD = CARD_EXP,
 		}
 
 		public const int RECOVERY_PARAM_CAT_COUNT = 3;
@@ -794,6 +821,7 @@ public static class CSDEF
 			TOURNAMENT = 12,
 			VS_MODE = 14,
 			LEAGUE = 20,
+			FRIENDLY = FRIEND,
 		}
 
 		public const int WEATHER_COUNT = 5;
@@ -925,6 +953,8 @@ public static class CSDEF
 			PLAYER_NAME = 2,
 			TEAM_NAME = 3,
 			PLAYER_NAME_AND_TEAM_NAME = 4,
+			TEAM_NAME_2 = SHORT_TEAM_NAME,
+			LABEL = PLAYER_NAME_AND_TEAM_NAME,
 		}
 
 		public const int PERIOD_OF_TIME_COUNT = 3;
@@ -976,6 +1006,7 @@ public static class CSDEF
 			GARVETRA_ID_MAINTENANCE = 3,
 			NUM_OVER = 4,
 			IS_BAN = 5,
+			SUCCEEDED = SUCCESS,
 		}
 
 		public const int GARVETRA_ID_STATE_COUNT = 3;
@@ -1041,6 +1072,7 @@ public static class CSDEF
 			KOR = 3,
 			CHS = 4,
 			CHT = 5,
+			NO_USE = NONE,
 		}
 
 		public const int LANGUAGE_VOICE_COUNT = 8;
@@ -1179,6 +1211,15 @@ public static class CSDEF
 		}
 	}
 
+	public static class RESULT_LOADER
+	{
+		public enum REWARDPOPUPID
+		{
+			NONE = 0,
+			VSMODE_RESULTAPWIN = 1,
+		}
+	}
+
 	public static class SOUND_VOICE
 	{
 		public const int GROUP_CAT_1_COUNT = 3;
@@ -1205,6 +1246,7 @@ public static class CSDEF
 			UNLOCKED = 1,
 			UNLOCKED_ENHANCED = 2,
 			UNLOCKED_SUPER_ENHANCED = 3,
+			LV0 = LOCKED,
 		}
 
 		public const int RANK_COUNT = 5;
@@ -1513,6 +1555,7 @@ public static class CSDEF
 			FINALS = 5,
 			FINALS_COLLECTING = 6,
 			FINALS_RESULT_CONFIRMATION = 7,
+			UNKNOWN = NONE,
 		}
 
 		public const int MATCH_POWER_GAP_COUNT = 6;
@@ -1527,6 +1570,7 @@ public static class CSDEF
 			NORMAL = 3,
 			HARD = 4,
 			VERY_HARD = 5,
+			SAME = NORMAL,
 		}
 
 		public const int MATCH_POWER_GAP_THRESHOLD_COUNT = 5;
@@ -1559,6 +1603,7 @@ public static class CSDEF
 			ARES = 3,
 			ATHENA = 4,
 			ZEUS = 5,
+			RESET = NONE,
 		}
 	}
 

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Constants;
+using static Constants;
 using UISelecters;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -252,8 +252,8 @@ public class CardListItemObj :
 				// Cards in a deck get the "deck used" label; cards outside any deck show nothing
 				// for this sort.
 				case Constants.Card.SORT.STASUB:
-					CSDEF.CARD.DECK_LISTNO category = ExUserWork.GetCardCategoryInDeck( Ws.WorkData.Work.User, _userCardId);
-					if( category != CSDEF.CARD.DECK_LISTNO.NONE )
+					Constants.Card.CATEGORY category = ExUserWork.GetCardCategoryInDeck( Ws.WorkData.Work.User, _userCardId);
+					if( category != Constants.Card.CATEGORY.NONE )
 					{
 						activeParamName = PARAM_TEXT_SINGLE_NAME;
 						_textSingleCenter.text = Ws.TextResources.GetText("TXT_CARD_INFO__DECKUSED");

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
-using Constants;
+using static Constants;
 using Ws;
 using Ws.WorkData.Common;
 

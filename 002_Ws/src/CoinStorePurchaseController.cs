@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using Ws;
-using Ws.Managers;
 
 /// <summary>
 /// コインストア：購入コントローラー.

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
 using System;
-using TouchEx;
+using static TouchEx;
 using UnityEngine.Profiling;
 using Ws;
 
@@ -195,7 +195,7 @@ public class CommonController : MonoBehaviour, IClickMessage, ILongTouchMessage
 
         // Google PlayGamesに接続
         Ws.GooglePlayGamesManager.Instance.Initialize();
-        Ws.GooglePlayGamesManager.Instance.SignIn();
+        Ws.GooglePlayGamesManager.Instance.SignIn(null, true);
         // 起動シークエンス実行
         StartCoroutine(startupProc());
     }

@@ -19,6 +19,8 @@ public static partial class Constants
             RTG_STAGE = 2,  //!< 出世街道
 
             VS_STAGE = 3,   //!< 対戦モード
+
+            NONE = ALL,
         };
     };
 }

@@ -23,6 +23,14 @@ public static partial class Constants
             private const string HELP_DETAIL_URL = "help/detail.php?id={0}";
 
             /// <summary>
+            /// ヘルプ詳細ID (GetDetailHelpUrl)
+            /// </summary>
+            public enum HelpType
+            {
+                ROAD_TO_GLORY = 56,
+            }
+
+            /// <summary>
             /// The id is formatted in decimal into the relative detail path. For example, help_id
             /// 12 gives "help/detail.php?id=12".
             /// </summary>
@@ -128,6 +136,7 @@ public static partial class Constants
                 None = 0,   // プレビュー以下の値を返されたら不正なのでここから始める
                 GP,
                 BP,
+                NONE = None,
             };
 
             #endregion

@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Constants;
+using static Constants;
 
 public class CostCoinPanel : MonoBehaviour {
 	[SerializeField]

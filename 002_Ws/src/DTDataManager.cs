@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System;
 using UnityEngine;
-using Constants.Card;
+using static Constants.Card;
 using Ws;
 using Ws.Net.User;
 

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Ws;
 using USecurity;
-using CSDEF;
+using static CSDEF;
 using UDebug;
 using UnityEngine.UI;
 

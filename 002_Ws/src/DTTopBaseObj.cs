@@ -4,9 +4,9 @@ using System.Collections.Generic;
 using System;
 using System.Linq;
 using UnityEngine.UI;
-using Constants.Card;
+using static Constants.Card;
 using Ws;
-using Constants.Menu.Common;
+using static Constants.Menu.Common;
 using USnd;
 
 /// <summary>

@@ -8,7 +8,7 @@ using System;
 using Prebs;
 using Prebs.PartController;
 using Ws;
-using CSDEF.CARD;
+using static CSDEF.CARD;
 using UCtr;
 using USnd;
 using CoroutineExtension;

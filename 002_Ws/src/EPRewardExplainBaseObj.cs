@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using Ws;
-using TouchEx;
+using static TouchEx;
 
 /// <summary>
 /// 報酬内容表示BaseObj

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using Ws;
-using TouchEx;
+using static TouchEx;
 
 /// <summary>
 /// 報酬項目

@@ -8,7 +8,7 @@ using System.Collections.Generic;
 
 using LWF;
 
-using CSDEF;
+using static CSDEF;
 
 /// <summary>
 /// Shows one emblem on this UI object, as an Image for sprite emblems or an LWFObject for movie

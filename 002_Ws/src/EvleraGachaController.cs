@@ -4,7 +4,7 @@ using Ws.Net.DebugWscs2.Gacha;
 using Ws.WorkData;
 using Ws.WorkData.Common;
 using Ws.WorkData.Mode.Gachas;
-using Ws.WorkData.Work;
+using static Ws.WorkData.Work;
 using System;
 using System.Collections;
 using System.Collections.Generic;

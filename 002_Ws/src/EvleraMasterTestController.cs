@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using Ws;
-using Ws.IO;
 using Ws.WorkData;
 using Ws.WorkData.Common;
 using Native = System.IntPtr;

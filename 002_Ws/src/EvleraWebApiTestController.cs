@@ -6,7 +6,6 @@ using Ws.Net.User;
 
 using Ws.WorkData;
 
-using Ws.IO;
 using Ws.WorkData.Common;
 
 using Native = System.IntPtr;

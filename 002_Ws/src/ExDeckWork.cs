@@ -1,4 +1,4 @@
-using Constants;
+using static Constants;
 using Ws.WorkData.Common;
 
 internal static class ExDeckWork

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using Ws;
-using Ws.Net.Em;
 using Ws.WorkData;
 using Ws.WorkData.Common;
 using Ws.WorkData.Mode.Em;

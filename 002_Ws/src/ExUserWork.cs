@@ -4,9 +4,9 @@ using Extensions;
 
 using Ws;
 
-using Constants;
+using static Constants;
 
-using CSDEF;
+using static CSDEF;
 
 using Card = Ws.CardUtil;
 

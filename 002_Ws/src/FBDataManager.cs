@@ -287,7 +287,7 @@ public class FBDataManager
 
         // Only a room that exists, has a match state and was reported found by the entry result
         // counts as joined.
-        if (Work.Mode.Fm.Room.Exists() == true && Work.Mode.Fm.Room.MatchState != CSDEF.FM.MATCH_STATE.NONE &&
+        if (Work.Mode.Fm.Room.Exists() == true && Work.Mode.Fm.Room.MatchState != CSDEF.MODE_FM.MATCH_STATE.NONE &&
                 Work.Result.Mode.Fm.EntryRoom.IsFound == true)
         {
             // 招待からの遷移であり、入室済みの場合は強制的に入室遷移をさせる

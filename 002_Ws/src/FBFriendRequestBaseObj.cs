@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using TextInfo = Ws.TextInfo;
 
 /// <summary>
 /// Post-match screen offering support for suggested users before returning to the callback scene.

@@ -3,14 +3,9 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using UnityEngine.UI.Extensions;
 using AssetBundles;
 using System.Diagnostics.CodeAnalysis;
 using Ws;
-using Ws.Net.Mode.Login;
-using Ws.Net.Mode.Version3;
-using Ws.Net.MsgPack;
-using Ws.Net.WebApiPlusException;
 using UnityEngine.Events;
 
 /// <summary>

@@ -3,7 +3,6 @@ using UnityEngine;
 using System.Diagnostics.CodeAnalysis;
 using Ws;
 using UnityEngine.UI;
-using Ws.Net.Mode.Version3;
 
 /// <summary>
 /// Shows a room's invite code and offers copy, share and the supporter invite choices. _IsClick

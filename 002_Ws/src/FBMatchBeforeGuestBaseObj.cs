@@ -5,11 +5,10 @@ using UnityEngine.Events;
 using UnityEngine.UI;
 using USnd;
 using Ws;
-using CSDEF;
+using static CSDEF;
 using WsSDK;
 using USkin;
 using Ws.WorkData;
-using Ws.Renderer;
 
 public class FBMatchBeforeGuestBaseObj : FBMatchBeforeBaseObj
 {

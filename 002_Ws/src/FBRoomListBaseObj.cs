@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using CSDEF;
+using static CSDEF;
 using Ws;
 using System.Collections;
 using System.Collections.Generic;

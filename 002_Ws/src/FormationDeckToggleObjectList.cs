@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Serialize;
-using Common.Contents;
-using Common.Enums;
 
 /// <summary>
 /// A concrete subclass of the generic table, marked Serializable, so that Unity can store the

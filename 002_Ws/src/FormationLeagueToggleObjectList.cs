@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Serialize;
-using Common.Contents;
-using Common.Enums;
 
 /// <summary>
 /// A concrete Serializable subclass, so that Unity keeps the league entries set up in the editor.

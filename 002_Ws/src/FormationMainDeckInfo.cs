@@ -75,7 +75,7 @@ public class FormationMainDeckInfo : MonoBehaviour
 		input = new string(input.Where(n => (char.IsSurrogate(n) == false)).ToArray());
 		_ipDeckName.text = input;
 		// Blank names and unchanged names are not sent.
-		if( ! input.IsNullOrWhiteSpace() && _strPrevDeckName != input)
+		if( ! WSCCommon.IsNullOrWhiteSpace(input) && _strPrevDeckName != input)
 		{
 			StartCoroutine( saveDeckName(input) );
 		}

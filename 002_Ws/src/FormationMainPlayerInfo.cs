@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Ws;
-using Ws.Common;
 /// <summary>
 /// View references for the player detail panel: position background, type stats, skills, senses and
 /// experience.

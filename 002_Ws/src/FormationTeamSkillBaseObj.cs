@@ -1,7 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using CSDEF;
+using static CSDEF;
 using Ws;
 using UnityEngine;
 using UnityEngine.UI;

@@ -7,15 +7,12 @@ using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using AssetBundles;
-using MsgPack.Serialization;
 using USnd;
 
 using Ws;
 using Ws.Net.Mode.Gacha;
 using Ws.Net;
 using Ws.WorkData.Mode.Gachas;
-using CSDEF = WsWeb.CSDEF;
-using JsonType = Ws.TextResources.JsonType;
 
 /// <summary>
 /// Lottery menu screen: builds one plate per draw group, runs the purchase flow, and keeps input

@@ -101,7 +101,7 @@ public class HeaderRoot : MonoBehaviour
         
         _txtNowLv.text = level.ToString();
             
-        _levelExpMng.UpdateParam(exp);
+        _levelExpMng.UpdateParam(exp, 0);
         _levelExpMng.Calculate();
         string nextLevel = string.Format(TextResources.GetText("TXT_MY__00005"), _levelExpMng.expNowToNext.ToString());
 

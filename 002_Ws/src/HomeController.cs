@@ -1,7 +1,7 @@
 using UnityEngine;
 using Ws;
 
-public class HomeController : MonoBehaviour, IBackKeyMessage
+public class HomeController : MonoBehaviour, ISceneInfo.BackKey, IBackKeyMessage
 {
     /// <summary>
     /// The back key is always enabled on this screen.

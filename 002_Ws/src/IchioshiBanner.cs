@@ -43,7 +43,7 @@ public class IchioshiBanner : MonoBehaviour {
     // 基本情報設定
     adName = name;
 
-    string uuid = Dalmero.UserSaveData.LoadPlayerId();
+    string uuid = Ws.UserSaveData.LoadPlayerId();
     if (!string.IsNullOrEmpty(uuid)) { UnityApplilink.SetUserId(uuid); }
     Transform btn = this.transform.FindChild("Button");
     if(btn != null) {

@@ -24,7 +24,7 @@ public class IchioshiButton : MonoBehaviour {
             string key = "WEBPAGE_ERROR__CLI_POPUP";
             // The message is looked up by the hash of the key string, so the key must match the
             // master data exactly.
-            Dalmero.DialogManager.Instance.ShowDialog(Dalmero.MasterData.String[key.GetHashCode()].Value, Dalmero.DialogManager.TemplateType.OkOnly, string.Empty, null, 999, 0, Dalmero.DialogManager.SizeType.Default, null, null, null, null, null);
+            Ws.DialogManager.Instance.ShowDialog(Ws.MasterData.String[key.GetHashCode()].Value, Ws.DialogManager.TemplateType.OkOnly, string.Empty, null, 999, 0, Ws.DialogManager.SizeType.Default, null, null, null, null, null);
             return;
         }
 
@@ -44,7 +44,7 @@ public class IchioshiButton : MonoBehaviour {
     // 基本情報設定
     adName = name;
     
-    string uuid = Dalmero.UserSaveData.LoadPlayerId();
+    string uuid = Ws.UserSaveData.LoadPlayerId();
     if (!string.IsNullOrEmpty(uuid)) { UnityApplilink.SetUserId(uuid); }
   }
   

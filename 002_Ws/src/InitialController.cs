@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using Ws;
 using Ws.Net;
 using Ws.Net.Account;
-using Ws.Net.Account.Data;
 using UnityEngine.UI;
 using RenderHeads.Media.AVProVideo;
 using AssetBundles;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CSDEF;
+using static CSDEF;
 using Ws.WorkData.Common;
 
 /// <summary>

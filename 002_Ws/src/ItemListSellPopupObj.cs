@@ -3,7 +3,7 @@ using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 using Ws;
-using CSDEF;
+using static CSDEF;
 using USnd;
 
 /// <summary>

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using Ws;
-using Ws.Loader;
 
 public class LWFLoader : MonoBehaviour
 {

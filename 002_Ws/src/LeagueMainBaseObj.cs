@@ -7,10 +7,7 @@ using Ws.WorkData;
 using System.Runtime.CompilerServices;
 using System;
 using TsCommon;
-using Cute.UI.Localization;
-using Cute.UI.Link;
-using CSDEF;
-using Ws.User;
+using static CSDEF;
 
 public class LeagueMainBaseObj : MonoBehaviour
 {

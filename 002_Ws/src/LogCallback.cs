@@ -5,10 +5,7 @@ using UnityEngine.UI;
 using UnityEngine.Events;
 using Ws;
 using Ws.WorkData;
-using Ws.DB;
 using Ws.Net;
-using Ws.Net.Json.Tool;
-using Ws.Net.Response.Gacha.V2;
 
 /// <summary>
 /// ログ画面表示のデバッグ用
@@ -726,9 +723,9 @@ public class LogCallback : SingletonMonoBehaviour<LogCallback>
         //GarvetraID情報
         string migrateGarvetraStr = "未設定";
         // Any state other than SET or MAINTENANCE is shown as not set.
-        if(migrateGarvetra == (int)Ws.Constant.Types.GarvetraIDState.SET){
+        if(migrateGarvetra == (int)CSDEF.MIGRATION.GARVETRA_ID_STATE.AUTHED){
             migrateGarvetraStr = "設定済み";
-        }else if(migrateGarvetra == (int)Ws.Constant.Types.GarvetraIDState.MAINTENANCE){
+        }else if(migrateGarvetra == (int)CSDEF.MIGRATION.GARVETRA_ID_STATE.MAINTENANCE){
             migrateGarvetraStr = "メンテナンス中";
         }
         GUI.Label(new Rect(0f, 100f, (float)Screen.width, 50f), "GARVETRA ID : " + migrateGarvetraStr, labelButtonStyle);

@@ -1,10 +1,9 @@
-using CSDEF;
+using static CSDEF;
 using UnityEngine;
 using Ws;
 using System;
 using UnityEngine.UI;
 using WsWeb;
-using BestHTTP;
 
 /// <summary>
 /// マッチ選択メニュー情報

@@ -4,9 +4,8 @@ using UnityEngine;
 using AssetBundles;
 using Ws.WorkData;
 using Ws.WorkData.Common;
-using Ws.WorkData.Napi;
-using CSDEF;
-using Ws.TextInfo;
+using static CSDEF;
+using static Ws.TextInfo;
 
 [System.Serializable]
 public class MatchDeckIdList

@@ -1,6 +1,6 @@
 using AdoptCode;
 using AssetBundles;
-using CSDEF;
+using static CSDEF;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using match;
-using match.play;
 using match.stage;
 using UnityEngine;
 using Ws;

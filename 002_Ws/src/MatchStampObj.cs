@@ -1,5 +1,5 @@
 using AdoptCode;
-using CSDEF;
+using static CSDEF;
 using System;
 using System.Collections;
 using System.Runtime.CompilerServices;

@@ -1,9 +1,9 @@
 using Ws;
 using UnityEngine;
 using UnityEngine.UI;
-using Constants;
-using CSDEF;
-using Ws.TextInfo;
+using static Constants;
+using static CSDEF;
+using static Ws.TextInfo;
 using System.Collections.Generic;
 
 /// <summary>

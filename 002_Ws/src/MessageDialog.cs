@@ -21,6 +21,18 @@ public static class MessageDialog
     /// </summary>
     const float ALIGN_ANCHOR_X = 0.4f;
 
+    /// <summary>
+    /// ダイアログが返すボタンID (Constants.Menu.Common.ButtonId)
+    /// </summary>
+    public enum ButtonIndex
+    {
+        Ok = (int)Constants.Menu.Common.ButtonId.Ok,
+    }
+    public enum Button
+    {
+        Ok = (int)Constants.Menu.Common.ButtonId.Ok,
+    }
+
     #endregion constant
 
 

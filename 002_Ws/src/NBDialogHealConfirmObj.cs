@@ -1,5 +1,5 @@
 using AdoptCode;
-using CSDEF;
+using static CSDEF;
 using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -9,7 +9,6 @@ using UnityEngine.UI;
 using Ws;
 using Ws.WorkData;
 using Ws.WorkData.Common;
-using TextInfo = Ws.TextInfo;
 
 /// <summary>
 /// Confirms a stamina restore: shows the item or currency spent and the GP or BP before and after,

@@ -1,6 +1,6 @@
 using UnityEngine;
 using Ws;
-using Ws.TextInfo;
+using static Ws.TextInfo;
 
 /// <summary>
 /// Dialog shown when no recovery option is usable; it records whether the player chose the store or

@@ -10,6 +10,7 @@ using Ws.WorkData.Mode.Em;
 using Ws.WorkData.Mode.SpMatch;
 using Ws.WorkData.Mode.Tm;
 using Ws.WorkData.Common;
+using CampaignWork = Ws.WorkData.Common.CampaignWork;
 using Me;
 using Shand.Reflection;
 
@@ -241,7 +242,7 @@ public class OptionPushDataManager : MonoBehaviour {
 			//guerrilla match	
 			IEnumerable<SkillAndGuerrillaMatchGroupsWork> guerrillaMatches = Work.Mode.SpMatch.SkillAndGuerrillaMatchGroups.Where( match => MasterData.SpMatchGroup[match.SpMatchGroupId].SpMatchCat == CSDEF.SP_MATCH.CAT.GUERRILLA );
 			foreach(SkillAndGuerrillaMatchGroupsWork guerrillaMatch in guerrillaMatches){
-				int SpMatchGroupId = guerrillaMatch.SpMatchGroupId;
+				int SpMatchGroupId = (int)guerrillaMatch.SpMatchGroupId;
 				string messege = string.Empty;
 				messege = String.Format(TextResources.GetText("_PUSH_NOTIFICATION__010"),MasterData.SpMatchGroup[SpMatchGroupId].SpMatchGroupName); 
 				//各guerrilla matchの開催時点を求める

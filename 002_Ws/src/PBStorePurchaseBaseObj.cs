@@ -8,7 +8,6 @@ using UnityEngine.UI;
 using Ws;
 using Ws.Net;
 using Ws.Net.Billing;
-using Ws.Net.Login;
 using Ws.WorkData;
 using Ws.WorkData.Result.Billing;
 

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using CSDEF.CARD;
+using static CSDEF.CARD;
 using Ws;
 using UnityEngine;
 using UnityEngine.UI;

@@ -761,7 +761,7 @@ public class QuaririaController : MonoBehaviour, IBackKeyMessage, ISceneInfo.Bac
 			if ( mst.KnackProbGroupId != baseKnackProbGid ) { continue; }
 
 			// 0%の場合はスルー
-			uint[] probs = mst.GetProbs();
+			var probs = mst.GetProbs();
 			uint val = probs[ idx ];
 			// Senses with zero probability at this rarity can never be drawn, so they are left out
 			// of the candidates.

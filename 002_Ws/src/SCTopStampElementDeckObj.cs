@@ -1,12 +1,12 @@
 using System;
 using System.Collections;
-using DragScroll;
+using static DragScroll;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using USnd;
 using Ws;
-using Debug = SystemEx.DebugEx;
+using Debug = UnityEngine.Debug;
 
 /// <summary>
 /// A deck slot that is both a drop target for dragged stamps and a drag source itself, so a stamp

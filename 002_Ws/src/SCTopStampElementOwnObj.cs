@@ -1,12 +1,12 @@
 using System;
 using System.Collections;
-using DragScroll;
+using static DragScroll;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using USnd;
 using Ws;
-using Debug = SystemEx.DebugEx;
+using Debug = UnityEngine.Debug;
 
 
 /// <summary>
@@ -38,7 +38,7 @@ public class SCTopStampElementOwnObj : MonoBehaviour, IDragMessage, TouchEx.ILon
 
 		// Configures the scroll handoff for this item; the values are passed straight to
 		// DragScroll.
-		gameObject.GetComponent<DragScroll.DragScroll>().Set(true, 30, 0.1f);
+		gameObject.GetComponent<DragScroll>().Set(true, 30, 0.1f);
 
 		yield return StartCoroutine(Reset(stampId, isSetDeck));
 	}

@@ -13,7 +13,6 @@ using Ws.Net.Mode.SpMatch;
 using Ws.Net.Systems;
 using USnd;
 
-using WorkData = Ws.WorkData;
 
 public class SPMatchBaseObj : MonoBehaviour
 {
@@ -783,7 +782,7 @@ public class SPMatchBaseObj : MonoBehaviour
                                     ItemUtil.GetRewardHaveNum(out itemNum,
                                                     (CSDEF.REWARD.CATE)(int)rewardProb.RewardCat1Id,
                                                     (uint)(int)rewardProb.RewardCat2Id,
-                                                    (ulong)(int)rewardProb.RewardCat3Id);
+                                                    (uint)(int)rewardProb.RewardCat3Id);
                                     string keyItemName = ((int)rewardProb.RewardCat1Id) + "_" +
                                         ((int)rewardProb.RewardCat2Id) + "_" + ((int)rewardProb.RewardCat3Id);
                                     dicItemList[keyItemName] = itemNum;
@@ -813,7 +812,7 @@ public class SPMatchBaseObj : MonoBehaviour
                     {
                         targetImage.SetSpriteAndEnabled(sprite);
                     }, (CSDEF.REWARD.CATE)(int)msRewardProb.RewardCat1Id,
-                        (uint)(int)msRewardProb.RewardCat2Id, (ulong)(int)msRewardProb.RewardCat3Id);
+                        (uint)(int)msRewardProb.RewardCat2Id, (uint)(int)msRewardProb.RewardCat3Id);
                 }
                 cntImage++;
             }
@@ -883,7 +882,7 @@ public class SPMatchBaseObj : MonoBehaviour
                     TextureLoader.IconAgent.ExecSprite((sprite) =>
                     {
                         targetImage.SetSpriteAndEnabled(sprite);
-                    }, (CSDEF.REWARD.CATE)(int)(Convert.ToUInt32(param[0])), Convert.ToUInt32(param[1]), Convert.ToUInt64(param[2]));
+                    }, (CSDEF.REWARD.CATE)(int)(Convert.ToUInt32(param[0])), Convert.ToUInt32(param[1]), Convert.ToUInt32(param[2]));
                 }
             }
         }

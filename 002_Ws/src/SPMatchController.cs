@@ -1,4 +1,4 @@
-using CSDEF;
+using static CSDEF;
 using System.Collections;
 using UnityEngine;
 using USnd;

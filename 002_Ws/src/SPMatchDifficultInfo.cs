@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine.UI;
 using SMASH.Micros.Logger;
 using Ws;
-using CSDEF;
+using static CSDEF;
 
 /// <summary>
 /// スペシャルマッチ・ガチャの難易度プレートの表示を制御する.

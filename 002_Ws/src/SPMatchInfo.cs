@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Ws;
-using CSDEF;
+using static CSDEF;
 
 /// <summary>
 /// スペシャルマッチ情報表示制御を行う.

@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Ws;
-using CSDEF;
+using static CSDEF;
 
 /// <summary>
 /// スペシャルマッチ・ガチャのアイテムアイコンの表示を制御する.

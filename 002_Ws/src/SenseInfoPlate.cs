@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Ws;
-using CSDEF;
+using static CSDEF;
 
 /// <summary>
 /// Shows the fixed sense and up to three added sense slots; id 0 marks an empty slot.

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using Constants.Menu.Common;
+using static Constants.Menu.Common;
 
 public class SortFilterPopup : MonoBehaviour, Ws.IBackKeyMessage
 {

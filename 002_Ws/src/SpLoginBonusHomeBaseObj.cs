@@ -6,7 +6,6 @@ using LWF;
 using USnd;
 using match;
 using Ws;
-using Ws.Packet.Data;
 using System.Linq;
 
 public class SpLoginBonusHomeBaseObj : MonoBehaviour, IBackKeyMessage

@@ -9,6 +9,7 @@ using Ws;
 using Ws.Net;
 using Ws.Net.Billing;
 using Ws.WorkData;
+using Shop;
 
 
 public class StoreBase : MonoBehaviour

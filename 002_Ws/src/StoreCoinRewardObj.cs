@@ -5,7 +5,6 @@ using UnityEngine;
 using UnityEngine.UI;
 
 using U = Ws.Util;
-using Ws.Data;
 
 public class StoreCoinRewardObj : PopupBase
 {

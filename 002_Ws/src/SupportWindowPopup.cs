@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using CSDEF;
+using static CSDEF;
 using Ws;
 using Ws.WorkData;
 using Ws.WorkData.Common;
@@ -24,6 +24,7 @@ public class SupportWindowPopup : MonoBehaviour , SupportWindowUserPlate.ISuppor
         NonSupporter,
         /// <summary>すべての人を表示.</summary>
         All,
+        Default = Supporter,
     }
 
     /// <summary>ユーザプレートのボタン動作モード.</summary>

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
-using CSDEF;
+using static CSDEF;
 using Ws;
 using UnityEngine;
 using UnityEngine.UI;

@@ -560,7 +560,7 @@ public class TBnxCardSelectBaseObj : MonoBehaviour
                     healList,
                     _costBp,
                     _costBp,
-                    res => { isEnableMatch = res; }
+                    res => { isEnableMatch = res; }, false
                     );
 
         // The heal dialog reports whether enough BP is available after any recovery; matching
@@ -682,7 +682,7 @@ public class TBnxCardSelectBaseObj : MonoBehaviour
                     healList,
                     _costBp,
                     _costBp,
-                    res => { isEnableMatch = res; }
+                    res => { isEnableMatch = res; }, false
                     );
 
         if (!isEnableMatch) {

@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using CSDEF;
+using static CSDEF;
 using Ws;
 
 /// <summary>

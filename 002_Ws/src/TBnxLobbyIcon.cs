@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using CSDEF;
+using static CSDEF;
 using Ws;
 
 /// <summary>
@@ -13,6 +13,8 @@ public class TBnxLobbyIcon : MonoBehaviour
     {
         Other,  // !Mine
         Mine,   // 自分
+        Self = Mine,
+        Rival = Other,
     }
 
     [SerializeField]

@@ -1,8 +1,8 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using CSDEF;
-using TouchEx;
+using static CSDEF;
+using static TouchEx;
 
 /// <summary>
 /// One card in the selection list; a click is passed on to the panel set up as its notify target.

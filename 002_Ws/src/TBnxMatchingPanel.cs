@@ -1,4 +1,4 @@
-using CSDEF;
+using static CSDEF;
 using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
@@ -147,7 +147,7 @@ public class TBnxMatchingPanel : MonoBehaviour, IBackKeyMessage
 
 			var cur = _runnerState.Count(st => st == RunnerState.On);
 			// RunnerNum is public and unchecked; clamping keeps indexes inside the 11-slot array.
-			var trg = RunnerNum.Clamp(0, MAX_RUNNER);
+			var trg = Mathf.Clamp(RunnerNum, 0, MAX_RUNNER);
 			if (cur < trg)
 			{
 				for (int i = cur; i < trg; i++)

@@ -1,7 +1,7 @@
 using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
-using CSDEF;
+using static CSDEF;
 using Ws;
 using ROLE = CSDEF.CARD.ROLE;
 using ROLE_APPROPRIATENESS = CSDEF.CARD.ROLE_APPROPRIATENESS;

@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using CSDEF;
+using static CSDEF;
 using Ws;
 using ROLE = CSDEF.CARD.ROLE;
 using ROLE_APPROPRIATENESS = CSDEF.CARD.ROLE_APPROPRIATENESS;

@@ -8,7 +8,7 @@ using USnd;
 using UnityEngine.UI;
 using System.Collections.Generic;
 using EPRewardLottery;
-using CSDEF;
+using static CSDEF;
 
 /// <summary>
 /// Results screen that plays rewards over two pages: page 0 shows user and card experience, page 1

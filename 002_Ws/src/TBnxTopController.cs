@@ -2,7 +2,7 @@ using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 using AssetBundles;
-using Dalmero;
+using Ws;
 using USnd;
 
 /// <summary>

@@ -1,8 +1,8 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Dalmero;
-using Dalmero.WorkData.Result.Mode.Tm.GetRanking;
+using Ws;
+using Ws.WorkData.Result.Mode.Tm.GetRanking;
 
 /// <summary>
 /// Lazy singleton that runs tournament API calls one at a time and polls for schedule changes.
@@ -19,7 +19,7 @@ public class TMApiManager
 			_Instance = new TMApiManager();
 			// Subscribed once on creation; Reset unsubscribes, so a later GetInstance makes a
 			// fresh instance with one handler.
-			SingletonMonoBehaviour<Dalmero.Net.WebApiManager>.Instance.OnErrorDialogSelected += _Instance.OnErrorDialogSelected;
+			SingletonMonoBehaviour<Ws.Net.WebApiManager>.Instance.OnErrorDialogSelected += _Instance.OnErrorDialogSelected;
 		}
 		return _Instance;
 	}
@@ -35,7 +35,7 @@ public class TMApiManager
 		}
 
 		// 当クラスの初期化前の状態に戻すのが基本です
-		 SingletonMonoBehaviour<Dalmero.Net.WebApiManager>.Instance.OnErrorDialogSelected -= _Instance.OnErrorDialogSelected;
+		 SingletonMonoBehaviour<Ws.Net.WebApiManager>.Instance.OnErrorDialogSelected -= _Instance.OnErrorDialogSelected;
 		 _Instance = null;
 	 }
 
@@ -66,8 +66,8 @@ public class TMApiManager
 	{
 		yield return WaitStart();
 
-		yield return Dalmero.Net.WebApiManager.Request<Dalmero.Net.Mode.Tm.GetNewInfo>(
-			new Dalmero.Net.Mode.Tm.GetNewInfo()
+		yield return Ws.Net.WebApiManager.Request<Ws.Net.Mode.Tm.GetNewInfo>(
+			new Ws.Net.Mode.Tm.GetNewInfo()
 			{
 				TmId = TMDataManager.work.TmId,
 				TmNo = TMDataManager.work.TmNo,
@@ -82,8 +82,8 @@ public class TMApiManager
 	{
 		yield return WaitStart();
 
-		yield return Dalmero.Net.WebApiManager.Request<Dalmero.Net.Mode.Tm.EnterTaikai>(
-			new Dalmero.Net.Mode.Tm.EnterTaikai()
+		yield return Ws.Net.WebApiManager.Request<Ws.Net.Mode.Tm.EnterTaikai>(
+			new Ws.Net.Mode.Tm.EnterTaikai()
 			{
 				TmId = TMDataManager.work.TmId,
 				TmNo = TMDataManager.work.TmNo,
@@ -99,8 +99,8 @@ public class TMApiManager
 	{
 		yield return WaitStart();
 
-		yield return Dalmero.Net.WebApiManager.Request<Dalmero.Net.Mode.Tm.SetPushNotificationSetting>(
-			new Dalmero.Net.Mode.Tm.SetPushNotificationSetting()
+		yield return Ws.Net.WebApiManager.Request<Ws.Net.Mode.Tm.SetPushNotificationSetting>(
+			new Ws.Net.Mode.Tm.SetPushNotificationSetting()
 			{
 				Enabled = enabled,
 			},
@@ -115,8 +115,8 @@ public class TMApiManager
 	{
 		yield return WaitStart();
 
-		yield return Dalmero.Net.WebApiManager.Request<Dalmero.Net.Mode.Tm.EnterMatch>(
-			new Dalmero.Net.Mode.Tm.EnterMatch()
+		yield return Ws.Net.WebApiManager.Request<Ws.Net.Mode.Tm.EnterMatch>(
+			new Ws.Net.Mode.Tm.EnterMatch()
 			{
 				TmId = TMDataManager.work.TmId,
 				TmNo = TMDataManager.work.TmNo,
@@ -134,8 +134,8 @@ public class TMApiManager
 	{
 		yield return WaitStart();
 
-		yield return Dalmero.Net.WebApiManager.Request<Dalmero.Net.Mode.Tm.Polling>(
-			new Dalmero.Net.Mode.Tm.Polling()
+		yield return Ws.Net.WebApiManager.Request<Ws.Net.Mode.Tm.Polling>(
+			new Ws.Net.Mode.Tm.Polling()
 			{
 				TmId = TMDataManager.work.TmId,
 				TmNo = TMDataManager.work.TmNo,
@@ -155,8 +155,8 @@ public class TMApiManager
 	{
 		yield return WaitStart();
 
-		yield return Dalmero.Net.WebApiManager.Request<Dalmero.Net.Mode.Tm.CancelMatch>(
-			new Dalmero.Net.Mode.Tm.CancelMatch()
+		yield return Ws.Net.WebApiManager.Request<Ws.Net.Mode.Tm.CancelMatch>(
+			new Ws.Net.Mode.Tm.CancelMatch()
 			{
 				TmId = TMDataManager.work.TmId,
 				TmNo = TMDataManager.work.TmNo,
@@ -172,8 +172,8 @@ public class TMApiManager
 	{
 		yield return WaitStart();
 
-		yield return Dalmero.Net.WebApiManager.Request<Dalmero.Net.Mode.Tm.GetUserHistory>(
-			new Dalmero.Net.Mode.Tm.GetUserHistory(),
+		yield return Ws.Net.WebApiManager.Request<Ws.Net.Mode.Tm.GetUserHistory>(
+			new Ws.Net.Mode.Tm.GetUserHistory(),
 			isSecondPwd: true, 
 			isAutoError: true
 		);
@@ -181,12 +181,12 @@ public class TMApiManager
 		yield return WaitEnd();
 	}
 
-	public IEnumerator GetRanking(uint day, System.Action<Dalmero.WorkData.Result.Mode.Tm.GetRanking.GetRankingWork> callback)
+	public IEnumerator GetRanking(uint day, System.Action<Ws.WorkData.Result.Mode.Tm.GetRanking.GetRankingWork> callback)
 	{
 		yield return WaitStart();
 
-		yield return Dalmero.Net.WebApiManager.Request<Dalmero.Net.Mode.Tm.GetRanking>(
-			new Dalmero.Net.Mode.Tm.GetRanking()
+		yield return Ws.Net.WebApiManager.Request<Ws.Net.Mode.Tm.GetRanking>(
+			new Ws.Net.Mode.Tm.GetRanking()
 			{
 				TmId = TMDataManager.work.TmId,
 				TmNo = TMDataManager.work.TmNo,
@@ -199,17 +199,17 @@ public class TMApiManager
 
 		// The result is deep-copied before the flag is released, so the callback gets a copy that
 		// the next request cannot change.
-		callback(Dalmero.WorkData.Work.Result.Mode.Tm.GetRanking.DeepCopy<GetRankingWork>());
+		callback(Ws.WorkData.Work.Result.Mode.Tm.GetRanking.DeepCopy<GetRankingWork>());
 		
 		yield return WaitEnd();
 	}
 	
-	public IEnumerator GetReplaySummaryList(System.Action<Dalmero.WorkData.Result.Mode.Tm.GetReplaySummaryList.GetReplaySummaryListWork> callback)
+	public IEnumerator GetReplaySummaryList(System.Action<Ws.WorkData.Result.Mode.Tm.GetReplaySummaryList.GetReplaySummaryListWork> callback)
 	{
 		yield return WaitStart();
 
-		yield return Dalmero.Net.WebApiManager.Request<Dalmero.Net.Mode.Tm.GetReplaySummaryList>(
-			new Dalmero.Net.Mode.Tm.GetReplaySummaryList()
+		yield return Ws.Net.WebApiManager.Request<Ws.Net.Mode.Tm.GetReplaySummaryList>(
+			new Ws.Net.Mode.Tm.GetReplaySummaryList()
 			{
 				TmId = TMDataManager.work.TmId,
 				TmNo = TMDataManager.work.TmNo,
@@ -218,7 +218,7 @@ public class TMApiManager
 			isAutoError: true
 		);
 
-		callback( Dalmero.WorkData.Work.Result.Mode.Tm.GetReplaySummaryList.DeepCopy<Dalmero.WorkData.Result.Mode.Tm.GetReplaySummaryList.GetReplaySummaryListWork>() );
+		callback( Ws.WorkData.Work.Result.Mode.Tm.GetReplaySummaryList.DeepCopy<Ws.WorkData.Result.Mode.Tm.GetReplaySummaryList.GetReplaySummaryListWork>() );
 		
 		yield return WaitEnd();
 	}
@@ -227,8 +227,8 @@ public class TMApiManager
 	{
 		yield return WaitStart();
 
-		yield return Dalmero.Net.WebApiManager.Request<Dalmero.Net.Mode.Tm.ReplayMatch>(
-			new Dalmero.Net.Mode.Tm.ReplayMatch()
+		yield return Ws.Net.WebApiManager.Request<Ws.Net.Mode.Tm.ReplayMatch>(
+			new Ws.Net.Mode.Tm.ReplayMatch()
 			{
 				TmId = TMDataManager.work.TmId,
 				TmNo = TMDataManager.work.TmNo,
@@ -246,8 +246,8 @@ public class TMApiManager
 	{
 		yield return WaitStart();
 
-		yield return Dalmero.Net.WebApiManager.Request<Dalmero.Net.Mode.Tm.DoGacha>(
-			new Dalmero.Net.Mode.Tm.DoGacha()
+		yield return Ws.Net.WebApiManager.Request<Ws.Net.Mode.Tm.DoGacha>(
+			new Ws.Net.Mode.Tm.DoGacha()
 			{
 				TmId = TMDataManager.work.TmId,
 				TmNo = TMDataManager.work.TmNo,
@@ -274,7 +274,7 @@ public class TMApiManager
 			isRequest = false;
 
 			// 次更新までインターバル待ち
-			yield return new WaitForSeconds(Dalmero.WorkData.Work.Mode.Tm.PollingIntervalSecForNewInfo);
+			yield return new WaitForSeconds(Ws.WorkData.Work.Mode.Tm.PollingIntervalSecForNewInfo);
 
 			TMDataManager.STATE state = TMDataManager.GetStateServer();
 			var scheServer = TMDataManager.GetScheduleRecentServer();
@@ -314,7 +314,7 @@ public class TMApiManager
 						_isCalledUpdateWork = false;
 						yield break;
 					}
-					yield return SingletonMonoBehaviour<Dalmero.TMBgManager>.Instance.SetBg(TMDataManager.GetStateServer(), TMBgManager.TYPE_BACKGROUND.TOP);
+					yield return SingletonMonoBehaviour<Ws.TMBgManager>.Instance.SetBg(TMDataManager.GetStateServer(), TMBgManager.TYPE_BACKGROUND.TOP);
 				}
 			}
 		}

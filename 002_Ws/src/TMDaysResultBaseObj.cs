@@ -533,7 +533,7 @@ public class TMDaysResultBaseObj : TMObj, IDisposable
             TMDataManager.SetActive(ref objButtonOK, true);
             // Saving the day here marks this result as seen, so NeedsDispDaysResult can skip it
             // next time.
-            TMDataManager.SaveDispDayResult(TMDataManager.work.LastDailyResult.Day);
+            TMDataManager.SaveDispDayResult(TMDataManager.work.LastDailyResult.Day, true);
 
         }
         else

@@ -2,13 +2,8 @@ using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 using Ws;
-using Ws.LocalPush;
 using Ws.TextureLoader;
-using Ws.WTApiUserDataLoader;
 using Ws.WorkData;
-using Ws.WorkData.Mode.Desc;
-using Ws.WorkData.Mode.HomeInfo;
-using Ws.WorkData.TM;
 
 /// <summary>
 /// Result scene: loads the results prefab from an asset bundle, initialises it while loading, and

@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using Ws;
 using Ws.WorkData.Result.Mode.Tm.GetRanking;
 using Ws.TextureLoader;
-using CSDEF;
+using static CSDEF;
 using USnd;
 using Work = Ws.WorkData.Work;
 

@@ -1,4 +1,3 @@
-using DG.Tweening;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -114,13 +113,13 @@ public class TMEntryBaseObj : TMObj, IPointerUpHandler, IPointerDownHandler, IBa
         // the label and the post-entry flow disagree.
         switch (this._stateServaer)
         {
-            case Ws.TMDataManager.STATE.QUALIFIERS_COLLECTING_TO_FINALS:
-            case Ws.TMDataManager.STATE.QUALIFIERS_DAY_INTERVAL_TO_FINALS_EVE:
-            case Ws.TMDataManager.STATE.QUALIFIERS_DAY_INTERVAL_TO_FINALS_CURRENT:
-            case Ws.TMDataManager.STATE.FINALS_PERIOD:
-            case Ws.TMDataManager.STATE.FINALS_PERIOD_INTERVAL:
-            case Ws.TMDataManager.STATE.FINALS_COLLECTING:
-            case Ws.TMDataManager.STATE.FINALS_END:
+            case TMDataManager.STATE.QUALIFIERS_COLLECTING_TO_FINALS:
+            case TMDataManager.STATE.QUALIFIERS_DAY_INTERVAL_TO_FINALS_EVE:
+            case TMDataManager.STATE.QUALIFIERS_DAY_INTERVAL_TO_FINALS_CURRENT:
+            case TMDataManager.STATE.FINALS_PERIOD:
+            case TMDataManager.STATE.FINALS_PERIOD_INTERVAL:
+            case TMDataManager.STATE.FINALS_COLLECTING:
+            case TMDataManager.STATE.FINALS_END:
                 
                 textButton.text = _textInfoList.dic[ "TXT_TM__00173" ].str;
                 textLetterBody.text += "\n<color=red>" + _textInfoList.dic[ "TXT_TM__00220" ].str + "</color>";
@@ -214,11 +213,11 @@ public class TMEntryBaseObj : TMObj, IPointerUpHandler, IPointerDownHandler, IBa
 
             if (string.IsNullOrEmpty(sceneName))
             {
-                Ws.SingletonMonoBehaviour<Ws.SceneManager>.Instance.RequestScene(Ws.SceneManager.Action.Follow, "MTHome", null);
+                SingletonMonoBehaviour<Ws.SceneManager>.Instance.RequestScene(Ws.SceneManager.Action.Follow, "MTHome", null);
             }
             else
             {
-                Ws.SingletonMonoBehaviour<Ws.SceneManager>.Instance.RequestScene(Ws.SceneManager.Action.Follow, sceneName, null);
+                SingletonMonoBehaviour<Ws.SceneManager>.Instance.RequestScene(Ws.SceneManager.Action.Follow, sceneName, null);
                 // Cleared after use so a later visit does not return to a stale scene.
                 TMDataManager.sceneNameBack = string.Empty;
             }
@@ -227,19 +226,19 @@ public class TMEntryBaseObj : TMObj, IPointerUpHandler, IPointerDownHandler, IBa
 
         // The TOP background is prepared before the white fade so it is in place when the screen
         // turns white.
-        yield return Ws.SingletonMonoBehaviour<Ws.TMBgManager>.Instance.SetBg(TMDataManager.GetStateServer(), TMBgManager.TYPE_BACKGROUND.TOP);
+        yield return SingletonMonoBehaviour<Ws.TMBgManager>.Instance.SetBg(TMDataManager.GetStateServer(), TMBgManager.TYPE_BACKGROUND.TOP);
 
         yield return PlayWhiteOut();
 
         switch (this._stateServaer)
         {
-            case Ws.TMDataManager.STATE.QUALIFIERS_COLLECTING_TO_FINALS:
-            case Ws.TMDataManager.STATE.QUALIFIERS_DAY_INTERVAL_TO_FINALS_EVE:
-            case Ws.TMDataManager.STATE.QUALIFIERS_DAY_INTERVAL_TO_FINALS_CURRENT:
-            case Ws.TMDataManager.STATE.FINALS_PERIOD:
-            case Ws.TMDataManager.STATE.FINALS_PERIOD_INTERVAL:
-            case Ws.TMDataManager.STATE.FINALS_COLLECTING:
-            case Ws.TMDataManager.STATE.FINALS_END:
+            case TMDataManager.STATE.QUALIFIERS_COLLECTING_TO_FINALS:
+            case TMDataManager.STATE.QUALIFIERS_DAY_INTERVAL_TO_FINALS_EVE:
+            case TMDataManager.STATE.QUALIFIERS_DAY_INTERVAL_TO_FINALS_CURRENT:
+            case TMDataManager.STATE.FINALS_PERIOD:
+            case TMDataManager.STATE.FINALS_PERIOD_INTERVAL:
+            case TMDataManager.STATE.FINALS_COLLECTING:
+            case TMDataManager.STATE.FINALS_END:
 
                 break;
 
@@ -247,7 +246,7 @@ public class TMEntryBaseObj : TMObj, IPointerUpHandler, IPointerDownHandler, IBa
 
                 // Refreshes tournament data so IsPreOpen and CurrentGachaLevel reflect the state
                 // after registering.
-                yield return Ws.TMApiManager.GetInstance().GetNewInfo();
+                yield return TMApiManager.GetInstance().GetNewInfo();
 
                 if (TMDataManager.work.IsPreOpen)
                 {
@@ -255,19 +254,19 @@ public class TMEntryBaseObj : TMObj, IPointerUpHandler, IPointerDownHandler, IBa
                     // pre-open notice still applies.
                     switch (TMDataManager.GetStateServer())
                     {
-                        case Ws.TMDataManager.STATE.QUALIFIERS_COLLECTING_TO_FINALS:
-                        case Ws.TMDataManager.STATE.QUALIFIERS_DAY_INTERVAL_TO_FINALS_EVE:
-                        case Ws.TMDataManager.STATE.QUALIFIERS_DAY_INTERVAL_TO_FINALS_CURRENT:
-                        case Ws.TMDataManager.STATE.FINALS_PERIOD:
-                        case Ws.TMDataManager.STATE.FINALS_PERIOD_INTERVAL:
-                        case Ws.TMDataManager.STATE.FINALS_COLLECTING:
-                        case Ws.TMDataManager.STATE.FINALS_END:
+                        case TMDataManager.STATE.QUALIFIERS_COLLECTING_TO_FINALS:
+                        case TMDataManager.STATE.QUALIFIERS_DAY_INTERVAL_TO_FINALS_EVE:
+                        case TMDataManager.STATE.QUALIFIERS_DAY_INTERVAL_TO_FINALS_CURRENT:
+                        case TMDataManager.STATE.FINALS_PERIOD:
+                        case TMDataManager.STATE.FINALS_PERIOD_INTERVAL:
+                        case TMDataManager.STATE.FINALS_COLLECTING:
+                        case TMDataManager.STATE.FINALS_END:
 
                             break;
 
                         default:
 
-                            Ws.SingletonMonoBehaviour<Ws.DialogManager>.Instance.ShowDialog(
+                            SingletonMonoBehaviour<Ws.DialogManager>.Instance.ShowDialog(
                                     _textInfoList.dic["TXT_TM__00152"].str,
                                     Ws.DialogManager.TemplateType.OkOnly,
                                     _textInfoList.dic["TXT_TM__00018"].str, null, 0, 0, Ws.DialogManager.SizeType.Default, null, null, new MessageDialog.Option (MessageDialog.Option.Default) { isTournament = true, leftalign = true });
@@ -280,12 +279,12 @@ public class TMEntryBaseObj : TMObj, IPointerUpHandler, IPointerDownHandler, IBa
                     yield return new WaitWhile(() =>
                     {
                         bool flg = true;
-                        return Ws.SingletonMonoBehaviour<Ws.DialogManager>.Instance.IsActive() == flg;
+                        return SingletonMonoBehaviour<Ws.DialogManager>.Instance.IsActive() == flg;
                     });
                 }
                 else if (TMDataManager.work.User.CurrentGachaLevel != 0)
                 {
-                    Ws.SingletonMonoBehaviour<Ws.DialogManager>.Instance.ShowDialog(
+                    SingletonMonoBehaviour<Ws.DialogManager>.Instance.ShowDialog(
                             _textInfoList.dic["TXT_TM__00152"].str ,
                             Ws.DialogManager.TemplateType.OkOnly,
                             _textInfoList.dic["TXT_TM__00018"].str, null, 0, 0, Ws.DialogManager.SizeType.Small, null, null, new MessageDialog.Option(MessageDialog.Option.Default) { isTournament = true, leftalign = true });
@@ -293,23 +292,23 @@ public class TMEntryBaseObj : TMObj, IPointerUpHandler, IPointerDownHandler, IBa
                     yield return new WaitWhile(() =>
                     {
                         bool flg = true;
-                        return Ws.SingletonMonoBehaviour<Ws.DialogManager>.Instance.IsActive() == flg;
+                        return SingletonMonoBehaviour<Ws.DialogManager>.Instance.IsActive() == flg;
                     });
 
                     // The gacha notice loads before it shows, so first wait out loading, then wait
                     // until it is closed.
-                    Ws.SingletonMonoBehaviour<Ws.DialogManager>.Instance.ShowDialogTMGachaNotice(true);
+                    SingletonMonoBehaviour<Ws.DialogManager>.Instance.ShowDialogTMGachaNotice(true);
 
                     yield return new WaitWhile(() =>
                     {
                         bool flg = true;
-                        return Ws.SingletonMonoBehaviour<Ws.DialogManager>.Instance.IsLoading() == flg;
+                        return SingletonMonoBehaviour<Ws.DialogManager>.Instance.IsLoading() == flg;
                     });
 
                     yield return new WaitWhile(() =>
                     {
                         bool flg = true;
-                        return Ws.SingletonMonoBehaviour<Ws.DialogManager>.Instance.IsActiveDeplicate(Ws.DialogManager.TYPE_DEPLICATE.TMDialogGachaNotice) == flg;
+                        return SingletonMonoBehaviour<Ws.DialogManager>.Instance.IsActiveDeplicate(Ws.DialogManager.TYPE_DEPLICATE.TMDialogGachaNotice) == flg;
                     });
                 }
 
@@ -317,7 +316,7 @@ public class TMEntryBaseObj : TMObj, IPointerUpHandler, IPointerDownHandler, IBa
         }
 
         // Reset rather than Follow, so the entry screen is not kept in the scene history.
-        Ws.SingletonMonoBehaviour<Ws.SceneManager>.Instance.RequestScene(Ws.SceneManager.Action.Reset, "TMTop");
+        SingletonMonoBehaviour<Ws.SceneManager>.Instance.RequestScene(Ws.SceneManager.Action.Reset, "TMTop");
     }
 
     /// <summary>
@@ -425,7 +424,7 @@ public class TMEntryBaseObj : TMObj, IPointerUpHandler, IPointerDownHandler, IBa
             yield break;
         }
 
-        yield return Ws.TMApiManager.GetInstance().EnterTaikai();
+        yield return TMApiManager.GetInstance().EnterTaikai();
 
         // Local tournament data is reset after the server accepts the entry, so the next screens
         // reload it.
@@ -453,8 +452,8 @@ public class TMEntryBaseObj : TMObj, IPointerUpHandler, IPointerDownHandler, IBa
 
     private IEnumerator BackScene()
     {
-        Ws.SingletonMonoBehaviour<Ws.BgManager>.Instance.SetBg(Ws.BgManager.BUNDLE_BG_ID.Basic, false, true);
-        Ws.SingletonMonoBehaviour<Ws.TMBgManager>.Instance.DestroyTrophy();
+        SingletonMonoBehaviour<Ws.BgManager>.Instance.SetBg(Ws.BgManager.BUNDLE_BG_ID.Basic, false, true);
+        SingletonMonoBehaviour<Ws.TMBgManager>.Instance.DestroyTrophy();
 
         // Waits one frame before calling, so the background change and trophy removal take effect
         // before the scene request.
@@ -463,11 +462,11 @@ public class TMEntryBaseObj : TMObj, IPointerUpHandler, IPointerDownHandler, IBa
         string sceneName = TMDataManager.sceneNameBack;
         if (string.IsNullOrEmpty(sceneName))
         {
-            Ws.SingletonMonoBehaviour<Ws.SceneManager>.Instance.RequestScene(Ws.SceneManager.Action.Follow, "MTHome", null);
+            SingletonMonoBehaviour<Ws.SceneManager>.Instance.RequestScene(Ws.SceneManager.Action.Follow, "MTHome", null);
         }
         else
         {
-            Ws.SingletonMonoBehaviour<Ws.SceneManager>.Instance.RequestScene(Ws.SceneManager.Action.Follow, sceneName, null);
+            SingletonMonoBehaviour<Ws.SceneManager>.Instance.RequestScene(Ws.SceneManager.Action.Follow, sceneName, null);
             TMDataManager.sceneNameBack = string.Empty;
         }
     }

@@ -83,8 +83,8 @@ public class TMEntryController : MonoBehaviour, ISceneInfo.BackKey, IBackKeyMess
 
     void OnAppearSceneStart()
     {
-        Ws.SingletonMonoBehaviour<Ws.MenuManager>.Instance.SetHeaderActive(false);
-        Ws.SingletonMonoBehaviour<Ws.MenuManager>.Instance.SetFooterActive(false);
+        SingletonMonoBehaviour<Ws.MenuManager>.Instance.SetHeaderActive(false);
+        SingletonMonoBehaviour<Ws.MenuManager>.Instance.SetFooterActive(false);
     }
 
     void OnAppearSceneEnd()

@@ -1,11 +1,11 @@
 using System.Collections;
 using UnityEngine;
 using Ws;
-using Ws.TextInfo;
+using static Ws.TextInfo;
 using Ws.WorkData;
 using AssetBundles;
 using WsUtil;
-using CSDEF;
+using static CSDEF;
 using UnityEngine.UI;
 
 /// <summary>

@@ -3,7 +3,7 @@ using Ws;
 using AssetBundles;
 using System.Collections;
 using WebAPIRequest;
-using CSDEF;
+using static CSDEF;
 using System.Collections.Generic;
 using WsUtil;
 

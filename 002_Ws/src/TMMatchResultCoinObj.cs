@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Ws;
-using Ws.TextInfo;
+using static Ws.TextInfo;
 using AssetBundles;
 using WsUtil;
 using Ws.WorkData;

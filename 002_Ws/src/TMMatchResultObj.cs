@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using USnd;
 using Ws;
 using Ws.Net;
+using Net = Ws.Net;
 using Ws.WorkData;
 using UnityEngine;
 using UnityEngine.UI;

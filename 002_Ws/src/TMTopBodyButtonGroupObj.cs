@@ -1,8 +1,6 @@
 using System.Collections;
 using UnityEngine;
-using Ws.Net.Api;
-using Ws.Net.Data;
-using Ws.TextInfo;
+using static Ws.TextInfo;
 
 /// <summary>
 /// Button row of the tournament top screen. It preloads the qualifier rank and result dialogs and

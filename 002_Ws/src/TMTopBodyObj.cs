@@ -2,8 +2,8 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using MessageDialog;
-using Ws.TextInfo;
+using static MessageDialog;
+using static Ws.TextInfo;
 
 /// <summary>
 /// Top-screen body. It starts its child parts together and, after a replay was watched, offers a

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
-using Ws.TextInfo;
+using static Ws.TextInfo;
 
 /// <summary>
 /// Shows the ribbon, rank, finalist mark, total EP and rank-update button, each chosen from the

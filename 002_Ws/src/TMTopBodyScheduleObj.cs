@@ -1,9 +1,7 @@
 using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
-using Ws.TextInfo;
-using Ws.Net.Data;
-using Ws.Net.Api;
+using static Ws.TextInfo;
 
 /// <summary>
 /// Schedule panel of the tournament top screen: day number, period status text, period list and the

@@ -1,4 +1,4 @@
-using CSDEF;
+using static CSDEF;
 using Ws;
 using System;
 using System.Collections;
@@ -429,7 +429,7 @@ public class TutorialMainBaseObj : MonoBehaviour
         _nowProgress = CSDEF.TUTORIAL.PROGRESS.END;
         Ws.LocalSaveData.SaveTutorialProgress(_nowProgress);
 
-        int playerId = Ws.UserSaveData.LoadPlayerId();
+        string playerId = Ws.UserSaveData.LoadPlayerId();
         AdManager.TutorialComplete(playerId);
 
         // ユーザー情報取得

@@ -1,10 +1,9 @@
 using UnityEngine;
 using System.Collections;
-using CSDEF;
+using static CSDEF;
 using Ws;
 using Ws.WorkData;
 
-using Ws.IO;
 
 using Native = System.IntPtr;
 using UnityEngine.UI;

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using Ws;
 using UnityEngine.UI;
-using CSDEF;
+using static CSDEF;
 
 /// <summary>
 /// Shows the first five store icons with their texture settings.

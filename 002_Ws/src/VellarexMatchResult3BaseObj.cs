@@ -6,7 +6,7 @@ using System;
 using CardManage;
 using MatchUtils;
 using Ws.WorkData.Common;
-using Ws.WorkData.Work;
+using static Ws.WorkData.Work;
 
 /// <summary>
 /// Builds a sample match-result screen with fixed team data and a score for the chosen mode.

@@ -6,7 +6,6 @@ using UnityEngine.Serialization;
 using AssetBundles;
 using MatchScene;
 using Ws;
-using CSDEF = CsDefinition;
 
 /// <summary>
 /// マッチ入場演出

@@ -4,8 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Serialization;
-using WebAPI = Ws.Net.WebAPICommon;
-using CSDEF = CsDefinition;
 using Net = Ws.Net;
 
 /// <summary>

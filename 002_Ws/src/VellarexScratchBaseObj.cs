@@ -6,12 +6,9 @@ using Ws;
 using UnityEngine;
 using UnityEngine.Serialization;
 using Ws.Net;
-using Ws.Utility;
-using Ws.Net.Parts.communication;
 using Scratch;
 using AssetBundles;
 using Scene;
-using WebAPI = Ws.Net.WebAPICommon;
 using Net = Ws.Net;
 using Scene.Common.Routine;
 

@@ -3,8 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Serialization;
-using WebAPI = Ws.Net.WebAPICommon;
-using CSDEF = CsDefinition;
 using Review;
 using Ws;
 using AssetBundles;

@@ -1,8 +1,6 @@
 using System;
 using UnityEngine;
 using UnityEngine.Serialization;
-using WebAPI = Ws.Net.WebAPICommon;
-using CSDEF = CsDefinition;
 using Net = Ws.Net;
 
 /// <summary>

@@ -5,10 +5,6 @@ using UnityEngine.Serialization;
 using Ws;
 using Net = Ws.Net;
 using Partys;
-using CSDEF = CsDefinition;
-using WebAPI = Ws.Net.WebAPICommon;
-using CmnDialog = Ws.Dialog.SystemDialog;
-using Cagen = Ws.CriAgent;
 
 /// <summary>
 /// SNSチェック

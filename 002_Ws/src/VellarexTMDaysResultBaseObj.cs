@@ -5,7 +5,6 @@ using UnityEngine;
 using UnityEngine.Serialization;
 using AssetBundles;
 using Ws;
-using CSDEF = CsDefinition;
 
 /// <summary>
 /// TM予選, 決勝結果報酬

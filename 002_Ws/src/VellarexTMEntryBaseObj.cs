@@ -5,7 +5,6 @@ using UnityEngine;
 using UnityEngine.Serialization;
 using AssetBundles;
 using Ws;
-using CSDEF = CsDefinition;
 
 /// <summary>
 /// TM参加登録

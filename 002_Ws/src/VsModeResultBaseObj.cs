@@ -5,7 +5,6 @@ using System;
 using Ws.WorkData;
 using Ws.Net;
 using Ws.Net.User;
-using CSDEF = CSProtocol.Defines;
 
 
 

@@ -1,4 +1,3 @@
-using CSDEF = CSProtocol.Defines;
 using Ws;
 using Ws.WorkData;
 using Ws.Net;

@@ -5,7 +5,6 @@ using Ws.Net;
 using Ws.WorkData;
 using UnityEngine.UI;
 using Ws.Net.User;
-using CSDEF = CSProtocol.Defines;
 
 /// <summary>
 /// Shows suggested players to support and sends support requests for them.

@@ -5,7 +5,6 @@ using Ws;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using Ws.Common;
 
 /// <summary>
 /// 対戦トップ用

@@ -1,4 +1,3 @@
-using Ws.WebView;
 using UnityEngine;
 
 public class WebViewAction : MonoBehaviour {

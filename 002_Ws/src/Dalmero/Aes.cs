@@ -5,7 +5,7 @@ using System.Runtime.Serialization.Formatters.Binary;
 using System.Security.Cryptography;
 using UnityEngine;
 
-namespace Dalmero
+namespace Ws
 {
 	/// <summary>AES暗号化/メモリストリーム</summary>
 	public static class Aes

@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-namespace Dalmero
+namespace Ws
 {
     /// <summary>
     /// 入力操作を互換化するクラス

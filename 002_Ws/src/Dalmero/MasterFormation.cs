@@ -2,13 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Xml.Serialization;
-using FlatBuffers;
-using CSDEF.CARD;
-using CSDEF.TEAM;
-using MasterData;
+using static CSDEF.CARD;
+using static CSDEF.TEAM;
 #pragma warning disable
 #pragma warning restore // CS0108
-namespace Dalmero
+namespace Ws
 {
 	/// <summary>
 	/// Row view over the "MasterFormation" table: every property reads the row named by idKey on

@@ -1,10 +1,8 @@
 using System;
 using System.Xml.Serialization;
-using FlatBuffers;
-using MasterData;
 #pragma warning disable
 #pragma warning restore // CS0108
-namespace Dalmero
+namespace Ws
 {
 	/// <summary>
 	/// Row view over "MasterGachaDiscount"; GachaId ties each row to a MasterGacha entry.

@@ -2,11 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Xml.Serialization;
-using FlatBuffers;
-using MasterData;
 #pragma warning disable
 #pragma warning restore // CS0108
-namespace Dalmero
+namespace Ws
 {
 	/// <summary>
 	/// Row view over "MasterGachaEffect", with ten probability category columns.

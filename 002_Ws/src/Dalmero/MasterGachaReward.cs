@@ -2,12 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Xml.Serialization;
-using FlatBuffers;
-using CSDEF.REWARD;
-using MasterData;
+using static CSDEF.REWARD;
 #pragma warning disable
 #pragma warning restore // CS0108
-namespace Dalmero
+namespace Ws
 {
 	/// <summary>
 	/// Row view over "MasterGachaReward"; each of the three reward slots has a CATE category plus

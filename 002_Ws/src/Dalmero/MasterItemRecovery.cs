@@ -1,11 +1,9 @@
 using System;
 using System.Xml.Serialization;
-using FlatBuffers;
-using CSDEF.ITEM;
-using MasterData;
+using static CSDEF.ITEM;
 #pragma warning disable
 #pragma warning restore // CS0108
-namespace Dalmero
+namespace Ws
 {
 	/// <summary>
 	/// Row view over "MasterItemRecovery"; RecoveryValue only has meaning together with the two

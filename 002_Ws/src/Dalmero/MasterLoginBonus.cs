@@ -1,11 +1,9 @@
 using System;
 using System.Data;
 using System.Xml.Serialization;
-using FlatBuffers;
-using MasterData;
 #pragma warning disable
 #pragma warning restore // CS0108
-namespace Dalmero
+namespace Ws
 {
 	/// <summary>
 	/// Row view over "MasterLoginBonus"; start and end come from GetDateTime, which takes no

@@ -1,6 +1,6 @@
-using Dalmero.Net;
+using Ws.Net;
 
-namespace Dalmero
+namespace Ws
 {
     /// <summary>
     /// マッチ3Dに関するマネージャー
@@ -11,7 +11,7 @@ namespace Dalmero
         /// <summary>
         /// マッチ3Dコンポーネント
         /// </summary>
-        public match.MatchComponent MatchComponent
+        internal match.MatchComponent MatchComponent
         {
             get { return _MatchComponent; }
             private set { _MatchComponent = value; }

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using AssetBundles;
 
-namespace Dalmero
+namespace Ws
 {
 	public class TMBgManager : SingletonMonoBehaviour<TMBgManager>
 	{

@@ -16,7 +16,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 //ライブラリ系
-namespace Dalmero{
+namespace Ws{
 	/// <summary>
 	/// Stateless helpers apart from the advertising ID, which stays in a static field for the whole
 	/// run.

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Ws;
-using CSDEF;
+using static CSDEF;
 using DefineResource;
 using match.stage;
 using match.panel;

@@ -1,7 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using AssetBundles;
-using CSDEF;
+using static CSDEF;
 using DefineResource;
 using UnityEngine;
 using UnityEngine.UI;

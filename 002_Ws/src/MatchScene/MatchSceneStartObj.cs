@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using System.Collections;
 using USnd;
 using Ws;
-using CSDEF;
+using static CSDEF;
 using AssetBundles;
 
 namespace MatchScene

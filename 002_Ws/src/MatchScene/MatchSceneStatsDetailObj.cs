@@ -1,5 +1,5 @@
 using AssetBundles;
-using CSDEF;
+using static CSDEF;
 using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;

@@ -2,7 +2,7 @@ using System.Collections;
 using UnityEngine;
 using USnd;
 using Ws;
-using CSDEF;
+using static CSDEF;
 
 namespace MatchScene
 {

@@ -6,7 +6,7 @@ using match;
 using AssetBundles;
 using Ws;
 using USnd;
-using CSDEF;
+using static CSDEF;
 
 namespace MatchScene
 {

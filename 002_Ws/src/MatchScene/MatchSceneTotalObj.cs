@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using AssetBundles;
 using Ws;
 using USnd;
-using CSDEF;
+using static CSDEF;
 
 namespace MatchScene
 {

@@ -2,9 +2,9 @@ using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 using match.stage;
-using match.MatchCommon;
+using static match.MatchCommon;
 using match;
-using CSDEF.MATCH;
+using static CSDEF.MATCH;
 
 namespace MatchScene
 {

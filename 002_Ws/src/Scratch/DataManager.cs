@@ -1,4 +1,4 @@
-using CSDEF;
+using static CSDEF;
 using CSUserReward;
 using System.Collections.Generic;
 using System.Linq;

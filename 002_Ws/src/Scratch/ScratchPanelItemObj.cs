@@ -1,4 +1,4 @@
-using CSDEF;
+using static CSDEF;
 using Ws.TextureLoader;
 using UnityEngine;
 using UnityEngine.UI;

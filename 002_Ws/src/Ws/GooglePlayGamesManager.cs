@@ -6,14 +6,12 @@ namespace Ws
 	using System.Text;
 	using System.Diagnostics;
 	using UnityEngine.SocialPlatforms;
-	using UnityEngine.SocialPlatforms.GameCenter;
 	using UnityEngine.Events;
 	
 	using GooglePlayGames;
 	using GooglePlayGames.BasicApi;
 	using GooglePlayGames.BasicApi.SavedGame;
 	using UnityEngine;
-	using UnityEngine.SocialPlatforms.Impl;
 
 	public class GooglePlayGamesManager:MonoBehaviour
 	{

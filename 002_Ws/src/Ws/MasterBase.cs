@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using MasterData;
+using Debug = UnityEngine.Debug;
 
 namespace Ws
 {

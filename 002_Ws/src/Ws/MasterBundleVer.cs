@@ -1,5 +1,4 @@
 using UnityEngine;
-using Ws.Schema.Master;
 
 #pragma warning disable 1591
 namespace Ws

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 
-using Ws.Schema.Master;
 
 namespace Ws
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using MasterData;
 using UnityEngine;
 
 namespace Ws

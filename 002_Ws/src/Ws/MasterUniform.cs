@@ -1,5 +1,4 @@
 using System;
-using MasterData;
 using UnityEngine;
 
 namespace Ws

@@ -5,6 +5,7 @@ using UnityEngine.Events;
 using UnityEngine.UI;
 using Ws.WorkData;
 using Ws.WorkData.Common;
+using CampaignWork = Ws.WorkData.Common.CampaignWork;
 using Ws.WorkData.Mode.Card;
 using Ws.WorkData.Mode.Em;
 using Ws.WorkData.Mode.RoadToGlory;

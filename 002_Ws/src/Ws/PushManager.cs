@@ -7,6 +7,7 @@ using Ws.WorkData.Mode.Em;
 using Ws.WorkData.Mode.SpMatch;
 using Ws.WorkData;
 using Ws.WorkData.Common;
+using CampaignWork = Ws.WorkData.Common.CampaignWork;
 
 namespace Ws {
     /// <summary>

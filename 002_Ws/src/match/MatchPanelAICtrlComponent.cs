@@ -1,6 +1,5 @@
 using UnityEngine.UI;
 using UnityEngine;
-using DG.Tweening;
 
 namespace match
 {

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
 using match.data;
-using match.mdev;
 
 namespace match
 {

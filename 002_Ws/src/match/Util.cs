@@ -387,7 +387,7 @@ namespace match
 		/// </summary>
 		/// <param name="z">座標</param>
 		/// <returns>右サイドならtrue</returns>
-		public static bool IsRightSideArea(float z)
+		public static bool IsRightSideArea(this float z)
 		{
 			// The bounds are strict, so z exactly at ±SIDE_AREA_Z counts as the center area.
 			return z < -SIDE_AREA_Z;
@@ -406,7 +406,7 @@ namespace match
 		/// </summary>
 		/// <param name="z">座標</param>
 		/// <returns>左サイドならtrue</returns>
-		public static bool IsLeftSideArea(float z)
+		public static bool IsLeftSideArea(this float z)
 		{
 			return z > SIDE_AREA_Z;
 		}
@@ -415,7 +415,7 @@ namespace match
 		/// </summary>
 		/// <param name="z">座標</param>
 		/// <returns>センターエリアならtrue</returns>
-		public static bool IsCenterArea(float z)
+		public static bool IsCenterArea(this float z)
 		{
 			return -SIDE_AREA_Z <= z && z <=  SIDE_AREA_Z;
 		}
@@ -433,7 +433,7 @@ namespace match
 		/// </summary>
 		/// <param name="x">座標</param>
 		/// <returns>敵の陣地側の右コーナー付近ならtrue</returns>
-		public static bool IsAttackingThird(float x)
+		public static bool IsAttackingThird(this float x)
 		{
 			// Only x is tested, in home-side coordinates; convert with GetOffenseCoordinate first
 			// for the other side.

@@ -2,8 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using abt;
 using untouchable;
-using match.model;
-using match.simulate;
 using Gfx;
 namespace match_repeat_simulator
 {

@@ -1,9 +1,8 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using CSDEF.MATCH_SIM;
 using System.Linq;
-using CSDEF.CARD;
+using static CSDEF.CARD;
 using System;
 
 namespace match_repeater
@@ -351,7 +350,7 @@ namespace match_repeater
 				countryId = work.CountryId,
 
 				paramTeam = team_param,
-				paramTeamTotal = match_repeater.Ws.Util.Sum(team_param),
+				paramTeamTotal = Ws.Util.Sum(team_param),
 				formationId = work.FormationId,
 				tacticsId = 0,
 
@@ -468,7 +467,7 @@ namespace match_repeater
 					byte value = 0;
 					if (j != 0)
 					{
-						CSDEF.CARD.AI_PARAM_ID ai_param_id = Ws.MasterData.Card[(int)teamInfo.matchCardList[i].cardId].PlayStyleId;
+						uint ai_param_id = Ws.MasterData.Card[(int)teamInfo.matchCardList[i].cardId].PlayStyleId;
 						value = (byte)Ws.MasterData.CardAIParam[ai_param_id].GetExParams()[(CSDEF.CARD.EX_PARAM)j];
 
 					}

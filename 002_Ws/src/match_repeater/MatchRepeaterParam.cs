@@ -1,9 +1,9 @@
 using UnityEngine;
-using CSDEF.KNACK;
-using CSDEF.CARD;
+using static CSDEF.KNACK;
+using static CSDEF.CARD;
 using System.Collections.Generic;
-using match_repeater.Ws;
-using S2MatchInterface;
+using Ws;
+using static S2MatchInterface;
 
 namespace match_repeater
 {

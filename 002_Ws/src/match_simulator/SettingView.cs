@@ -5,6 +5,7 @@ namespace match_simulator
 	using UnityEngine.UI;
 	using System;
 	using Ws.Net;
+	using DebugWscs2 = Ws.Net.DebugWscs2;
 
 	public class SettingView : ViewBase
 	{

@@ -2,9 +2,9 @@ using UnityEngine;
 using match;
 using match.data;
 using model3d;
-using CSDEF.SPSKILL;
-using CSDEF.CARD;
-using CSDEF.MATCH3D;
+using static CSDEF.SPSKILL;
+using static CSDEF.CARD;
+using static CSDEF.MATCH3D;
 using Ws;
 using match.defines;
 

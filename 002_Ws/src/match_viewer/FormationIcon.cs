@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using CSDEF.CARD;
+using static CSDEF.CARD;
 
 namespace match_viewer
 {

@@ -1,10 +1,9 @@
 using Ws;
-using Ws.CommonSystem;
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
 using System.Collections.Generic;
-using CSDEF;
+using static CSDEF;
 using UnityEngine.EventSystems;
 
 namespace match_viewer

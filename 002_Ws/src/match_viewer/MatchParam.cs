@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.IO;
 using System.Xml.Serialization;
-using CSDEF;
+using static CSDEF;
 
 namespace match_viewer {
     /// <summary>

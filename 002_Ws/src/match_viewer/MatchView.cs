@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using match.stage;
-using CSDEF;
+using static CSDEF;
 
 namespace match_viewer
 {

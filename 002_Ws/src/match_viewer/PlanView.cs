@@ -1,5 +1,4 @@
 using Ws;
-using Ws.CommonSystem;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;

@@ -4,6 +4,8 @@ using System.Collections.Generic;
 using UnityEngine;
 using waitable_task;
 using mount_man;
+using Profile = match.Profile;
+using GameObjectEx = match.GameObjectEx;
 
 namespace model3d
 {

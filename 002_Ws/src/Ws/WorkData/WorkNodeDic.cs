@@ -47,6 +47,8 @@ namespace Ws.WorkData
             return this.Dic.Keys.ToList().ConvertAll(ulong.Parse);
         }        
 
+        public List<T> Values { get { return this.ToList(); } }
+
         public WorkNodeDic() { }
         public WorkNodeDic(WorkNode parent, string dicKey) : base(parent, dicKey) { }
 

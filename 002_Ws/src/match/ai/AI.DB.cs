@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using match.defines;
-using match.commands;
 
 namespace match.ai
 {

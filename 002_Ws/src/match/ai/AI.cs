@@ -3,7 +3,6 @@ using System.Diagnostics;
 using System.Threading;
 using UnityEngine;
 using match.defines;
-using match.commands;
 
 namespace match.ai
 {

@@ -1,4 +1,3 @@
-using CSV = CsvFile;
 
 namespace match.ai
 {

@@ -2,8 +2,7 @@ namespace match.panel
 {
     using System.Diagnostics;
     using UnityEngine;
-    using CSDEF = WsCs.Define.Common;
-    using CSEnum = WsCs.Enum;
+    using CSDEF = global::CSDEF;
 
     // クートイン（人物）パネル
 

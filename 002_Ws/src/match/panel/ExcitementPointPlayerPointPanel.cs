@@ -4,8 +4,7 @@ namespace match.panel
     using System.Diagnostics;
     using UnityEngine;
 
-    using CSDEF = WsCs.Define.Common;
-    using CSEnum = WsCs.Enum;
+    using CSDEF = global::CSDEF;
     using match.defines;
 
     /// <summary>

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using match.common;
 using match.stage;
 
 namespace match.panel

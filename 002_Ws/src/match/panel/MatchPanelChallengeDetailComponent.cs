@@ -1,5 +1,5 @@
-using CSDEF.PLAYER;
-using CSDEF.VS;
+using static CSDEF.PLAYER;
+using static CSDEF.VS;
 using match;
 using match.data;
 using match.defines;

@@ -1,4 +1,4 @@
-using CSDEF.VS;
+using static CSDEF.VS;
 using match;
 using match.data;
 using match.defines;
@@ -78,7 +78,7 @@ namespace match.panel
 			{
 				// When a rival player completes a challenge, the given side's detail fails, but
 				// only for a "faster win" challenge.
-				MatchChallengeData challengeData = MatchCommon.Common.Data.GetChallengeData(new CSDEF.ChallengeID
+				MatchChallengeData challengeData = MatchCommon.Common.Data.GetChallengeData(new ChallengeID
 				{
 					ID = (long)challengeId
 				});

@@ -1,5 +1,5 @@
-using CSDEF.PLAYER;
-using CSDEF.VS;
+using static CSDEF.PLAYER;
+using static CSDEF.VS;
 using match;
 using match.data;
 using match.defines;
@@ -30,7 +30,7 @@ namespace match.panel
 			public void SetUp(ChallengeID challengeId)
 			{
 				MatchData data = MatchCommon.Common.Data;
-				MatchChallengeData challengeData = data.GetChallengeData(new CSDEF.ChallengeID
+				MatchChallengeData challengeData = data.GetChallengeData(new ChallengeID
 				{
 					ID = 0L
 				});
@@ -127,7 +127,7 @@ namespace match.panel
 			{
 				this.SealStampRight[1].Clear();
 			}
-			MatchChallengeData challengeData = MatchCommon.Common.Data.GetChallengeData(new CSDEF.ChallengeID
+			MatchChallengeData challengeData = MatchCommon.Common.Data.GetChallengeData(new ChallengeID
 			{
 				ID = (long)challengeId
 			});

@@ -25,7 +25,7 @@ namespace match.panel
 		private bool _IsEnableClear = true;
 		private List<bool> _QueueActiveEffect = new List<bool>();
 
-		public void SetUp(CSDEF.ChallengeID ChallengeId)
+		public void SetUp(ChallengeID ChallengeId)
 		{
 			// The sprite icons stay fully transparent until the parent dialog first opens (see
 			// Update).

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-using match.common;
 
 namespace match.panel
 {

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 
-using MatchCommon;
+using static match.MatchCommon;
 
 namespace match.panel {
   [CreateAssetMenu(fileName = "new - PanelDB", menuName = "Wscs/Match/DB/パネルDB")]

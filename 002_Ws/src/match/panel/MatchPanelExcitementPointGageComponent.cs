@@ -3,7 +3,7 @@ namespace match.panel
     using System.Collections.Generic;
     using UnityEngine;
     using UnityEngine.UI;
-    using CSDEF = WsCs.Define.Common;
+    using CSDEF = global::CSDEF;
 
     class MatchPanelExcitementPointGageComponent : MatchPanelExcitementPointBarComponentBase
     {

@@ -1,5 +1,5 @@
 using UnityEngine;
-using MatchCommon;
+using static match.MatchCommon;
 
 namespace match.panel
 {

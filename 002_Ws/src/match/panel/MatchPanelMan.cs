@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Common = MatchCommon.Common;
+using static match.MatchCommon;
 using Stage = match.defines.Stage;
 
 namespace match.panel {

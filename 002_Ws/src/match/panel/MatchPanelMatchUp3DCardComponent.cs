@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using match.model3d;
+using model3d;
 using UnityEngine;
 using match.skill;
 

@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Common = MatchCommon.Common;
+using static match.MatchCommon;
 
 namespace match.panel {
 	/// <summary>

@@ -1,5 +1,5 @@
 using UnityEngine;
-using CSDEF;
+using static CSDEF;
 
 namespace match.panel
 {

@@ -1,5 +1,5 @@
 using UnityEngine;
-using Common = MatchCommon.Common;
+using static match.MatchCommon;
 
 namespace match.panel {
 	/// <summary>

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using match.cutscene;
 using match.data;
-using match.sense;
 using match.stats;
 using match.skill;
 

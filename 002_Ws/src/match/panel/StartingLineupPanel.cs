@@ -5,7 +5,6 @@ using match.playback;
 using match.data;
 using match.stats;
 using match.cutscene;
-using match.sense;
 
 namespace match.panel
 {

@@ -2,10 +2,10 @@ using System.Collections.Generic;
 using match.ball_physics;
 using SingleMatchLib.math;
 using UnityEngine;
-using match.gauge3d;
 using model3d;
 using match.replay;
 using match.sound;
+using static match.MatchCommon;
 
 namespace match.playback
 {
@@ -94,7 +94,7 @@ namespace match.playback
         /// </summary>
         public void SetGoalNetHitDirection(float time, bool scored)
         {
-            var handler = Ball.CreateUpdateTask(time, (args) =>
+            var handler = Ball.CreateUpdateTask(time, (BallAfterUpdateHandlerArgs args) =>
             {
                 var goalnet = Ball.GoalNet;
                 if (goalnet == null) return true;
@@ -308,7 +308,7 @@ namespace match.playback
         IEnumerator<object> createMoveTask(float time, float targetTime, Vector3 targetPos, BallOrbit orbit, BallMoveType moveType)
         {
             var ball = Ball;
-            return ball.CreateUpdateTask(time, args =>
+            return ball.CreateUpdateTask(time, (StartMoveBallHandlerArgs args) =>
             {
                 // Target height is raised to at least 0.11 so the ball is not aimed below the
                 // ground.
@@ -395,7 +395,7 @@ namespace match.playback
                 }
 
                 // 転がるときは速度を計算しやり直す
-                Vector3 velocity = orbit == BallOrbit.Rolling ?
+                Vector3 velocity = orbit == BallOrbit.Grounder ?
                         // 前方向のみ（発射角度0度）を考慮して計算ないと狙いが糞みたいになってしまう
                         (ball.CurrentPos.y > 0.5f) ?
                                 solver.CalcMovingVelocityOnTime(ball.CurrentPos, targetPos, deltaTime) :

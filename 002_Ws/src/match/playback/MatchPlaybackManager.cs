@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Reflection;
 using System.Text.RegularExpressions;
-using CSDEF;
+using static CSDEF;
 using model3d;
 using UnityEngine;
 using waitable_task;
@@ -19,10 +19,8 @@ using match.render;
 using match.skill;
 using match.sound;
 using match.stats;
-using match.sync;
 using texanim3d;
 using MatchTime = match.MatchTime;
-using match.judgeinfo;
 using EventType = match.replay.EventType;
 using SETPLAY = CSDEF.MATCH.SETPLAY;
 using EP_KIND = CSDEF.MATCH.EP_KIND;
@@ -1339,7 +1337,7 @@ namespace match.playback
             m_camera.Ctrl.UpdateDelta(0f, m_ball.Ctrl);
         }
 
-        public void AddTask(float time, int priority, Action task)
+        public void AddTask(float time, int priority, System.Action task)
         {
             m_scheduler.AddTask(time, priority, this, task);
         }
@@ -1527,7 +1525,7 @@ namespace match.playback
                                 continue;
                             }
 
-                            Match reMatch = re.Match(type.Name);
+                            System.Text.RegularExpressions.Match reMatch = re.Match(type.Name);
                             if (!reMatch.Success)
                             {
                                 continue;

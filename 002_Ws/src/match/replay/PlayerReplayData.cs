@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using anim3d = match.anim3d;
 
 namespace match.replay
 {

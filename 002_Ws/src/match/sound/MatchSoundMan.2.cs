@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Diagnostics;
 using match.defines;
-using match.entity;
 using UnityEngine;
 using Ws;
 

@@ -15,5 +15,15 @@ namespace match.sound
         public int Tendency;
         public bool AllowInterrupt;
         public bool AllowDrop;
+
+        /// <summary>
+        /// Tendency の値: どちらのチームの音声か.
+        /// </summary>
+        public static class Flag
+        {
+            public const int Nothing = 0;
+            public const int Home = 1;
+            public const int Away = 2;
+        }
     }
 }

@@ -29,6 +29,8 @@ namespace match.stage
 		{
 		}
 
+		public bool EnableBackKey { get; set; }
+
 		/// <summary>
 		/// Restores the hidden match objects, then yields forever until the owner ends the stage.
 		/// </summary>

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
-using Dalmero;
+using Ws;
 
 namespace match.stage
 {
@@ -10,15 +10,13 @@ namespace match.stage
 	using panel;
 	using playback;
 	using render;
-	using resource;
 	using skill;
 	using sound;
-	using sync;
 	using effect;
 	using waitable_task;
+	using Util = match.Util;
 	using UnityEngine;
-	using S2MatchInterface;
-	using event_man;
+	using static S2MatchInterface;
 
 	internal class MatchStageMan : BaseClass
 	{
@@ -870,11 +868,11 @@ namespace match.stage
 				return false;
 			}
 
-			title = Dalmero.TextResources.GetText(title);
+			title = Ws.TextResources.GetText(title);
 			var buf = new System.Text.StringBuilder();
 			foreach (var line in lines)
 			{
-				buf.AppendLine(Dalmero.TextResources.GetText(line));
+				buf.AppendLine(Ws.TextResources.GetText(line));
 			}
 			var message = buf.ToString();
 

@@ -1,11 +1,9 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Dalmero.Navigation;
 
 namespace match.stage
 {
 	using data;
-	using event_man;
 	using panel;
 
 	[CreateAssetMenu(fileName="new - MatchStagePenaltyShootoutConfig", menuName="Dralerix/Match/ステージの設定/PK戦")]
@@ -40,6 +38,8 @@ namespace match.stage
 		{
 		}
 
+		public bool EnableBackKey { get; set; }
+
 		public IEnumerator<object> Start(MatchStageDeltaTime time)
 		{
 			MatchPanelMan.FadeOut(0.05f);
@@ -64,7 +64,7 @@ namespace match.stage
 			}
 			
 			// HUD の追加
-			MatchCommon.Common.PlaybackManager.AddHUD(m_config.HUD);
+			MatchCommon.Common.PlaybackManager.AddHUD(m_config.HUD, null);
 			
 			// PKスタート通知
 			MatchEventMan.GetInstance().InvokePenaltyShootoutStarted();

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
-using Dalmero;
-namespace Dalmero.WorkData.Common{
+using Ws;
+namespace Ws.WorkData.Common{
 	/// <summary>
 	/// One campaign entry. Every property reads its key through WorkNode on each access.
 	/// </summary>

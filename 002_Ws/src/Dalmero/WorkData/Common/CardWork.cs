@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
-using Dalmero;
-namespace Dalmero.WorkData.Common{
+using Ws;
+namespace Ws.WorkData.Common{
 	/// <summary>
 	/// One user card. Each property reads its key through WorkNode on every access; nothing is
 	/// cached here.

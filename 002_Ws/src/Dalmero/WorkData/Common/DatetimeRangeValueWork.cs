@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
-using Dalmero;
-namespace Dalmero.WorkData.Common{
+using Ws;
+namespace Ws.WorkData.Common{
 	/// <summary>
 	/// One indexed start and end pair. ComparePeriod tests a time against it with both bounds
 	/// inclusive.

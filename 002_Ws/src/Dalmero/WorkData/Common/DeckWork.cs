@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
-using Dalmero;
-namespace Dalmero.WorkData.Common{
+using Ws;
+namespace Ws.WorkData.Common{
 	/// <summary>
 	/// One deck: category, formation, plans, eighteen card slots and the slot indices chosen for
 	/// captain and set pieces. DeckCat falls back to CAT.NONE.

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
-using Dalmero;
-namespace Dalmero.WorkData.Common{
+using Ws;
+namespace Ws.WorkData.Common{
 	/// <summary>
 	/// StrKey names a text resource and Str is literal text. Both fall back to null, so callers
 	/// must check both.

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
-using Dalmero;
-namespace Dalmero.WorkData.Common{
+using Ws;
+namespace Ws.WorkData.Common{
 	/// <summary>
 	/// One reward entry. RewardCat1 falls back to CATE.NONE; the numeric fields fall back to 0 and
 	/// IsMail to false.

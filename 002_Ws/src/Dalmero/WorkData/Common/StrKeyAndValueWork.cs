@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
-using Dalmero;
-namespace Dalmero.WorkData.Common{
+using Ws;
+namespace Ws.WorkData.Common{
 	[Serializable()]
 	public sealed class StrKeyAndValueWork : WorkNode {
 		//データインデックス

@@ -1,9 +1,9 @@
-using Dalmero.WorkData;
+using Ws.WorkData;
 
 using System;
 using System.Collections.Generic;
 
-namespace Dalmero.WorkData.Common
+namespace Ws.WorkData.Common
 {
 	/// <summary>
 	/// Uint値データ

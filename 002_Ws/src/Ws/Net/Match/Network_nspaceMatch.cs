@@ -1,5 +1,4 @@
 using Ws.Net;
-using Ws.Net.Common;
 
 namespace Ws.Net.Match
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Ws.Net;
-using Ws.Net.Common;
 using AssetBundles;
 
 namespace Ws.Net.Systems

@@ -30,6 +30,8 @@ namespace Ws.WorkData.Result
 
         private Ws.WorkData.Result.Billing.BillingWork _billing;
 
+        private Ws.WorkData.Result.Loader.LoaderWork _loader;
+
         public ResultWork()
         {
         }
@@ -66,5 +68,7 @@ namespace Ws.WorkData.Result
         public Ws.WorkData.Result.Match.MatchWork Match { get { return _match != null ? _match : _match = new Ws.WorkData.Result.Match.MatchWork(this, "Match"); } }
 
         public Ws.WorkData.Result.Billing.BillingWork Billing { get { return _billing != null ? _billing : _billing = new Ws.WorkData.Result.Billing.BillingWork(this, "Billing"); } }
+
+        public Ws.WorkData.Result.Loader.LoaderWork Loader { get { return _loader != null ? _loader : _loader = new Ws.WorkData.Result.Loader.LoaderWork(this, "Loader"); } }
     }
 }  //Result

@@ -1,4 +1,4 @@
-using CSDEF.MATCH;
+using static CSDEF.MATCH;
 
 namespace Ws.WorkData.User
 {

@@ -452,7 +452,7 @@ namespace match.playback.aiparser
 
             if (BallActionType == BallActionType.Pass)
             {
-                if (orbit == BallOrbit.GROUND)
+                if (orbit == BallOrbit.Grounder)
                 {
                     KickImpact = KickParameters.ImpactType.InSide;
                 }

@@ -3,10 +3,9 @@ using match;
 using match.defines;
 using match.playback;
 using match.playback.behavior;
-using match.playback.database;
-using MatchCommon;
-using CSDEF.MATCH;
-using S2MatchAIQueue;
+using static match.MatchCommon;
+using static CSDEF.MATCH;
+using static S2MatchAIQueue;
 
 #region BallAIMessage
 

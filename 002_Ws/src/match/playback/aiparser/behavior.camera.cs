@@ -3,8 +3,7 @@ using match;
 using match.defines;
 using match.playback;
 using match.playback.behavior;
-using match.playback.database;
-using S2MatchAIQueue;
+using static S2MatchAIQueue;
 
 //*****************************
 //*    カメラAIメッセージ

@@ -3,7 +3,6 @@ using match;
 using match.defines;
 using match.playback;
 using match.playback.behavior;
-using match.playback.database;
 
 //*****************************
 //*    マッチAIメッセージ

@@ -4,10 +4,8 @@ using match;
 using match.defines;
 using match.playback;
 using match.playback.behavior;
-using match.playback.database;
-using MatchParam = match.playback.behavior.MatchPlayerParameter;
-using MatchCommon;
-using S2MatchAIQueue;
+using static match.MatchCommon;
+using static S2MatchAIQueue;
 
 //**************************************
 //*    プレイヤーAIメッセージの発行に関する処理

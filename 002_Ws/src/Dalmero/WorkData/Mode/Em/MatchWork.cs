@@ -1,10 +1,10 @@
-using Dalmero.WorkData;
-using Dalmero.WorkData.Common;
+using Ws.WorkData;
+using Ws.WorkData.Common;
 
 using System;
 using System.Collections.Generic;
 
-namespace Dalmero.WorkData.Mode.Em
+namespace Ws.WorkData.Mode.Em
 {
 	/// <summary>
 	/// 対戦情報データ
@@ -19,7 +19,7 @@ namespace Dalmero.WorkData.Mode.Em
 		private WorkNodeDic<Role4EntryRateWork> _role4entryrates;
 	
 		/// <summary> キャンペーン情報 </summary>
-		private WorkNodeDic<Dalmero.WorkData.Common.CampaignWork> _campaigns;
+		private WorkNodeDic<Ws.WorkData.Common.CampaignWork> _campaigns;
 	
 		/// <summary> キャンペーン情報 </summary>
 		private CampaignWork _campaign;
@@ -57,7 +57,7 @@ namespace Dalmero.WorkData.Mode.Em
 		/// <summary> ロール4エントリ変換率 </summary>
 		public  WorkNodeDic<Role4EntryRateWork> Role4EntryRates { get { return _role4entryrates != null ? _role4entryrates : _role4entryrates = new WorkNodeDic<Role4EntryRateWork>( this, "Role4EntryRates" ); } }
 		/// <summary> キャンペーン情報 </summary>
-		public  WorkNodeDic<Dalmero.WorkData.Common.CampaignWork> Campaigns { get { return _campaigns != null ? _campaigns : _campaigns = new WorkNodeDic<Dalmero.WorkData.Common.CampaignWork>( this, "Campaigns" ); } }
+		public  WorkNodeDic<Ws.WorkData.Common.CampaignWork> Campaigns { get { return _campaigns != null ? _campaigns : _campaigns = new WorkNodeDic<Ws.WorkData.Common.CampaignWork>( this, "Campaigns" ); } }
 		/// <summary> キャンペーン情報 </summary>
 		public  CampaignWork Campaign { get { return _campaign != null ? _campaign : _campaign = new CampaignWork( this, "Campaign" ); } }
 		/// <summary> 開催期間開始日時 </summary>

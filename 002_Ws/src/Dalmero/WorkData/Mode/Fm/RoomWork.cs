@@ -1,9 +1,9 @@
-using Dalmero.WorkData;
+using Ws.WorkData;
 
 using System;
 using System.Collections.Generic;
 
-namespace Dalmero.WorkData.Mode.Fm
+namespace Ws.WorkData.Mode.Fm
 {
 	/// <summary>
 	/// ルーム情報データ

@@ -1,10 +1,10 @@
-using Dalmero.WorkData;
-using Dalmero.WorkData.Common;
+using Ws.WorkData;
+using Ws.WorkData.Common;
 
 using System;
 using System.Collections.Generic;
 
-namespace Dalmero.WorkData.Mode.Gachas
+namespace Ws.WorkData.Mode.Gachas
 {
 	/// <summary>
 	/// ピックアップカードデータ

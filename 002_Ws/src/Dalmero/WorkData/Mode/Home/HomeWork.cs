@@ -1,13 +1,13 @@
-using Dalmero.WorkData;
-using Dalmero.WorkData.Mode.Home.Banner;
-using Dalmero.WorkData.Mode.Home.HomeSchedule;
-using Dalmero.WorkData.Mode.Home.Announcement;
-using Dalmero.WorkData.Mode.Home.Infomation;
+using Ws.WorkData;
+using Ws.WorkData.Mode.Home.Banner;
+using Ws.WorkData.Mode.Home.HomeSchedule;
+using Ws.WorkData.Mode.Home.Announcement;
+using Ws.WorkData.Mode.Home.Infomation;
 
 using System;
 using System.Collections.Generic;
 
-namespace Dalmero.WorkData.Mode.Home
+namespace Ws.WorkData.Mode.Home
 {
 	/// <summary>
 	/// ホーム画面に関わるデータ

@@ -2,7 +2,6 @@
  * @{
  */
 using Ws.Net;
-using Ws.Net.Common;
 
 namespace Ws.Net.DebugWscs2.User
 {

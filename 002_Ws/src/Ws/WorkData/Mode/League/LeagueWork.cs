@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using CSDEF.LEAGUE;
+using static CSDEF.LEAGUE;
 using System;
 
 namespace Ws.WorkData.Mode.League {

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using Ws.WorkData.Common;
-using CSDEF;
+using static CSDEF;
 using System;
 
 namespace Ws.WorkData.Mode.RoadToGlory {

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using CSDEF.SP_LEAGUE;
+using static CSDEF.SP_LEAGUE;
 using System;
 
 namespace Ws.WorkData.Mode.SpLeague {

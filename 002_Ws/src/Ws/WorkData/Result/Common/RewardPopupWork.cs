@@ -22,6 +22,12 @@ namespace Ws.WorkData.Result.Common
 		}
 
 //--- プロパティ ---//
+		public CSDEF.RESULT_LOADER.REWARDPOPUPID Id {
+			get {
+				return GetEnum<CSDEF.RESULT_LOADER.REWARDPOPUPID>("Id");
+			}
+		}
+
 		public uint Index {
 			get {
 				// Reads 0 when the key is missing.

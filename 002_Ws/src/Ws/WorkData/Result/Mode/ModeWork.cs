@@ -13,7 +13,7 @@ using Ws.WorkData.Result.Mode.SpMatch;
 using Ws.WorkData.Result.Mode.Store;
 using Ws.WorkData.Result.Mode.Tm;
 using Ws.WorkData.Result.Mode.Vs;
-using CSDEF;
+using static CSDEF;
 
 namespace Ws.WorkData.Result.Mode
 {

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using CSDEF;
+using static CSDEF;
 
 namespace Ws.WorkData.Result.Mode
 {

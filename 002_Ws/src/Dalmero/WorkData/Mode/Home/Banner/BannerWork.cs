@@ -1,9 +1,9 @@
-using Dalmero.WorkData;
+using Ws.WorkData;
 
 using System;
 using System.Collections.Generic;
 
-namespace Dalmero.WorkData.Mode.Home.Banner
+namespace Ws.WorkData.Mode.Home.Banner
 {
 	/// <summary>
 	/// バナーデータ
@@ -39,5 +39,9 @@ namespace Dalmero.WorkData.Mode.Home.Banner
 		public  DateTime StartDt { get { return GetDateTime( "StartDt" ); } }
 		/// <summary> バナー終了日時 </summary>
 		public  DateTime EndDt { get { return GetDateTime( "EndDt" ); } }
+		/// <summary> 表示位置 </summary>
+		public  CSDEF.HOME_BANNER.DISP_POS DispPos { get { return GetEnum< CSDEF.HOME_BANNER.DISP_POS >( "DispPos", CSDEF.HOME_BANNER.DISP_POS.NONE ); } }
+		/// <summary> タップで開くページ </summary>
+		public  string Url { get { return GetStr( "Url" ); } }
 	}
 }

@@ -1,9 +1,9 @@
-using Dalmero.WorkData;
+using Ws.WorkData;
 
 using System;
 using System.Collections.Generic;
 
-namespace Dalmero.WorkData.Mode.Home.HomeSchedule
+namespace Ws.WorkData.Mode.Home.HomeSchedule
 {
 	/// <summary>
 	/// ホーム背景データ

@@ -1,9 +1,9 @@
-using Dalmero.WorkData;
+using Ws.WorkData;
 
 using System;
 using System.Collections.Generic;
 
-namespace Dalmero.WorkData.Mode.Home.Infomation
+namespace Ws.WorkData.Mode.Home.Infomation
 {
 	/// <summary>
 	/// インフォメーションデータ

@@ -1,9 +1,9 @@
-using Dalmero.WorkData;
+using Ws.WorkData;
 
 using System;
 using System.Collections.Generic;
 
-namespace Dalmero.WorkData.Mode.League.League
+namespace Ws.WorkData.Mode.League.League
 {
 	/// <summary>
 	/// 前回リーグ結果データ

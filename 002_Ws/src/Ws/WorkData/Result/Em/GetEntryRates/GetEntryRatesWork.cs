@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using CSDEF.CARD;
+using static CSDEF.CARD;
 
 namespace Ws.WorkData.Result.Em.GetEntryRates
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Ws.WorkData.Result.Common;
-using CSDEF = CsDef.CsDef;
 
 namespace Ws.WorkData.Result.EndMatch.Rtg
 {

@@ -110,6 +110,10 @@ namespace Ws.WorkData.Result.Mode.Vs.EndMatch
 
         public uint ConsumeBp { get { return GetUint("ConsumeBp", 0U); } }
 
+        public bool AddVsStadiumLvFlag { get { return GetBool("AddVsStadiumLvFlag", false); } }
+
+        public bool AddVsStadiumRankFlag { get { return GetBool("AddVsStadiumRankFlag", false); } }
+
         /// <summary>
         /// Keyed collection of string-key/value entries, cached after first access.
         /// </summary>
@@ -204,6 +208,8 @@ namespace Ws.WorkData.Result.Mode.Vs
         public Ws.WorkData.Result.Common.ExpRewardWork ExpReward { get { return _expreward != null ? _expreward : _expreward = new Ws.WorkData.Result.Common.ExpRewardWork(this, "ExpReward"); } }
 
         public Ws.WorkData.Result.Common.StoreCoinRewardWork StoreCoinReward { get { return _storecoinreward != null ? _storecoinreward : _storecoinreward = new Ws.WorkData.Result.Common.StoreCoinRewardWork(this, "StoreCoinReward"); } }
+
+        public uint MaterialNum { get { return GetUint("MaterialNum", 0U); } }
 
         /// <summary>
         /// ApResult and BonusChallenge come from the Vs.EndMatch namespace and share this node's

@@ -1,4 +1,4 @@
-using CSDEF;
+using static CSDEF;
 
 namespace Ws.WorkData.Result.User.GetUserStats
 {

@@ -1,4 +1,4 @@
-using CSDEF.MIGRATION;
+using static CSDEF.MIGRATION;
 
 namespace Ws.WorkData.Result.User.MigrationSettingResult
 {

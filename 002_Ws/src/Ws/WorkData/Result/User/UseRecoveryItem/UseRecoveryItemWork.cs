@@ -1,4 +1,4 @@
-using CSDEF.ITEM;
+using static CSDEF.ITEM;
 
 namespace Ws.WorkData.Result.User.UseRecoveryItem
 {

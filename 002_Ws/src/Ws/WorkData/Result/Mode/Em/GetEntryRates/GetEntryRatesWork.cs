@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Ws.WorkData.Common;
-using CSDEF = CsDef.CsDef;
 
 
 namespace Ws.WorkData.Result.Mode.Em.GetEntryRates

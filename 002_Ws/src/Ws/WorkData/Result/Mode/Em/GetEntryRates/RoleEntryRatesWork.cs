@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using CSDEF = CsDef.CsDef;
 
 
 namespace Ws.WorkData.Result.Mode.Em.GetEntryRates

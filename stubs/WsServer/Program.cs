@@ -1,0 +1,46 @@
+// Stand-in for the game server: a plain HTTP server on 127.0.0.1 that answers the commands the client sends.
+// Usage: WsServer.exe <port>
+// Each POST carries the game's RequestData as JSON ({"command_name", "ssid", "params", ...}); the answer is the
+// envelope that the web-API library reads: commandName, resultCode, errorCode, errorMessage, gameState{}, result{}.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Text;
+
+namespace WsServer
+{
+	public static class Program
+	{
+		public static int Main(string[] args)
+		{
+			int port;
+			if (args.Length < 1 || !int.TryParse(args[0], out port))
+			{
+				Console.Error.WriteLine("usage: WsServer.exe <port>");
+				return 2;
+			}
+			Server server = new Server(Master.Load(Master.FindAssets()));
+			HttpListener listener = new HttpListener();
+			listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+			listener.Start();
+			Console.WriteLine("WsServer listening on http://127.0.0.1:" + port + "/");
+			while (true)
+			{
+				HttpListenerContext context = listener.GetContext();
+				string body;
+				using (StreamReader reader = new StreamReader(context.Request.InputStream, Encoding.UTF8))
+				{
+					body = reader.ReadToEnd();
+				}
+				string baseUrl = "http://127.0.0.1:" + port + context.Request.Url.AbsolutePath;
+				Dictionary<string, object> answer = server.Handle(body, baseUrl);
+				byte[] bytes = Encoding.UTF8.GetBytes(MiniJSON.Json.Serialize(answer));
+				context.Response.ContentType = "application/json; charset=utf-8";
+				context.Response.ContentLength64 = bytes.Length;
+				context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+				context.Response.Close();
+			}
+		}
+	}
+}
