@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 /// Show enums as a dropdown for multiple values
 /// </summary>
-[AttributeUsage(AttributeTargets.Field | AttributeTargets.Property, Inherited = true)]
+[AttributeUsage(AttributeTargets.Field | AttributeTargets.Property | AttributeTargets.Enum, Inherited = true)]
 public sealed class EnumFlagsAttribute : PropertyAttribute
 {
 }

@@ -5,6 +5,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using UnityObject = UnityEngine.Object;
 
 public class FormationDataManager
 {

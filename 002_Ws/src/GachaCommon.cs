@@ -4,6 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Ws;
+using Debug = UnityEngine.Debug;
 
 public static class GachaCommon
 {

@@ -9,6 +9,7 @@ using Ws.WorkData;
 using Ws.WorkData.Mode.Em;
 using Ws.WorkData.Result.Mode.Em.Room;
 using Ws.WorkData.Result.Mode.Em.Room.Polling;
+using Debug = UnityEngine.Debug;
 
 public class TBnxLobbyBaseObj : UnityEngine.MonoBehaviour,
     TBnxLobbyCardSelect.ICardChange

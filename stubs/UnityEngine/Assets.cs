@@ -137,7 +137,7 @@ namespace UnityEngine
 			List<Object> found = new List<Object>();
 			foreach (GameObject go in EngineLoop.LiveObjects())
 			{
-				found.AddRange(go.GetComponents(typeof(Component)).Prepend<Object>(go).Where(type.IsInstanceOfType));
+				found.AddRange(go.m_components.Prepend<Object>(go).Where(type.IsInstanceOfType));
 			}
 			found.AddRange(s_cache.Values.Where(o => o && type.IsInstanceOfType(o)));
 			Array result = Array.CreateInstance(type, found.Count);

@@ -73,11 +73,8 @@ namespace UnityEngine
 			Time.Advance();
 			foreach (AsyncOperation op in s_operations.ToArray())
 			{
-				if (op.allowSceneActivation)
-				{
-					s_operations.Remove(op);
-					op.Complete();
-				}
+				s_operations.Remove(op);
+				op.Complete();
 			}
 			foreach (MonoBehaviour mb in s_behaviours.ToArray())
 			{
@@ -133,7 +130,8 @@ namespace UnityEngine
 				for (Type t = type; found == null && t != null && t != typeof(MonoBehaviour) && t != typeof(ScriptableObject); t = t.BaseType)
 				{
 					MethodInfo[] candidates = t.GetMethods(AllInstance | BindingFlags.DeclaredOnly).Where(m => m.Name == name && m.GetParameters().Length <= 1 && !m.IsGenericMethodDefinition).ToArray();
-					found = candidates.FirstOrDefault(m => m.GetParameters().Length == (withArgument ? 1 : 0)) ?? candidates.FirstOrDefault();
+					// 値を渡すときは引数 1 つのものを優先し、渡さないときは引数の無いものだけ
+					found = candidates.FirstOrDefault(m => m.GetParameters().Length == (withArgument ? 1 : 0)) ?? (withArgument ? candidates.FirstOrDefault() : null);
 				}
 				byName[key] = found;
 			}

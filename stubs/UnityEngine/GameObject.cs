@@ -111,20 +111,7 @@ namespace UnityEngine
 		public T[] GetComponents<T>()
 		{
 			List<T> list = new List<T>();
-			GetComponents(list);
-			return list.ToArray();
-		}
-
-		public void GetComponents<T>(List<T> results)
-		{
-			results.Clear();
-			Collect(this, typeof(T), results);
-		}
-
-		public Component[] GetComponents(Type type)
-		{
-			List<Component> list = new List<Component>();
-			Collect(this, type, list);
+			Collect(this, typeof(T), list);
 			return list.ToArray();
 		}
 
@@ -147,15 +134,6 @@ namespace UnityEngine
 			return all.Length > 0 ? all[0] : default(T);
 		}
 
-		public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
-
-		public Component GetComponentInChildren(Type type, bool includeInactive)
-		{
-			List<Component> list = new List<Component>();
-			CollectInChildren(this, type, includeInactive, list);
-			return list.Count > 0 ? list[0] : null;
-		}
-
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 
 		public T[] GetComponentsInChildren<T>(bool includeInactive)
@@ -163,12 +141,6 @@ namespace UnityEngine
 			List<T> list = new List<T>();
 			CollectInChildren(this, typeof(T), includeInactive, list);
 			return list.ToArray();
-		}
-
-		public void GetComponentsInChildren<T>(bool includeInactive, List<T> result)
-		{
-			result.Clear();
-			CollectInChildren(this, typeof(T), includeInactive, result);
 		}
 
 		// 深さ優先 (自分、子の順)
@@ -255,8 +227,6 @@ namespace UnityEngine
 			GameObject[] found = FindGameObjectsWithTag(tag);
 			return found.Length > 0 ? found[0] : null;
 		}
-
-		public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
 
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{

@@ -26,9 +26,6 @@ namespace UnityEngine
 		public void StopCoroutine(Coroutine routine) { EngineLoop.StopCoroutines(this, c => c == routine); }
 		public void StopCoroutine(IEnumerator routine) { EngineLoop.StopCoroutines(this, c => c.m_root == routine); }
 		public void StopCoroutine(string methodName) { EngineLoop.StopCoroutines(this, c => c.m_methodName == methodName); }
-		public void StopAllCoroutines() { EngineLoop.StopCoroutines(this, c => true); }
-
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class YieldInstruction
@@ -103,11 +100,6 @@ namespace UnityEngine
 		private bool m_isDone;
 
 		public bool isDone { get { return m_isDone; } }
-		public float progress { get { return m_isDone ? 1f : 0f; } }
-		public bool allowSceneActivation { get; set; } = true;
-		public int priority { get; set; }
-
-		public event Action<AsyncOperation> completed;
 
 		internal void Complete()
 		{
@@ -120,10 +112,6 @@ namespace UnityEngine
 				m_finish();
 			}
 			m_isDone = true;
-			if (completed != null)
-			{
-				completed(this);
-			}
 		}
 	}
 }

@@ -31,9 +31,6 @@ namespace UnityEngine.SceneManagement
 
 		public string name { get { return m_data == null ? null : m_data.name; } }
 		public bool isLoaded { get { return m_data != null && m_data.isLoaded; } }
-		public int handle { get { return m_data == null ? 0 : m_data.handle; } }
-		public int buildIndex { get { return -1; } }
-		public bool IsValid() { return m_data != null; }
 
 		public GameObject[] GetRootGameObjects()
 		{
@@ -48,12 +45,10 @@ namespace UnityEngine.SceneManagement
 			return roots.ToArray();
 		}
 
-		public int rootCount { get { return GetRootGameObjects().Length; } }
-
 		public static bool operator ==(Scene a, Scene b) { return a.m_data == b.m_data; }
 		public static bool operator !=(Scene a, Scene b) { return a.m_data != b.m_data; }
 		public override bool Equals(object other) { return other is Scene && this == (Scene)other; }
-		public override int GetHashCode() { return handle; }
+		public override int GetHashCode() { return m_data == null ? 0 : m_data.handle; }
 	}
 
 	public static class SceneManager
@@ -71,34 +66,10 @@ namespace UnityEngine.SceneManagement
 
 		public static Scene GetActiveScene() { return new Scene(s_active); }
 
-		public static bool SetActiveScene(Scene scene)
-		{
-			if (!scene.isLoaded)
-			{
-				return false;
-			}
-			s_active = scene.Data;
-			return true;
-		}
-
 		public static Scene GetSceneAt(int index) { return new Scene(s_loaded[index]); }
-
-		public static Scene GetSceneByName(string name)
-		{
-			foreach (SceneData s in s_loaded)
-			{
-				if (s.name == name)
-				{
-					return new Scene(s);
-				}
-			}
-			return new Scene(null);
-		}
 
 		// Unity と同じく、読み込みは次のフレームの始めに行う
 		public static void LoadScene(string sceneName) { LoadSceneAsync(sceneName, LoadSceneMode.Single); }
-		public static void LoadScene(string sceneName, LoadSceneMode mode) { LoadSceneAsync(sceneName, mode); }
-		public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
 
 		public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
 		{
@@ -107,8 +78,6 @@ namespace UnityEngine.SceneManagement
 			EngineLoop.Schedule(op);
 			return op;
 		}
-
-		public static AsyncOperation UnloadSceneAsync(string sceneName) { return UnloadSceneAsync(GetSceneByName(sceneName)); }
 
 		public static AsyncOperation UnloadSceneAsync(Scene scene)
 		{

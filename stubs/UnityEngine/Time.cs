@@ -3,7 +3,7 @@ namespace UnityEngine
 {
 	public static class Time
 	{
-		public const float FrameStep = 1f / 30f;
+		internal const float FrameStep = 1f / 30f;
 
 		private static float s_timeScale = 1f;
 

@@ -1,11 +1,12 @@
 // Stand-in for the game server: a plain HTTP server on 127.0.0.1 that answers the commands the client sends.
-// Usage: WsServer.exe <port>
+// Usage: WsServer.exe <port>   (port 0: a free port; the first line of output names the URL)
 // Each POST carries the game's RequestData as JSON ({"command_name", "ssid", "params", ...}); the answer is the
 // envelope that the web-API library reads: commandName, resultCode, errorCode, errorMessage, gameState{}, result{}.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
+using System.Net.Sockets;
 using System.Text;
 
 namespace WsServer
@@ -19,6 +20,13 @@ namespace WsServer
 			{
 				Console.Error.WriteLine("usage: WsServer.exe <port>");
 				return 2;
+			}
+			if (port == 0)
+			{
+				TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+				probe.Start();
+				port = ((IPEndPoint)probe.LocalEndpoint).Port;
+				probe.Stop();
 			}
 			Server server = new Server(Master.Load(Master.FindAssets()));
 			HttpListener listener = new HttpListener();

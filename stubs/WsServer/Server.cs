@@ -139,6 +139,13 @@ namespace WsServer
 				errorCode = e.ErrorCode;
 				answer = new Answer();
 			}
+			catch (Exception e)
+			{
+				Console.WriteLine(e);
+				resultCode = 500;
+				errorCode = "INTERNAL_ERROR";
+				answer = new Answer();
+			}
 			Console.WriteLine("{0} -> {1} {2}", request.Command, resultCode, errorCode);
 
 			Dictionary<string, object> envelope = new Dictionary<string, object>();

@@ -9,7 +9,6 @@ using UnityEngine;
 using System.Xml.Serialization;
 using System.Globalization;
 
-using ds.message.manager;
 
 using UnityEngine.SceneManagement;
 using UnityEngine.EventSystems;
