@@ -3,7 +3,6 @@ using USnd;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using Zero;
 
 /// <summary>
 /// Holds the popup references that the controller reads to route the back key.

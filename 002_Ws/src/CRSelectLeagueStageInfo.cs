@@ -4,7 +4,6 @@ using AssetBundles;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using Zero;
 
 /// <summary>
 /// Reference holder for one stage entry; it has no behaviour, so the filling code sets every field.

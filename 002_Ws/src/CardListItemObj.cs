@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using static Constants;
-using UISelecters;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

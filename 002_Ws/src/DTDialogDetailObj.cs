@@ -2,9 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Ws;
-using USecurity;
 using static CSDEF;
-using UDebug;
 using UnityEngine.UI;
 
 /// <summary>

@@ -3,15 +3,10 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using System.Collections;
 using LocalCardData;
-using CardParameter;
 using System;
-using Prebs;
-using Prebs.PartController;
 using Ws;
 using static CSDEF.CARD;
-using UCtr;
 using USnd;
-using CoroutineExtension;
 
 /// <summary>
 /// Scroll view for the paged reserve list that also starts a card drag when the gesture points

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using System.Collections;
 using canvas = Ws.CanvasManager;
-using Prebs;
 
 /// <summary>
 /// Drop target for a team role slot; a dropped role card is written to the temporary role list.

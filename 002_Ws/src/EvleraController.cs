@@ -4,9 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Ws;
-using live;
-using live.ui;
-using LLGallery;
 
 
 // アニメーションの機構としてはLWFそのものがいいのかも

@@ -1,6 +1,5 @@
 using System;
 
-using Extensions;
 
 using Ws;
 

@@ -6,7 +6,7 @@ using Ws.ISceneInfo;
 /// <summary>
 /// フリー対戦コントローラ
 /// </summary>
-[RequireComponentAttribute(typeof(TransitionLeader))]
+[RequireComponent(typeof(TransitionLeader))]
 public class FBMatchBeforeController : MonoBehaviour, BackKey
 {
 	private		FBMatchBeforeHostBaseObj	_FBMatchBeforeHost;

@@ -6,8 +6,6 @@ using UnityEngine.UI;
 using USnd;
 using Ws;
 using static CSDEF;
-using WsSDK;
-using USkin;
 using Ws.WorkData;
 
 public class FBMatchBeforeGuestBaseObj : FBMatchBeforeBaseObj

@@ -4,7 +4,6 @@ using static CSDEF;
 using Ws;
 using System.Collections;
 using System.Collections.Generic;
-using WsInfoDef;
 
 /// <summary>
 /// 友達対戦入室画面

@@ -1,7 +1,6 @@
 using System.Collections;
 using Ws;
 using UnityEngine;
-using USecurity;
 using System.Collections.Generic;
 
 /// <summary>

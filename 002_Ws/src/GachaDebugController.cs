@@ -1,9 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Ws;
-using live;
-using live.ui;
-using LLGallery;
 
 
 /// <summary>

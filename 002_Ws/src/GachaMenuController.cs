@@ -8,7 +8,6 @@ using Ws;
 using Ws.Net;
 using Ws.Net.Mode.Gacha;
 using Ws.WorkData.Mode.Gachas;
-using WsWeb;
 
 [RequireComponent(typeof(TransitionLeader))]
 public class GachaMenuController : MonoBehaviour, ISceneInfo.BackKey, IBackKeyMessage

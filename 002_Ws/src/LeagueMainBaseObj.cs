@@ -6,7 +6,6 @@ using Ws;
 using Ws.WorkData;
 using System.Runtime.CompilerServices;
 using System;
-using TsCommon;
 using static CSDEF;
 
 public class LeagueMainBaseObj : MonoBehaviour

@@ -3,7 +3,6 @@ using UnityEngine;
 using Ws;
 using System;
 using UnityEngine.UI;
-using WsWeb;
 
 /// <summary>
 /// マッチ選択メニュー情報

@@ -4,7 +4,6 @@ using System.IO;
 using System.Runtime.InteropServices;
 using System.Collections;
 using System.Collections.Generic;
-using Master;
 using Ws;
 using Ws.Net;
 using UnityEngine.UI;

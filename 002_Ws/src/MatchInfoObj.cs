@@ -1,4 +1,3 @@
-using AdoptCode;
 using AssetBundles;
 using static CSDEF;
 using System;

@@ -4,7 +4,6 @@ using match;
 using match.stage;
 using UnityEngine;
 using Ws;
-using CommandTypesFromSE;
 
 class MatchPlayController : MonoBehaviour {
        private List<GameObject> m_disabledObjs = null;

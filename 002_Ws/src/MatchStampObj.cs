@@ -1,4 +1,3 @@
-using AdoptCode;
 using static CSDEF;
 using System;
 using System.Collections;

@@ -1,4 +1,3 @@
-using AdoptCode;
 using static CSDEF;
 using System.Collections;
 using System.Collections.Generic;

@@ -11,8 +11,6 @@ using Ws.WorkData.Mode.SpMatch;
 using Ws.WorkData.Mode.Tm;
 using Ws.WorkData.Common;
 using CampaignWork = Ws.WorkData.Common.CampaignWork;
-using Me;
-using Shand.Reflection;
 
 public class OptionPushDataManager : MonoBehaviour {
 	private const int GP_RECOVERY_INTERVAL_SEC = 300; // GP回復間隔（秒）

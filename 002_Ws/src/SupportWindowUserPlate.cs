@@ -7,7 +7,6 @@ using UnityEngine.UI;
 using Ws;
 using Ws.Net;
 using Ws.Net.User;
-using ColaboUI;
 using Ws.TextureLoader;
 
 /// <summary>

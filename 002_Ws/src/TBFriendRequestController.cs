@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using ColaboUI;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using Ws;

@@ -4,7 +4,6 @@ using Ws;
 using static Ws.TextInfo;
 using Ws.WorkData;
 using AssetBundles;
-using WsUtil;
 using static CSDEF;
 using UnityEngine.UI;
 

@@ -2,10 +2,8 @@ using UnityEngine;
 using Ws;
 using AssetBundles;
 using System.Collections;
-using WebAPIRequest;
 using static CSDEF;
 using System.Collections.Generic;
-using WsUtil;
 
 
 

@@ -5,7 +5,6 @@ using UnityEngine.UI;
 using Ws;
 using static Ws.TextInfo;
 using AssetBundles;
-using WsUtil;
 using Ws.WorkData;
 
 /// <summary>

@@ -5,7 +5,6 @@ using System.Collections;
 using Ws;
 using AssetBundles;
 using System.Collections.Generic;
-using WsUtil;
 using Ws.WorkData;
 
 /// <summary>

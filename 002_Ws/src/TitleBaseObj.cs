@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using USecurity;
-using flash;
 using Ws.WorkData;
 using match;
 using Ws.Net;

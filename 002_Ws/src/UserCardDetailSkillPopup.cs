@@ -1,8 +1,6 @@
 using System;
 using Ws.WorkData.Common;
 using Ws.TextureLoader;
-using Helper;
-using StageSelectUi.View;
 using UnityEngine;
 using UnityEngine.UI;
 

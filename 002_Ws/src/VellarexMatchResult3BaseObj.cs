@@ -3,8 +3,6 @@ using System.Collections;
 using Ws;
 using MatchScene;
 using System;
-using CardManage;
-using MatchUtils;
 using Ws.WorkData.Common;
 using static Ws.WorkData.Work;
 

@@ -8,9 +8,7 @@ using UnityEngine.Serialization;
 using Ws.Net;
 using Scratch;
 using AssetBundles;
-using Scene;
 using Net = Ws.Net;
-using Scene.Common.Routine;
 
 /// <summary>
 /// Scratch lottery preview. Loads debug results, the background and the scratch base prefab, then

@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.Serialization;
 using Ws;
 using Net = Ws.Net;
-using Partys;
 
 /// <summary>
 /// SNSチェック

@@ -58,3 +58,9 @@ namespace UnityEngine
 		}
 	}
 }
+
+namespace UnityEngine.Assertions
+{
+	// Unity's assertion helpers; the project imports the namespace but calls none of them.
+	public static class Assert { }
+}

@@ -162,9 +162,14 @@ namespace UnityEngine
 			}
 		}
 
+		// 非アクティブなオブジェクトには送られない
 		internal static bool Send(GameObject go, string name, object argument)
 		{
 			bool found = false;
+			if (!go.activeInHierarchy)
+			{
+				return false;
+			}
 			foreach (Component c in go.m_components.ToArray())
 			{
 				MonoBehaviour mb = c as MonoBehaviour;

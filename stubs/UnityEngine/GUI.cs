@@ -35,6 +35,9 @@ namespace UnityEngine
 
 	public static class GUIUtility
 	{
+		// The clipboard; the stand-in keeps it in memory for the run instead of the system's.
+		public static string systemCopyBuffer { get; set; } = "";
+
 		public static void ScaleAroundPivot(Vector2 scale, Vector2 pivotPoint)
 		{
 			var pivot = new Vector3(pivotPoint.x, pivotPoint.y, 0f);

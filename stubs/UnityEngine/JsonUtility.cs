@@ -2,6 +2,7 @@
 // [Serializable] classes and structs (and of MonoBehaviours/ScriptableObjects); enums as numbers; no properties,
 // dictionaries or nested arrays; a null string is written "", a null list [], a null nested class as its blank value;
 // engine objects are referenced as {"instanceID":n} and not read back. Keys missing from the JSON leave fields as they are.
+// An object that is an ISerializationCallbackReceiver gets OnAfterDeserialize once its fields are read.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -226,6 +227,12 @@ namespace UnityEngine
 				{
 					f.SetValue(target, Convert(v, f.FieldType, f.GetValue(target), depth));
 				}
+			}
+			// Unity の直列化と同じく、読み込んだ後に知らせる
+			ISerializationCallbackReceiver receiver = target as ISerializationCallbackReceiver;
+			if (receiver != null)
+			{
+				receiver.OnAfterDeserialize();
 			}
 		}
 

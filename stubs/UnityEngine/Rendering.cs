@@ -246,6 +246,7 @@ namespace UnityEngine
 		private Color[] m_Pixels;
 
 		public int mipmapCount { get; private set; } = 1;
+		public TextureFormat format { get; private set; }
 
 		// A blank texture asset (see Assets.cs).
 		internal Texture2D() : this(0, 0, TextureFormat.ARGB32, false) { }
@@ -254,6 +255,7 @@ namespace UnityEngine
 		{
 			this.width = width;
 			this.height = height;
+			format = textureFormat;
 			// A full chain halves the larger side down to one pixel.
 			for (int side = Math.Max(width, height); mipChain && side > 1; side /= 2)
 				mipmapCount++;

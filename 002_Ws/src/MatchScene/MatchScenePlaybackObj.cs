@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Ws;
 using static CSDEF;
-using DefineResource;
 using match.stage;
 using match.panel;
 

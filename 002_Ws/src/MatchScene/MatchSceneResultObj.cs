@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using AssetBundles;
 using static CSDEF;
-using DefineResource;
 using UnityEngine;
 using UnityEngine.UI;
 using Ws;

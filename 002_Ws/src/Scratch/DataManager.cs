@@ -1,5 +1,4 @@
 using static CSDEF;
-using CSUserReward;
 using System.Collections.Generic;
 using System.Linq;
 using Ws;

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using UnityEngine;
-using CS;
 using Ws.WorkData;
 using Ws.WorkData.Mode.RoadToGlory;
 using Ws.WorkData.Mode.Vs;

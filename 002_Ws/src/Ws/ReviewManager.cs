@@ -1,5 +1,4 @@
 using System.Collections;
-using DB;
 using UnityEngine;
 using Ws;
 using Ws.WorkData;

@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using UnityEngine.Events;
 using Ws;
-using Wscs;
 #if MATCH_ENABLE_DEBUG
 #endif
 

@@ -1,8 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using abt;
-using untouchable;
-using Gfx;
 namespace match_repeat_simulator
 {
     /// <summary>

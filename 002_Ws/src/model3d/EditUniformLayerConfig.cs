@@ -1,10 +1,7 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using abt;
-using geom;
 using model3d;
-using Gfx;
 namespace model3d
 {
     /// <summary>

@@ -1,7 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using abt;
-using geom;
 using model3d;
 namespace model3d
 {

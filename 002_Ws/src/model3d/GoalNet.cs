@@ -1,7 +1,6 @@
 using System.Runtime.InteropServices;
 using UnityEngine;
 using UnityEngine.UI;
-using Gfx;
 namespace model3d
 {
     /// <summary>

@@ -1,8 +1,6 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using abt;
-using geom;
 using model3d;
 namespace model3d
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Diagnostics;
-using UnityStandard;
 
 namespace match.panel
 {

@@ -38,7 +38,7 @@ namespace match.panel
     /// <summary>
     /// レーダーパネル.
     /// </summary>
-    internal class RadarPanel : MatchPanel
+    internal class RadarPanel : MatchPanel, IPanel
     {
         private GameObject m_panel;
         private GameObject m_ballMarker;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using match.ball_physics;
-using SingleMatchLib.math;
 using UnityEngine;
 using model3d;
 using match.replay;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using match.cutscene;
-using Gfx;
 namespace match.stage
 {
     /// <summary>

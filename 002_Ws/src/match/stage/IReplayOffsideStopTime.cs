@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Gfx;
 namespace match.stage
 {
     /// <summary>

@@ -2,12 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using view.record;
-using view;
-using untouchable;
-using internet;
-using Gfx;
-using abt;
 using match.replay;
 namespace match.stage
 {

@@ -1,4 +1,3 @@
-using Gfx;
 namespace match.stats
 {
     /// <summary>
