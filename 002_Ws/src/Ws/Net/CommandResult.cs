@@ -31,12 +31,6 @@ namespace Ws.Net
             }
         }
 
-        /// <summary>エラーコード (サーバーが送らなければ空)</summary>
-        public new string ErrorCode
-        {
-            get { return GetData<string>("errorCode", string.Empty); }
-        }
-
         public bool HasError
         {
             get { return ResultCode != OK; }
