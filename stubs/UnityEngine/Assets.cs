@@ -92,7 +92,14 @@ namespace UnityEngine
 			return null;
 		}
 
-		internal static void ClearCache() { s_cache.Clear(); }
+		internal static void ClearCache()
+		{
+			foreach (Object asset in s_cache.Values)
+			{
+				EngineLoop.Drop(asset);
+			}
+			s_cache.Clear();
+		}
 
 		public static Object Load(string path) { return Load(path, typeof(Object)); }
 		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }

@@ -2,8 +2,9 @@
 //
 // Driver for the host program and tests:
 //   EngineLoop.GameAssembly  the game's assembly (Assembly-CSharp). If not set, the loaded assembly named "Assembly-CSharp" is used.
-//   EngineLoop.Reset()       drops every object, coroutine, loaded asset and scene; starts over with one empty active scene
-//                            "Main" and Time at 0; PlayerPrefs are read again from (a possibly new) persistentDataPath.
+//   EngineLoop.Reset()       drops every object (they compare equal to null afterwards), coroutine, loaded asset and scene;
+//                            starts over with one empty active scene "Main" and Time at 0; PlayerPrefs are read again
+//                            from (a possibly new) persistentDataPath.
 //   EngineLoop.Frame()       runs one frame: Time advances 1/30 s; due async operations (scene loads, asset loads) finish;
 //                            Start for behaviours not yet started; Update; coroutines; LateUpdate; coroutines waiting for the
 //                            end of the frame; Destroy()ed objects go.
@@ -49,6 +50,10 @@ namespace UnityEngine
 
 		public static void Reset()
 		{
+			foreach (GameObject go in s_objects)
+			{
+				Drop(go);
+			}
 			s_objects.Clear();
 			s_behaviours.Clear();
 			s_coroutines.Clear();
@@ -296,6 +301,27 @@ namespace UnityEngine
 			go.m_transform = rt;
 			old.m_destroyed = true;
 			return rt;
+		}
+
+		// 捨てたオブジェクト (木の全て) は破棄済み: null と等しくなる。メッセージは送らない
+		internal static void Drop(Object obj)
+		{
+			Component c = obj as Component;
+			GameObject go = (object)c != null ? c.m_gameObject : obj as GameObject;
+			obj.m_destroyed = true;
+			if ((object)go == null)
+			{
+				return;
+			}
+			go.m_destroyed = true;
+			foreach (Component component in go.m_components)
+			{
+				component.m_destroyed = true;
+			}
+			foreach (Transform child in go.m_transform.m_children)
+			{
+				Drop(child.m_gameObject);
+			}
 		}
 
 		// ---- activation ----
@@ -975,6 +1001,10 @@ namespace UnityEngine
 				GameObject go = new GameObject(name);
 				if (component != null)
 				{
+					if (UsesUI(component))
+					{
+						EnsureRectTransform(go);
+					}
 					AddComponent(go, component);
 				}
 				FillObject(go, new List<Component>());
@@ -990,7 +1020,7 @@ namespace UnityEngine
 		{
 			foreach (Component c in go.m_components.ToArray())
 			{
-				if (!IsEngineType(c.GetType()))
+				if (!(c is Transform))
 				{
 					chain.Add(c);
 					FillFields(c, go, chain, new List<Type>());
@@ -1004,7 +1034,7 @@ namespace UnityEngine
 		{
 			foreach (FieldInfo f in CopiedFields(target.GetType()))
 			{
-				if (f.FieldType.IsValueType || f.GetValue(target) != null)
+				if (f.FieldType.IsValueType || f.GetValue(target) != null || !IsSerializedField(f))
 				{
 					continue;
 				}
@@ -1024,7 +1054,7 @@ namespace UnityEngine
 				}
 				else if (t == typeof(GameObject))
 				{
-					value = NewChild(owner, f.Name);
+					value = NewChild(owner, f.Name, null);
 				}
 				else if (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract)
 				{
@@ -1041,10 +1071,11 @@ namespace UnityEngine
 			}
 		}
 
-		private static GameObject NewChild(GameObject owner, string name)
+		// UI の下の子、または UI に置かれるコンポーネントを持つ子は RectTransform を持つ
+		private static GameObject NewChild(GameObject owner, string name, Type component)
 		{
 			GameObject child = new GameObject(name);
-			if (owner.m_transform is RectTransform)
+			if (owner.m_transform is RectTransform || (component != null && UsesUI(component)))
 			{
 				EnsureRectTransform(child);
 			}
@@ -1055,10 +1086,47 @@ namespace UnityEngine
 
 		private static Component FillChild(GameObject owner, string name, Type type, List<Component> chain)
 		{
-			GameObject child = NewChild(owner, name);
+			GameObject child = NewChild(owner, name, type);
 			Component c = AddComponent(child, type);
 			FillObject(child, chain);
 			return c;
+		}
+
+		private static readonly Dictionary<Type, bool> s_usesUI = new Dictionary<Type, bool>();
+
+		// Unity の UI プレハブのように RectTransform に置かれるもの: UI の部品 (UIBehaviour、RectTransform、Canvas、CanvasGroup)、
+		// またはシリアライズされるフィールドに (入れ子でも) それを持つコンポーネント
+		private static bool UsesUI(Type component)
+		{
+			bool uses;
+			if (!s_usesUI.TryGetValue(component, out uses))
+			{
+				uses = UsesUI(component, new List<Type>());
+				s_usesUI[component] = uses;
+			}
+			return uses;
+		}
+
+		private static bool UsesUI(Type type, List<Type> seen)
+		{
+			if (type.IsArray)
+			{
+				type = type.GetElementType();
+			}
+			else if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+			{
+				type = type.GetGenericArguments()[0];
+			}
+			if (typeof(EventSystems.UIBehaviour).IsAssignableFrom(type) || type == typeof(RectTransform) || type == typeof(Canvas) || type == typeof(CanvasGroup))
+			{
+				return true;
+			}
+			if (IsEngineType(type) || type.IsValueType || type == typeof(string) || (typeof(Object).IsAssignableFrom(type) && !typeof(MonoBehaviour).IsAssignableFrom(type)) || seen.Contains(type))
+			{
+				return false;
+			}
+			seen.Add(type);
+			return CopiedFields(type).Any(f => UsesUI(f.FieldType, seen));
 		}
 
 		internal static void BuildSceneRoot(SceneData scene)

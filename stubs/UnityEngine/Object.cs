@@ -76,7 +76,9 @@ namespace UnityEngine
 			}
 		}
 
-		public static void DestroyImmediate(Object obj)
+		public static void DestroyImmediate(Object obj) { DestroyImmediate(obj, false); }
+
+		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
 		{
 			if (!IsNull(obj))
 			{

@@ -3,6 +3,7 @@ using UnityEngine;
 using System.IO;
 using System.Linq;
 using UnityEngine.UI;
+using TeamSide = S2MatchDef;
 
 namespace match_viewer
 {

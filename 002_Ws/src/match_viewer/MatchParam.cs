@@ -2,6 +2,7 @@ using UnityEngine;
 using System.IO;
 using System.Xml.Serialization;
 using static CSDEF;
+using TEAM_SIDE = S2MatchDef.Side;
 
 namespace match_viewer {
     /// <summary>

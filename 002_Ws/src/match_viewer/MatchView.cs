@@ -5,6 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using match.stage;
 using static CSDEF;
+using TEAM_SIDE = S2MatchDef.Side;
 
 namespace match_viewer
 {
