@@ -319,8 +319,8 @@ public class GachaMenuBaseObj : MonoBehaviour, GachaMenuPlateItemObj.IEventNotif
       var title = TextResources.GetText("TXT_PD__00008");
       // メッセージ取得
       var itemName = isTicket
-        ? ItemUtil.GetRewardName(WsWeb.CSDEF.REWARD.CATE.GACHA_TICKET, 0, 0, 0, 0)
-        : ItemUtil.GetRewardName(WsWeb.CSDEF.REWARD.CATE.EB, 0, 0, itemNameOpt, 0);
+        ? ItemUtil.GetRewardName(CSDEF.REWARD.CATE.GACHA_TICKET, 0, 0, 0, 0)
+        : ItemUtil.GetRewardName(CSDEF.REWARD.CATE.EB, 0, 0, itemNameOpt, 0);
       var msg = string.Format(TextResources.GetText("TXT_PD__00009"), itemName, cost)
                 + "\n\n"
                 + string.Format(TextResources.GetText("TXT_PD__00010"), nowCaptal, afterCaptal)

@@ -293,6 +293,23 @@ public partial class GachaResultBaseObj : MonoBehaviour, TouchEx.ILongTouchMessa
 	/// <summary>
 	/// レビュー評価を案内する.
 	/// </summary>
+	/// <summary>
+	/// ボーナスアイテムがあれば獲得ダイアログを出し、閉じるまで待つ.
+	/// </summary>
+	private IEnumerator bonusItemDispProc() {
+		GachaCommon.LocalPlayData localData = GachaCommon.GetLocalPlayData();
+		if (localData.bonusItemList.Count == 0) {
+			yield break;
+		}
+		ItemGetDialog.RewardItem[] rewards = localData.bonusItemList.Select(b => {
+			var item = new ItemGetDialog.RewardItem();
+			item.Set(b.rewardCat1, b.rewardCat2, b.rewardCat3, b.rewardNum, b.isMail);
+			return item;
+		}).ToArray();
+		SingletonMonoBehaviour<DialogManager>.Instance.ShowItemGet(rewards, string.Empty, TextResources.GetText("TXT_AC__00031"));	// 報酬獲得.
+		yield return new WaitWhile(() => SingletonMonoBehaviour<DialogManager>.Instance.IsActive());
+	}
+
 	private void reviewGuidanceProc() {
 		GachaCommon.LocalPlayData localData = GachaCommon.GetLocalPlayData();
 		// Counts only new cards whose rarity id is 5.

@@ -7,6 +7,7 @@ using USnd;
 using LitJson;
 using AssetBundles;
 using match;
+using System.Linq;
 
 public class LoginBonusHomeBaseObj : MonoBehaviour, Ws.IBackKeyMessage
 {
@@ -76,6 +77,69 @@ public class LoginBonusHomeBaseObj : MonoBehaviour, Ws.IBackKeyMessage
 
     private float delay1 = 0.375f;
     private float delay2 = 1.250f;
+
+    /// <summary>
+    /// 初期化処理. 今回のログイン回数の報酬を先頭に続く日の報酬を並べ、
+    /// プレミアム報酬(HighlightLoginCnt 回目)と期限を表示してダイアログを出す.
+    /// tex_name が "SIMPLE" ならダイアログだけを出す.
+    /// </summary>
+    public void init()
+    {
+        Ws.MasterLoginBonus ms = Ws.MasterData.LoginBonus[Ws.WorkData.Work.User.LoginBonus.LoginBonusId];
+        uint loginCnt = Ws.WorkData.Work.User.LoginBonus.LoginCnt;
+        List<Ws.MasterReward> rewards = Ws.MasterData.Reward.Where(r => r.RewardGroupId == ms.RewardGroupId).ToList();
+        System.Func<uint, Ws.MasterReward> rewardAt = cnt => rewards.FirstOrDefault(r => r.RewardRangeStart <= cnt && cnt <= r.RewardRangeEnd);
+
+        Image[] images = { _imgItemFront, _imgItemSub1, _imgItemSub2, _imgItemSub3, _imgItemSub4 };
+        for (int i = 0; i < images.Length; i++)
+        {
+            Ws.MasterReward reward = rewardAt(loginCnt + (uint)i);
+            images[i].gameObject.SetActive(reward != null);
+            if (reward != null)
+            {
+                StartCoroutine(loadIcon(images[i], reward.RewardCat1Id, reward.RewardCat2Id, reward.RewardCat3Id));
+            }
+        }
+        setReward(rewardAt(loginCnt), _imgPopUpItemIcon, _txtPopUpItemName);
+        setReward(rewardAt(ms.HighlightLoginCnt), _imgPremiumItemIcon, _txtPremiumItemName);
+        bool isPremiumDay = (loginCnt == ms.HighlightLoginCnt);
+        _txtPremiumItemTime.text = (ms.HighlightLoginCnt > loginCnt ? ms.HighlightLoginCnt - loginCnt : 0).ToString();
+        _objTxtPremiumItemGet.SetActive(isPremiumDay);
+        _objFrameGetPremiumItemGet.SetActive(isPremiumDay);
+        _txtLimitDay.text = System.Math.Max(0, (ms.EndDt - Ws.WTTime.GetNowJST()).Days).ToString();
+        _txtLimitDate.text = ms.EndDt.ToString("yyyy/MM/dd HH:mm");
+
+        _objLoginBonusBaseAlpha = _objLoginBonusBase.GetComponent<CanvasGroup>() ?? _objLoginBonusBase.AddComponent<CanvasGroup>();
+        _objLoginBonusBase.SetActive(ms.TexName != "SIMPLE");
+        if (ms.TexName != "SIMPLE")
+        {
+            // プレミアム報酬の日は豪華な背景. 読み終わるまで透明にしておく
+            _objLoginBonusBaseAlpha.alpha = isPremiumDay ? 0f : 1f;
+            if (isPremiumDay)
+            {
+                StartCoroutine(ReadyToLoadLuxuryBgSprite());
+            }
+            StartCoroutine(onPlayAudio());
+        }
+        StartCoroutine(showDialog(ms.TexName));
+    }
+
+    /// <summary>
+    /// 報酬のアイコンと名前(お金以外は個数付き)を表示する. 報酬が無ければ何もしない.
+    /// </summary>
+    private void setReward(Ws.MasterReward reward, Image icon, Text name)
+    {
+        if (reward == null)
+        {
+            return;
+        }
+        StartCoroutine(loadIcon(icon, reward.RewardCat1Id, reward.RewardCat2Id, reward.RewardCat3Id));
+        name.text = Ws.ItemUtil.GetRewardName(reward.RewardCat1Id, reward.RewardCat2Id, reward.RewardCat3Id, reward.OptValue1, reward.RewardNum);
+        if (reward.RewardCat1Id != CSDEF.REWARD.CATE.MONEY && reward.RewardNum != 0)
+        {
+            name.text += " ×" + reward.RewardNum;
+        }
+    }
     /// <summary>
 	/// 各ダイアログデータ
 	/// </summary>

@@ -55,6 +55,10 @@ public class NBDialogHealManager
     /// Coroutine. The callback gets true only when the current value now covers the cost. It is not
     /// called on the store, missing-item or duplicate-open exits.
     /// </summary>
+    public static IEnumerator ShowHealDialog(Constants.Menu.Match.CostType healTypeTemp, List<TYPE_HEAL_SELECT> healTypeList, uint currentValue, uint mHealPointForReCheck, System.Action<bool> action)
+    {
+        return ShowHealDialog(healTypeTemp, healTypeList, currentValue, mHealPointForReCheck, action, false);
+    }
     public static IEnumerator ShowHealDialog(Constants.Menu.Match.CostType costType, List<TYPE_HEAL_SELECT> listTypeDisp, uint costValueMin, uint costValueMax, System.Action<bool> callback, bool isTournament, bool isEnough = false, bool isCheckEnableCount = true, bool isActiveToStore = true, bool isDispResult = false)
     {
         if (NBDialogHealManager.IsActive() == true)

@@ -25,6 +25,74 @@ internal class PlayerModelAgent : IDisposable {
 		return _playerModel;
 	}
 	/// <summary>
+	/// Coroutine. Builds the model config: reads the uniform XML (a custom uniform gets the main and
+	/// sub colours of the UniformColor master as layers, with the socks uniform as a second layer for
+	/// outfield players), then takes the edit head from the card's appearance. cardId 0 (a uniform
+	/// only) and cards without an edit face keep the non-edit face. headId picks a per-head face
+	/// texture package; 0 uses the shared one.
+	/// </summary>
+	public System.Collections.IEnumerator SetModel( uint cardId, uint uniformId, uint socksUniformId, uint mainColorId, uint subColorId, bool bGk, bool bCaptain = false, uint headId = 0 )
+	{
+		DisposeUniXml();
+		_playerModel = ScriptableObject.CreateInstance<PlayerModelConfig>();
+		_playerModel.IsCaptain = bCaptain;
+		Ws.MasterUniform uniformData = Ws.MasterData.Uniform[ uniformId ];
+		int type = bGk ? 1 : ( int )uniformData.UniformNo;
+		if( uniformData.IsCustomUniform )
+		{
+			Ws.MasterUniform socksData = Ws.MasterData.Uniform[ socksUniformId ];
+			Ws.MasterUniformColor mainColor = Ws.MasterData.UniformColor[ mainColorId ];
+			Color32 main = new Color32( ( byte )mainColor.ColorR, ( byte )mainColor.ColorG, ( byte )mainColor.ColorB, ( byte )mainColor.ColorA );
+			Ws.MasterUniformColor subColor = Ws.MasterData.UniformColor[ subColorId ];
+			Color32 sub = new Color32( ( byte )subColor.ColorR, ( byte )subColor.ColorG, ( byte )subColor.ColorB, ( byte )subColor.ColorA );
+			_playerModel.EditUniform = ScriptableObject.CreateInstance<EditUniformConfig>();
+			_uniXmlEdit = new EditUniXml();
+			_uniXmlEdit.ReadAsync( uniformData.TournamentName, ( int )uniformData.PesTeamId, type, bGk, uniformData.UniformPackageId,
+				new Color32( ( byte )mainColor.FontColorR, ( byte )mainColor.FontColorG, ( byte )mainColor.FontColorB, ( byte )mainColor.FontColorA ) );
+			_uniXmlEdit.AddLayerAsync( uniformData.TournamentName, ( int )uniformData.PesTeamId, type, bGk, uniformData.UniformPackageId, main, sub );
+			if( !bGk )
+			{
+				_uniXmlEdit.AddLayerAsync( socksData.TournamentName, ( int )socksData.PesTeamId, ( int )socksData.UniformNo, false, socksData.UniformPackageId, main, sub );
+			}
+			while( _uniXmlEdit.IsBusy ) { yield return null; }
+			_uniXmlEdit.ApplyTo( _playerModel );
+		}
+		else
+		{
+			_uniXml = new UniXml();
+			_uniXml.ReadAsync( uniformData.TournamentName, ( int )uniformData.PesTeamId, type, bGk, uniformData.UniformPackageId );
+			while( _uniXml.IsBusy ) { yield return null; }
+			_uniXml.ApplyTo( _playerModel );
+		}
+		if( cardId == 0 || !Ws.MasterData.CardAppearance[ cardId ].UseEditFace ) { yield break; }
+		Ws.MasterCardAppearance app = Ws.MasterData.CardAppearance[ cardId ];
+		EditHeadConfig head = ScriptableObject.CreateInstance<EditHeadConfig>();
+		head.Montage = app.Montage;
+		head.Length = app.HairLength;
+		head.Shape = app.HairShape;
+		head.BangsShape = app.HairShapeFront;
+		head.Parting = app.HairParting;
+		head.ForeheadWidth = app.Hairline;
+		head.HairLine = app.HairlineShape;
+		head.SpecialType = app.HairNo;
+		head.HairType = app.HairKind;
+		head.SideShape = app.HairShapeSide;
+		head.CutShort = app.HairCutting;
+		head.Accessory = app.HairAcce;
+		head.HairColor = new Color32( ( byte )app.HairR, ( byte )app.HairG, ( byte )app.HairB, 255 );
+		head.SkinID = app.Skin;
+		head.HeadID = headId;
+		head.HeadPackageID = app.FacePkg;
+		_playerModel.EditHead = head;
+	}
+	/// <summary>
+	/// A model in the uniform only, with no card.
+	/// </summary>
+	public System.Collections.IEnumerator SetModel( int uniformId, int socksUniformId, int mainColorId, int subColorId, bool isKeeper )
+	{
+		return SetModel( 0, ( uint )uniformId, ( uint )socksUniformId, ( uint )mainColorId, ( uint )subColorId, isKeeper );
+	}
+	/// <summary>
 	/// Keepers always use uniform number 1 and get no separate socks bundle; outfield players with
 	/// a custom uniform get a second bundle from the socks uniform.
 	/// </summary>

@@ -432,6 +432,8 @@ public class TMDataManager {
 		FINALS_PERIOD_INTERVAL,                         // 次の決勝開催待機
 		FINALS_COLLECTING,                              // 集計中
 		FINALS_END,                                     // 終了
+		PR_ADVANCE_FINAL = QUALIFIERS_DAY_INTERVAL_TO_FINALS_CURRENT,   // 旧名: 取材日→決勝進出
+		RESULT_WAITING = QUALIFIERS_COLLECTING_TO_QUALIFIERS,           // 旧名: 結果待ち(集計中)
 	}
 
 	/*

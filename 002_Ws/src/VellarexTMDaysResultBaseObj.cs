@@ -38,7 +38,7 @@ public class VellarexTMDaysResultBaseObj : MonoBehaviour
 
         // FINAL uses the advance-to-final background, and qualifiers use the result-waiting
         // background.
-        SingletonMonoBehaviour<TMBgManager>.Instance.SetBg( mode == DEBUG_MODE.FINAL ? TMDataManager.STATE.PR_ADVANCE_FINAL : TMDataManager.STATE.RESULT_WAITING);
+        StartCoroutine(SingletonMonoBehaviour<TMBgManager>.Instance.SetBg( mode == DEBUG_MODE.FINAL ? TMDataManager.STATE.PR_ADVANCE_FINAL : TMDataManager.STATE.RESULT_WAITING));
 
         // TM結果報酬ベースプレハブより、取得
         AssetBundleLoadAssetOperation asyncObjDayResult = AsBundleManager.LoadAssetAsync(TMDataManager.BUNDLE_PATH_TM_BASE, TMDataManager.ASSET_TM_DAYS_RESULT, typeof(GameObject));

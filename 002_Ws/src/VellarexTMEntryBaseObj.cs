@@ -52,7 +52,7 @@ public class VellarexTMEntryBaseObj : MonoBehaviour
         AsBundleManager.UnloadAssetBundle(TMDataManager.BUNDLE_PATH_TM_BASE);
         // The background is set to the qualifiers period after loading, matching the entry
         // screen's phase.
-        SingletonMonoBehaviour<TMBgManager>.Instance.SetBg(TMDataManager.STATE.QUALIFIERS_PERIOD);
+        StartCoroutine(SingletonMonoBehaviour<TMBgManager>.Instance.SetBg(TMDataManager.STATE.QUALIFIERS_PERIOD));
         if (_objTMEntry != null)
         {
             if(_objTMEntry.GetComponent<CanvasGroup>()) _objTMEntry.GetComponent<CanvasGroup>().alpha = 1f;

@@ -34,6 +34,8 @@ public class VsModeDataManager : MonoBehaviour {
 		public Image ImageRight{
 			get; set;
 		}
+		public Image ImageMaterLeft => ImageLeft;
+		public Image ImageMaterRight => ImageRight;
 	}
 
 	public static List<Color> _lstApColor = new List<Color> {
@@ -111,6 +113,24 @@ public class VsModeDataManager : MonoBehaviour {
 				apMater.ImageRight.gameObject.SetActive(false);
 			}
 			++i;
+		}
+	}
+
+	/// <summary>
+	/// befAp から nowAp までゲージを 1 秒(30 フレーム)かけて動かす.
+	/// レベルアップ・ランクアップ時は最後にゲージを消す(演出の後で呼び出し側が戻す).
+	/// </summary>
+	public static IEnumerator updateApMater(int nextAp, int befAp, int nowAp, List<ApMater> lstApMater, bool bLvUp, bool bRankUp){
+		const int STEP = 30;
+		for(int i = 1; i <= STEP; ++i){
+			createApMater((uint)nextAp, (uint)Mathf.Max(0, befAp + (nowAp - befAp) * i / STEP), lstApMater);
+			yield return null;
+		}
+		if(bLvUp || bRankUp){
+			foreach(ApMater apMater in lstApMater){
+				apMater.ImageLeft.enabled = false;
+				apMater.ImageRight.enabled = false;
+			}
 		}
 	}
 

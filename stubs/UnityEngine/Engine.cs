@@ -1006,6 +1006,7 @@ namespace UnityEngine
 						EnsureRectTransform(go);
 					}
 					AddComponent(go, component);
+					AddDefaultImage(go, component.IsDefined(typeof(UI.DefaultImageAttribute), true));
 				}
 				FillObject(go, new List<Component>());
 				return go;
@@ -1058,7 +1059,7 @@ namespace UnityEngine
 				}
 				else if (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract)
 				{
-					value = chain.LastOrDefault(c => t.IsInstanceOfType(c)) ?? FillChild(owner, f.Name, t, chain);
+					value = chain.LastOrDefault(c => t.IsInstanceOfType(c)) ?? FillChild(owner, f.Name, t, chain, f.IsDefined(typeof(UI.DefaultImageAttribute), false));
 				}
 				else if (!typeof(Object).IsAssignableFrom(t) && !classes.Contains(t))
 				{
@@ -1084,12 +1085,22 @@ namespace UnityEngine
 			return child;
 		}
 
-		private static Component FillChild(GameObject owner, string name, Type type, List<Component> chain)
+		private static Component FillChild(GameObject owner, string name, Type type, List<Component> chain, bool image)
 		{
 			GameObject child = NewChild(owner, name, type);
 			Component c = AddComponent(child, type);
+			AddDefaultImage(child, image || type.IsDefined(typeof(UI.DefaultImageAttribute), true));
 			FillObject(child, chain);
 			return c;
+		}
+
+		// Unity の既定の UI 部品のように Image を持たせる (UI.DefaultImageAttribute)
+		private static void AddDefaultImage(GameObject go, bool image)
+		{
+			if (image && go.GetComponent(typeof(UI.Graphic)) == null)
+			{
+				AddComponent(go, typeof(UI.Image));
+			}
 		}
 
 		private static readonly Dictionary<Type, bool> s_usesUI = new Dictionary<Type, bool>();

@@ -73,6 +73,11 @@ namespace UnityEngine
 
 namespace UnityEngine.UI
 {
+	// What Unity's default controls (the GameObject > UI menu) carry and a placeholder's blank control gets too
+	// (EngineLoop.Placeholder): an Image on the control's object, or on the object its field names.
+	[AttributeUsage(AttributeTargets.Class | AttributeTargets.Field, Inherited = true)]
+	internal sealed class DefaultImageAttribute : Attribute { }
+
 	[Serializable]
 	public struct ColorBlock
 	{
@@ -205,6 +210,12 @@ namespace UnityEngine.UI
 		};
 		public Graphic targetGraphic { get; set; }
 
+		protected override void Awake()
+		{
+			if (targetGraphic == null)
+				targetGraphic = GetComponent<Graphic>();
+		}
+
 		public bool interactable
 		{
 			get { return m_Interactable; }
@@ -236,6 +247,7 @@ namespace UnityEngine.UI
 		public virtual void OnPointerUp(PointerEventData eventData) { }
 	}
 
+	[DefaultImage]
 	public class Button : Selectable, IPointerClickHandler
 	{
 		public class ButtonClickedEvent : UnityEvent { }
@@ -327,6 +339,7 @@ namespace UnityEngine.UI
 		}
 	}
 
+	[DefaultImage]
 	public class InputField : Selectable
 	{
 		public class SubmitEvent : UnityEvent<string> { }
@@ -389,12 +402,13 @@ namespace UnityEngine.UI
 		}
 	}
 
+	[DefaultImage]
 	public class Scrollbar : Selectable
 	{
 		public class ScrollEvent : UnityEvent<float> { }
 
 		private float m_Value;
-		[SerializeField] private RectTransform m_HandleRect;
+		[SerializeField, DefaultImage] private RectTransform m_HandleRect;
 
 		public ScrollEvent onValueChanged { get; set; } = new ScrollEvent();
 		public RectTransform handleRect { get { return m_HandleRect; } set { m_HandleRect = value; } }
@@ -413,6 +427,7 @@ namespace UnityEngine.UI
 		}
 	}
 
+	[DefaultImage]
 	public class Dropdown : Selectable
 	{
 		public class DropdownEvent : UnityEvent<int> { }
@@ -476,13 +491,14 @@ namespace UnityEngine.UI
 	}
 
 	[RequireComponent(typeof(RectTransform))]
+	[DefaultImage]
 	public class ScrollRect : UIBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
 	{
 		public class ScrollRectEvent : UnityEvent<Vector2> { }
 
 		// The parts a ScrollRect of a prefab is wired to.
 		[SerializeField] private RectTransform m_Content;
-		[SerializeField] private RectTransform m_Viewport;
+		[SerializeField, DefaultImage] private RectTransform m_Viewport;
 		[SerializeField] private Scrollbar m_HorizontalScrollbar;
 		[SerializeField] private Scrollbar m_VerticalScrollbar;
 		private Vector2 m_Velocity;

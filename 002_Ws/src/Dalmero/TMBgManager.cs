@@ -56,7 +56,7 @@ namespace Ws
 		/// <summary>
 		/// 集計画面の背景を表示する
 		/// </summary>
-		public IEnumerator SetBg(TMDataManager.STATE state, TYPE_BACKGROUND type)
+		public IEnumerator SetBg(TMDataManager.STATE state, TYPE_BACKGROUND type = TYPE_BACKGROUND.TOP)
 		{
 			var nameAsset = ASSET_TM_BACKGROUND_QUALIFIERS;
 			var isExistTrophy = false;

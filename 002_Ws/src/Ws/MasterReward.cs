@@ -70,6 +70,11 @@ namespace Ws {
 		}
 		
 		/// <summary>
+		/// 名前(テキストのキー)
+		/// </summary>
+		public string Name => MasterData.Manager.Data.GetStr(MsName, idKey, "name", string.Empty);
+
+		/// <summary>
 		/// リワード個数
 		/// </summary>
 		public uint RewardNum {

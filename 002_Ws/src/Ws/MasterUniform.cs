@@ -48,6 +48,12 @@ namespace Ws
         ///<summary>ユニフォームか</summary>
         public bool IsCustomUniform => MasterData.Manager.Data.GetBool(MsName, idKey, "is_custom_uniform");
 
+        ///<summary>組み立てファイル</summary>
+        public string AssemblyFile => MasterData.Manager.Data.GetStr(MsName, idKey, "assembly_file");
+
+        ///<summary>組み立てファイル(GK)</summary>
+        public string AssemblyFileGk => MasterData.Manager.Data.GetStr(MsName, idKey, "assembly_file_gk");
+
         ///<summary>ストッキングか</summary>
         public bool IsCustomSocks => MasterData.Manager.Data.GetBool(MsName, idKey, "is_custom_socks");
 

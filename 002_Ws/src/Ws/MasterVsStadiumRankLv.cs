@@ -116,6 +116,15 @@ namespace Ws
         ///<summary>レベルアップ報酬</summary>
         public uint LvRewardGroupId => MasterData.Manager.Data.GetUint(MsName, idKey, "lv_reward_group_id");
 
+        ///<summary>ランクカード画像名</summary>
+        public string RankCardImageName => MasterData.Manager.Data.GetStr(MsName, idKey, "rank_card_image_name");
+
+        ///<summary>勝利報酬があるか</summary>
+        public bool WinRewardFlag => MasterData.Manager.Data.GetBool(MsName, idKey, "win_reward_flag");
+
+        ///<summary>勝利報酬グループID</summary>
+        public uint WinRewardGroupId => MasterData.Manager.Data.GetUint(MsName, idKey, "win_reward_group_id");
+
         ///<summary>ベストランク到達報酬</summary>
         public uint BestRankRewardGroupId => MasterData.Manager.Data.GetUint(MsName, idKey, "best_rank_reward_group_id");
 

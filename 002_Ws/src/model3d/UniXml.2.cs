@@ -42,6 +42,47 @@ namespace model3d {
     public void ReadAsync(int teamId, int type, bool isKeeper, string packageId, bool isShort = false) {
       ReadAsync(DefaultTournamentName, teamId, type, isKeeper, packageId, isShort);
     }
+
+    /// <summary>
+    /// ユニフォームのスプライトに掛けるメイン/サブ色. SetChangeUniformCycle の読み込みが終わると決まる.
+    /// </summary>
+    public Color32 UniformSpriteTint1 { get; private set; }
+    public Color32 UniformSpriteTint2 { get; private set; }
+
+    /// <summary>
+    /// 組み立てファイル("バンドルのパス/アセット名")のユニフォームを読み、スプライトの色を決める.
+    /// ファイルにシャツの色があればその色、無ければ info の色(マスター UniformColor).
+    /// </summary>
+    public void SetChangeUniformCycle(string assemblyFile, AssemblyInfo info) {
+      if(IsBusy) throw new Exception();
+      m_task = Task.Run(this, changeUniformCycle(assemblyFile, info));
+      IsBusy = true;
+    }
+    IEnumerator<object> changeUniformCycle(string assemblyFile, AssemblyInfo info) {
+      int slash = assemblyFile.LastIndexOf('/');
+      using(var xmlAsset = MountMan.MountAndLoadAssetAsync(assemblyFile.Substring(0, Math.Max(slash, 0)), assemblyFile.Substring(slash + 1), Priority.Normal, false)) {
+        yield return Task.Wait(xmlAsset);
+        var text = xmlAsset.Result as TextAsset;
+        if(xmlAsset.Result is CompiledUniXml) {
+          copyFrom(xmlAsset.Result as CompiledUniXml);
+        } else if(text != null) {
+          try {
+            var doc = new XmlDocument();
+            doc.LoadXml(text.text);
+            read(doc);
+          } catch {
+          }
+        }
+      }
+      UniformSpriteTint1 = TeamMainColor.a != 0 ? TeamMainColor : uniformColor(info.MainColorId);
+      UniformSpriteTint2 = TeamSubColor.a != 0 ? TeamSubColor : uniformColor(info.SubColorId);
+      Util.Dispose(ref m_task);
+      IsBusy = false;
+    }
+    static Color32 uniformColor(uint colorId) {
+      var ms = Ws.MasterData.UniformColor[colorId];
+      return new Color32((byte)ms.ColorR, (byte)ms.ColorG, (byte)ms.ColorB, (byte)ms.ColorA);
+    }
     IEnumerator<object> readAsync(string tournamentName, int teamId, int type, bool isKeeper, string packageId) {
       var assetBundlePath = GetAssetBundlePath(tournamentName, teamId, type, isKeeper, packageId);
       var xmlPath = GetAssetPath(tournamentName, teamId, type, isKeeper, packageId);
