@@ -14,6 +14,11 @@ namespace match
 	internal struct SenseID
 	{
 		public int ID;
+
+		public static bool operator ==(SenseID l, SenseID r) { return l.ID == r.ID; }
+		public static bool operator !=(SenseID l, SenseID r) { return l.ID != r.ID; }
+		public override bool Equals(object obj) { return obj is SenseID && ((SenseID)obj).ID == ID; }
+		public override int GetHashCode() { return ID; }
 	}
 
 	/// <summary>スタンプID.</summary>

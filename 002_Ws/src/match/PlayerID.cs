@@ -18,6 +18,10 @@ namespace match
 			No = no;
 		}
 
+		public PlayerID(TeamTarget target, int no) : this(target.GetSide(), no)
+		{
+		}
+
 		public static PlayerID InvalidID
 		{
 			get { return new PlayerID(Side.Home, -1); }
