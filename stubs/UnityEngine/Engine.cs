@@ -829,7 +829,8 @@ namespace UnityEngine
 			GameObject root;
 			try
 			{
-				root = CloneTree(source, map);
+				// UI (RectTransform) の下に置くプレースホルダのプレハブは UI のプレハブ
+				root = CloneTree(source, map, source.m_isAsset && parent is RectTransform);
 				foreach (KeyValuePair<object, object> pair in map.ToArray())
 				{
 					if (pair.Key is Component)
@@ -866,7 +867,7 @@ namespace UnityEngine
 			return (object)comp != null ? (Object)map[comp] : root;
 		}
 
-		private static GameObject CloneTree(GameObject source, Dictionary<object, object> map)
+		private static GameObject CloneTree(GameObject source, Dictionary<object, object> map, bool rect)
 		{
 			GameObject go = new GameObject(source.name);
 			go.tag = source.tag;
@@ -874,7 +875,7 @@ namespace UnityEngine
 			go.m_activeSelf = source.m_activeSelf;
 			map[source] = go;
 			Transform st = source.m_transform;
-			Transform t = st is RectTransform ? EnsureRectTransform(go) : go.m_transform;
+			Transform t = st is RectTransform || rect ? EnsureRectTransform(go) : go.m_transform;
 			map[st] = t;
 			t.m_localPosition = st.m_localPosition;
 			t.m_localRotation = st.m_localRotation;
@@ -895,7 +896,7 @@ namespace UnityEngine
 			}
 			foreach (Transform child in st.m_children)
 			{
-				Transform ct = CloneTree(child.m_gameObject, map).m_transform;
+				Transform ct = CloneTree(child.m_gameObject, map, rect).m_transform;
 				ct.m_parent = t;
 				t.m_children.Add(ct);
 			}
@@ -1106,7 +1107,7 @@ namespace UnityEngine
 		private static readonly Dictionary<Type, bool> s_usesUI = new Dictionary<Type, bool>();
 
 		// Unity の UI プレハブのように RectTransform に置かれるもの: UI の部品 (UIBehaviour、RectTransform、Canvas、CanvasGroup)、
-		// またはシリアライズされるフィールドに (入れ子でも) それを持つコンポーネント
+		// ポインタのイベントを受けるもの (レイキャストは UI にしか無い)、またはシリアライズされるフィールドに (入れ子でも) それらを持つコンポーネント
 		private static bool UsesUI(Type component)
 		{
 			bool uses;
@@ -1128,7 +1129,7 @@ namespace UnityEngine
 			{
 				type = type.GetGenericArguments()[0];
 			}
-			if (typeof(EventSystems.UIBehaviour).IsAssignableFrom(type) || type == typeof(RectTransform) || type == typeof(Canvas) || type == typeof(CanvasGroup))
+			if (typeof(EventSystems.UIBehaviour).IsAssignableFrom(type) || typeof(EventSystems.IEventSystemHandler).IsAssignableFrom(type) || type == typeof(RectTransform) || type == typeof(Canvas) || type == typeof(CanvasGroup))
 			{
 				return true;
 			}

@@ -7,7 +7,7 @@ namespace match
 	/// 試合のオプション (音、スタンプ、倍速). 端末に保存する. 値の型なので代入で控えが取れる
 	/// </summary>
 	[Serializable]
-	internal struct MatchLocalSaveData
+	public struct MatchLocalSaveData
 	{
 		private const string Key = "match/LocalSaveData";
 

@@ -1,0 +1,2 @@
+// TextureLoader.IconAgent... written in files that import only Ws.
+global using TextureLoader = Ws.TextureLoader;
