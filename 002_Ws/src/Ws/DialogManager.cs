@@ -190,6 +190,10 @@ namespace Ws
 		/// </summary>
 		public bool IsLoading()
 		{
+			if( _isLoadingMasterCard )
+			{
+				return true;
+			}
 			foreach( BasicMessageDialog dialog in _dialogs )
 			{
 				if( dialog.IsLoading )

@@ -1,0 +1,180 @@
+// Stand-in for the Unity player (the host's part): loads the game's assembly (Assembly-CSharp), builds the boot scene
+// (the main camera, the canvases CanvasManager finds, the object holding CommonController) and runs the frame loop of the
+// engine stand-in. Input and screen are text, one command a line, from a script file (first argument) or standard input:
+//   click <GameObject name or path>          a tap on the object, as the EventSystem gives it
+//   call <Component>.<Method> [argument]     the public method on the active component of that type (what a button
+//                                            wired in a prefab would call)
+//   type <InputField name or path> <text>    the text typed into the field
+//   frames <n>                               runs n frames (1/30 s each)
+//   screen                                   the current scene and the texts of the active objects
+//   quit
+using System;
+using System.Collections;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+namespace UnityPlayer
+{
+	public static class Program
+	{
+		private static readonly string[] Canvases = { "CvBack", "CvMenu", "CvFade", "CvOverlap", "CvOverlap2", "CvFore", "CvDebug", "CvDebugDisp" };
+
+		public static int Main(string[] args)
+		{
+			TextReader input = args.Length > 0 ? new StreamReader(args[0]) : Console.In;
+			Boot(Assembly.Load("Assembly-CSharp"));
+			string line;
+			while ((line = input.ReadLine()) != null)
+			{
+				line = line.Trim();
+				if (line.Length == 0 || line.StartsWith("#"))
+				{
+					continue;
+				}
+				if (line == "quit")
+				{
+					break;
+				}
+				Console.WriteLine("> " + line);
+				try
+				{
+					Run(line);
+				}
+				catch (Exception e)
+				{
+					Console.WriteLine("error: " + e.Message);
+				}
+			}
+			return 0;
+		}
+
+		/// <summary>The boot scene: canvases first, so that the managers CommonController makes in its Awake find them</summary>
+		public static void Boot(Assembly game)
+		{
+			EngineLoop.GameAssembly = game;
+			EngineLoop.Reset();
+			GameObject camera = new GameObject("Main Camera", typeof(Camera));
+			camera.tag = "MainCamera";
+			new GameObject("EventSystem", typeof(EventSystem));
+			foreach (string name in Canvases)
+			{
+				new GameObject(name, typeof(RectTransform), typeof(Canvas), typeof(CanvasScaler), typeof(GraphicRaycaster));
+			}
+			new GameObject("CommonController", game.GetType("CommonController", true));
+		}
+
+		public static void Run(string line)
+		{
+			string[] parts = line.Split(new[] { ' ' }, 2);
+			string rest = parts.Length > 1 ? parts[1].Trim() : "";
+			switch (parts[0])
+			{
+				case "click":
+					if (!EventSystem.SimulateClick(Find(rest)))
+					{
+						Console.WriteLine("nothing took the click on " + rest);
+					}
+					break;
+				case "call":
+					Call(rest);
+					break;
+				case "type":
+					string[] field = rest.Split(new[] { ' ' }, 2);
+					GameObject go = Find(field[0]);
+					InputField input = go.GetComponent<InputField>();
+					if (input == null)
+					{
+						throw new ArgumentException(field[0] + " has no InputField");
+					}
+					input.SimulateTyping(field.Length > 1 ? field[1] : "");
+					break;
+				case "frames":
+					EngineLoop.Frames(int.Parse(rest, CultureInfo.InvariantCulture));
+					break;
+				case "screen":
+					Console.Write(Screen());
+					break;
+				default:
+					throw new ArgumentException("unknown command " + parts[0]);
+			}
+		}
+
+		private static GameObject Find(string nameOrPath)
+		{
+			GameObject go = GameObject.Find(nameOrPath);
+			if (go == null)
+			{
+				throw new ArgumentException("no active object " + nameOrPath);
+			}
+			return go;
+		}
+
+		/// <summary>call Component.Method [argument]: the argument is converted to the method's one parameter</summary>
+		private static void Call(string text)
+		{
+			string[] parts = text.Split(new[] { ' ' }, 2);
+			int dot = parts[0].LastIndexOf('.');
+			string typeName = parts[0].Substring(0, dot);
+			string methodName = parts[0].Substring(dot + 1);
+			Type type = EngineLoop.GameAssembly.GetTypes().FirstOrDefault(t => (t.Name == typeName || t.FullName == typeName) && typeof(Component).IsAssignableFrom(t));
+			if (type == null)
+			{
+				throw new ArgumentException("no component type " + typeName);
+			}
+			MonoBehaviour target = UnityEngine.Object.FindObjectsOfType(type).OfType<MonoBehaviour>().FirstOrDefault(c => c.isActiveAndEnabled);
+			if (target == null)
+			{
+				throw new ArgumentException("no active " + typeName);
+			}
+			MethodInfo method = type.GetMethods(BindingFlags.Instance | BindingFlags.Public).FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length == (parts.Length > 1 ? 1 : 0));
+			if (method == null)
+			{
+				throw new ArgumentException("no public method " + typeName + "." + methodName);
+			}
+			object[] arguments = null;
+			if (parts.Length > 1)
+			{
+				Type p = method.GetParameters()[0].ParameterType;
+				arguments = new[] { p.IsEnum ? Enum.Parse(p, parts[1]) : Convert.ChangeType(parts[1], p, CultureInfo.InvariantCulture) };
+			}
+			IEnumerator routine = method.Invoke(target, arguments) as IEnumerator;
+			if (routine != null)
+			{
+				target.StartCoroutine(routine);
+			}
+		}
+
+		/// <summary>The current scene (the game's SceneManager's, else the engine's active scene) and the texts of the active objects</summary>
+		public static string Screen()
+		{
+			string scene = null;
+			Type manager = EngineLoop.GameAssembly.GetType("Ws.SceneManager");
+			MethodInfo now = manager == null ? null : manager.GetMethod("GetNowScene", Type.EmptyTypes);
+			UnityEngine.Object instance = manager == null ? null : UnityEngine.Object.FindObjectOfType(manager);
+			if (now != null && instance != null)
+			{
+				scene = (string)now.Invoke(instance, null);
+			}
+			System.Text.StringBuilder sb = new System.Text.StringBuilder();
+			sb.AppendLine("scene: " + (scene ?? UnityEngine.SceneManagement.SceneManager.GetActiveScene().name));
+			foreach (Text t in UnityEngine.Object.FindObjectsOfType<Text>())
+			{
+				if (t.isActiveAndEnabled && !string.IsNullOrEmpty(t.text))
+				{
+					sb.AppendLine("  " + PathOf(t.transform) + ": " + t.text.Replace("\n", "\\n"));
+				}
+			}
+			return sb.ToString();
+		}
+
+		private static string PathOf(Transform t)
+		{
+			return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+		}
+	}
+}

@@ -1,0 +1,27 @@
+// Stand-in for the game server: mode.* commands (suspended play, home).
+namespace WsServer
+{
+	public sealed partial class Server
+	{
+		[Command("mode.ResumeSuspend")]
+		private void ResumeSuspend(Request req, Answer ans)
+		{
+			var state = ans.State("Result", "Mode", "ResumeSuspend");
+			state["SuspendCat"] = req.Player.SuspendCat;
+			if (req.Player.SuspendCat != 0)
+			{
+				state["ExpiryDt"] = DateText(req.Player.SuspendExpiry);
+			}
+		}
+
+		/// <summary>the home screen's data: the player's state and whether mails wait to be received</summary>
+		[Command("mode.home.GetHomeData")]
+		private void GetHomeData(Request req, Answer ans)
+		{
+			ans.GameState["User"] = req.Player.UserState(_master);
+			ans.State("Mode", "Home");
+			ans.State("Result", "Mode", "Home", "GetHomeData")["IsReceiveMails"] = req.Player.HasAutoReceiveMail();
+			HomeData(req.Player, ans);
+		}
+	}
+}
