@@ -44,7 +44,6 @@ public class UserCardDetailInfoPopup : MonoBehaviour, Ws.IBackKeyMessage
 	[SerializeField] Text _txtName = null;
 	[SerializeField] Text _txtLevel = null;
 	[SerializeField] Text _txtTotal = null;
-	[SerializeField] UserCardDetailSkillPopup _skill = null;
 	[SerializeField] Toggle _toggleFavorite = null;
 	[SerializeField] GameObject _objEditButtons = null;
 
@@ -89,7 +88,6 @@ public class UserCardDetailInfoPopup : MonoBehaviour, Ws.IBackKeyMessage
 		_txtName.text = master.CardFullName;
 		_txtLevel.text = card.Level.ToString();
 		_txtTotal.text = Ws.CardUtil.GetParamsTotal(card.CardId, card.Exp, card.LbCnt, card.IsKira, false).ToString();
-		_skill.Setup(card);
 	}
 
 	IEnumerator direction(CardWork after, Action directionEnd)

@@ -2,8 +2,9 @@
 // (the main camera, the canvases CanvasManager finds, the object holding CommonController) and runs the frame loop of the
 // engine stand-in. Input and screen are text, one command a line, from a script file (first argument) or standard input:
 //   click <GameObject name or path>          a tap on the object, as the EventSystem gives it
-//   call <Component>.<Method> [argument]     the public method on the active component of that type (what a button
-//                                            wired in a prefab would call)
+//   call <Component>.<Method> [argument]     the method on the active component of that type (what a button
+//                                            wired in a prefab would call; private too: a listener the code wires to
+//                                            the prefab's buttons, e.g. BasicMessageDialog.onButtonClicked 1)
 //   type <InputField name or path> <text>    the text typed into the field
 //   frames <n>                               runs n frames (1/30 s each)
 //   screen                                   the current scene and the texts of the active objects
@@ -131,10 +132,10 @@ namespace UnityPlayer
 			{
 				throw new ArgumentException("no active " + typeName);
 			}
-			MethodInfo method = type.GetMethods(BindingFlags.Instance | BindingFlags.Public).FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length == (parts.Length > 1 ? 1 : 0));
+			MethodInfo method = type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length == (parts.Length > 1 ? 1 : 0));
 			if (method == null)
 			{
-				throw new ArgumentException("no public method " + typeName + "." + methodName);
+				throw new ArgumentException("no method " + typeName + "." + methodName);
 			}
 			object[] arguments = null;
 			if (parts.Length > 1)

@@ -69,7 +69,7 @@ namespace WsServer
 			return Decks.Values.Any(d => d.Contains(userCardId));
 		}
 
-		private Dictionary<string, object> DeckState(uint deckId)
+		public Dictionary<string, object> DeckState(uint deckId)
 		{
 			Dictionary<string, object> deck = new Dictionary<string, object>();
 			deck["DeckId"] = deckId;
@@ -78,6 +78,7 @@ namespace WsServer
 			{
 				deck["Pos" + (i + 1) + "UserCardId"] = Decks[deckId][i];
 			}
+			AddDeckSetting(deckId, deck);
 			return deck;
 		}
 

@@ -40,6 +40,7 @@ namespace WsServer
 			_byToken.Remove(p.Token);
 			_bySession.Remove(p.Session);
 			_byPlayerId.Remove(p.PlayerId);
+			_deleted[p.PlayerId] = p;
 		}
 	}
 }

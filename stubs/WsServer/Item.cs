@@ -125,10 +125,11 @@ namespace WsServer
 		private const int GpIntervalSec = 5 * 60;
 		private const int BpIntervalSec = 30 * 60;
 
-		/// <summary>a new team's goods: its squad, some of each item, coins of each coin store, money</summary>
+		/// <summary>a new team's goods: its squad, an SP match unlock item, some of each item, coins of each coin store, money and free PB</summary>
 		private void GiveStarter(Player p)
 		{
 			GiveSquad(p);
+			p.GiveItem(SpUnlockItemCat, SpUnlockItemId, 1);
 			foreach (ItemCat cat in Enum.GetValues(typeof(ItemCat)))
 			{
 				foreach (int id in _master[ItemTable(cat)].Rows.Keys)
@@ -141,6 +142,7 @@ namespace WsServer
 				p.StoreCoins[(uint)id] = 100;
 			}
 			p.Money += 10000;
+			p.Pb += 300;
 		}
 
 		private static string ItemTable(ItemCat cat)

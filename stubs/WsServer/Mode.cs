@@ -7,11 +7,17 @@ namespace WsServer
 		private void ResumeSuspend(Request req, Answer ans)
 		{
 			var state = ans.State("Result", "Mode", "ResumeSuspend");
-			state["SuspendCat"] = req.Player.SuspendCat;
+			state["SuspendCat"] = Suspended(req.Player);
 			if (req.Player.SuspendCat != 0)
 			{
 				state["ExpiryDt"] = DateText(req.Player.SuspendExpiry);
 			}
+		}
+
+		/// <summary>the play left unfinished (CSDEF.SUSPEND.CAT): knacks to choose after a limit break, else what a mode set</summary>
+		private static long Suspended(Player p)
+		{
+			return p.KnackCardId != 0 ? 3 : p.SuspendCat;
 		}
 
 		/// <summary>the home screen's data: the player's state and whether mails wait to be received</summary>
@@ -22,6 +28,9 @@ namespace WsServer
 			ans.State("Mode", "Home");
 			ans.State("Result", "Mode", "Home", "GetHomeData")["IsReceiveMails"] = req.Player.HasAutoReceiveMail();
 			HomeData(req.Player, ans);
+			SpMatchState(req.Player, ans);
+			RtgState(req.Player, ans);
+			GachaState(req.Player, ans);
 		}
 	}
 }

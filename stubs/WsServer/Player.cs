@@ -50,6 +50,8 @@ namespace WsServer
 			user["Exp"] = Exp;
 			user["Money"] = Money;
 			user["Pb"] = Pb;
+			user["PaidPb"] = PaidPb;
+			user["GachaTicket"] = GachaTicket;
 			user["CardMax"] = CardMax;
 			user["GpMax"] = levels.Rows.Keys.Where(id => levels.Get(id, "user_level") == Level.ToString()).Select(id => uint.Parse(levels.Get(id, "max_gp"))).FirstOrDefault();
 			user["BpMax"] = BpMax;
@@ -58,6 +60,7 @@ namespace WsServer
 			user["Option"] = new Dictionary<string, object>(Option);
 			user["Mails"] = MailState();
 			AddInventoryState(user, master);
+			AddOwnedState(user, master);
 			return user;
 		}
 

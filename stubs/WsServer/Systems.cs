@@ -32,6 +32,14 @@ namespace WsServer
 			ans.State("Systems")["NextDatelineDt"] = DateText(NextDateline(NowJst()));
 		}
 
+		/// <summary>high quality graphics for a device with at least 3 GB of memory and a 720-pixel short side</summary>
+		[Command("systems.DetectDrawPerformance")]
+		private void DetectDrawPerformance(Request req, Answer ans)
+		{
+			bool high = req.Long("MemorySize") >= 3072 && Math.Min(req.Long("DisplayWidth"), req.Long("DisplayHeight")) >= 720;
+			ans.State("Result", "Systems", "DrawPerformance")["IsHighQuality"] = high;
+		}
+
 		private static DateTime NextDateline(DateTime jst)
 		{
 			DateTime line = jst.Date.AddHours(DatelineHour);

@@ -17,7 +17,7 @@ namespace WsServer
 			ans.GameState["User"] = p.UserState(_master);
 			var info = ans.State("Result", "User", "GetMyInfo");
 			info["IsDailyLogin"] = GameDay(p.LastDailyLogin) != GameDay(NowJst());
-			info["IsSuspend"] = p.SuspendCat != 0;
+			info["IsSuspend"] = Suspended(p) != 0;
 			info["IsReceiveMails"] = p.HasAutoReceiveMail();
 		}
 

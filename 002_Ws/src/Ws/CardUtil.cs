@@ -418,11 +418,16 @@ namespace Ws
 		}
 
 		/// <summary>
-		/// 固定センス(カード固有)が開放済みか: センスの書き換えを KNACK_BONUS_BASE 回したら開く.
+		/// 固定センス(カード固有)が開くセンスの書き換え回数(編成画面やカード一覧も 5 回で開くとする).
+		/// </summary>
+		const uint FIX_SENSE_UNLOCK_CNT = 5;
+
+		/// <summary>
+		/// 固定センスが開放済みか.
 		/// </summary>
 		public static bool IsFixSenseUnlocked( ulong userCardId )
 		{
-			return Work.User.Cards[ userCardId ].KnackAddCnt >= CSDEF.CARD.KNACK_BONUS_BASE;
+			return Work.User.Cards[ userCardId ].KnackAddCnt >= FIX_SENSE_UNLOCK_CNT;
 		}
 
 		/// <summary>
