@@ -18,6 +18,7 @@ using Ws.WorkData.Mode.Gachas;
 /// Lottery menu screen: builds one plate per draw group, runs the purchase flow, and keeps input
 /// blocked while anything is busy.
 /// </summary>
+[RequireComponent(typeof(CanvasGroup))]
 public class GachaMenuBaseObj : MonoBehaviour, GachaMenuPlateItemObj.IEventNotify, GachaMenuPickupAreaObj.IPickupMessage
 {
   Dictionary<uint, GachaMenuPlateItemObj> _plateFromGroupIdDic = new Dictionary<uint, GachaMenuPlateItemObj>();

@@ -97,12 +97,18 @@ namespace WsServer
 				throw new CommandError(400, ticket ? "NOT_ENOUGH_TICKET" : "NOT_ENOUGH_PB");
 			}
 
-			// the lottery rows of this draw and their cards
+			// the lottery rows of this draw: the first-time rows of the next first-time count while there are any, else the
+			// rows of the next count (as the plate shows them), and their cards
 			Master.Table lottery = _master["MasterGachaLottery"];
 			Master.Table prob = _master["MasterRewardProb"];
-			List<string> groups = lottery.Rows.Keys.Where(id => lottery.Get(id, "gacha_id") == gachaId.ToString()
-				&& ULong(lottery, id, "lottery_counter_value") == counter.LotteryCnt + 1
-				&& (lottery.Get(id, "is_first_counter") == "1") == (counter.FirstLotteryCnt == 0)).Select(id => id.ToString()).ToList();
+			Func<bool, uint, List<string>> rowsOf = (first, cnt) => lottery.Rows.Keys.Where(id => lottery.Get(id, "gacha_id") == gachaId.ToString()
+				&& (lottery.Get(id, "is_first_counter") == "1") == first && ULong(lottery, id, "lottery_counter_value") == cnt + 1).Select(id => id.ToString()).ToList();
+			List<string> groups = rowsOf(true, counter.FirstLotteryCnt);
+			bool firstTime = groups.Count > 0;
+			if (!firstTime)
+			{
+				groups = rowsOf(false, counter.LotteryCnt);
+			}
 			List<int> pool = prob.Rows.Keys.Where(id => groups.Contains(prob.Get(id, "reward_prob_group_id")) && prob.Get(id, "reward_cat_1_id") == "3").ToList();
 			ulong total = (ulong)pool.Sum(id => (long)ULong(prob, id, "reward_prob_1"));
 			if (total == 0)
@@ -169,11 +175,17 @@ namespace WsServer
 
 			// the counters: the lottery counter goes back as MasterGacha's reset category says (CSDEF.GACHA.COUNTER_RESET_CAT)
 			counter.PlayCnt++;
-			counter.FirstLotteryCnt++;
-			counter.LotteryCnt++;
+			if (firstTime)
+			{
+				counter.FirstLotteryCnt++;
+			}
+			else
+			{
+				counter.LotteryCnt++;
+			}
 			uint last = (uint)ULong(gacha, (int)gachaId, "lottery_counter_last_value");
 			string reset = gacha.Get((int)gachaId, "lottery_counter_reset_cat");
-			if (last != 0 && counter.LotteryCnt >= last && reset != "0")
+			if (!firstTime && last != 0 && counter.LotteryCnt >= last && reset != "0")
 			{
 				uint lap = Math.Max(1u, (uint)ULong(gacha, (int)gachaId, "count_per_lap"));
 				counter.LotteryCnt = reset == "1" ? last - 1 : reset == "2" ? last - lap : 0;

@@ -1,5 +1,5 @@
 // Stand-in for the game server: the player's items, store coins, rare points and GP/BP, a new team's starting
-// goods, and the user.SellItem / user.UseRecoveryItem commands (MasterItemRecovery, MasterItemCardExp,
+// goods (squad, stamps, items, coins, money), and the user.SellItem / user.UseRecoveryItem commands (MasterItemRecovery, MasterItemCardExp,
 // MasterItemSkillMaterial).
 using System;
 using System.Collections.Generic;
@@ -80,6 +80,7 @@ namespace WsServer
 			AddCardState(user);
 			AddItemState(user);
 			AddStoreCoinState(user);
+			AddStampState(user);
 			user["RarePt"] = RarePt;
 			AddPointState(user);
 		}
@@ -129,6 +130,7 @@ namespace WsServer
 		private void GiveStarter(Player p)
 		{
 			GiveSquad(p);
+			GiveStamps(p);
 			p.GiveItem(SpUnlockItemCat, SpUnlockItemId, 1);
 			foreach (ItemCat cat in Enum.GetValues(typeof(ItemCat)))
 			{

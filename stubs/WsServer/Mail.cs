@@ -44,7 +44,7 @@ namespace WsServer
 				uint.Parse(rewards.Get(rewardId, "reward_cat_3_id")), uint.Parse(rewards.Get(rewardId, "reward_num")), ans);
 		}
 
-		/// <summary>opens one mail: its present lands, the mail leaves the mailbox; gives the present (the client's RewardWork)</summary>
+		/// <summary>opens one mail: its present lands, the mail leaves the mailbox (missions counting mails go on); gives the present (the client's RewardWork)</summary>
 		private Dictionary<string, object> Open(Player p, Player.Mail mail, Answer ans)
 		{
 			Master.Table rewards = _master["MasterReward"];
@@ -80,6 +80,7 @@ namespace WsServer
 			result["Reward"] = Open(p, mail, ans);
 			result["IsExceeded"] = false;
 			ans.State("User")["Mails"] = p.MailState(id);
+			ans.State("User")["Mission"] = MissionState(p);
 		}
 
 		/// <summary>opens every mail of the mailbox that has not expired</summary>
@@ -101,6 +102,7 @@ namespace WsServer
 			result["IsExceeded"] = false;
 			result["hasBatchUnavailableMails"] = false;
 			ans.State("User")["Mails"] = p.MailState(mails.Select(m => m.UserMailId).ToArray());
+			ans.State("User")["Mission"] = MissionState(p);
 		}
 	}
 }

@@ -27,6 +27,8 @@ namespace WsServer
 			public uint RivalPkScore;
 			public uint SelfEp;
 			public string StartMatchConf;
+			/// <summary>the EndMatch request as sent (JSON), for the debug match tools</summary>
+			public string BattleResult;
 		}
 
 		public readonly List<Match> Matches = new List<Match>();
@@ -94,7 +96,15 @@ namespace WsServer
 		{
 			Dictionary<string, object> team = new Dictionary<string, object>(p.Team);
 			team["UniformSide"] = uniformSide;
-			team["FormationId"] = _master["MasterFormation"].Rows.Keys.FirstOrDefault();
+			Player.DeckSetting setting = p.DeckSettingOf(deckId);
+			team["FormationId"] = setting.FormationId;
+			team["ChPlanBtl"] = setting.ChPlanBtl;
+			team["ChPlanAgg"] = setting.ChPlanAgg;
+			string[] kickers = { "CpPosIndex", "FkPosIndex", "CkPosIndex", "PkPosIndex" };
+			for (int i = 0; i < kickers.Length; i++)
+			{
+				team[kickers[i]] = setting.KickerPosIndex[i] + 1;
+			}
 			Dictionary<string, object> cards = new Dictionary<string, object>();
 			ulong[] deck = p.Decks[deckId];
 			for (int i = 0; i < deck.Length; i++)
@@ -121,7 +131,6 @@ namespace WsServer
 				};
 			}
 			team["Cards"] = cards;
-			team["CpPosIndex"] = team["FkPosIndex"] = team["CkPosIndex"] = team["PkPosIndex"] = 10;
 			return team;
 		}
 
@@ -201,6 +210,7 @@ namespace WsServer
 			m.RivalPkScore = (uint)req.Long("RivalPkScore");
 			m.SelfEp = (uint)req.Long("SelfEp");
 			m.StartMatchConf = req.Str("StartMatchConf");
+			m.BattleResult = MiniJSON.Json.Serialize(req.Params);
 			if (!m.Retired)
 			{
 				AddUserExp(p, m.UserExp);

@@ -3,6 +3,7 @@
 // an unlock item (item category 4, id 1) on it.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace WsServer
 {
@@ -20,6 +21,8 @@ namespace WsServer
 		private const uint SpUnlockItemCat = 4;
 		private const uint SpUnlockItemId = 1;
 		private const int SpUnlockMinutes = 60;
+		/// <summary>the category of the present matches (CSDEF.SP_MATCH.CAT.PRESENT), played once each</summary>
+		private const string SpPresentCat = "3";
 
 		/// <summary>the group's open schedule now (null: closed)</summary>
 		private Dictionary<string, object> SpSchedule(Player p, int groupId)
@@ -37,12 +40,12 @@ namespace WsServer
 			return null;
 		}
 
-		/// <summary>the Mode.SpMatch branch: the groups open now and every SP match with whether it was won</summary>
+		/// <summary>the Mode.SpMatch branch: the skill and guerrilla groups open now, the present matches with whether they were won</summary>
 		private void SpMatchState(Player p, Answer ans)
 		{
-			var sp = ans.State("Mode", "SpMatch");
+			var state = ans.State("Mode", "SpMatch");
 			var groups = new Dictionary<string, object>();
-			foreach (int id in _master["MasterSpMatchGroup"].Rows.Keys)
+			foreach (int id in _master["MasterSpMatchGroup"].Rows.Keys.Where(g => _master["MasterSpMatchGroup"].Get(g, "sp_match_cat") != SpPresentCat))
 			{
 				Dictionary<string, object> schedule = SpSchedule(p, id);
 				groups[id.ToString()] = schedule == null ? new Dictionary<string, object> { { "_isDelete", 1 } } : new Dictionary<string, object>
@@ -50,16 +53,21 @@ namespace WsServer
 					{ "SpMatchGroupId", id }, { "Schedules", new Dictionary<string, object> { { "1", schedule } } },
 				};
 			}
-			sp["SkillAndGuerrillaMatchGroups"] = groups;
+			state["SkillAndGuerrillaMatchGroups"] = groups;
 			var present = new Dictionary<string, object>();
-			foreach (int id in _master["MasterSpMatch"].Rows.Keys)
+			Master.Table sp = _master["MasterSpMatch"];
+			foreach (int id in sp.Rows.Keys.Where(m => _master["MasterSpMatchGroup"].Get(int.Parse(sp.Get(m, "sp_match_group_id")), "sp_match_cat") == SpPresentCat))
 			{
-				present[id.ToString()] = new Dictionary<string, object> { { "SpMatchId", id }, { "Completed", p.SpCompleted.Contains((uint)id) } };
+				Dictionary<string, object> schedule = SpSchedule(p, int.Parse(sp.Get(id, "sp_match_group_id")));
+				present[id.ToString()] = new Dictionary<string, object>
+				{
+					{ "SpMatchId", id }, { "Completed", p.SpCompleted.Contains((uint)id) }, { "Schedules", new Dictionary<string, object> { { "1", schedule } } },
+				};
 			}
-			sp["PresentMatches"] = present;
-			sp["LastUnlockSpMatchGroupId"] = p.SpLastUnlockGroupId;
+			state["PresentMatches"] = present;
+			state["LastUnlockSpMatchGroupId"] = p.SpLastUnlockGroupId;
 			DateTime last;
-			sp["LastUnlockEffectEndDt"] = DateText(p.SpUnlocked.TryGetValue(p.SpLastUnlockGroupId, out last) ? last : DateTime.MinValue);
+			state["LastUnlockEffectEndDt"] = DateText(p.SpUnlocked.TryGetValue(p.SpLastUnlockGroupId, out last) ? last : DateTime.MinValue);
 		}
 
 		/// <summary>opens an unlockable group for an hour for one unlock item</summary>
@@ -83,14 +91,15 @@ namespace WsServer
 			p.AddItemState(ans.State("User"));
 		}
 
-		/// <summary>starts an SP match of a group open now against its NPC deck, for its GP</summary>
+		/// <summary>starts an SP match of a group open now (a present match not yet won) against its NPC deck, for its GP</summary>
 		[Command("mode.spmatch.StartMatch")]
 		private void SpStartMatch(Request req, Answer ans)
 		{
 			Player p = req.Player;
 			Master.Table sp = _master["MasterSpMatch"];
 			int id = (int)req.Long("SpMatchId");
-			if (!sp.Rows.ContainsKey(id) || SpSchedule(p, int.Parse(sp.Get(id, "sp_match_group_id"))) == null)
+			int groupId = sp.Rows.ContainsKey(id) ? int.Parse(sp.Get(id, "sp_match_group_id")) : 0;
+			if (groupId == 0 || SpSchedule(p, groupId) == null || _master["MasterSpMatchGroup"].Get(groupId, "sp_match_cat") == SpPresentCat && p.SpCompleted.Contains((uint)id))
 			{
 				throw new CommandError(400, "SP_MATCH_CLOSED");
 			}

@@ -19,6 +19,8 @@ namespace WsServer
 			info["IsDailyLogin"] = GameDay(p.LastDailyLogin) != GameDay(NowJst());
 			info["IsSuspend"] = Suspended(p) != 0;
 			info["IsReceiveMails"] = p.HasAutoReceiveMail();
+			SpMatchState(p, ans);
+			RtgState(p, ans);
 		}
 
 		/// <summary>the first login of the game day: counts it in the login bonus running now (MasterLoginBonus)</summary>

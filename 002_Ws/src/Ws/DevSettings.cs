@@ -8,7 +8,9 @@ namespace Ws
 	[Serializable]
 	public class DevSettings
 	{
-		public bool IsSceneSelecterStart;			// シーンセレクタを起動する
+		/// <summary>シーンセレクタを起動する(環境変数 WS_SCENE_SELECTER=1 でも起動する)</summary>
+		public bool IsSceneSelecterStart { get { return isSceneSelecterStart || Environment.GetEnvironmentVariable( "WS_SCENE_SELECTER" ) == "1"; } set { isSceneSelecterStart = value; } }
+		bool isSceneSelecterStart;
 		public bool IsMatchSkip;					// 3D試合をスキップする
 		public bool IsBulkMovieNoDispose;			// 一括ダウンロード後のムービーを削除しない
 		public bool IsForceDispFirstExplain;		// 初回説明を強制的に表示

@@ -1,0 +1,176 @@
+// Stand-in for the game server: league and SP league (mode.league.*, mode.spleague.GetSpLeagueData).
+// A league is a week (from Monday 0:00 JST) of seven sections, one a day at 20:00, played by the server: the player's team
+// and seven NPC teams of the master data (MasterNpc) in a round robin; each match's score follows from the teams, the league
+// and the section, so every answer of the week tells the same results.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace WsServer
+{
+	public sealed partial class Server
+	{
+		private const int LeagueTeams = 8;
+		private const uint LeagueUnlockLevel = 10;
+		private const int LeagueMatchHour = 20;
+
+		/// <summary>one team's record in the player's league</summary>
+		private sealed class LeagueRecord
+		{
+			public int Index;
+			public uint Win, Lose, Draw, GoalFor, GoalAgainst;
+			public uint WinPt { get { return Win * 3 + Draw; } }
+		}
+
+		private static uint LeagueNo(DateTime now)
+		{
+			return (uint)((VsTermStart(now) - new DateTime(2017, 1, 2)).TotalDays / 7) + 1;
+		}
+
+		/// <summary>sections played so far this week</summary>
+		private static int LeagueSecsPlayed(DateTime now)
+		{
+			return Math.Min(LeagueTeams - 1, (int)(now - VsTermStart(now)).TotalDays + (now.Hour >= LeagueMatchHour ? 1 : 0));
+		}
+
+		/// <summary>the rival of team t in section sec (circle method: team 0 fixed, the others turn)</summary>
+		private static int LeagueRival(int t, int sec)
+		{
+			int n = LeagueTeams - 1;
+			if (t == 0)
+			{
+				return (sec - 1) % n + 1;
+			}
+			if ((t - 1 + n - (sec - 1)) % n == 0)
+			{
+				return 0;
+			}
+			return ((2 * (sec - 1) - (t - 1) + 2 * n) % n) + 1;
+		}
+
+		/// <summary>the goals of team a against team b in a section</summary>
+		private static uint LeagueGoals(Player p, uint leagueNo, int sec, int a, int b)
+		{
+			return (uint)new Random((int)(p.UserId * 31 + leagueNo * 17 + (ulong)sec * 7 + (ulong)a * 3 + (ulong)b) & int.MaxValue).Next(0, 5);
+		}
+
+		/// <summary>the standings: win points, goal difference, goals</summary>
+		private List<LeagueRecord> LeagueStandings(Player p, uint leagueNo, int played)
+		{
+			List<LeagueRecord> records = Enumerable.Range(0, LeagueTeams).Select(i => new LeagueRecord { Index = i }).ToList();
+			for (int sec = 1; sec <= played; sec++)
+			{
+				foreach (LeagueRecord r in records)
+				{
+					int rival = LeagueRival(r.Index, sec);
+					uint own = LeagueGoals(p, leagueNo, sec, r.Index, rival), other = LeagueGoals(p, leagueNo, sec, rival, r.Index);
+					r.GoalFor += own;
+					r.GoalAgainst += other;
+					if (own > other) { r.Win++; } else if (own < other) { r.Lose++; } else { r.Draw++; }
+				}
+			}
+			return records.OrderByDescending(r => r.WinPt).ThenByDescending(r => (int)r.GoalFor - (int)r.GoalAgainst).ThenByDescending(r => r.GoalFor).ThenBy(r => r.Index).ToList();
+		}
+
+		/// <summary>team i of the player's league: 0 the player, else an NPC team</summary>
+		private Dictionary<string, object> LeagueTeam(Player p, int i)
+		{
+			if (i == 0)
+			{
+				return new Dictionary<string, object>(p.Team);
+			}
+			List<int> npcs = _master["MasterNpc"].Rows.Keys.ToList();
+			int id = npcs[(i - 1) % npcs.Count];
+			return new Dictionary<string, object>
+			{
+				{ "TeamName", Text(_master["MasterNpc"].Get(id, "npc_team_name")) }, { "EmblemId", uint.Parse(_master["MasterNpc"].Get(id, "npc_emblem_id")) }, { "IsNpc", true },
+			};
+		}
+
+		private void LeagueState(Player p, Dictionary<string, object> league, bool sp)
+		{
+			DateTime now = NowJst();
+			uint leagueNo = LeagueNo(now);
+			int played = LeagueSecsPlayed(now);
+			bool entry = p.Level >= LeagueUnlockLevel;
+			List<LeagueRecord> standings = LeagueStandings(p, leagueNo, played);
+			LeagueRecord own = standings.First(r => r.Index == 0);
+			league[sp ? "SpLeagueState" : "LeagueState"] = played < LeagueTeams - 1 ? 3 : 5;
+			league["IsEntry"] = entry;
+			league["NextSecNo"] = played + 1;
+			league["Rank"] = entry ? standings.IndexOf(own) + 1 : 0;
+			league["WinCnt"] = own.Win;
+			league["LoseCnt"] = own.Lose;
+			league["DrawCnt"] = own.Draw;
+			Dictionary<string, object> secs = new Dictionary<string, object>();
+			for (int sec = 1; entry && sec < LeagueTeams; sec++)
+			{
+				int rival = LeagueRival(0, sec);
+				Dictionary<string, object> s = new Dictionary<string, object>
+				{
+					{ "SecNo", sec }, { "MatchDt", DateText(VsTermStart(now).AddDays(sec - 1).AddHours(LeagueMatchHour)) }, { "RivalUserId", 0 }, { "RivalTeam", LeagueTeam(p, rival) },
+				};
+				if (sec <= played)
+				{
+					s["SelfScore"] = LeagueGoals(p, leagueNo, sec, 0, rival);
+					s["RivalScore"] = LeagueGoals(p, leagueNo, sec, rival, 0);
+				}
+				secs[sec.ToString()] = s;
+			}
+			league["Secs"] = secs;
+			if (!sp)
+			{
+				league["LeagueNo"] = leagueNo;
+				league["LeagueCat"] = 1;
+				league["MaxSecNo"] = LeagueTeams - 1;
+				league["Div"] = league["NextDiv"] = 10;
+			}
+		}
+
+		[Command("mode.league.GetLeagueData")]
+		private void GetLeagueData(Request req, Answer ans)
+		{
+			LeagueState(req.Player, ans.State("Mode", "League"), false);
+			ans.State("Result", "Mode", "League", "GetLeagueData")["RewardPopups"] = new Dictionary<string, object>();
+		}
+
+		[Command("mode.spleague.GetSpLeagueData")]
+		private void GetSpLeagueData(Request req, Answer ans)
+		{
+			Dictionary<string, object> sp = ans.State("Mode", "SpLeague");
+			LeagueState(req.Player, sp, true);
+			DateTime start = VsTermStart(NowJst());
+			sp["SpLeagueId"] = LeagueNo(NowJst());
+			sp["SpLeagueDiv"] = 10;
+			sp["LeagueStartDt"] = DateText(start);
+			sp["Day"] = (uint)(NowJst() - start).TotalDays + 1;
+			sp["MaxDay"] = LeagueTeams - 1;
+			sp["MatchStartHours"] = new Dictionary<string, object> { { "1", new Dictionary<string, object> { { "Value", LeagueMatchHour } } } };
+		}
+
+		/// <summary>the standings of the player's league, in rank order</summary>
+		[Command("mode.league.GetUserRanking")]
+		private void GetLeagueUserRanking(Request req, Answer ans)
+		{
+			Player p = req.Player;
+			List<LeagueRecord> standings = LeagueStandings(p, LeagueNo(NowJst()), LeagueSecsPlayed(NowJst()));
+			LeagueRecord own = standings.First(r => r.Index == 0);
+			var ranking = ans.State("Result", "Mode", "League", "GetUserRanking", "UserRanking");
+			ranking["Rank"] = standings.IndexOf(own) + 1;
+			ranking["WinCnt"] = own.Win;
+			ranking["LoseCnt"] = own.Lose;
+			ranking["DrawCnt"] = own.Draw;
+			Dictionary<string, object> rows = new Dictionary<string, object>();
+			for (int i = 0; i < standings.Count; i++)
+			{
+				LeagueRecord r = standings[i];
+				rows[(i + 1).ToString()] = new Dictionary<string, object>
+				{
+					{ "Rank", i + 1 }, { "UserId", r.Index == 0 ? p.UserId : 0 }, { "Team", LeagueTeam(p, r.Index) }, { "WinPt", r.WinPt },
+					{ "WinCnt", r.Win }, { "LoseCnt", r.Lose }, { "DrawCnt", r.Draw }, { "GoalFor", r.GoalFor }, { "GoalAgainst", r.GoalAgainst },
+				};
+			}
+			ranking["Ranking"] = rows;
+		}
+	}
+}

@@ -1,0 +1,178 @@
+// Stand-in for the game server: VS mode (mode.vs.*) and supporting another user (user.DoSupport).
+// Matchmaking pairs the player with an NPC team of the master data (MasterNpc) chosen by the player's stadium rank;
+// the match starts on the first poll after the entry, as in Match.cs, and EndMatch moves the player's AP and stadium level.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace WsServer
+{
+	public sealed partial class Player
+	{
+		public uint VsStadiumRank = 1;
+		public uint VsStadiumLv;
+		public uint VsBestRank = 1;
+		public uint VsBestLv;
+		public uint VsAp;
+		public uint VsScarf;
+		/// <summary>the BP and scarves spent on the VS match being played</summary>
+		public uint VsMatchBp;
+		public uint VsMatchScarf;
+		/// <summary>the entry waiting for a rival (null: not matching)</summary>
+		public VsEntryData VsEntry;
+		/// <summary>the users this player supports</summary>
+		public readonly SortedSet<ulong> Supporting = new SortedSet<ulong>();
+
+		public sealed class VsEntryData
+		{
+			public uint DeckId;
+			public long UniformSide;
+			public uint ConsumeBp;
+			public uint ConsumeScarf;
+		}
+	}
+
+	public sealed partial class Server
+	{
+		private const uint VsApPerLv = 100;
+		private const uint VsLvNum = 5;
+		private const uint VsRankMax = 5;
+		private const uint VsMaxConsumeScarf = 3;
+		private const uint VsScarfApBonusRate = 50;
+
+		/// <summary>the VS term: a week from Monday 0:00 JST, entries until Sunday 0:00</summary>
+		private static DateTime VsTermStart(DateTime now)
+		{
+			return now.Date.AddDays(-(((int)now.DayOfWeek + 6) % 7));
+		}
+
+		[Command("mode.vs.GetVsInfo")]
+		private void GetVsInfo(Request req, Answer ans)
+		{
+			Player p = req.Player;
+			DateTime start = VsTermStart(NowJst());
+			var vs = ans.State("Mode", "Vs");
+			vs["PollingIntervalSec"] = 1;
+			vs["ScarfApBonusRate"] = VsScarfApBonusRate;
+			vs["MaxConsumeScarf"] = VsMaxConsumeScarf;
+			vs["MatchEntryEndDt"] = DateText(start.AddDays(6));
+			vs["NextTermStartDt"] = DateText(start.AddDays(7));
+			var user = ans.State("Mode", "Vs", "User");
+			user["BestVsStadiumRank"] = p.VsBestRank;
+			user["BestVsStadiumLevel"] = p.VsBestLv;
+			user["VsStadiumRank"] = p.VsStadiumRank;
+			user["VsStadiumLv"] = p.VsStadiumLv;
+			user["Ap"] = p.VsAp;
+			user["Scarf"] = p.VsScarf;
+			user["IsLvUp"] = false;
+			user["VsChallengeNo"] = 1;
+			user["LastProcDt"] = DateText(start);
+			user["VsChallengeId"] = 1;
+			user["VsChallengeAp"] = 10;
+		}
+
+		/// <summary>enters the matching: the BP and scarves asked must be there; the match starts at the next poll</summary>
+		[Command("mode.vs.EnterMatch")]
+		private void VsEnterMatch(Request req, Answer ans)
+		{
+			Player p = req.Player;
+			uint bp = (uint)req.Long("ConsumeBp");
+			uint scarf = (uint)req.Long("ConsumeScarf");
+			uint deckId = (uint)req.Long("DeckId");
+			if (!p.Decks.ContainsKey(deckId) || bp == 0 || scarf > VsMaxConsumeScarf)
+			{
+				throw new CommandError(400, "INVALID_PARAM");
+			}
+			if (Player.NowPoint(p.Bp, p.BpAt, p.BpMax, BpIntervalSec) < bp)
+			{
+				throw new CommandError(400, "NOT_ENOUGH_BP");
+			}
+			if (p.VsScarf < scarf)
+			{
+				throw new CommandError(400, "NOT_ENOUGH_SCARF");
+			}
+			p.VsEntry = new Player.VsEntryData { DeckId = deckId, UniformSide = req.Long("UniformSide"), ConsumeBp = bp, ConsumeScarf = scarf };
+		}
+
+		/// <summary>pairs the entry with an NPC rival of the player's rank; without an entry the matching has failed</summary>
+		[Command("mode.vs.Polling")]
+		private void VsPolling(Request req, Answer ans)
+		{
+			Player p = req.Player;
+			var polling = ans.State("Result", "Mode", "Vs", "Polling");
+			Player.VsEntryData e = p.VsEntry;
+			if (e == null)
+			{
+				polling["IsMatchingFailed"] = true;
+				return;
+			}
+			p.VsEntry = null;
+			List<int> npcs = _master["MasterNpc"].Rows.Keys.ToList();
+			uint npcId = (uint)npcs[(int)(p.VsStadiumRank - 1) % npcs.Count];
+			StartMatch(p, ans, 14, p.VsStadiumRank, e.DeckId, e.UniformSide, npcId, 0, 0, 0, 0);
+			uint now = Player.NowPoint(p.Bp, p.BpAt, p.BpMax, BpIntervalSec);
+			p.Bp = now - e.ConsumeBp;
+			p.BpAt = NowJst();
+			p.VsScarf -= e.ConsumeScarf;
+			p.VsMatchBp = e.ConsumeBp;
+			p.VsMatchScarf = e.ConsumeScarf;
+			polling["RivalUserId"] = 0;
+			polling["MatchRoomId"] = "vs-" + p.UserId + "-" + p.CurrentMatch.MatchId;
+			polling["IsMatchingFailed"] = false;
+			p.AddPointState(ans.State("User"));
+		}
+
+		[Command("mode.vs.CancelMatch")]
+		private void VsCancelMatch(Request req, Answer ans)
+		{
+			req.Player.VsEntry = null;
+		}
+
+		/// <summary>
+		/// the VS part of EndMatch: AP for a win (3 per BP), a draw (1 per BP) or a loss (none), scarves raising it by
+		/// ScarfApBonusRate; every VsApPerLv AP is one stadium level, VsLvNum levels one rank
+		/// </summary>
+		private void VsEndMatch(Player p, Player.Match m, Answer ans)
+		{
+			uint bp = p.VsMatchBp;
+			uint ap = m.Retired ? 0 : Player.Won(m) ? 3 * bp * 10 : m.SelfScore == m.RivalScore ? bp * 10 : 0;
+			if (p.VsMatchScarf > 0)
+			{
+				ap += ap * VsScarfApBonusRate / 100;
+			}
+			p.VsAp += ap;
+			while (p.VsAp >= VsApPerLv && p.VsStadiumRank * VsLvNum + p.VsStadiumLv < VsRankMax * VsLvNum + VsLvNum - 1)
+			{
+				p.VsAp -= VsApPerLv;
+				if (++p.VsStadiumLv == VsLvNum)
+				{
+					p.VsStadiumLv = 0;
+					p.VsStadiumRank++;
+				}
+			}
+			if (p.VsStadiumRank * VsLvNum + p.VsStadiumLv > p.VsBestRank * VsLvNum + p.VsBestLv)
+			{
+				p.VsBestRank = p.VsStadiumRank;
+				p.VsBestLv = p.VsStadiumLv;
+			}
+			var aps = new Dictionary<string, object> { { "1", new Dictionary<string, object> { { "Index", 1 }, { "DispString", new Dictionary<string, object> { { "StrKey", "TXT_VM__00001" } } }, { "Value", ap } } } };
+			ans.State("Result", "Mode", "Vs", "EndMatch", "ApResult")["Aps"] = aps;
+		}
+
+		/// <summary>supports another user (known to the server, not the player himself, not already supported)</summary>
+		[Command("user.DoSupport")]
+		private void DoSupport(Request req, Answer ans)
+		{
+			Player p = req.Player;
+			ulong userId = (ulong)req.Long("UserId");
+			if (userId == p.UserId || !_byPlayerId.Values.Any(o => o.UserId == userId))
+			{
+				throw new CommandError(400, "USER_NOT_FOUND");
+			}
+			if (!p.Supporting.Add(userId))
+			{
+				throw new CommandError(400, "ALREADY_SUPPORTED");
+			}
+		}
+	}
+}
