@@ -70,7 +70,9 @@ public class DbgSysSelectServerController : MonoBehaviour, ISceneInfo.BackKey
 	//----------------------------------------------------------------------
 	void changeServerUrl( string apiServerUrl )
 	{
-		// Only the "api" key is passed to ServerUrl.Set.
+		// Only the "api" key is passed to ServerUrl.Set; a run whose setting names the server (AppSettings.WebApiUrl) goes there.
+		string settingUrl = ConfigManager.App().WebApiUrl;
+		apiServerUrl = string.IsNullOrEmpty( settingUrl ) ? apiServerUrl : settingUrl;
 		ServerUrl.Set( new System.Collections.Generic.Dictionary<string, object>() { { "api", apiServerUrl } } );
 		Log.Info( "Server URL Changed to " + apiServerUrl );
 

@@ -345,6 +345,12 @@ public static class MatchDataManager
 			foreach (ulong userCardId in deck.GetPosUserCardIds())
 			{
 				CardWork card = Work.User.Cards[userCardId];
+				if (userCardId == 0)
+				{
+					// 空いている位置
+					i++;
+					continue;
+				}
 				cards.Add(CreateMatchCard(card, i, i < posRoles.Count ? posRoles[i] : CSDEF.CARD.ROLE.NONE, CardParams(card), null));
 				i++;
 			}
@@ -376,6 +382,11 @@ public static class MatchDataManager
 			int i = 0;
 			foreach (CardWork card in npc.GetPosNpcCardParams())
 			{
+				if (card.CardId == 0)
+				{
+					i++;
+					continue;
+				}
 				cards.Add(CreateMatchCard(card, i, i < posRoles.Count ? posRoles[i] : CSDEF.CARD.ROLE.NONE, CardParams(card), null));
 				i++;
 			}
@@ -649,7 +660,7 @@ public static class MatchDataManager
 	}
 
 	/// <summary>
-	/// 試合開始コマンドを送る. 結果 (対戦情報) が Work.Result.StartMatch に入れば成功
+	/// 試合開始コマンドを送る. 結果 (対戦情報) が Work.Result.StartMatch に入れば成功で、試合シーンへ進む
 	/// </summary>
 	public static IEnumerator StartMatch(uint deckId, CSDEF.UNIFORM.SIDE uniformSide, Action<bool> callback)
 	{
@@ -674,6 +685,8 @@ public static class MatchDataManager
 		if (isStart)
 		{
 			startInfo.SetMatchInGameWork();
+			// 試合シーンへ
+			SceneManager.Instance.RequestScene(SceneManager.Action.Ahead, "MatchScene", null, false);
 		}
 		callback(isStart);
 	}

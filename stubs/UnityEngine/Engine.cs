@@ -873,6 +873,7 @@ namespace UnityEngine
 			go.tag = source.tag;
 			go.layer = source.layer;
 			go.m_activeSelf = source.m_activeSelf;
+			go.m_blank = source.m_blank;
 			map[source] = go;
 			Transform st = source.m_transform;
 			Transform t = st is RectTransform || rect ? EnsureRectTransform(go) : go.m_transform;
@@ -1077,6 +1078,7 @@ namespace UnityEngine
 		private static GameObject NewChild(GameObject owner, string name, Type component)
 		{
 			GameObject child = new GameObject(name);
+			child.m_blank = true;
 			if (owner.m_transform is RectTransform || (component != null && UsesUI(component)))
 			{
 				EnsureRectTransform(child);
@@ -1084,6 +1086,14 @@ namespace UnityEngine
 			child.m_transform.m_parent = owner.m_transform;
 			owner.m_transform.m_children.Add(child.m_transform);
 			return child;
+		}
+
+		// 空の子に求められたコンポーネントを、プレハブの埋め草と同じように埋めて持たせる
+		internal static Component Grow(GameObject go, Type type)
+		{
+			Component c = AddComponent(go, type);
+			FillFields(c, go, new List<Component> { c }, new List<Type>());
+			return c;
 		}
 
 		private static Component FillChild(GameObject owner, string name, Type type, List<Component> chain, bool image)

@@ -20,6 +20,8 @@ namespace UnityEngine
 		internal bool m_isAsset;
 		// ルートのときに属するシーン
 		internal SceneData m_scene;
+		// プレハブの埋め草で作った空の子: 中身の分からないプレハブの一部なので、求められたコンポーネントを持たせる
+		internal bool m_blank;
 
 		public string tag = "Untagged";
 		public int layer;
@@ -105,7 +107,7 @@ namespace UnityEngine
 					return c;
 				}
 			}
-			return null;
+			return m_blank && !type.IsAbstract && typeof(Component).IsAssignableFrom(type) && !typeof(Transform).IsAssignableFrom(type) ? EngineLoop.Grow(this, type) : null;
 		}
 
 		public T[] GetComponents<T>()
@@ -131,7 +133,7 @@ namespace UnityEngine
 		public T GetComponentInChildren<T>(bool includeInactive)
 		{
 			T[] all = GetComponentsInChildren<T>(includeInactive);
-			return all.Length > 0 ? all[0] : default(T);
+			return all.Length > 0 ? all[0] : m_blank ? (T)(object)GetComponent(typeof(T)) : default(T);
 		}
 
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }

@@ -5,7 +5,9 @@
 //   call <Component>.<Method> [argument]     the method on the active component of that type (what a button
 //                                            wired in a prefab would call; private too: a listener the code wires to
 //                                            the prefab's buttons, e.g. BasicMessageDialog.onButtonClicked 1)
-//   type <InputField name or path> <text>    the text typed into the field
+//   type <InputField name or path> <text>    the text typed into the field (or into the Text that shows it)
+//   select <Dropdown name or path> <option>  the option picked from the dropdown's list (the list is the prefab's, not
+//                                            written: an option it lacks is added); a handler wired to the pick is a call
 //   frames <n>                               runs n frames (1/30 s each)
 //   screen                                   the current scene and the texts of the active objects
 //   quit
@@ -88,11 +90,27 @@ namespace UnityPlayer
 					string[] field = rest.Split(new[] { ' ' }, 2);
 					GameObject go = Find(field[0]);
 					InputField input = go.GetComponent<InputField>();
+					if (input == null && go.GetComponent<Text>() != null)
+					{
+						// a Text that shows what is typed (the InputField around it stands in the unwritten prefab)
+						go.GetComponent<Text>().text = field.Length > 1 ? field[1] : "";
+						break;
+					}
 					if (input == null)
 					{
 						throw new ArgumentException(field[0] + " has no InputField");
 					}
 					input.SimulateTyping(field.Length > 1 ? field[1] : "");
+					break;
+				case "select":
+					string[] pick = rest.Split(new[] { ' ' }, 2);
+					Dropdown dropdown = Find(pick[0]).GetComponent<Dropdown>();
+					if (dropdown.options.All(o => o.text != pick[1]))
+					{
+						dropdown.options.Add(new Dropdown.OptionData(pick[1]));
+					}
+					dropdown.value = dropdown.options.FindIndex(o => o.text == pick[1]);
+					dropdown.RefreshShownValue();
 					break;
 				case "frames":
 					EngineLoop.Frames(int.Parse(rest, CultureInfo.InvariantCulture));

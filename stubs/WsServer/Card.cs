@@ -156,6 +156,10 @@ namespace WsServer
 			{
 				throw new CommandError(400, "NOT_ENOUGH_MONEY");
 			}
+			if (itemIds.Where((id, i) => p.ItemNum((uint)ItemCat.CardExp, id) < itemNums[i]).Any())
+			{
+				throw new CommandError(400, "NOT_ENOUGH_ITEM");
+			}
 			for (int i = 0; i < itemIds.Length; i++)
 			{
 				p.TakeItem((uint)ItemCat.CardExp, itemIds[i], itemNums[i]);
@@ -224,8 +228,11 @@ namespace WsServer
 			Player.Card card = CardOf(p, (ulong)req.Long("BaseUserCardId"));
 			Player.Card trainer = CardOf(p, (ulong)req.Long("TrainerUserCardId"));
 			Master.Table master = _master["MasterCard"];
+			// the same player; for a glory base a glory card, else a glory card or one of the same series (as CardUtil.IsLimitBreakable)
+			bool glory = master.Get((int)trainer.CardId, "is_glory") == "1";
 			if (trainer == card || p.InDeck(trainer.UserCardId) || card.LbCnt >= LimitBreakMax
-				|| master.Get((int)card.CardId, "card_player_id") != master.Get((int)trainer.CardId, "card_player_id"))
+				|| master.Get((int)card.CardId, "card_player_id") != master.Get((int)trainer.CardId, "card_player_id")
+				|| (master.Get((int)card.CardId, "is_glory") == "1" ? !glory : !glory && master.Get((int)card.CardId, "card_series_id") != master.Get((int)trainer.CardId, "card_series_id")))
 			{
 				throw new CommandError(400, "CARD_NOT_USABLE");
 			}
@@ -277,7 +284,7 @@ namespace WsServer
 			Player p = req.Player;
 			Player.Card card = CardOf(p, p.KnackCardId);
 			uint[] ids = req.UInts("KnackIds");
-			if (ids.Length > 3 || ids.Any(k => !p.KnackChoices.Contains(k)) || ids.Distinct().Count() != ids.Length)
+			if (ids.Length > (int)ULong(_master["MasterCardRarity"], (int)Rarity(card.CardId), "max_knack_num") || ids.Any(k => !p.KnackChoices.Contains(k)) || ids.Distinct().Count() != ids.Length)
 			{
 				throw new CommandError(400, "INVALID_PARAM");
 			}

@@ -14,6 +14,7 @@ namespace WsServer
 		private const int FmWaitingForGuestReady = 2;
 		private const int FmWaitingForHostStart = 3;
 		private const int FmReadyToMatch = 4;
+		private const uint FmConsumeBp = 1;
 
 		private sealed class FmRoom
 		{
@@ -36,7 +37,7 @@ namespace WsServer
 		private void FmModeState(Answer ans, FmRoom room)
 		{
 			var fm = ans.State("Mode", "Fm");
-			fm["ConsumeBp"] = 1;
+			fm["ConsumeBp"] = FmConsumeBp;
 			fm["PollingIntervalSec"] = 1;
 			fm["RemainFirstMeetingBonusNum"] = 0;
 			if (room != null)
@@ -47,6 +48,12 @@ namespace WsServer
 				r["InviteCode"] = room.InviteCode;
 				r["MatchState"] = room.State;
 			}
+		}
+
+		/// <summary>the request's invite code; the code entry screen sends it as "123-456"</summary>
+		private static string FmCode(Request req)
+		{
+			return req.Str("InviteCode").Replace("-", "");
 		}
 
 		/// <summary>the room of this code the player is in (null if none)</summary>
@@ -65,6 +72,7 @@ namespace WsServer
 			{
 				throw new CommandError(400, "INVALID_PARAM");
 			}
+			TakeBp(p, FmConsumeBp, false);
 			foreach (FmRoom old in _fmRooms.Values.Where(r => r.Host == p).ToList())
 			{
 				_fmRooms.Remove(old.InviteCode);
@@ -72,7 +80,7 @@ namespace WsServer
 			string code;
 			do
 			{
-				code = _random.Next(10000000, 100000000).ToString();
+				code = _random.Next(100000, 1000000).ToString();
 			}
 			while (_fmRooms.ContainsKey(code));
 			FmRoom room = new FmRoom { InviteCode = code, Host = p, HostDeckId = deckId, HostUniformSide = req.Long("UniformSide") };
@@ -84,7 +92,7 @@ namespace WsServer
 		[Command("mode.fm.UnlockRoom")]
 		private void FmUnlockRoom(Request req, Answer ans)
 		{
-			FmRoom room = FmRoomOf(req.Player, req.Str("InviteCode"));
+			FmRoom room = FmRoomOf(req.Player, FmCode(req));
 			if (room == null || room.Host != req.Player)
 			{
 				throw new CommandError(400, "ROOM_NOT_FOUND");
@@ -122,7 +130,7 @@ namespace WsServer
 			Player p = req.Player;
 			ulong hostId = (ulong)req.Long("HostUserId");
 			FmRoom room;
-			if (!_fmRooms.TryGetValue(req.Str("InviteCode"), out room))
+			if (!_fmRooms.TryGetValue(FmCode(req), out room))
 			{
 				room = _fmRooms.Values.FirstOrDefault(r => hostId != 0 && r.Host.UserId == hostId && r.SupporterState != 0);
 			}
@@ -133,6 +141,7 @@ namespace WsServer
 				FmModeState(ans, null);
 				return;
 			}
+			TakeBp(p, FmConsumeBp, false);
 			room.Guest = p;
 			room.GuestDeckId = p.Decks.ContainsKey((uint)req.Long("DeckId")) ? (uint)req.Long("DeckId") : p.Decks.Keys.First();
 			room.GuestUniformSide = req.Long("UniformSide");
@@ -149,7 +158,7 @@ namespace WsServer
 		{
 			Player p = req.Player;
 			FmRoom room;
-			if (!_fmRooms.TryGetValue(req.Str("InviteCode"), out room) || room.Host != p && room.Guest != p)
+			if (!_fmRooms.TryGetValue(FmCode(req), out room) || room.Host != p && room.Guest != p)
 			{
 				ans.State("Result", "Mode", "Fm", "GetRoomData")["IsRoomDeleted"] = true;
 				FmModeState(ans, null);
@@ -200,6 +209,8 @@ namespace WsServer
 			start["HomeTeam"] = UserTeam(room.Host, room.HostDeckId, room.HostUniformSide == 0 ? 1 : room.HostUniformSide);
 			start["AwayTeam"] = UserTeam(room.Guest, room.GuestDeckId, room.GuestUniformSide == 0 ? 2 : room.GuestUniformSide);
 			p.Matches.Add(m);
+			TakeBp(p, FmConsumeBp);
+			p.AddPointState(ans.State("User"));
 		}
 
 		/// <summary>the guest leaving frees the room for another; the host leaving closes it</summary>
@@ -207,7 +218,7 @@ namespace WsServer
 		private void FmLeaveRoom(Request req, Answer ans)
 		{
 			Player p = req.Player;
-			FmRoom room = FmRoomOf(p, req.Str("InviteCode"));
+			FmRoom room = FmRoomOf(p, FmCode(req));
 			if (room == null)
 			{
 				throw new CommandError(400, "ROOM_NOT_FOUND");

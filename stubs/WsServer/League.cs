@@ -145,7 +145,7 @@ namespace WsServer
 			sp["LeagueStartDt"] = DateText(start);
 			sp["Day"] = (uint)(NowJst() - start).TotalDays + 1;
 			sp["MaxDay"] = LeagueTeams - 1;
-			sp["MatchStartHours"] = new Dictionary<string, object> { { "1", new Dictionary<string, object> { { "Value", LeagueMatchHour } } } };
+			sp["MatchStartHours"] = new Dictionary<string, object> { { "1", new Dictionary<string, object> { { "Index", 1 }, { "Value", LeagueMatchHour } } } };
 		}
 
 		/// <summary>the standings of the player's league, in rank order</summary>

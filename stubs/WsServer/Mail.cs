@@ -54,7 +54,6 @@ namespace WsServer
 			reward["RewardCat2"] = uint.Parse(rewards.Get(id, "reward_cat_2_id"));
 			reward["RewardCat3"] = uint.Parse(rewards.Get(id, "reward_cat_3_id"));
 			reward["RewardValue"] = uint.Parse(rewards.Get(id, "reward_num"));
-			reward["IsMail"] = true;
 			Grant(p, (uint)reward["RewardCat1"], (uint)reward["RewardCat2"], (uint)reward["RewardCat3"], (uint)reward["RewardValue"], ans);
 			p.Mails.Remove(mail.UserMailId);
 			p.MailsOpened++;

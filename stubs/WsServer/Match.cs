@@ -155,14 +155,14 @@ namespace WsServer
 			for (int pos = 1; pos <= DeckSize; pos++)
 			{
 				Dictionary<string, object> card = MiniJSON.Json.Deserialize(npc.Columns.ContainsKey("pos" + pos + "_npc_card_params_js") ? npc.Get(id, "pos" + pos + "_npc_card_params_js") : "") as Dictionary<string, object>;
-				if (card == null)
+				if (card == null || !card.ContainsKey("CardId"))
 				{
 					continue;
 				}
 				Dictionary<string, object> param = new Dictionary<string, object>();
 				for (int n = 0; n < ParamColumns.Length; n++)
 				{
-					param[(n + 1).ToString()] = new Dictionary<string, object> { { "Param", n + 1 }, { "Value", _master["MasterCard"].Get(Convert.ToInt32(card["CardId"]), ParamColumns[n] + "_max") } };
+					param[(n + 1).ToString()] = new Dictionary<string, object> { { "Param", n + 1 }, { "Value", uint.Parse(_master["MasterCard"].Get(Convert.ToInt32(card["CardId"]), ParamColumns[n] + "_max")) } };
 				}
 				cards[pos.ToString()] = new Dictionary<string, object> { { "PosIndex", pos }, { "Card", card }, { "UniformNumber", pos }, { "Params", param } };
 			}
@@ -225,6 +225,10 @@ namespace WsServer
 			else if (m.Type == 2)
 			{
 				SpMatchEndMatch(p, m, ans);
+			}
+			else if (m.Type == 14)
+			{
+				VsEndMatch(p, m, ans);
 			}
 			ans.GameState["User"] = p.UserState(_master);
 		}

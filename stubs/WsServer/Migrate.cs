@@ -23,23 +23,28 @@ namespace WsServer
 		private void MigrateByGarvetraId(Request req, Answer ans)
 		{
 			string id = req.Str("Code");
-			Migrate(_byPlayerId.Values.FirstOrDefault(p => id != "" && p.GarvetraId == id), req, ans, "MigrateByGarvetraId");
+			Migrate(Players().FirstOrDefault(p => id != "" && p.GarvetraId == id), req, ans, "MigrateByGarvetraId");
 		}
 
 		[Command("user.MigrateByGoogleId", NoSession = true)]
 		private void MigrateByGoogleId(Request req, Answer ans)
 		{
 			string id = req.Str("GoogleId");
-			Migrate(_byPlayerId.Values.FirstOrDefault(p => id != "" && p.GoogleId == id), req, ans, "MigrateByGoogleId");
+			Migrate(Players().FirstOrDefault(p => id != "" && p.GoogleId == id), req, ans, "MigrateByGoogleId");
 		}
 
 		/// <summary>debug: takes over the player of the id (answered where the ID code's answer stands)</summary>
 		[Command("debug.user.MigrateByPlayerId", NoSession = true)]
 		private void MigrateByPlayerId(Request req, Answer ans)
 		{
-			Player p;
-			_byPlayerId.TryGetValue(req.Str("PlayerId"), out p);
-			Migrate(p, req, ans, "MigrateByGarvetraId");
+			string id = req.Str("PlayerId");
+			Migrate(Players().FirstOrDefault(p => p.PlayerId == id), req, ans, "MigrateByGarvetraId");
+		}
+
+		/// <summary>every player, also those whose device gave the data up (a linked account is taken over after that too)</summary>
+		private IEnumerable<Player> Players()
+		{
+			return _byPlayerId.Values.Concat(_deleted.Values);
 		}
 
 		/// <summary>the player moves to the asking device: a new token, the old device's token and session end</summary>
@@ -59,6 +64,8 @@ namespace WsServer
 			}
 			p.Token = NewKey();
 			_byToken[p.Token] = p;
+			_deleted.Remove(p.PlayerId);
+			_byPlayerId[p.PlayerId] = p;
 			p.Language = req.Long("LanguageText");
 			result["MigrationResultCat"] = 0;
 			result["PlayerId"] = p.PlayerId;

@@ -91,7 +91,7 @@ namespace WsServer
 			p.AddItemState(ans.State("User"));
 		}
 
-		/// <summary>starts an SP match of a group open now (a present match not yet won) against its NPC deck, for its GP</summary>
+		/// <summary>starts an SP match of a group open now (a present match not yet won) against its NPC deck, for its GP, in the server's first match setting</summary>
 		[Command("mode.spmatch.StartMatch")]
 		private void SpStartMatch(Request req, Answer ans)
 		{
@@ -103,7 +103,7 @@ namespace WsServer
 			{
 				throw new CommandError(400, "SP_MATCH_CLOSED");
 			}
-			StartMatch(p, ans, 2, (uint)id, (uint)req.Long("DeckId"), req.Long("UniformSide"), uint.Parse(sp.Get(id, "npc_deck_id")), 0,
+			StartMatch(p, ans, 2, (uint)id, (uint)req.Long("DeckId"), req.Long("UniformSide"), uint.Parse(sp.Get(id, "npc_deck_id")), (uint)_master["MasterMatchSetting"].Rows.Keys.FirstOrDefault(),
 				uint.Parse(sp.Get(id, "consume_gp")), uint.Parse(sp.Get(id, "user_exp")), uint.Parse(sp.Get(id, "ep_reward_group_id")));
 		}
 

@@ -23,7 +23,7 @@ namespace WsServer
 			RtgState(p, ans);
 		}
 
-		/// <summary>the first login of the game day: counts it in the login bonus running now (MasterLoginBonus)</summary>
+		/// <summary>the first login of the game day: counts it in the login bonus running now (MasterLoginBonus) and gives the day's rewards (LoginBonus.cs)</summary>
 		[Command("user.DoDailyLogin")]
 		private void DoDailyLogin(Request req, Answer ans)
 		{

@@ -83,10 +83,7 @@ namespace WsServer
 			{
 				throw new CommandError(400, "INVALID_PARAM");
 			}
-			if (Player.NowPoint(p.Bp, p.BpAt, p.BpMax, BpIntervalSec) < bp)
-			{
-				throw new CommandError(400, "NOT_ENOUGH_BP");
-			}
+			TakeBp(p, bp, false);
 			if (p.VsScarf < scarf)
 			{
 				throw new CommandError(400, "NOT_ENOUGH_SCARF");
@@ -110,9 +107,7 @@ namespace WsServer
 			List<int> npcs = _master["MasterNpc"].Rows.Keys.ToList();
 			uint npcId = (uint)npcs[(int)(p.VsStadiumRank - 1) % npcs.Count];
 			StartMatch(p, ans, 14, p.VsStadiumRank, e.DeckId, e.UniformSide, npcId, 0, 0, 0, 0);
-			uint now = Player.NowPoint(p.Bp, p.BpAt, p.BpMax, BpIntervalSec);
-			p.Bp = now - e.ConsumeBp;
-			p.BpAt = NowJst();
+			TakeBp(p, e.ConsumeBp);
 			p.VsScarf -= e.ConsumeScarf;
 			p.VsMatchBp = e.ConsumeBp;
 			p.VsMatchScarf = e.ConsumeScarf;
@@ -120,6 +115,21 @@ namespace WsServer
 			polling["MatchRoomId"] = "vs-" + p.UserId + "-" + p.CurrentMatch.MatchId;
 			polling["IsMatchingFailed"] = false;
 			p.AddPointState(ans.State("User"));
+		}
+
+		/// <summary>takes the BP (only checks it when take is false); refused when the player has less</summary>
+		private void TakeBp(Player p, uint cost, bool take = true)
+		{
+			uint now = Player.NowPoint(p.Bp, p.BpAt, p.BpMax, BpIntervalSec);
+			if (now < cost)
+			{
+				throw new CommandError(400, "NOT_ENOUGH_BP");
+			}
+			if (take)
+			{
+				p.Bp = now - cost;
+				p.BpAt = NowJst();
+			}
 		}
 
 		[Command("mode.vs.CancelMatch")]
@@ -159,7 +169,7 @@ namespace WsServer
 			ans.State("Result", "Mode", "Vs", "EndMatch", "ApResult")["Aps"] = aps;
 		}
 
-		/// <summary>supports another user (known to the server, not the player himself, not already supported)</summary>
+		/// <summary>supports another user (known to the server, not the player himself, not already supported, up to the level's max)</summary>
 		[Command("user.DoSupport")]
 		private void DoSupport(Request req, Answer ans)
 		{
@@ -169,10 +179,15 @@ namespace WsServer
 			{
 				throw new CommandError(400, "USER_NOT_FOUND");
 			}
+			if (p.Supporting.Count >= MaxSupports(p))
+			{
+				throw new CommandError(400, "SUPPORT_MAX");
+			}
 			if (!p.Supporting.Add(userId))
 			{
 				throw new CommandError(400, "ALREADY_SUPPORTED");
 			}
+			SupporterState(p, ans);
 		}
 	}
 }

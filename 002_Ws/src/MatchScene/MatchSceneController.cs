@@ -255,7 +255,8 @@ namespace MatchScene
 			switch (MatchDataManager.matchType)
 			{
 			case CSDEF.MATCH.TYPE.TUTORIAL:
-				return new MatchDataManager.SceneInfo { Action = SceneManager.Action.Reset, Name = "BulkDownload" };
+				// チュートリアルの画面 (Ahead で積んだまま) に戻り、チーム作成へ続ける
+				return new MatchDataManager.SceneInfo { Action = SceneManager.Action.Back };
 			case CSDEF.MATCH.TYPE.PLAY22:
 				return new MatchDataManager.SceneInfo { Action = SceneManager.Action.Follow, Name = "TBnxRewardReceive" };
 			default:

@@ -1,0 +1,284 @@
+// Stand-in for the game server: eleven match (mode.em.*, mode.em.room.*). Each player brings one card; a team is eleven
+// players. Random matching: the entry waits one poll, then the team is filled with the NPC team's players of the master data
+// (MasterNpc) and meets another NPC team. Rooms: a host makes a room with a code, others enter by the code (or find the rooms
+// of users they support), each takes a position; when the host is ready the free positions are filled the same way.
+// The start answer (Result.StartMatch) is built with Match.cs's NPC team, the players' cards in their positions.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace WsServer
+{
+	public sealed partial class Player
+	{
+		/// <summary>the random-matching entry (null: none)</summary>
+		public EmEntryData EmEntry;
+
+		public sealed class EmEntryData
+		{
+			public uint EmId;
+			public uint Difficulty;
+			public ulong UserCardId;
+		}
+	}
+
+	public sealed partial class Server
+	{
+		private const int EmTeamSize = 11;
+		private const uint EmConsumeBp = 1;
+
+		private sealed class EmRoom
+		{
+			public string RoomCode;
+			public Player Host;
+			public uint EmId;
+			public uint Difficulty;
+			/// <summary>the players in the room: their card and position (0: none yet)</summary>
+			public readonly Dictionary<Player, ulong> Cards = new Dictionary<Player, ulong>();
+			public readonly Dictionary<Player, uint> PosNums = new Dictionary<Player, uint>();
+			public uint Seed;
+		}
+
+		private readonly Dictionary<string, EmRoom> _emRooms = new Dictionary<string, EmRoom>();
+
+		private static readonly string[] EmRoleColumns = { "gk", "cb", "rsb", "lsb", "dmf", "rmf", "lmf", "cmf", "omf", "rwg", "lwg", "st", "cf" };
+
+		/// <summary>a card's role (CSDEF.CARD.ROLE): the one of its best position aptitude</summary>
+		private int EmRole(Player p, ulong userCardId)
+		{
+			int cardId = (int)p.Cards[userCardId].CardId;
+			int[] apt = EmRoleColumns.Select(c => int.Parse(_master["MasterCard"].Get(cardId, "pos_apt_" + c))).ToArray();
+			return Array.IndexOf(apt, apt.Max()) + 1;
+		}
+
+		/// <summary>the entries now waiting for the match, counted by the role of their cards, and the thresholds of few and many</summary>
+		[Command("mode.em.GetEntryRates")]
+		private void EmGetEntryRates(Request req, Answer ans)
+		{
+			uint emId = (uint)req.Long("EmId");
+			List<Player> waiting = _byPlayerId.Values.Where(o => o.EmEntry != null && o.EmEntry.EmId == emId).ToList();
+			var rates = ans.State("Result", "Mode", "Em", "GetEntryRates");
+			Dictionary<string, object> roles = new Dictionary<string, object>();
+			for (int role = 1; role <= EmRoleColumns.Length; role++)
+			{
+				roles[role.ToString()] = new Dictionary<string, object> { { "Role", role }, { "Rate", waiting.Count(o => EmRole(o, o.EmEntry.UserCardId) == role) } };
+			}
+			rates["RoleEntryRates"] = roles;
+			rates["RateThreshold"] = new Dictionary<string, object> { { "1", new Dictionary<string, object> { { "Index", 1 }, { "Value", 1 } } }, { "2", new Dictionary<string, object> { { "Index", 2 }, { "Value", 3 } } } };
+		}
+
+		/// <summary>enters the random matching with one card</summary>
+		[Command("mode.em.Entry")]
+		private void EmEntry(Request req, Answer ans)
+		{
+			Player p = req.Player;
+			ulong card = (ulong)req.Long("UserCardId");
+			if (!p.Cards.ContainsKey(card))
+			{
+				throw new CommandError(400, "INVALID_PARAM");
+			}
+			TakeBp(p, EmConsumeBp, false);
+			p.EmEntry = new Player.EmEntryData { EmId = (uint)req.Long("EmId"), Difficulty = (uint)req.Long("Difficulty"), UserCardId = card };
+		}
+
+		/// <summary>the team forms at the first poll: the entered players of the same match and NPC players for the rest</summary>
+		[Command("mode.em.Polling")]
+		private void EmPolling(Request req, Answer ans)
+		{
+			Player p = req.Player;
+			var polling = ans.State("Result", "Mode", "Em", "Polling");
+			Player.EmEntryData e = p.EmEntry;
+			if (e == null)
+			{
+				polling["IsMatchingFailed"] = true;
+				return;
+			}
+			List<Player> team = _byPlayerId.Values.Where(o => o.EmEntry != null && o.EmEntry.EmId == e.EmId && o.EmEntry.Difficulty == e.Difficulty).Take(EmTeamSize).ToList();
+			polling["CurrentUserNum"] = team.Count;
+			polling["IsMatchingFailed"] = false;
+			p.EmEntry = null;
+			EmStartMatch(p, ans, team.ToDictionary(o => o, o => o == p ? e.UserCardId : o.EmEntry.UserCardId), new Dictionary<Player, uint>(), e.Difficulty, (uint)_random.Next(1, int.MaxValue));
+		}
+
+		[Command("mode.em.CancelJoin")]
+		private void EmCancelJoin(Request req, Answer ans)
+		{
+			req.Player.EmEntry = null;
+		}
+
+		/// <summary>
+		/// Result.StartMatch of an eleven match: the NPC team of the difficulty at home, each player's card in his position
+		/// (or the first free one), against the next NPC team; the BP taken
+		/// </summary>
+		private void EmStartMatch(Player p, Answer ans, Dictionary<Player, ulong> cards, Dictionary<Player, uint> posNums, uint difficulty, uint seed)
+		{
+			List<int> npcs = _master["MasterNpc"].Rows.Keys.ToList();
+			uint homeNpc = (uint)npcs[(int)difficulty % npcs.Count], awayNpc = (uint)npcs[((int)difficulty + 1) % npcs.Count];
+			Dictionary<string, object> home = NpcTeam(homeNpc, 1);
+			Dictionary<string, object> homeCards = (Dictionary<string, object>)home["Cards"];
+			home["TeamName"] = p.Team.ContainsKey("TeamName") ? p.Team["TeamName"] : "";
+			home["IsNpc"] = false;
+			List<int> free = Enumerable.Range(1, EmTeamSize).ToList();
+			foreach (KeyValuePair<Player, ulong> c in cards.OrderBy(c => posNums.ContainsKey(c.Key) ? 0 : 1))
+			{
+				uint pos;
+				int at = posNums.TryGetValue(c.Key, out pos) && free.Contains((int)pos) ? (int)pos : free[0];
+				free.Remove(at);
+				Dictionary<string, object> slot = (Dictionary<string, object>)homeCards[at.ToString()];
+				slot["Card"] = c.Key.Cards[c.Value].State();
+				slot["User"] = new Dictionary<string, object> { { "UserId", c.Key.UserId }, { "TeamName", c.Key.Team.ContainsKey("TeamName") ? c.Key.Team["TeamName"] : "" } };
+			}
+			Player.Match m = new Player.Match { MatchId = (uint)p.Matches.Count + 1, Type = 11, ModeId = difficulty, NpcId = awayNpc, Seed = seed };
+			var start = ans.State("Result", "StartMatch");
+			start["NpcId"] = awayNpc;
+			start["MatchSettingId"] = 0;
+			start["IsHome"] = true;
+			start["Seed"] = seed;
+			start["EpRewardId"] = 0;
+			start["MatchType"] = m.Type;
+			start["MatchId"] = m.MatchId;
+			start["HomeTeam"] = home;
+			start["AwayTeam"] = NpcTeam(awayNpc, 2);
+			p.Matches.Add(m);
+			TakeBp(p, EmConsumeBp);
+			p.AddPointState(ans.State("User"));
+		}
+
+		private void EmRoomState(Answer ans, EmRoom room)
+		{
+			var r = ans.State("Mode", "Em", "Room");
+			r["HostUserId"] = room.Host.UserId;
+			r["RoomCode"] = room.RoomCode;
+			var em = ans.State("Mode", "Em");
+			em["PollingIntervalSec"] = 1;
+			em["MatchRoomId"] = room.RoomCode;
+		}
+
+		[Command("mode.em.room.CreateRoom")]
+		private void EmCreateRoom(Request req, Answer ans)
+		{
+			Player p = req.Player;
+			ulong card = (ulong)req.Long("UserCardId");
+			if (!p.Cards.ContainsKey(card))
+			{
+				throw new CommandError(400, "INVALID_PARAM");
+			}
+			TakeBp(p, EmConsumeBp, false);
+			string code;
+			do
+			{
+				code = _random.Next(100000, 1000000).ToString();
+			}
+			while (_emRooms.ContainsKey(code));
+			EmRoom room = new EmRoom { RoomCode = code, Host = p, EmId = (uint)req.Long("EmId"), Difficulty = (uint)req.Long("Difficulty") };
+			room.Cards[p] = card;
+			_emRooms[code] = room;
+			EmRoomState(ans, room);
+		}
+
+		/// <summary>enters a room by its code; IsFound false when there is no such room or it is full</summary>
+		[Command("mode.em.room.EnterRoom")]
+		private void EmEnterRoom(Request req, Answer ans)
+		{
+			Player p = req.Player;
+			EmRoom room;
+			ulong card = (ulong)req.Long("UserCardId");
+			bool found = _emRooms.TryGetValue(req.Str("RoomCode"), out room) && room.Seed == 0 && (room.Cards.ContainsKey(p) || room.Cards.Count < EmTeamSize) && p.Cards.ContainsKey(card);
+			ans.State("Result", "Mode", "Em", "Room", "EnterRoom")["IsFound"] = found;
+			if (found)
+			{
+				TakeBp(p, EmConsumeBp, false);
+				room.Cards[p] = card;
+				EmRoomState(ans, room);
+			}
+		}
+
+		[Command("mode.em.room.GetRoomInfo")]
+		private void EmGetRoomInfo(Request req, Answer ans)
+		{
+			EmRoom room;
+			bool lost = !_emRooms.TryGetValue(req.Str("RoomCode"), out room) || !room.Cards.ContainsKey(req.Player);
+			ans.State("Result", "Mode", "Em", "Room", "GetRoomInfo")["IsRoomLost"] = lost;
+			if (!lost)
+			{
+				EmRoomState(ans, room);
+			}
+		}
+
+		/// <summary>
+		/// takes the player's card and position (a position taken by another is refused: IsRequestFailed), tells who stands
+		/// where; the host's readiness starts the match for everyone in the room at their next poll
+		/// </summary>
+		[Command("mode.em.room.Polling")]
+		private void EmRoomPolling(Request req, Answer ans)
+		{
+			Player p = req.Player;
+			var polling = ans.State("Result", "Mode", "Em", "Room", "Polling");
+			EmRoom room;
+			if (!_emRooms.TryGetValue(req.Str("RoomCode"), out room) || !room.Cards.ContainsKey(p))
+			{
+				polling["IsMatchingFailed"] = true;
+				return;
+			}
+			ulong card = (ulong)req.Long("UserCardId");
+			uint pos = (uint)req.Long("PosNum");
+			bool failed = card != 0 && !p.Cards.ContainsKey(card) || pos > EmTeamSize || pos != 0 && room.PosNums.Any(o => o.Key != p && o.Value == pos);
+			if (!failed)
+			{
+				room.Cards[p] = card != 0 ? card : room.Cards[p];
+				if (pos != 0)
+				{
+					room.PosNums[p] = pos;
+				}
+				if (p == room.Host && req.Bool("IsReady") && room.Seed == 0)
+				{
+					room.Seed = (uint)_random.Next(1, int.MaxValue);
+				}
+			}
+			polling["IsRequestFailed"] = failed;
+			polling["IsMatchingFailed"] = false;
+			polling["PosAssignedUsers"] = room.PosNums.ToDictionary(o => o.Value.ToString(), o => (object)new Dictionary<string, object>
+			{
+				{ "PosNum", o.Value }, { "UserId", o.Key.UserId }, { "TeamName", o.Key.Team.ContainsKey("TeamName") ? o.Key.Team["TeamName"] : "" },
+				{ "CardId", o.Key.Cards[room.Cards[o.Key]].CardId }, { "IsKira", false }, { "EpLevel", 0 },
+			});
+			if (room.Seed != 0 && p.CurrentMatch == null)
+			{
+				EmStartMatch(p, ans, room.Cards, room.PosNums, room.Difficulty, room.Seed);
+			}
+		}
+
+		/// <summary>the open rooms of the match hosted by users the player supports</summary>
+		[Command("mode.em.room.SearchRooms")]
+		private void EmSearchRooms(Request req, Answer ans)
+		{
+			Player p = req.Player;
+			uint emId = (uint)req.Long("EmId");
+			ans.State("Result", "Mode", "Em", "Room", "SearchRooms")["FollowerRooms"] = _emRooms.Values
+				.Where(r => r.EmId == emId && r.Seed == 0 && r.Host != p && p.Supporting.Contains(r.Host.UserId))
+				.ToDictionary(r => r.RoomCode, r => (object)new Dictionary<string, object>
+				{
+					{ "HostUserId", r.Host.UserId }, { "RoomCode", r.RoomCode }, { "HostTeamName", r.Host.Team.ContainsKey("TeamName") ? r.Host.Team["TeamName"] : "" },
+					{ "HostCardId", r.Host.Cards[r.Cards[r.Host]].CardId }, { "IsHostCardKira", false }, { "AssignedUserNum", r.Cards.Count },
+				});
+		}
+
+		/// <summary>a member leaving frees his position; the host leaving closes the room</summary>
+		[Command("mode.em.room.LeaveRoom")]
+		private void EmLeaveRoom(Request req, Answer ans)
+		{
+			Player p = req.Player;
+			EmRoom room;
+			if (!_emRooms.TryGetValue(req.Str("RoomCode"), out room) || !room.Cards.ContainsKey(p))
+			{
+				throw new CommandError(400, "ROOM_NOT_FOUND");
+			}
+			if (room.Host == p)
+			{
+				_emRooms.Remove(room.RoomCode);
+			}
+			room.Cards.Remove(p);
+			room.PosNums.Remove(p);
+		}
+	}
+}
