@@ -53,7 +53,6 @@ namespace WsServer
 	{
 		/// <summary>the starting members of a deck (the rest of its 18 positions are the reserves)</summary>
 		private const int DeckStarters = 11;
-		private const int DeckNameMax = 20;
 
 		[Command("user.SetCurrentDeckId")]
 		private void SetCurrentDeckId(Request req, Answer ans)
@@ -115,7 +114,7 @@ namespace WsServer
 			Player p = req.Player;
 			uint deckId = DeckOf(p, (uint)req.Long("DeckId"));
 			string name = req.Str("DeckName");
-			if (!IsOkWord(name) || name.Length > DeckNameMax)
+			if (!IsOkWord(name))
 			{
 				throw new CommandError(400, "NG_WORD");
 			}

@@ -230,6 +230,10 @@ namespace WsServer
 			{
 				VsEndMatch(p, m, ans);
 			}
+			else if (m.Type == 12)
+			{
+				TmEndMatch(p, m);
+			}
 			ans.GameState["User"] = p.UserState(_master);
 		}
 

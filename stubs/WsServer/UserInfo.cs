@@ -38,15 +38,12 @@ namespace WsServer
 
 	public sealed partial class Server
 	{
-		private const int TeamNameMax = 16;
-		private const int ShortTeamNameMax = 3;
-
 		[Command("user.SetUserTeamName")]
 		private void SetUserTeamName(Request req, Answer ans)
 		{
 			string name = req.Str("TeamName");
 			string shortName = req.Str("ShortTeamName");
-			if (!IsOkWord(name) || !IsOkWord(shortName) || name.Length > TeamNameMax || shortName.Length > ShortTeamNameMax)
+			if (!IsOkWord(name) || !IsOkWord(shortName))
 			{
 				throw new CommandError(400, "NG_WORD");
 			}

@@ -255,8 +255,9 @@ namespace MatchScene
 			switch (MatchDataManager.matchType)
 			{
 			case CSDEF.MATCH.TYPE.TUTORIAL:
-				// チュートリアルの画面 (Ahead で積んだまま) に戻り、チーム作成へ続ける
-				return new MatchDataManager.SceneInfo { Action = SceneManager.Action.Back };
+				// 試合を見終えた: チュートリアルはチーム作成から (進行 MATCH)
+				LocalSaveData.SaveTutorialProgress(CSDEF.TUTORIAL.PROGRESS.MATCH);
+				return new MatchDataManager.SceneInfo { Action = SceneManager.Action.Reset, Name = "TutorialMain" };
 			case CSDEF.MATCH.TYPE.PLAY22:
 				return new MatchDataManager.SceneInfo { Action = SceneManager.Action.Follow, Name = "TBnxRewardReceive" };
 			default:

@@ -1,0 +1,110 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Ws.Net;
+using Ws.WorkData;
+using Xunit;
+
+namespace Tests.Jobs
+{
+    // Issue 16 (jobs 34-35): the developer scenes as the first commit reaches them (DevSettings' SceneSelecter start, here
+    // chosen by WS_SCENE_SELECTER=1; a scene picked from its dropdown); the match tools' own rules through the game's code.
+    public class DebugToolsTests : PlayerRun
+    {
+        private readonly WsServer.Server _server = new WsServer.Server( WsServer.Master.Load( WsServer.Master.FindAssets() ) );
+        private string _ssid = "";
+
+        public DebugToolsTests()
+        {
+            Work.Init();
+        }
+
+        /// <summary>One start of the app with the SceneSelecter start chosen; the scenes in order.</summary>
+        private List<string> PlayFromSceneSelecter( params string[] commands )
+        {
+            Environment.SetEnvironmentVariable( "WS_SCENE_SELECTER", "1" );
+            try
+            {
+                return Play( new[] { "run 400" }.Concat( commands ).ToArray() );
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable( "WS_SCENE_SELECTER", null );
+            }
+        }
+
+        private Dictionary<string, object> Send<T>( T request ) where T : RequestBase
+        {
+            var json = JsonUtility.ToJson( new RequestData<T>( request ) { ssid = _ssid } );
+            var answer = (Dictionary<string, object>)MiniJSON.Json.Deserialize( MiniJSON.Json.Serialize( _server.Handle( json, "http://127.0.0.1/api" ) ) );
+            if ( Convert.ToInt32( answer[ "resultCode" ] ) != 200 )
+            {
+                throw new InvalidOperationException( (string)answer[ "errorCode" ] );
+            }
+            Work.Import( (Dictionary<string, object>)answer[ "gameState" ] );
+            return (Dictionary<string, object>)answer[ "result" ];
+        }
+
+        // job 34: the scene selector reaches the server choice (which, the run's setting naming the server, restarts
+        // against it), the Quariria hub and its SceneTest00, and the match tools' scenes
+        [Fact]
+        public void SceneSelecterReachesTheDebugScenes()
+        {
+            var scenes = PlayFromSceneSelecter(
+                "select SceneSelecter/dropdown DbgSysSelectServer", "call SceneSelecterController.OnSceneSelect 0", "run 60",
+                "call DbgSysSelectServerController.OnDevMainClick", "run 400",
+                "select SceneSelecter/dropdown Quariria", "call SceneSelecterController.OnSceneSelect 0", "run 60",
+                "call QuaririaController.OnScene00ButtonClicked", "run 60" );
+            AssertInOrder( scenes, "SceneSelecter", "DbgSysSelectServer", "Initial", "SceneSelecter", "Quariria", "SceneTest00" );
+            scenes = PlayFromSceneSelecter( "select SceneSelecter/dropdown MatchRepeater", "call SceneSelecterController.OnSceneSelect 0", "run 60" );
+            AssertInOrder( scenes, "SceneSelecter", "MatchRepeater" );
+        }
+
+        private static S2MatchInterface.s2mResultData Result( ushort home, ushort away )
+        {
+            var result = new S2MatchInterface.s2mResultData { aTeamStats = new S2MatchInterface.s2mResultData.TeamStats[ 2 ] };
+            result.aTeamStats[ (int)CSDEF.TEAM.SIDE.HOME ].uScore = home;
+            result.aTeamStats[ (int)CSDEF.TEAM.SIDE.AWAY ].uScore = away;
+            return result;
+        }
+
+        // job 35: the match repeater counts each user's wins, draws and losses over the repeated matches into its CSV
+        [Fact]
+        public void RepeaterCountsWinsDrawsAndLossesIntoCsv()
+        {
+            var stats = new match_repeater.MatchResult();
+            foreach ( var r in new[] { Result( 3, 1 ), Result( 2, 2 ), Result( 1, 0 ) } )
+            {
+                var result = r;
+                stats.ApplyMatch( 7, 9, ref result );
+            }
+            var folder = Data + "/";
+            stats.SerializeMatch( folder, "match.csv" );
+            var rows = File.ReadAllLines( folder + "match.csv" ).Skip( 1 ).ToList();
+            Assert.Equal( new[] { "7,2,1,0", "9,0,1,2" }, rows );
+        }
+
+        // job 35: the match tools fetch what match.EndMatch recorded: by user and match type, and by its log id, the
+        // result as the client sent it (read back as the simulator reads it); an unknown log id is refused
+        [Fact]
+        public void EndMatchInfoGivesTheRecordedMatches()
+        {
+            var token = (string)Send( new Ws.Net.Account.Regist { device_id = "debug-tools" } )[ "token" ];
+            _ssid = (string)Send( new Ws.Net.Account.SignIn { token = token } )[ "ssid" ];
+            Send( new Ws.Net.User.CreateUser { TeamName = "Sapporo", ShortTeamName = "SAP" } );
+            Send( new Ws.Net.Mode.SpMatch.StartMatch { SpMatchId = 1, DeckId = Work.User.CurrentDeckId } );
+            Send( new Ws.Net.Match.EndMatch { SelfScore = 2, RivalScore = 1, SelfEp = 40, RivalEp = 30, StartMatchConf = "{}" } );
+
+            var info = (Dictionary<string, object>)Send( new Ws.Net.DebugWscs2.Match.GetEndMatchInfo { UserId = (int)Work.User.UserId, MatchCategoryId = 2 } )[ "0" ];
+            var sent = JsonUtility.FromJson<Ws.Net.Match.EndMatch>( info[ "BattleResult" ].ToString() );
+            Assert.Equal( new uint[] { 2, 1, 40, 30 }, new[] { sent.SelfScore, sent.RivalScore, sent.SelfEp, sent.RivalEp } );
+            Assert.Empty( Send( new Ws.Net.DebugWscs2.Match.GetEndMatchInfo { UserId = (int)Work.User.UserId, MatchCategoryId = 1 } ) );
+
+            var logId = Convert.ToInt32( info[ "LogId" ] );
+            Assert.Equal( info[ "BattleResult" ], ( (Dictionary<string, object>)Send( new Ws.Net.DebugWscs2.Match.GetEndMatchInfoById { LogId = logId } )[ "0" ] )[ "BattleResult" ] );
+            Assert.Equal( "INVALID_PARAM", Assert.Throws<InvalidOperationException>( () => Send( new Ws.Net.DebugWscs2.Match.GetEndMatchInfoById { LogId = logId + 1 } ) ).Message );
+        }
+    }
+}

@@ -1,0 +1,165 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Ws.Net;
+using Ws.WorkData;
+using Xunit;
+
+namespace Tests.Jobs
+{
+    // Issue 13 (jobs 6-9): the login bonus and the home's menu run in the player from the program's start; the rules the
+    // home, mailbox and missions rest on are tried with the game's requests (Ws.Net.*, sent as the client sends them:
+    // RequestData by JsonUtility) against the server stand-in, its answers merged into the game's work data (Work.Import)
+    // where the screens read them.
+    public class HomeJobsTests : PlayerRun
+    {
+        private readonly WsServer.Server _server = new WsServer.Server( WsServer.Master.Load( WsServer.Master.FindAssets() ) );
+        private readonly string _token;
+        private string _ssid = "";
+
+        public HomeJobsTests()
+        {
+            Work.Init();
+            _token = (string)Send( new Ws.Net.Account.Regist { device_id = "test-device" } )[ "token" ];
+            _ssid = (string)Send( new Ws.Net.Account.SignIn { token = _token } )[ "ssid" ];
+        }
+
+        /// <summary>One request as the client sends it; the answer's game state goes into the work data. Gives the answer's result, or throws with its error code.</summary>
+        private Dictionary<string, object> Send<T>( T request ) where T : RequestBase
+        {
+            var json = JsonUtility.ToJson( new RequestData<T>( request ) { ssid = _ssid } );
+            var answer = (Dictionary<string, object>)MiniJSON.Json.Deserialize( MiniJSON.Json.Serialize( _server.Handle( json, "http://127.0.0.1/api" ) ) );
+            if ( Convert.ToInt32( answer[ "resultCode" ] ) != 200 )
+            {
+                throw new InvalidOperationException( (string)answer[ "errorCode" ] );
+            }
+            Work.Import( (Dictionary<string, object>)answer[ "gameState" ] );
+            return (Dictionary<string, object>)answer[ "result" ];
+        }
+
+        private static string Refused( Action send )
+        {
+            return Assert.Throws<InvalidOperationException>( send ).Message;
+        }
+
+        private static List<string> Scenes( List<string> lines )
+        {
+            return lines.Where( l => l.StartsWith( "scene: " ) ).Select( l => l.Substring( 7 ) ).ToList();
+        }
+
+        /// <summary>A new account; at its next start, through the day's login bonus (OK) to "MainHome", then the commands.</summary>
+        private List<string> FromHome( params string[] commands )
+        {
+            Play( NewAccountThroughTutorial );
+            return PlayLines( ToHome.Concat( commands ).ToArray() );
+        }
+
+        // job 6: the first login of the day shows the login bonus with the reward of login 1 (MasterReward), then home
+        [Fact]
+        public void LoginBonusOfTheDayThenHome()
+        {
+            var lines = FromHome();
+            AssertInOrder( Scenes( lines ), "Title", "LoginBonusAgent", "LoginBonusHome", "MainHome" );
+            Assert.Contains( lines, l => l.Contains( "_txtPopUpItemName: 1000" ) );
+        }
+
+        // job 7: the menu's "delete data" (checked, OK) gives the data up; the start after it is a new player's
+        [Fact]
+        public void DeleteDataFromTheMenu()
+        {
+            var lines = FromHome( "call MainHomeBaseObj.OnClickMenu", "run 10", "call MainHomePopupObj.OnClickDataDelete", "run 30",
+                "click _tglDataDelete", "run 5", "call MainHomePopupObj.OnClickDataDeleteOk", "run 60", "call BasicMessageDialog.onButtonClicked 1", "run 200" );
+            var after = lines.SkipWhile( l => !l.EndsWith( "OnClickDataDeleteOk" ) ).ToList();
+            AssertInOrder( Scenes( after ), "Initial", "Title" );
+            Assert.DoesNotContain( after, l => l.Contains( "_textPlayerId" ) );
+        }
+
+        // job 7: the menu's "back to title" (OK) goes to the title, the player kept
+        [Fact]
+        public void BackToTitleFromTheMenu()
+        {
+            var lines = FromHome( "call MainHomeBaseObj.OnClickMenu", "run 10", "call MainHomePopupObj.OnClickTitle", "run 10",
+                "call BasicMessageDialog.onButtonClicked 1", "run 200" );
+            var after = lines.SkipWhile( l => !l.EndsWith( "OnClickTitle" ) ).ToList();
+            AssertInOrder( Scenes( after ), "Initial", "Title" );
+            Assert.Contains( after, l => l.Contains( "_textPlayerId" ) );
+        }
+
+        // the day's first login counts in the login bonus and puts its reward in the mailbox, once a day
+        [Fact]
+        public void DailyLoginBonusGoesToTheMailboxOnceADay()
+        {
+            Send( new Ws.Net.User.DoDailyLogin() );
+            Send( new Ws.Net.User.DoDailyLogin() );
+            Assert.Equal( 1u, Work.User.LoginBonus.LoginCnt );
+            Assert.Equal( 1u, Work.User.Mails.Single().RewardId );
+        }
+
+        // job 8: opening a mail lands its present in the player's money; a mail already opened is refused
+        [Fact]
+        public void OpenedMailLandsAndCannotBeOpenedAgain()
+        {
+            Send( new Ws.Net.User.DoDailyLogin() );
+            var id = Work.User.Mails.Single().UserMailId;
+            var money = Work.User.Money;
+            Send( new Ws.Net.User.OpenMail { UserMailId = id } );
+            Assert.Equal( 1000u, Work.Result.User.OpenMail.Reward.RewardValue );
+            Assert.Equal( money + 1000, Work.User.Money );
+            Assert.Empty( Work.User.Mails );
+            Assert.Equal( "MAIL_ALREADY_OPENED", Refused( () => Send( new Ws.Net.User.OpenMail { UserMailId = id } ) ) );
+            Assert.Equal( "MAIL_NOT_FOUND", Refused( () => Send( new Ws.Net.User.OpenMail { UserMailId = id + 1 } ) ) );
+        }
+
+        // job 8: "open all" opens every mail of the mailbox; with none left it gives nothing
+        [Fact]
+        public void OpenAllEmptiesTheMailbox()
+        {
+            Send( new Ws.Net.User.DoDailyLogin() );
+            Send( new Ws.Net.User.OpenMails() );
+            Assert.Equal( 1, Work.Result.User.OpenMails.Rewards.Count );
+            Assert.Empty( Work.User.Mails );
+            Send( new Ws.Net.User.OpenMails() );
+            Assert.Equal( 0, Work.Result.User.OpenMails.Rewards.Count );
+        }
+
+        // job 9: a mission's reward once its count is reached, once; the next norma follows
+        [Fact]
+        public void MissionRewardOnlyWhenClearedAndOnlyOnce()
+        {
+            Send( new Ws.Net.User.DoDailyLogin() );
+            Send( new Ws.Net.Mode.Home.GetHomeData() );
+            var money = Work.User.Money;
+            Send( new Ws.Net.Mode.Mission.ReceiveReward { MissionId = 1, NormaNo = 1 } );
+            Assert.Equal( money + 500, Work.User.Money );
+            Assert.Equal( "MISSION_REWARD_RECEIVED", Refused( () => Send( new Ws.Net.Mode.Mission.ReceiveReward { MissionId = 1, NormaNo = 1 } ) ) );
+            Assert.DoesNotContain( 1ul, Work.User.Mission.Missions.GetKeys() );
+
+            // mission 2 counts mails opened
+            Assert.Equal( "MISSION_NOT_CLEARED", Refused( () => Send( new Ws.Net.Mode.Mission.ReceiveReward { MissionId = 2, NormaNo = 1 } ) ) );
+            Send( new Ws.Net.User.OpenMail { UserMailId = Work.User.Mails.Single().UserMailId } );
+            Assert.Equal( 1u, Work.User.Mission.Missions[ 2 ].Progress );
+            Send( new Ws.Net.Mode.Mission.ReceiveReward { MissionId = 2, NormaNo = 1 } );
+            Assert.Equal( 2u, Work.User.Mission.Missions[ 2 ].NormaNo );
+            Assert.Equal( "MISSION_NOT_CLEARED", Refused( () => Send( new Ws.Net.Mode.Mission.ReceiveReward { MissionId = 2, NormaNo = 2 } ) ) );
+        }
+
+        // job 7: the home data holds the banners running now, not the ones whose time is over
+        [Fact]
+        public void HomeDataHoldsTheBannersRunningNow()
+        {
+            Send( new Ws.Net.Mode.Home.GetHomeData() );
+            Assert.Equal( new ulong[] { 1, 2 }, Work.Mode.Home.Banners.GetKeys().OrderBy( k => k ) );
+            Assert.Equal( CSDEF.HOME_BANNER.DISP_POS.TOP_LEFT, Work.Mode.Home.Banners[ 1 ].DispPos );
+        }
+
+        // job 7: data given up from the menu no longer signs in
+        [Fact]
+        public void DeletedDataNoLongerSignsIn()
+        {
+            Send( new Ws.Net.User.DeleteClientData() );
+            _ssid = "";
+            Assert.Equal( "INVALID_TOKEN", Refused( () => Send( new Ws.Net.Account.SignIn { token = _token } ) ) );
+        }
+    }
+}

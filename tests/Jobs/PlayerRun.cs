@@ -1,0 +1,106 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Text;
+using System.Threading;
+using Xunit;
+
+namespace Tests.Jobs
+{
+    // The program's start as the start script runs it: the server stand-in (stubs/WsServer) on a free port of 127.0.0.1,
+    // and the player (stubs/UnityPlayer) fed a script of commands. One instance is one device (its own data folder).
+    public class PlayerRun : IDisposable
+    {
+        private readonly HttpListener _listener = WsServer.Program.Listen( 0 );
+        protected readonly string Data = Path.Combine( Path.GetTempPath(), "ws-run-" + Guid.NewGuid().ToString( "N" ) );
+
+        public PlayerRun()
+        {
+            var server = new WsServer.Server( WsServer.Master.Load( WsServer.Master.FindAssets() ) );
+            new Thread( () => WsServer.Program.Serve( _listener, server ) ) { IsBackground = true }.Start();
+        }
+
+        public void Dispose()
+        {
+            _listener.Stop();
+        }
+
+        /// <summary>One start of the app: the commands ("run n": n frames, each followed by "screen"); gives every line the player printed.</summary>
+        protected List<string> PlayLines( params string[] commands )
+        {
+            var script = new StringBuilder();
+            foreach ( var c in commands )
+            {
+                var n = c.StartsWith( "run " ) ? int.Parse( c.Substring( 4 ) ) : 0;
+                script.AppendLine( n > 0 ? string.Concat( Enumerable.Repeat( "frames 1\nscreen\n", n ) ) : c );
+            }
+            Directory.CreateDirectory( Data );
+            var file = Path.Combine( Data, "script.txt" );
+            File.WriteAllText( file, script.ToString() );
+
+            var start = new ProcessStartInfo( "mono", "\"" + typeof( UnityPlayer.Program ).Assembly.Location + "\" \"" + file + "\"" )
+            {
+                UseShellExecute = false,
+                RedirectStandardOutput = true,
+            };
+            start.EnvironmentVariables[ "WS_WEBAPI_URL" ] = _listener.Prefixes.First() + "api";
+            start.EnvironmentVariables[ "WS_DATA" ] = Data;
+            var lines = new List<string>();
+            using ( var player = Process.Start( start ) )
+            {
+                string line;
+                while ( ( line = player.StandardOutput.ReadLine() ) != null )
+                {
+                    lines.Add( line );
+                }
+                player.WaitForExit();
+            }
+            return lines;
+        }
+
+        /// <summary>The scenes shown in one start of the app, in order.</summary>
+        protected List<string> Play( params string[] commands )
+        {
+            var scenes = new List<string>();
+            foreach ( var line in PlayLines( commands ).Where( l => l.StartsWith( "scene: " ) ) )
+            {
+                if ( scenes.Count == 0 || scenes.Last() != line.Substring( 7 ) )
+                {
+                    scenes.Add( line.Substring( 7 ) );
+                }
+            }
+            return scenes;
+        }
+
+        protected static void AssertInOrder( List<string> seen, params string[] expected )
+        {
+            var at = 0;
+            foreach ( var scene in expected )
+            {
+                at = seen.IndexOf( scene, at );
+                Assert.True( at >= 0, scene + " not reached in order; seen: " + string.Join( " ", seen ) );
+            }
+        }
+
+        /// <summary>A new account, through the tutorial, so that the next start is a returning player's.</summary>
+        protected static readonly string[] NewAccountThroughTutorial =
+        {
+            "run 450",
+            "call TitleBaseObj.OnStartButtonClicked", "run 30",
+            "call TitleGameStartPopup.OnClickBtnNewData", "run 30",
+            "call TitleTermsOfUsePopup.OnClickBtnNext", "run 150",
+            "call TitleBulkDownloadPopup.OnClickBtnNoLoad", "run 300",
+            "call TutorialMainBaseObj.getUser", "run 300",
+        };
+
+        /// <summary>A returning player's start, to "MainHome".</summary>
+        protected static readonly string[] ToHome =
+        {
+            "run 450", "call TitleBaseObj.OnStartButtonClicked", "run 400",
+            "call LoginBonusHomeBaseObj.onClickOk", "run 200",
+        };
+    }
+}
