@@ -1011,6 +1011,7 @@ namespace UnityEngine
 					AddDefaultImage(go, component.IsDefined(typeof(UI.DefaultImageAttribute), true));
 				}
 				FillObject(go, new List<Component>());
+				go.m_blank = true;
 				return go;
 			}
 			finally

@@ -20,7 +20,7 @@ namespace UnityEngine
 		internal bool m_isAsset;
 		// ルートのときに属するシーン
 		internal SceneData m_scene;
-		// プレハブの埋め草で作った空の子: 中身の分からないプレハブの一部なので、求められたコンポーネントを持たせる
+		// 埋め草のプレハブとその空の子: 中身の分からないプレハブの一部なので、求められたコンポーネントを持たせる
 		internal bool m_blank;
 
 		public string tag = "Untagged";

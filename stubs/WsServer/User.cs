@@ -66,7 +66,7 @@ namespace WsServer
 		private void CreateUser(Request req, Answer ans)
 		{
 			Player p = req.Player;
-			if (!IsOkWord(req.Str("TeamName")) || !IsOkWord(req.Str("ShortTeamName")))
+			if (!IsOkWord(req.Str("TeamName")) || (req.Str("ShortTeamName") != "" && !IsOkWord(req.Str("ShortTeamName"))))
 			{
 				throw new CommandError(400, "NG_WORD");
 			}

@@ -1,0 +1,252 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Ws.Net;
+using Ws.WorkData;
+using Xunit;
+
+namespace Tests.Jobs
+{
+    // Issue 14 (jobs 15, 16, 18, 19): VS mode, eleven match, friend match, league. The entry screens run in the player from the
+    // match hub; the matchmaking rules are tried with the game's requests (Ws.Net.*, sent as the client sends them) from two
+    // players against the server stand-in, its answers merged into the game's work data (Work.Import) where the screens read them.
+    public class MatchModesTests : PlayerRun
+    {
+        private readonly WsServer.Server _server = new WsServer.Server( WsServer.Master.Load( WsServer.Master.FindAssets() ) );
+        private readonly string _host;
+        private readonly string _guest;
+        private string _ssid = "";
+
+        public MatchModesTests()
+        {
+            Work.Init();
+            _guest = NewTeam( "guest-device", "Sendai" );
+            _host = NewTeam( "host-device", "Kawasaki" );
+        }
+
+        private string NewTeam( string device, string name )
+        {
+            _ssid = "";
+            var token = (string)Send( new Ws.Net.Account.Regist { device_id = device } )[ "token" ];
+            _ssid = (string)Send( new Ws.Net.Account.SignIn { token = token } )[ "ssid" ];
+            Send( new Ws.Net.User.CreateUser { TeamName = name, ShortTeamName = name.Substring( 0, 3 ), EmblemId = 1 } );
+            return _ssid;
+        }
+
+        /// <summary>One request as the client sends it; the answer's game state goes into the work data. Gives the answer's result, or throws with its error code.</summary>
+        private Dictionary<string, object> Send<T>( T request ) where T : RequestBase
+        {
+            var json = JsonUtility.ToJson( new RequestData<T>( request ) { ssid = _ssid } );
+            var answer = (Dictionary<string, object>)MiniJSON.Json.Deserialize( MiniJSON.Json.Serialize( _server.Handle( json, "http://127.0.0.1/api" ) ) );
+            if ( Convert.ToInt32( answer[ "resultCode" ] ) != 200 )
+            {
+                throw new InvalidOperationException( (string)answer[ "errorCode" ] );
+            }
+            Work.Import( (Dictionary<string, object>)answer[ "gameState" ] );
+            return (Dictionary<string, object>)answer[ "result" ];
+        }
+
+        private void As<T>( string ssid, T request ) where T : RequestBase
+        {
+            _ssid = ssid;
+            Send( request );
+        }
+
+        private static string Refused( Action send )
+        {
+            return Assert.Throws<InvalidOperationException>( send ).Message;
+        }
+
+        /// <summary>A new account; at its next start, from "MainHome" through the footer to the match hub, then the commands.</summary>
+        private List<string> FromMatchHub( params string[] commands )
+        {
+            Play( NewAccountThroughTutorial );
+            return PlayLines( ToHome.Concat( new[] { "call MenuManager.onClickFooterButton Button_matchselect", "run 200" } ).Concat( commands ).ToArray() );
+        }
+
+        private static List<string> Scenes( List<string> lines )
+        {
+            return lines.Where( l => l.StartsWith( "scene: " ) ).Select( l => l.Substring( 7 ) ).ToList();
+        }
+
+        // job 15: the hub's VS button opens the VS mode's top
+        [Fact]
+        public void VsModeTopFromTheMatchHub()
+        {
+            AssertInOrder( Scenes( FromMatchHub( "call MTHomeBaseObj.OnClickVSMode", "run 100" ) ), "MTHome", "VsModeTop" );
+        }
+
+        // job 18: a code typed on the code screen that no room has finds nothing: the player stays on the code screen
+        [Fact]
+        public void FriendMatchCodeOfNoRoomFindsNothing()
+        {
+            var lines = FromMatchHub( "call MTHomeBaseObj.OnClickFM", "run 100", "call FBHomeBaseObj.OnClickButtonEntry", "run 100",
+                "call FBInputCodeBaseObj.OnClickButton1", "call FBInputCodeBaseObj.OnClickButton2", "call FBInputCodeBaseObj.OnClickButton3",
+                "call FBInputCodeBaseObj.OnClickButton4", "call FBInputCodeBaseObj.OnClickButton5", "call FBInputCodeBaseObj.OnClickButton6",
+                "run 5", "call FBInputCodeBaseObj.OnClickButtonEntry", "run 60" );
+            var scenes = Scenes( lines );
+            AssertInOrder( scenes, "MTHome", "FBHome", "FBInputCode" );
+            Assert.Contains( "123-456", lines );
+            Assert.Equal( "FBInputCode", scenes.Last() );
+        }
+
+        // job 15: matching takes the BP asked only when the player has them; a cancelled matching fails at the next poll;
+        // otherwise the poll starts the match against an NPC team, the player's team at home, the BP taken
+        [Fact]
+        public void VsMatchingPairsWithAnNpcTeamAndCancelEndsIt()
+        {
+            _ssid = _host;
+            Send( new Ws.Net.Mode.Vs.GetVsInfo() );
+            Assert.Equal( 1u, Work.Mode.Vs.User.VsStadiumRank );
+            var deck = Work.User.CurrentDeckId;
+            Assert.Equal( "NOT_ENOUGH_BP", Refused( () => Send( new Ws.Net.Mode.Vs.EnterMatch { ConsumeBp = Work.User.BpMax + 1, DeckId = deck } ) ) );
+
+            Send( new Ws.Net.Mode.Vs.EnterMatch { ConsumeBp = 2, DeckId = deck } );
+            Send( new Ws.Net.Mode.Vs.CancelMatch() );
+            Send( new Ws.Net.Mode.Vs.Polling() );
+            Assert.True( Work.Result.Mode.Vs.Polling.IsMatchingFailed );
+            Assert.False( Work.Result.StartMatch.Exists() );
+
+            Send( new Ws.Net.Mode.Vs.EnterMatch { ConsumeBp = 2, DeckId = deck } );
+            Send( new Ws.Net.Mode.Vs.Polling() );
+            Assert.False( Work.Result.Mode.Vs.Polling.IsMatchingFailed );
+            Assert.Equal( CSDEF.MATCH.TYPE.VS_MODE, Work.Result.StartMatch.MatchType );
+            Assert.Equal( "Kawasaki", Work.Result.StartMatch.HomeTeam.TeamName );
+            Assert.True( Work.Result.StartMatch.AwayTeam.IsNpc );
+            Assert.Equal( Work.User.BpMax - 2, Work.User.BpLastUpdated );
+        }
+
+        // job 18: the host's room is found by its code as the code screen sends it ("123-456"); the guest gets ready, the
+        // host starts, and both get the same match, the host at home; once the host leaves, the room is gone for the guest
+        [Fact]
+        public void FriendRoomByCodeStartsOneMatchForBoth()
+        {
+            var deck = Work.User.CurrentDeckId;
+            As( _host, new Ws.Net.Mode.Fm.CreateRoom { DeckId = deck, UniformSide = CSDEF.UNIFORM.SIDE.HOME } );
+            var code = Work.Mode.Fm.Room.InviteCode;
+            Assert.Equal( CSDEF.MODE_FM.MATCH_STATE.WAITING_FOR_GUEST_ENTRY, Work.Mode.Fm.Room.MatchState );
+
+            As( _guest, new Ws.Net.Mode.Fm.EntryRoom { InviteCode = "000-000", DeckId = deck } );
+            Assert.False( Work.Result.Mode.Fm.EntryRoom.IsFound );
+            As( _guest, new Ws.Net.Mode.Fm.EntryRoom { InviteCode = code.Substring( 0, 3 ) + "-" + code.Substring( 3 ), DeckId = deck } );
+            Assert.True( Work.Result.Mode.Fm.EntryRoom.IsFound );
+            Assert.Equal( CSDEF.MODE_FM.MATCH_STATE.WAITING_FOR_GUEST_READY_TO_MATCH, Work.Mode.Fm.Room.MatchState );
+
+            As( _host, new Ws.Net.Mode.Fm.GetRoomData { InviteCode = code, IsReady = true } );
+            Assert.False( Work.Result.StartMatch.Exists() );
+            As( _guest, new Ws.Net.Mode.Fm.GetRoomData { InviteCode = code, IsReady = true } );
+            Assert.Equal( CSDEF.MODE_FM.MATCH_STATE.WAITING_FOR_HOST_START_MATCH, Work.Mode.Fm.Room.MatchState );
+            As( _host, new Ws.Net.Mode.Fm.GetRoomData { InviteCode = code, IsReady = true } );
+            Assert.Equal( CSDEF.MODE_FM.MATCH_STATE.READY_TO_MATCH, Work.Mode.Fm.Room.MatchState );
+            Assert.True( Work.Result.StartMatch.IsHome );
+            var seed = Work.Result.StartMatch.Seed;
+            As( _guest, new Ws.Net.Mode.Fm.GetRoomData { InviteCode = code } );
+            Assert.False( Work.Result.StartMatch.IsHome );
+            Assert.Equal( seed, Work.Result.StartMatch.Seed );
+            Assert.Equal( "Kawasaki", Work.Result.StartMatch.HomeTeam.TeamName );
+            Assert.Equal( "Sendai", Work.Result.StartMatch.AwayTeam.TeamName );
+
+            As( _host, new Ws.Net.Mode.Fm.LeaveRoom { InviteCode = code } );
+            As( _guest, new Ws.Net.Mode.Fm.GetRoomData { InviteCode = code } );
+            Assert.True( Work.Result.Mode.Fm.GetRoomData.IsRoomDeleted );
+            _ssid = _host;
+            Assert.Equal( "ROOM_NOT_FOUND", Refused( () => Send( new Ws.Net.Mode.Fm.LeaveRoom { InviteCode = code } ) ) );
+        }
+
+        // jobs 15, 18: a room the host opens to his supporters is listed for a player once he supports the host (user.DoSupport),
+        // and entered from the list without the code; supporting a user that does not exist is refused
+        [Fact]
+        public void FriendRoomOpenToSupportersIsListedForThem()
+        {
+            As( _host, new Ws.Net.Mode.Fm.CreateRoom { DeckId = Work.User.CurrentDeckId } );
+            var hostId = Work.Mode.Fm.Room.HostUserId;
+            As( _host, new Ws.Net.Mode.Fm.UnlockRoom { InviteCode = Work.Mode.Fm.Room.InviteCode, SupporterState = CSDEF.USER.SUPPORTER_STATE.SUPPORTER } );
+            As( _guest, new Ws.Net.Mode.Fm.GetUnlockedRooms() );
+            Assert.Empty( Work.Result.Mode.Fm.GetUnlockedRooms.OtherUsers );
+            Assert.Equal( "USER_NOT_FOUND", Refused( () => Send( new Ws.Net.User.DoSupport { UserId = hostId + 100 } ) ) );
+            Send( new Ws.Net.User.DoSupport { UserId = hostId } );
+            Send( new Ws.Net.Mode.Fm.GetUnlockedRooms() );
+            Assert.Single( Work.Result.Mode.Fm.GetUnlockedRooms.OtherUsers );
+            Send( new Ws.Net.Mode.Fm.EntryRoom { HostUserId = hostId, DeckId = Work.User.CurrentDeckId } );
+            Assert.True( Work.Result.Mode.Fm.EntryRoom.IsFound );
+        }
+
+        // job 16: a random entry's card plays in the team the poll forms; a cancelled entry fails; a room code that no room
+        // has finds nothing, and a position another member holds is refused
+        [Fact]
+        public void ElevenMatchEntryRoomsAndPositions()
+        {
+            _ssid = _host;
+            var card = Work.User.Cards.First().UserCardId;
+            Send( new Ws.Net.Mode.Em.Entry { EmId = 1, Difficulty = 1, UserCardId = card } );
+            Send( new Ws.Net.Mode.Em.GetEntryRates { EmId = 1, Difficulty = 1 } );
+            Assert.Equal( 1u, (uint)Work.Result.Mode.Em.GetEntryRates.RoleEntryRates.Sum( r => r.Rate ) );
+            Send( new Ws.Net.Mode.Em.Polling() );
+            Assert.Contains( Work.Result.StartMatch.HomeTeam.Cards, c => c.Card.UserCardId == card );
+            Send( new Ws.Net.Mode.Em.Entry { EmId = 1, Difficulty = 1, UserCardId = card } );
+            Send( new Ws.Net.Mode.Em.CancelJoin() );
+            Send( new Ws.Net.Mode.Em.Polling() );
+            Assert.True( Work.Result.Mode.Em.Polling.IsMatchingFailed );
+
+            Send( new Ws.Net.Mode.Em.Room.CreateRoom { EmId = 1, Difficulty = 1, UserCardId = card } );
+            var code = Work.Mode.Em.Room.RoomCode;
+            Send( new Ws.Net.Mode.Em.Room.Polling { RoomCode = code, UserCardId = card, PosNum = 1 } );
+            As( _guest, new Ws.Net.Mode.Em.Room.EnterRoom { RoomCode = "000000", UserCardId = card } );
+            Assert.False( Work.Result.Mode.Em.Room.EnterRoom.IsFound );
+            As( _guest, new Ws.Net.Mode.Em.Room.EnterRoom { RoomCode = code, UserCardId = card } );
+            Assert.True( Work.Result.Mode.Em.Room.EnterRoom.IsFound );
+            As( _guest, new Ws.Net.Mode.Em.Room.Polling { RoomCode = code, UserCardId = card, PosNum = 1 } );
+            Assert.True( Work.Result.Mode.Em.Room.Polling.IsRequestFailed );
+            As( _guest, new Ws.Net.Mode.Em.Room.Polling { RoomCode = code, UserCardId = card, PosNum = 2 } );
+            Assert.False( Work.Result.Mode.Em.Room.Polling.IsRequestFailed );
+            Assert.Equal( 2, Work.Result.Mode.Em.Room.Polling.PosAssignedUsers.Count );
+        }
+
+        // job 17: only an entered player gets a tournament match; entry is once, during the qualifiers; a won match counts
+        // in the winning streak and the player's history
+        [Fact]
+        public void TournamentEntryMatchAndHistory()
+        {
+            _ssid = _host;
+            Send( new Ws.Net.Mode.Tm.GetNewInfo { TmId = 1 } );
+            var taikai = Work.Mode.Tm.Taikais.First();
+            var tmNo = taikai.TmNo;
+            var deck = Work.User.CurrentDeckId;
+            Assert.False( taikai.User.Entered );
+            Assert.Equal( "NOT_ENTERED", Refused( () => Send( new Ws.Net.Mode.Tm.EnterMatch { TmId = 1, TmNo = tmNo, DeckId = deck } ) ) );
+            if ( taikai.TmState != CSDEF.TM.TM_STATE.QUALIFIERS )
+            {
+                Assert.Equal( "OUT_OF_PERIOD", Refused( () => Send( new Ws.Net.Mode.Tm.EnterTaikai { TmId = 1, TmNo = tmNo } ) ) );
+                return;
+            }
+            Send( new Ws.Net.Mode.Tm.EnterTaikai { TmId = 1, TmNo = tmNo } );
+            Assert.True( Work.Mode.Tm.Taikais.First().User.Entered );
+            Assert.Equal( "ALREADY_ENTERED", Refused( () => Send( new Ws.Net.Mode.Tm.EnterTaikai { TmId = 1, TmNo = tmNo } ) ) );
+
+            Send( new Ws.Net.Mode.Tm.EnterMatch { TmId = 1, TmNo = tmNo, DeckId = deck } );
+            Send( new Ws.Net.Mode.Tm.Polling { TmId = 1, TmNo = tmNo } );
+            Assert.Equal( CSDEF.MATCH.TYPE.TOURNAMENT, Work.Result.StartMatch.MatchType );
+            Send( new Ws.Net.Match.EndMatch { SelfScore = 2, RivalScore = 1, SelfEp = 150 } );
+            Send( new Ws.Net.Mode.Tm.GetNewInfo { TmId = 1, TmNo = tmNo } );
+            Assert.Equal( 1u, Work.Mode.Tm.Taikais.First().User.WinningStreak );
+            Assert.Equal( 1u, Work.Mode.Tm.Taikais.First().User.TodayMatchCnt );
+            Send( new Ws.Net.Mode.Tm.GetUserHistory() );
+            Assert.Equal( 150u, Work.Result.Mode.Tm.GetUserHistory.BestEpHiScoreOfAll );
+        }
+
+        // job 19: the league's table holds eight teams in order of win points; a team under the league's level is not in it
+        [Fact]
+        public void LeagueTableInOrderAndNewTeamNotEntered()
+        {
+            _ssid = _host;
+            Send( new Ws.Net.Mode.League.GetLeagueData() );
+            Assert.False( Work.Mode.League.IsEntry );
+            Send( new Ws.Net.Mode.League.GetUserRanking() );
+            var table = Work.Result.Mode.League.GetUserRanking.UserRanking.Ranking.OrderBy( r => r.Rank ).ToList();
+            Assert.Equal( 8, table.Count );
+            Assert.Equal( table.Select( r => r.WinPt ).OrderByDescending( p => p ), table.Select( r => r.WinPt ) );
+            Assert.All( table, r => Assert.Equal( r.WinCnt * 3 + r.DrawCnt, r.WinPt ) );
+        }
+    }
+}
