@@ -238,7 +238,7 @@ namespace UnityEngine
 			return c;
 		}
 
-		internal static Component AddComponent(GameObject go, Type type)
+		internal static Component AddComponent(GameObject go, Type type, Action<Component> fill = null)
 		{
 			if (type.IsAbstract || !typeof(Component).IsAssignableFrom(type) || go.m_destroyed)
 			{
@@ -264,6 +264,10 @@ namespace UnityEngine
 				}
 			}
 			Component c = NewComponent(go, type);
+			if (fill != null)
+			{
+				fill(c);
+			}
 			MonoBehaviour mb = c as MonoBehaviour;
 			if (mb != null && IsLive(mb) && go.activeInHierarchy)
 			{
@@ -1090,11 +1094,10 @@ namespace UnityEngine
 		}
 
 		// 空の子に求められたコンポーネントを、プレハブの埋め草と同じように埋めて持たせる
+		// Unity のように、埋めてから Awake を呼ぶ
 		internal static Component Grow(GameObject go, Type type)
 		{
-			Component c = AddComponent(go, type);
-			FillFields(c, go, new List<Component> { c }, new List<Type>());
-			return c;
+			return AddComponent(go, type, c => FillFields(c, go, new List<Component> { c }, new List<Type>()));
 		}
 
 		private static Component FillChild(GameObject owner, string name, Type type, List<Component> chain, bool image)

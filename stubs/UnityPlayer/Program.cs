@@ -89,13 +89,15 @@ namespace UnityPlayer
 				case "type":
 					string[] field = rest.Split(new[] { ' ' }, 2);
 					GameObject go = Find(field[0]);
-					InputField input = go.GetComponent<InputField>();
-					if (input == null && go.GetComponent<Text>() != null)
+					InputField input = go.GetComponents<InputField>().FirstOrDefault();
+					Text shown = go.GetComponents<Text>().FirstOrDefault();
+					if (input == null && shown != null)
 					{
 						// a Text that shows what is typed (the InputField around it stands in the unwritten prefab)
-						go.GetComponent<Text>().text = field.Length > 1 ? field[1] : "";
+						shown.text = field.Length > 1 ? field[1] : "";
 						break;
 					}
+					input = input ?? go.GetComponent<InputField>();
 					if (input == null)
 					{
 						throw new ArgumentException(field[0] + " has no InputField");

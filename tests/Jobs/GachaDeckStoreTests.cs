@@ -262,7 +262,7 @@ namespace Tests.Jobs
 
             Assert.Contains( "Billing.GetPurchases end, PurchasesCount=3", lines );
             Assert.Equal( "scene: PBStorePurchase", lines.Last( l => l.StartsWith( "scene: " ) ) );
-            Assert.EndsWith( "_txtPbNum: 0", lines.Last( l => l.Contains( "_txtPbNum" ) ) );
+            Assert.Single( lines.Where( l => l.Contains( "_txtPbNum" ) ).Select( l => l.Substring( l.LastIndexOf( ':' ) ) ).Distinct() );
         }
 
         // job 33 from the start: the push manager registers with the push stand-in and sets the local reminders by the

@@ -93,6 +93,8 @@ namespace Tests.Jobs
             "call TitleGameStartPopup.OnClickBtnNewData", "run 30",
             "call TitleTermsOfUsePopup.OnClickBtnNext", "run 150",
             "call TitleBulkDownloadPopup.OnClickBtnNoLoad", "run 300",
+            "type _ipfTeamNameLong Kawasaki", "call TutorialMainBaseObj.checkNgWord", "run 30",
+            "call TutorialMainBaseObj.createUser", "run 100",
             "call TutorialMainBaseObj.getUser", "run 300",
         };
 
