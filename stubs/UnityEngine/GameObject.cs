@@ -133,7 +133,7 @@ namespace UnityEngine
 		public T GetComponentInChildren<T>(bool includeInactive)
 		{
 			T[] all = GetComponentsInChildren<T>(includeInactive);
-			return all.Length > 0 ? all[0] : m_blank ? (T)(object)GetComponent(typeof(T)) : default(T);
+			return all.Length > 0 ? all[0] : m_blank && GetComponentsInChildren<T>(true).Length == 0 ? (T)(object)GetComponent(typeof(T)) : default(T);
 		}
 
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }

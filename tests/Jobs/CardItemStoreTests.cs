@@ -286,5 +286,20 @@ namespace Tests.Jobs
             Assert.True( Work.User.Option.SoundBgmMute );
             Assert.Equal( 3u, Work.User.Option.SoundBgmVolume );
         }
+
+        // job 30 in the player: home menu -> "OptionHome", notifications, end hour 1:00, OK (user.SetOption); the next start shows it
+        [Fact]
+        public void PlayerOptionNotificationHourIsSaved()
+        {
+            string[] toOption = { "call MainHomeBaseObj.OnClickMenu", "run 30", "call MainHomePopupObj.OnClickOption", "run 300" };
+            Play( NewAccountThroughTutorial );
+            var lines = PlayLines( ToHome.Concat( toOption ).Concat( new[] { "call OptionHomeBaseObj.onClickPushSetting", "run 30",
+                "click _objLoopTopEnd/_objLoopItem(Clone)", "call OptionNotificationBaseObj.onClickOk", "run 60" } ).ToArray() );
+            Assert.Contains( "scene: OptionHome", lines );
+            Assert.EndsWith( "_txtTimeEnd: 0:00", lines.First( l => l.Contains( "_txtTimeEnd" ) ) );
+            Assert.EndsWith( "_txtTimeEnd: 1:00", lines.Last( l => l.Contains( "_txtTimeEnd" ) ) );
+
+            Assert.EndsWith( "_txtTimeEnd: 1:00", PlayLines( ToHome.Concat( toOption ).ToArray() ).First( l => l.Contains( "_txtTimeEnd" ) ) );
+        }
     }
 }

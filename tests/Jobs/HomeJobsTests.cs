@@ -86,6 +86,25 @@ namespace Tests.Jobs
             Assert.Contains( after, l => l.Contains( "_textPlayerId" ) );
         }
 
+        // job 8: the mailbox (present button) shows the login bonus's mail; opening it lands its 1000 and empties the box
+        [Fact]
+        public void OpenTheMailFromTheMailbox()
+        {
+            var lines = FromHome( "call MainHomeBaseObj.OnClickPresent", "run 60", "call MailBoxMainBaseObj.OnClickGet 1", "run 60" );
+            var after = lines.SkipWhile( l => !l.EndsWith( "OnClickGet 1" ) ).ToList();
+            Assert.Contains( lines, l => l.EndsWith( "_objLoopItem(Clone)/_txtItemNum: x1000" ) );
+            Assert.Contains( after, l => l.EndsWith( "_txtGetItemSingle: x1000" ) );
+            Assert.Contains( after, l => l.EndsWith( "_txtAllMailNum: 0" ) );
+        }
+
+        // job 10: the footer's match button opens the match hub; its VS mode opens the mode's top
+        [Fact]
+        public void MatchHubOpensVsMode()
+        {
+            var lines = FromHome( "call MenuManager.onClickFooterButton Button_matchselect", "run 200", "click MT_VS_MODE_0_0", "run 30" );
+            AssertInOrder( Scenes( lines ), "MainHome", "MTHome", "VsModeTop" );
+        }
+
         // the day's first login counts in the login bonus and puts its reward in the mailbox, once a day
         [Fact]
         public void DailyLoginBonusGoesToTheMailboxOnceADay()

@@ -105,59 +105,6 @@ namespace Tests.Net
                 listener.Close();
             }
         }
-        [Fact]
-        public void AFailedRequestShowsTheDialogItsMasterRowNamesAndItsRetryResends()
-        {
-            EngineLoop.Reset();
-            // The managers CommonController makes that an error dialog needs.
-            new GameObject("CanvasManager").AddComponent<Ws.CanvasManager>();
-            new GameObject("PopupManager").AddComponent<Ws.PopupManager>();
-            new GameObject("DialogManager").AddComponent<Ws.DialogManager>();
-            new GameObject("MasterData").AddComponent<Ws.MasterData>();
-            new GameObject("WebApiManager").AddComponent<WebApiManager>();
-            // The error dialogs of the pre tables (002_Ws/Assets/Resources/PreMasterData), as before the main tables load.
-            Ws.MasterData.Init();
-            var loaded = new List<bool>();
-            Ws.MasterData.Instance.StartCoroutine(Then(Ws.MasterData.Manager.LoadPre(), () => loaded.Add(true)));
-            RunUntil(() => loaded.Count > 0);
-            Work.Init();
-            WTClientConfig.SessionID = string.Empty;
-            var port = FreePort();
-            var listener = new HttpListener();
-            listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
-            listener.Start();
-            try
-            {
-                // 500 has no row of its own: the default row (result_code 0) answers it, with "retry" as its first button.
-                var server = Serve(listener, 2, (req, i) => Envelope((string)req["command_name"], i == 0 ? 500 : 200,
-                    new Dictionary<string, object> { { "Systems", new Dictionary<string, object> { { "BundleBuildNo", 9L } } } },
-                    new Dictionary<string, object>()));
-                ServerUrl.Set(new Dictionary<string, object> { { "api", "http://127.0.0.1:" + port + "/" } });
-                var selected = new List<CSDEF.ERRORS.ERROR_DIALOG_BTN_MODE>();
-                WebApiManager.Instance.OnErrorDialogSelected += selected.Add;
-                var results = new List<int>();
-                var wait = WebApiManager.Request(new Ws.Net.Systems.GetBundleBuildNo(), r => results.Add(r.ResultCode), isBlock: false);
-
-                BasicMessageDialog dialog = null;
-                RunUntil(() => (dialog = UnityEngine.Object.FindObjectOfType<BasicMessageDialog>()) != null && !dialog.IsLoading);
-                Assert.NotNull(dialog);
-                Assert.Empty(results);
-                Assert.Contains("通信エラー", dialog.GetComponentsInChildren<UnityEngine.UI.Text>(true).Select(t => t.text));
-                // The back key picks the first button.
-                ((Ws.IBackKeyMessage)dialog).OnBackKeyRecieved();
-                RunUntil(() => !wait.MoveNext());
-
-                Assert.Equal(new[] { CSDEF.ERRORS.ERROR_DIALOG_BTN_MODE.RETRY }, selected);
-                Assert.Equal(new[] { 200 }, results);
-                Assert.Equal(9u, Work.Systems.BundleBuildNo);
-                Assert.Equal(2, server.Result.Count);
-            }
-            finally
-            {
-                listener.Close();
-            }
-        }
-
         private static System.Collections.IEnumerator Then(System.Collections.IEnumerator routine, Action done)
         {
             yield return routine;

@@ -1,0 +1,117 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using Ws.Net;
+using Ws.WorkData;
+using Xunit;
+
+namespace Tests.Jobs
+{
+    // Issue 14 (jobs 11-14): pre-match, the match, Road to Glory, special match. The rules are tried with the game's requests
+    // (Ws.Net.*, sent as the client sends them) against the server stand-in, its answers merged into the game's work data
+    // (Work.Import) where the screens and MatchDataManager read them.
+    public class MatchTests : PlayerRun
+    {
+        private readonly WsServer.Server _server = new WsServer.Server( WsServer.Master.Load( WsServer.Master.FindAssets() ) );
+        private string _ssid = "";
+
+        public MatchTests()
+        {
+            Work.Init();
+            var token = (string)Send( new Ws.Net.Account.Regist { device_id = "match-device" } )[ "token" ];
+            _ssid = (string)Send( new Ws.Net.Account.SignIn { token = token } )[ "ssid" ];
+            Send( new Ws.Net.User.CreateUser { TeamName = "Match FC", EmblemId = 1 } );
+        }
+
+        /// <summary>One request as the client sends it; the answer's game state goes into the work data. Gives the answer's result, or throws with its error code.</summary>
+        private Dictionary<string, object> Send<T>( T request ) where T : RequestBase
+        {
+            var json = JsonUtility.ToJson( new RequestData<T>( request ) { ssid = _ssid } );
+            var answer = (Dictionary<string, object>)MiniJSON.Json.Deserialize( MiniJSON.Json.Serialize( _server.Handle( json, "http://127.0.0.1/api" ) ) );
+            if ( Convert.ToInt32( answer[ "resultCode" ] ) != 200 )
+            {
+                throw new InvalidOperationException( (string)answer[ "errorCode" ] );
+            }
+            Work.Import( (Dictionary<string, object>)answer[ "gameState" ] );
+            return (Dictionary<string, object>)answer[ "result" ];
+        }
+
+        private static string Refused( Action send )
+        {
+            return Assert.Throws<InvalidOperationException>( send ).Message;
+        }
+
+        private void SpStart( uint spMatchId )
+        {
+            Send( new Ws.Net.Mode.SpMatch.StartMatch { SpMatchId = spMatchId, DeckId = 1, UniformSide = CSDEF.UNIFORM.SIDE.HOME } );
+        }
+
+        private void End( uint self, uint rival, uint ep )
+        {
+            Send( new Ws.Net.Match.EndMatch { SelfScore = self, RivalScore = rival, SelfEp = ep } );
+        }
+
+        // jobs 12, 14: the start gives both teams (the deck at home, the NPC away); the result the client reports is recorded:
+        // EXP, the EP rewards of the normas reached, the present match done and closed
+        [Fact]
+        public void EndMatchRecordsTheReportedResult()
+        {
+            SpStart( 4 );
+            Assert.Equal( "Match FC", Work.Result.StartMatch.HomeTeam.TeamName );
+            Assert.True( Work.Result.StartMatch.AwayTeam.IsNpc );
+            Assert.Equal( 11, Work.Result.StartMatch.HomeTeam.Cards.Count );
+            End( 2, 1, 120 );
+            var ep = MatchDataManager.GetResultEPReward();
+            Assert.Equal( 120u, ep.Ep );
+            Assert.Equal( 2, ep.EpRewardDetails.Count );
+            Assert.Equal( 2u, Work.User.Level );
+            Assert.True( Work.Mode.SpMatch.PresentMatches[ 4 ].Completed );
+            Assert.Equal( "SP_MATCH_CLOSED", Refused( () => SpStart( 4 ) ) );
+            Assert.Equal( "MATCH_NOT_STARTED", Refused( () => End( 1, 0, 0 ) ) );
+        }
+
+        // job 11: GP runs out (5 at level 1, 4 a match); stones buy it back (mode.store.RecoverGp)
+        [Fact]
+        public void NotEnoughGpRefusesTheStartUntilRecovered()
+        {
+            SpStart( 2 );
+            End( 0, 1, 10 );
+            Assert.Equal( "NOT_ENOUGH_GP", Refused( () => SpStart( 2 ) ) );
+            var pb = Work.User.Pb;
+            Send( new Ws.Net.Mode.Store.RecoverGp() );
+            Assert.Equal( pb - 5, Work.User.Pb );
+            SpStart( 2 );
+        }
+
+        // job 14: a locked skill group opens for one unlock item, once
+        [Fact]
+        public void UnlockItemOpensTheSkillMatch()
+        {
+            Assert.Equal( "SP_MATCH_CLOSED", Refused( () => SpStart( 3 ) ) );
+            Send( new Ws.Net.Mode.SpMatch.UseSpMatchUnlockItem { SpMatchGroupId = 2 } );
+            Assert.True( Work.Mode.SpMatch.SkillAndGuerrillaMatchGroups.ContainsKey( 2 ) );
+            Assert.Equal( 0u, Work.User.Items[ 4 ][ 1 ].ItemNum );
+            Assert.Equal( "SP_MATCH_ALREADY_OPEN", Refused( () => Send( new Ws.Net.Mode.SpMatch.UseSpMatchUnlockItem { SpMatchGroupId = 2 } ) ) );
+            SpStart( 3 );
+        }
+
+        // job 13: a season of stage 1 won in every sec ranks first and opens stage 2; a reset gives the season up
+        [Fact]
+        public void RoadToGlorySeasonWonOpensTheNextStage()
+        {
+            Assert.Equal( "RTG_STAGE_LOCKED", Refused( () => Send( new Ws.Net.Mode.Rtg.EnterStage { StageId = 2 } ) ) );
+            Send( new Ws.Net.Mode.Rtg.EnterStage { StageId = 1 } );
+            Assert.Equal( 4, Work.Mode.RoadToGlory.CurrentStage.Teams.Count );
+            for ( int sec = 0; sec < 3; sec++ )
+            {
+                Send( new Ws.Net.Mode.Rtg.StartMatch { StageId = 1, DeckId = 1, UniformSide = CSDEF.UNIFORM.SIDE.HOME } );
+                End( 3, 0, 40 );
+            }
+            Assert.Equal( 1u, Work.Result.Mode.Rtg.EndMatch.LastResult.Rank );
+            Assert.Equal( "RTG_STAGE_NOT_ENTERED", Refused( () => Send( new Ws.Net.Mode.Rtg.StartMatch { StageId = 1, DeckId = 1 } ) ) );
+            Send( new Ws.Net.Mode.Rtg.EnterStage { StageId = 2 } );
+            Send( new Ws.Net.Mode.Rtg.ResetStage { StageId = 2 } );
+            Assert.Equal( 0u, Work.Mode.RoadToGlory.CurrentStage.StageId );
+        }
+    }
+}
