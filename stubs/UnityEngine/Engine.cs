@@ -442,6 +442,15 @@ namespace UnityEngine
 			{
 				return;
 			}
+			// Unity のように、自分の子の下には置かない
+			for (Transform p = parent; (object)p != null; p = p.m_parent)
+			{
+				if ((object)p == (object)t)
+				{
+					Debug.LogError("SetParent: the new parent is a child of " + t.name);
+					return;
+				}
+			}
 			GameObject go = t.m_gameObject;
 			bool was = go.activeInHierarchy;
 			Vector3 position = t.position;
