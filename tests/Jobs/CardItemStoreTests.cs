@@ -16,8 +16,6 @@ namespace Tests.Jobs
     // here: their prefabs' contents - item templates, tab lists, option panels, dialog buttons - are not in the first commit.)
     public class CardItemStoreTests : PlayerRun
     {
-        private readonly WsServer.Server _server = new WsServer.Server( WsServer.Master.Load( WsServer.Master.FindAssets() ) );
-        private string _ssid = "";
 
         public CardItemStoreTests()
         {
@@ -33,24 +31,6 @@ namespace Tests.Jobs
             _ssid = (string)Send( new Ws.Net.Account.SignIn { token = (string)account[ "token" ] } )[ "ssid" ];
             Send( new Ws.Net.User.CreateUser { TeamName = name, ShortTeamName = name.Substring( 0, 3 ) } );
             return (string)account[ "player_id" ];
-        }
-
-        /// <summary>One request as the client sends it; the answer's game state goes into the work data. Gives the answer's result, or throws with its error code.</summary>
-        private Dictionary<string, object> Send<T>( T request ) where T : RequestBase
-        {
-            var json = JsonUtility.ToJson( new RequestData<T>( request ) { ssid = _ssid } );
-            var answer = (Dictionary<string, object>)MiniJSON.Json.Deserialize( MiniJSON.Json.Serialize( _server.Handle( json, "http://127.0.0.1/api" ) ) );
-            if ( Convert.ToInt32( answer[ "resultCode" ] ) != 200 )
-            {
-                throw new InvalidOperationException( (string)answer[ "errorCode" ] );
-            }
-            Work.Import( (Dictionary<string, object>)answer[ "gameState" ] );
-            return (Dictionary<string, object>)answer[ "result" ];
-        }
-
-        private static string Refused( Action send )
-        {
-            return Assert.Throws<InvalidOperationException>( send ).Message;
         }
 
         private static ulong[] DeckCards()

@@ -13,8 +13,6 @@ namespace Tests.Jobs
     // chosen by WS_SCENE_SELECTER=1; a scene picked from its dropdown); the match tools' own rules through the game's code.
     public class DebugToolsTests : PlayerRun
     {
-        private readonly WsServer.Server _server = new WsServer.Server( WsServer.Master.Load( WsServer.Master.FindAssets() ) );
-        private string _ssid = "";
 
         public DebugToolsTests()
         {
@@ -33,18 +31,6 @@ namespace Tests.Jobs
             {
                 Environment.SetEnvironmentVariable( "WS_SCENE_SELECTER", null );
             }
-        }
-
-        private Dictionary<string, object> Send<T>( T request ) where T : RequestBase
-        {
-            var json = JsonUtility.ToJson( new RequestData<T>( request ) { ssid = _ssid } );
-            var answer = (Dictionary<string, object>)MiniJSON.Json.Deserialize( MiniJSON.Json.Serialize( _server.Handle( json, "http://127.0.0.1/api" ) ) );
-            if ( Convert.ToInt32( answer[ "resultCode" ] ) != 200 )
-            {
-                throw new InvalidOperationException( (string)answer[ "errorCode" ] );
-            }
-            Work.Import( (Dictionary<string, object>)answer[ "gameState" ] );
-            return (Dictionary<string, object>)answer[ "result" ];
         }
 
         // job 34: the scene selector reaches the server choice (which, the run's setting naming the server, restarts

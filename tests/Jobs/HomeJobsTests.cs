@@ -14,33 +14,13 @@ namespace Tests.Jobs
     // where the screens read them.
     public class HomeJobsTests : PlayerRun
     {
-        private readonly WsServer.Server _server = new WsServer.Server( WsServer.Master.Load( WsServer.Master.FindAssets() ) );
         private readonly string _token;
-        private string _ssid = "";
 
         public HomeJobsTests()
         {
             Work.Init();
             _token = (string)Send( new Ws.Net.Account.Regist { device_id = "test-device" } )[ "token" ];
             _ssid = (string)Send( new Ws.Net.Account.SignIn { token = _token } )[ "ssid" ];
-        }
-
-        /// <summary>One request as the client sends it; the answer's game state goes into the work data. Gives the answer's result, or throws with its error code.</summary>
-        private Dictionary<string, object> Send<T>( T request ) where T : RequestBase
-        {
-            var json = JsonUtility.ToJson( new RequestData<T>( request ) { ssid = _ssid } );
-            var answer = (Dictionary<string, object>)MiniJSON.Json.Deserialize( MiniJSON.Json.Serialize( _server.Handle( json, "http://127.0.0.1/api" ) ) );
-            if ( Convert.ToInt32( answer[ "resultCode" ] ) != 200 )
-            {
-                throw new InvalidOperationException( (string)answer[ "errorCode" ] );
-            }
-            Work.Import( (Dictionary<string, object>)answer[ "gameState" ] );
-            return (Dictionary<string, object>)answer[ "result" ];
-        }
-
-        private static string Refused( Action send )
-        {
-            return Assert.Throws<InvalidOperationException>( send ).Message;
         }
 
         private static List<string> Scenes( List<string> lines )

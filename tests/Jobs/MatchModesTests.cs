@@ -13,10 +13,8 @@ namespace Tests.Jobs
     // players against the server stand-in, its answers merged into the game's work data (Work.Import) where the screens read them.
     public class MatchModesTests : PlayerRun
     {
-        private readonly WsServer.Server _server = new WsServer.Server( WsServer.Master.Load( WsServer.Master.FindAssets() ) );
         private readonly string _host;
         private readonly string _guest;
-        private string _ssid = "";
 
         public MatchModesTests()
         {
@@ -34,28 +32,10 @@ namespace Tests.Jobs
             return _ssid;
         }
 
-        /// <summary>One request as the client sends it; the answer's game state goes into the work data. Gives the answer's result, or throws with its error code.</summary>
-        private Dictionary<string, object> Send<T>( T request ) where T : RequestBase
-        {
-            var json = JsonUtility.ToJson( new RequestData<T>( request ) { ssid = _ssid } );
-            var answer = (Dictionary<string, object>)MiniJSON.Json.Deserialize( MiniJSON.Json.Serialize( _server.Handle( json, "http://127.0.0.1/api" ) ) );
-            if ( Convert.ToInt32( answer[ "resultCode" ] ) != 200 )
-            {
-                throw new InvalidOperationException( (string)answer[ "errorCode" ] );
-            }
-            Work.Import( (Dictionary<string, object>)answer[ "gameState" ] );
-            return (Dictionary<string, object>)answer[ "result" ];
-        }
-
         private void As<T>( string ssid, T request ) where T : RequestBase
         {
             _ssid = ssid;
             Send( request );
-        }
-
-        private static string Refused( Action send )
-        {
-            return Assert.Throws<InvalidOperationException>( send ).Message;
         }
 
         /// <summary>A new account; at its next start, from "MainHome" through the footer to the match hub, then the commands.</summary>

@@ -6,6 +6,9 @@ using System.Linq;
 using System.Net;
 using System.Text;
 using System.Threading;
+using UnityEngine;
+using Ws.Net;
+using Ws.WorkData;
 using Xunit;
 
 namespace Tests.Jobs
@@ -16,6 +19,9 @@ namespace Tests.Jobs
     {
         private readonly HttpListener _listener = WsServer.Program.Listen( 0 );
         protected readonly string Data = Path.Combine( Path.GetTempPath(), "ws-run-" + Guid.NewGuid().ToString( "N" ) );
+        // A server of its own for the requests sent in process (Send), as the client sends them.
+        protected readonly WsServer.Server _server = new WsServer.Server( WsServer.Master.Load( WsServer.Master.FindAssets() ) );
+        protected string _ssid = "";
 
         public PlayerRun()
         {
@@ -59,6 +65,24 @@ namespace Tests.Jobs
                 player.WaitForExit();
             }
             return lines;
+        }
+
+        /// <summary>One request as the client sends it; the answer's game state goes into the work data. Gives the answer's result, or throws with its error code.</summary>
+        protected Dictionary<string, object> Send<T>( T request ) where T : RequestBase
+        {
+            var json = JsonUtility.ToJson( new RequestData<T>( request ) { ssid = _ssid } );
+            var answer = (Dictionary<string, object>)MiniJSON.Json.Deserialize( MiniJSON.Json.Serialize( _server.Handle( json, "http://127.0.0.1/api" ) ) );
+            if ( Convert.ToInt32( answer[ "resultCode" ] ) != 200 )
+            {
+                throw new InvalidOperationException( (string)answer[ "errorCode" ] );
+            }
+            Work.Import( (Dictionary<string, object>)answer[ "gameState" ] );
+            return (Dictionary<string, object>)answer[ "result" ];
+        }
+
+        protected static string Refused( Action send )
+        {
+            return Assert.Throws<InvalidOperationException>( send ).Message;
         }
 
         /// <summary>The scenes shown in one start of the app, in order.</summary>
