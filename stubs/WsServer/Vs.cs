@@ -1,6 +1,7 @@
 // Stand-in for the game server: VS mode (mode.vs.*) and supporting another user (user.DoSupport).
 // Matchmaking pairs the player with an NPC team of the master data (MasterNpc) chosen by the player's stadium rank;
-// the match starts on the first poll after the entry, as in Match.cs, and EndMatch moves the player's AP and stadium level.
+// the match starts on the first poll after the entry, as in Match.cs, and EndMatch moves the player's AP and stadium level
+// along the rows of MasterVsStadiumRankLv.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -34,9 +35,6 @@ namespace WsServer
 
 	public sealed partial class Server
 	{
-		private const uint VsApPerLv = 100;
-		private const uint VsLvNum = 5;
-		private const uint VsRankMax = 5;
 		private const uint VsMaxConsumeScarf = 3;
 		private const uint VsScarfApBonusRate = 50;
 
@@ -138,29 +136,52 @@ namespace WsServer
 			req.Player.VsEntry = null;
 		}
 
+		/// <summary>the MasterVsStadiumRankLv rows in order of rank and level</summary>
+		private List<int> VsLevels()
+		{
+			Master.Table t = _master["MasterVsStadiumRankLv"];
+			return t.Rows.Keys.OrderBy(id => int.Parse(t.Get(id, "vs_stadium_rank"))).ThenBy(id => int.Parse(t.Get(id, "vs_stadium_lv"))).ToList();
+		}
+
 		/// <summary>
-		/// the VS part of EndMatch: AP for a win (3 per BP), a draw (1 per BP) or a loss (none), scarves raising it by
-		/// ScarfApBonusRate; every VsApPerLv AP is one stadium level, VsLvNum levels one rank
+		/// the VS part of EndMatch, by the player's row of MasterVsStadiumRankLv: a win gives match_win_ap per BP (scarves
+		/// raise it by ScarfApBonusRate), a loss takes match_lose_ap, a draw nothing; next_ap AP make the next level (the
+		/// next row), AP under 0 fall to the row before
 		/// </summary>
 		private void VsEndMatch(Player p, Player.Match m, Answer ans)
 		{
+			Master.Table t = _master["MasterVsStadiumRankLv"];
+			List<int> levels = VsLevels();
+			int at = levels.FindIndex(id => t.Get(id, "vs_stadium_rank") == p.VsStadiumRank.ToString() && t.Get(id, "vs_stadium_lv") == p.VsStadiumLv.ToString());
+			if (at < 0)
+			{
+				return;
+			}
 			uint bp = p.VsMatchBp;
-			uint ap = m.Retired ? 0 : Player.Won(m) ? 3 * bp * 10 : m.SelfScore == m.RivalScore ? bp * 10 : 0;
-			if (p.VsMatchScarf > 0)
+			long ap = 0;
+			if (!m.Retired && Player.Won(m))
 			{
-				ap += ap * VsScarfApBonusRate / 100;
+				ap = uint.Parse(t.Get(levels[at], "match_win_ap")) * bp;
+				ap += p.VsMatchScarf > 0 ? ap * VsScarfApBonusRate / 100 : 0;
 			}
-			p.VsAp += ap;
-			while (p.VsAp >= VsApPerLv && p.VsStadiumRank * VsLvNum + p.VsStadiumLv < VsRankMax * VsLvNum + VsLvNum - 1)
+			else if (m.Retired || m.SelfScore < m.RivalScore)
 			{
-				p.VsAp -= VsApPerLv;
-				if (++p.VsStadiumLv == VsLvNum)
-				{
-					p.VsStadiumLv = 0;
-					p.VsStadiumRank++;
-				}
+				ap = -int.Parse(t.Get(levels[at], "match_lose_ap"));
 			}
-			if (p.VsStadiumRank * VsLvNum + p.VsStadiumLv > p.VsBestRank * VsLvNum + p.VsBestLv)
+			long now = p.VsAp + ap;
+			while (now >= uint.Parse(t.Get(levels[at], "next_ap")) && at + 1 < levels.Count)
+			{
+				now -= uint.Parse(t.Get(levels[at], "next_ap"));
+				at++;
+			}
+			if (now < 0)
+			{
+				now = at > 0 ? uint.Parse(t.Get(levels[--at], "next_ap")) + now : 0;
+			}
+			p.VsAp = (uint)Math.Max(0, now);
+			p.VsStadiumRank = uint.Parse(t.Get(levels[at], "vs_stadium_rank"));
+			p.VsStadiumLv = uint.Parse(t.Get(levels[at], "vs_stadium_lv"));
+			if (p.VsStadiumRank * 100 + p.VsStadiumLv > p.VsBestRank * 100 + p.VsBestLv)
 			{
 				p.VsBestRank = p.VsStadiumRank;
 				p.VsBestLv = p.VsStadiumLv;
