@@ -2,7 +2,9 @@
 // players. Random matching: the entry waits one poll, then the team is filled with the NPC team's players of the master data
 // (MasterNpc) and meets another NPC team. Rooms: a host makes a room with a code, others enter by the code (or find the rooms
 // of users they support), each takes a position; when the host is ready the free positions are filled the same way.
-// The start answer (Result.StartMatch) is built with Match.cs's NPC team, the players' cards in their positions.
+// The start answer (Result.StartMatch) is built with Match.cs's NPC team, the players' cards in their positions. The matches
+// offered are the rows of MasterEmMatch (EmId: the row id), open all day; a win clears the difficulty, and the end answer
+// suggests the other players of the team for a friend request.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,6 +13,11 @@ namespace WsServer
 {
 	public sealed partial class Player
 	{
+		/// <summary>the hardest difficulty won, by MasterEmMatch group</summary>
+		public readonly Dictionary<uint, uint> EmCleared = new Dictionary<uint, uint>();
+		/// <summary>the other players of the eleven match being played</summary>
+		public List<Player> EmMates = new List<Player>();
+		public uint EmMatchEmId;
 		/// <summary>the random-matching entry (null: none)</summary>
 		public EmEntryData EmEntry;
 
@@ -49,6 +56,43 @@ namespace WsServer
 			int cardId = (int)p.Cards[userCardId].CardId;
 			int[] apt = EmRoleColumns.Select(c => int.Parse(_master["MasterCard"].Get(cardId, "pos_apt_" + c))).ToArray();
 			return Array.IndexOf(apt, apt.Max()) + 1;
+		}
+
+		/// <summary>the matches offered (Mode.Em.Matches, with mode.home.GetHomeData): one per MasterEmMatch group, its first row</summary>
+		private void EmState(Player p, Answer ans)
+		{
+			Master.Table t = _master["MasterEmMatch"];
+			var em = ans.State("Mode", "Em");
+			em["PollingIntervalSec"] = 1;
+			em["TimeoutSecSinceLastUpdated"] = 60;
+			var matches = ans.State("Mode", "Em", "Matches");
+			DateTime today = NowJst().Date;
+			foreach (IGrouping<string, int> g in t.Rows.Keys.GroupBy(id => t.Get(id, "em_match_group_id")))
+			{
+				uint group = uint.Parse(g.Key), cleared;
+				p.EmCleared.TryGetValue(group, out cleared);
+				matches[g.First().ToString()] = new Dictionary<string, object>
+				{
+					{ "EmId", g.First() }, { "EmMatchGroupId", group }, { "DispId", group }, { "ConsumeBp", EmConsumeBp }, { "TodaysFormationId", 1 },
+					{ "ClearedDifficulty", cleared }, { "StartDt", DateText(today) }, { "EndDt", DateText(today.AddDays(1)) },
+					{ "NpcIds", _master["MasterNpc"].Rows.Keys.Take(2).Select((id, i) => new { id, i }).ToDictionary(x => (x.i + 1).ToString(), x => (object)new Dictionary<string, object> { { "Index", x.i + 1 }, { "Value", x.id } }) },
+				};
+			}
+		}
+
+		/// <summary>the eleven-match part of EndMatch: a win clears the difficulty of the match's group; the team mates are suggested</summary>
+		private void EmEndMatch(Player p, Player.Match m, Answer ans)
+		{
+			Master.Table t = _master["MasterEmMatch"];
+			uint group = t.Rows.ContainsKey((int)p.EmMatchEmId) ? uint.Parse(t.Get((int)p.EmMatchEmId, "em_match_group_id")) : 0, cleared;
+			p.EmCleared.TryGetValue(group, out cleared);
+			if (!m.Retired && Player.Won(m) && m.ModeId > cleared)
+			{
+				p.EmCleared[group] = m.ModeId;
+			}
+			ans.State("Result", "Mode", "Em", "EndMatch")["SupportSuggests"] = p.EmMates.Where(o => !p.Supporting.Contains(o.UserId))
+				.ToDictionary(o => o.UserId.ToString(), o => (object)new Dictionary<string, object> { { "UserId", o.UserId }, { "Level", o.Level }, { "Team", new Dictionary<string, object>(o.Team) } });
+			EmState(p, ans);
 		}
 
 		/// <summary>the entries now waiting for the match, counted by the role of their cards, and the thresholds of few and many</summary>
@@ -97,7 +141,7 @@ namespace WsServer
 			polling["CurrentUserNum"] = team.Count;
 			polling["IsMatchingFailed"] = false;
 			p.EmEntry = null;
-			EmStartMatch(p, ans, team.ToDictionary(o => o, o => o == p ? e.UserCardId : o.EmEntry.UserCardId), new Dictionary<Player, uint>(), e.Difficulty, (uint)_random.Next(1, int.MaxValue));
+			EmStartMatch(p, ans, team.ToDictionary(o => o, o => o == p ? e.UserCardId : o.EmEntry.UserCardId), new Dictionary<Player, uint>(), e.Difficulty, (uint)_random.Next(1, int.MaxValue), e.EmId);
 		}
 
 		[Command("mode.em.CancelJoin")]
@@ -110,7 +154,7 @@ namespace WsServer
 		/// Result.StartMatch of an eleven match: the NPC team of the difficulty at home, each player's card in his position
 		/// (or the first free one), against the next NPC team; the BP taken
 		/// </summary>
-		private void EmStartMatch(Player p, Answer ans, Dictionary<Player, ulong> cards, Dictionary<Player, uint> posNums, uint difficulty, uint seed)
+		private void EmStartMatch(Player p, Answer ans, Dictionary<Player, ulong> cards, Dictionary<Player, uint> posNums, uint difficulty, uint seed, uint emId)
 		{
 			List<int> npcs = _master["MasterNpc"].Rows.Keys.ToList();
 			uint homeNpc = (uint)npcs[(int)difficulty % npcs.Count], awayNpc = (uint)npcs[((int)difficulty + 1) % npcs.Count];
@@ -129,6 +173,8 @@ namespace WsServer
 				slot["User"] = new Dictionary<string, object> { { "UserId", c.Key.UserId }, { "TeamName", c.Key.Team.ContainsKey("TeamName") ? c.Key.Team["TeamName"] : "" } };
 			}
 			Player.Match m = new Player.Match { MatchId = (uint)p.Matches.Count + 1, Type = 11, ModeId = difficulty, NpcId = awayNpc, Seed = seed };
+			p.EmMates = cards.Keys.Where(o => o != p).ToList();
+			p.EmMatchEmId = emId;
 			var start = ans.State("Result", "StartMatch");
 			start["NpcId"] = awayNpc;
 			start["MatchSettingId"] = 0;
@@ -244,7 +290,7 @@ namespace WsServer
 			});
 			if (room.Seed != 0 && p.CurrentMatch == null)
 			{
-				EmStartMatch(p, ans, room.Cards, room.PosNums, room.Difficulty, room.Seed);
+				EmStartMatch(p, ans, room.Cards, room.PosNums, room.Difficulty, room.Seed, room.EmId);
 			}
 		}
 

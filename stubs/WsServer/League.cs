@@ -1,13 +1,22 @@
 // Stand-in for the game server: league and SP league (mode.league.*, mode.spleague.GetSpLeagueData).
 // A league is a week (from Monday 0:00 JST) of seven sections, one a day at 20:00, played by the server: the player's team
 // and seven NPC teams of the master data (MasterNpc) in a round robin; each match's score follows from the teams, the league
-// and the section, so every answer of the week tells the same results.
+// and the section, so every answer of the week tells the same results. The previous league is last week's, all played. The
+// card rankings give the goals of the player's team to the cards of his current deck (forwards first), as the section's
+// score tells; replays are the sections' matches (StartMatch of the two teams, seeded by the section). The SP league is the
+// same week's league, entered once by mode.spleague.EnterSpLeague.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 
 namespace WsServer
 {
+	public sealed partial class Player
+	{
+		/// <summary>the SP leagues entered (by league number)</summary>
+		public readonly SortedSet<uint> SpLeagues = new SortedSet<uint>();
+	}
+
 	public sealed partial class Server
 	{
 		private const int LeagueTeams = 8;
@@ -92,7 +101,7 @@ namespace WsServer
 			DateTime now = NowJst();
 			uint leagueNo = LeagueNo(now);
 			int played = LeagueSecsPlayed(now);
-			bool entry = p.Level >= LeagueUnlockLevel;
+			bool entry = sp ? p.SpLeagues.Contains(leagueNo) : p.Level >= LeagueUnlockLevel;
 			List<LeagueRecord> standings = LeagueStandings(p, leagueNo, played);
 			LeagueRecord own = standings.First(r => r.Index == 0);
 			league[sp ? "SpLeagueState" : "LeagueState"] = played < LeagueTeams - 1 ? 3 : 5;
@@ -140,7 +149,7 @@ namespace WsServer
 			Dictionary<string, object> sp = ans.State("Mode", "SpLeague");
 			LeagueState(req.Player, sp, true);
 			DateTime start = VsTermStart(NowJst());
-			sp["SpLeagueId"] = LeagueNo(NowJst());
+			sp["SpLeagueId"] = _master["MasterSpLeague"].Rows.Keys.FirstOrDefault();
 			sp["SpLeagueDiv"] = 10;
 			sp["LeagueStartDt"] = DateText(start);
 			sp["Day"] = (uint)(NowJst() - start).TotalDays + 1;
@@ -148,15 +157,13 @@ namespace WsServer
 			sp["MatchStartHours"] = new Dictionary<string, object> { { "1", new Dictionary<string, object> { { "Index", 1 }, { "Value", LeagueMatchHour } } } };
 		}
 
-		/// <summary>the standings of the player's league, in rank order</summary>
-		[Command("mode.league.GetUserRanking")]
-		private void GetLeagueUserRanking(Request req, Answer ans)
+		/// <summary>the standings of the player's league (that of leagueNo, played sections), in rank order</summary>
+		private void LeagueRankingState(Player p, Dictionary<string, object> ranking, uint leagueNo, int played)
 		{
-			Player p = req.Player;
-			List<LeagueRecord> standings = LeagueStandings(p, LeagueNo(NowJst()), LeagueSecsPlayed(NowJst()));
+			List<LeagueRecord> standings = LeagueStandings(p, leagueNo, played);
 			LeagueRecord own = standings.First(r => r.Index == 0);
-			var ranking = ans.State("Result", "Mode", "League", "GetUserRanking", "UserRanking");
 			ranking["Rank"] = standings.IndexOf(own) + 1;
+			ranking["PrevRank"] = LeagueStandings(p, leagueNo - 1, LeagueTeams - 1).FindIndex(r => r.Index == 0) + 1;
 			ranking["WinCnt"] = own.Win;
 			ranking["LoseCnt"] = own.Lose;
 			ranking["DrawCnt"] = own.Draw;
@@ -171,6 +178,134 @@ namespace WsServer
 				};
 			}
 			ranking["Ranking"] = rows;
+		}
+
+		[Command("mode.league.GetUserRanking")]
+		private void GetLeagueUserRanking(Request req, Answer ans)
+		{
+			LeagueRankingState(req.Player, ans.State("Result", "Mode", "League", "GetUserRanking", "UserRanking"), LeagueNo(NowJst()), LeagueSecsPlayed(NowJst()));
+		}
+
+		[Command("mode.league.GetPrevUserRanking")]
+		private void GetLeaguePrevUserRanking(Request req, Answer ans)
+		{
+			LeagueRankingState(req.Player, ans.State("Result", "Mode", "League", "GetPrevUserRanking", "UserRanking"), LeagueNo(NowJst()) - 1, LeagueTeams - 1);
+		}
+
+		/// <summary>
+		/// the cards of the player's current deck by goals (SCORER), assists (ASSIST) or both (MVP, with EP): each goal of a
+		/// section goes to a card of the deck drawn by the section (forwards, the last positions, first), the assist to the next
+		/// </summary>
+		private void LeagueCardRankingState(Player p, Dictionary<string, object> result, uint leagueNo, int played, long cat)
+		{
+			List<ulong> deck = p.Decks.ContainsKey(p.CurrentDeckId) ? p.Decks[p.CurrentDeckId].Take(11).Where(id => id != 0 && p.Cards.ContainsKey(id)).Reverse().ToList() : new List<ulong>();
+			Dictionary<ulong, uint> goals = deck.ToDictionary(id => id, id => 0u), assists = deck.ToDictionary(id => id, id => 0u);
+			for (int sec = 1; sec <= played && deck.Count > 0; sec++)
+			{
+				uint n = LeagueGoals(p, leagueNo, sec, 0, LeagueRival(0, sec));
+				Random r = new Random((int)(p.UserId * 13 + leagueNo * 5 + (ulong)sec) & int.MaxValue);
+				for (uint g = 0; g < n; g++)
+				{
+					int at = r.Next(Math.Min(3, deck.Count));
+					goals[deck[at]]++;
+					assists[deck[(at + 1) % deck.Count]]++;
+				}
+			}
+			Func<ulong, uint> score = id => cat == 1 ? goals[id] : cat == 2 ? assists[id] : goals[id] * 2 + assists[id];
+			Dictionary<string, object> rows = new Dictionary<string, object>();
+			int rank = 0;
+			foreach (ulong id in deck.Where(id => score(id) > 0).OrderByDescending(score).ThenBy(id => id))
+			{
+				rank++;
+				rows[rank.ToString()] = new Dictionary<string, object>
+				{
+					{ "Rank", rank }, { "Card", p.Cards[id].State() }, { "TotalGoal", goals[id] }, { "TotalAssist", assists[id] }, { "TotalEp", score(id) * 10 }, { "Team", new Dictionary<string, object>(p.Team) },
+				};
+			}
+			result["CardRanking"] = rows;
+		}
+
+		[Command("mode.league.GetCardRanking")]
+		private void GetLeagueCardRanking(Request req, Answer ans)
+		{
+			LeagueCardRankingState(req.Player, ans.State("Result", "Mode", "League", "GetCardRanking"), LeagueNo(NowJst()), LeagueSecsPlayed(NowJst()), req.Long("LeagueCardRankingCat"));
+		}
+
+		[Command("mode.league.GetPrevCardRanking")]
+		private void GetLeaguePrevCardRanking(Request req, Answer ans)
+		{
+			LeagueCardRankingState(req.Player, ans.State("Result", "Mode", "League", "GetPrevCardRanking"), LeagueNo(NowJst()) - 1, LeagueTeams - 1, req.Long("LeagueCardRankingCat"));
+		}
+
+		/// <summary>a league team's deck: the player's own (current deck) or an NPC team's (UserId 0 or unknown: the first rival)</summary>
+		[Command("mode.league.GetLeagueDeck")]
+		private void GetLeagueDeck(Request req, Answer ans)
+		{
+			Player p = req.Player;
+			Player o = _byPlayerId.Values.FirstOrDefault(x => x.UserId == (ulong)req.Long("UserId"));
+			Dictionary<string, object> team = o != null && o.Decks.ContainsKey(o.CurrentDeckId) ? UserTeam(o, o.CurrentDeckId, 1) : NpcTeam((uint)_master["MasterNpc"].Rows.Keys.First(), 1);
+			var result = ans.State("Result", "Mode", "League", "GetLeagueDeck");
+			result["Deck"] = new Dictionary<string, object> { { "DeckId", o != null ? o.CurrentDeckId : 0 }, { "FormationId", team.ContainsKey("FormationId") ? team["FormationId"] : 1 } };
+			result["Cards"] = ((Dictionary<string, object>)team["Cards"]).ToDictionary(c => c.Key, c => ((Dictionary<string, object>)c.Value)["Card"]);
+		}
+
+		/// <summary>a played section's match, to watch: the player's team against the section's rival, seeded by the section</summary>
+		private void LeagueReplay(Player p, Answer ans, uint leagueNo, int sec)
+		{
+			uint now = LeagueNo(NowJst());
+			if (sec < 1 || sec >= LeagueTeams || leagueNo > now || leagueNo == now && sec > LeagueSecsPlayed(NowJst()) || !p.Decks.ContainsKey(p.CurrentDeckId))
+			{
+				throw new CommandError(400, "REPLAY_NOT_FOUND");
+			}
+			int rival = LeagueRival(0, sec);
+			List<int> npcs = _master["MasterNpc"].Rows.Keys.ToList();
+			var start = ans.State("Result", "StartMatch");
+			start["MatchType"] = 20;
+			start["IsHome"] = true;
+			start["Seed"] = (uint)(p.UserId * 31 + leagueNo * 17 + (ulong)sec * 7) & int.MaxValue;
+			start["MatchSettingId"] = 0;
+			start["HomeTeam"] = UserTeam(p, p.CurrentDeckId, 1);
+			start["AwayTeam"] = NpcTeam((uint)npcs[(rival - 1) % npcs.Count], 2);
+		}
+
+		[Command("mode.league.GetReplayData")]
+		private void GetLeagueReplayData(Request req, Answer ans)
+		{
+			LeagueReplay(req.Player, ans, req.Long("LeagueNo") != 0 ? (uint)req.Long("LeagueNo") : LeagueNo(NowJst()), (int)req.Long("SecNo"));
+		}
+
+		[Command("mode.spleague.GetReplayData")]
+		private void GetSpLeagueReplayData(Request req, Answer ans)
+		{
+			LeagueReplay(req.Player, ans, LeagueNo(NowJst()), (int)req.Long("SecNo"));
+		}
+
+		/// <summary>enters this week's SP league, once, with a team of the league's level</summary>
+		[Command("mode.spleague.EnterSpLeague")]
+		private void EnterSpLeague(Request req, Answer ans)
+		{
+			Player p = req.Player;
+			if (p.Level < LeagueUnlockLevel)
+			{
+				throw new CommandError(400, "LEVEL_SHORT");
+			}
+			if (!p.SpLeagues.Add(LeagueNo(NowJst())))
+			{
+				throw new CommandError(400, "ALREADY_ENTERED");
+			}
+			GetSpLeagueData(req, ans);
+		}
+
+		[Command("mode.spleague.GetUserRanking")]
+		private void GetSpLeagueUserRanking(Request req, Answer ans)
+		{
+			LeagueRankingState(req.Player, ans.State("Result", "Mode", "SpLeague", "GetUserRanking", "UserRanking"), LeagueNo(NowJst()), LeagueSecsPlayed(NowJst()));
+		}
+
+		[Command("mode.spleague.GetPrevUserRanking")]
+		private void GetSpLeaguePrevUserRanking(Request req, Answer ans)
+		{
+			LeagueRankingState(req.Player, ans.State("Result", "Mode", "SpLeague", "GetPrevUserRanking", "UserRanking"), LeagueNo(NowJst()) - 1, LeagueTeams - 1);
 		}
 	}
 }

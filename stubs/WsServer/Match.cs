@@ -234,6 +234,10 @@ namespace WsServer
 			{
 				TmEndMatch(p, m);
 			}
+			else if (m.Type == 11)
+			{
+				EmEndMatch(p, m, ans);
+			}
 			ans.GameState["User"] = p.UserState(_master);
 		}
 

@@ -31,6 +31,8 @@ namespace WsServer
 			SpMatchState(req.Player, ans);
 			RtgState(req.Player, ans);
 			GachaState(req.Player, ans);
+			TmState(req.Player, ans);
+			EmState(req.Player, ans);
 		}
 	}
 }

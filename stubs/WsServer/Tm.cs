@@ -1,7 +1,8 @@
-// Stand-in for the game server: tournament (mode.tm.EnterTaikai, GetNewInfo, EnterMatch, Polling, CancelMatch,
-// SetPushNotificationSetting, GetUserHistory). A tournament is held every week (TmNo: the week, as the league's number):
-// qualifiers Monday to Friday, finals on the weekend, one period a day. An entered player plays NPC teams of the master
-// data (MasterNpc) as in VS mode; TmFinalistWins wins in the qualifiers make him a finalist, and only finalists play the finals.
+// Stand-in for the game server: tournament (mode.tm.*; SetPushNotificationSetting is in Push.cs). The tournaments are the rows
+// of MasterTm (TmId, TmNo: the newest row of a TmId is held this week): qualifiers Monday to Friday, finals on the weekend,
+// the periods of a day those of MasterTmDaily. An entered player plays NPC teams of the master data (MasterNpc) as in VS
+// mode; TmFinalistWins wins in the qualifiers make him a finalist, and only finalists play the finals. Each match played is
+// kept as a replay; the ranking orders the entered players by their total EP; the reward gacha draws once a tournament.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -12,13 +13,16 @@ namespace WsServer
 	{
 		/// <summary>the tournaments entered (by TmNo) and this player's record in each</summary>
 		public readonly SortedDictionary<uint, TmRecord> TmRecords = new SortedDictionary<uint, TmRecord>();
-		public bool TmPushOn = true;
+		/// <summary>the start answer of the tournament match being played (kept as its replay)</summary>
+		public Dictionary<string, object> TmStart;
 		/// <summary>the deck and uniform of the matching asked for (null: not matching)</summary>
 		public Tuple<uint, long> TmEntry;
 
 		public sealed class TmRecord
 		{
 			public uint TmId;
+			public DateTime Start;
+			public bool GachaDone;
 			public uint Wins;
 			public uint WinningStreak;
 			public uint TotalEp;
@@ -42,26 +46,54 @@ namespace WsServer
 			return new Dictionary<string, object> { { "StartDt", DateText(start) }, { "EndDt", DateText(end) } };
 		}
 
+		/// <summary>the TmNo held this week for the tournament (the newest MasterTm row of the TmId; 0: none)</summary>
+		private uint TmNoOf(uint tmId)
+		{
+			Master.Table t = _master["MasterTm"];
+			return t.Rows.Keys.Where(id => t.Get(id, "tm_id") == tmId.ToString()).Select(id => uint.Parse(t.Get(id, "tm_no"))).DefaultIfEmpty(0u).Max();
+		}
+
+		/// <summary>the tournaments of MasterTm as the match hub reads them (with mode.home.GetHomeData)</summary>
+		private void TmState(Player p, Answer ans)
+		{
+			Master.Table t = _master["MasterTm"];
+			foreach (uint tmId in t.Rows.Keys.Select(id => uint.Parse(t.Get(id, "tm_id"))).Distinct())
+			{
+				TmTaikaiState(p, ans, tmId);
+			}
+		}
+
 		[Command("mode.tm.GetNewInfo")]
 		private void TmGetNewInfo(Request req, Answer ans)
 		{
-			Player p = req.Player;
+			TmTaikaiState(req.Player, ans, req.Long("TmId") != 0 ? (uint)req.Long("TmId") : 1);
+		}
+
+		private void TmTaikaiState(Player p, Answer ans, uint tmId)
+		{
 			DateTime now = NowJst(), start = VsTermStart(now);
-			uint tmNo = LeagueNo(now);
+			uint tmNo = TmNoOf(tmId);
 			Player.TmRecord rec;
 			p.TmRecords.TryGetValue(tmNo, out rec);
+			rec = rec != null && rec.Start == start ? rec : null;
 			var tm = ans.State("Mode", "Tm");
 			tm["isReleased"] = true;
 			tm["PollingIntervalSec"] = tm["PollingIntervalSecForNewInfo"] = 1;
-			uint tmId = req.Long("TmId") != 0 ? (uint)req.Long("TmId") : 1;
 			var taikai = ans.State("Mode", "Tm", "Taikais", tmId.ToString());
+			uint day = (uint)(now - start).TotalDays + 1;
 			taikai["TmId"] = tmId;
 			taikai["TmNo"] = tmNo;
-			taikai["Day"] = (uint)(now - start).TotalDays + 1;
-			taikai["Period"] = 1;
-			taikai["PeriodStartDt"] = DateText(now.Date);
-			taikai["PeriodEndDt"] = DateText(now.Date.AddDays(1));
-			taikai["PeriodMinutes"] = 24 * 60;
+			taikai["Day"] = day;
+			// the period: the last of the day's MasterTmDaily start hours passed, an hour long
+			Master.Table daily = _master["MasterTmDaily"];
+			int row = daily.Rows.Keys.FirstOrDefault(id => daily.Get(id, "tm_id") == tmId.ToString() && daily.Get(id, "tm_no") == tmNo.ToString() && daily.Get(id, "day") == day.ToString());
+			List<int> hours = row == 0 ? new List<int>() : Enumerable.Range(1, 8).Select(n => int.Parse(daily.Get(row, "period_no_" + n + "_start_hour"))).Where(h => h > 0).ToList();
+			int period = hours.Count(h => h <= now.Hour);
+			DateTime periodStart = now.Date.AddHours(period > 0 ? hours[period - 1] : 0);
+			taikai["Period"] = period;
+			taikai["PeriodStartDt"] = DateText(periodStart);
+			taikai["PeriodEndDt"] = DateText(periodStart.AddMinutes(60));
+			taikai["PeriodMinutes"] = 60;
 			taikai["TmState"] = TmFinals(now) ? 5 : 2;
 			taikai["QualifiersSchedule"] = TmRange(start, start.AddDays(TmQualifiersDays));
 			taikai["FinalsSchedule"] = TmRange(start.AddDays(TmQualifiersDays), start.AddDays(7));
@@ -73,7 +105,21 @@ namespace WsServer
 			user["TodayMatchCnt"] = rec != null && rec.MatchesByDay.TryGetValue(now.Date, out today) ? today : 0;
 			user["WinningStreak"] = rec != null ? rec.WinningStreak : 0;
 			user["IsFinalist"] = rec != null && rec.Wins >= TmFinalistWins;
-			user["PushNotifictionOn"] = p.TmPushOn;
+			object push;
+			user["PushNotifictionOn"] = !p.Option.TryGetValue("TmPushNotificationEnabled", out push) || (bool)push;
+			user["IsGachaExecuted"] = rec != null && rec.GachaDone;
+			user["CurrentGachaLevel"] = TmGachaLevel(rec);
+			var gachas = ans.State("Mode", "Tm", "Taikais", tmId.ToString(), "GachaInfos");
+			for (int level = 1; level <= 5; level++)
+			{
+				gachas[level.ToString()] = new Dictionary<string, object> { { "Level", level }, { "Name", "TM_GACHA_" + level }, { "Desc", "" } };
+			}
+		}
+
+		/// <summary>the reward gacha's level (CSDEF.TM.GACHA_LEVEL): one up for every TmFinalistWins wins, 0 before entry</summary>
+		private static uint TmGachaLevel(Player.TmRecord rec)
+		{
+			return rec == null ? 0 : Math.Min(5, 1 + rec.Wins / TmFinalistWins);
 		}
 
 		/// <summary>enters this week's tournament, during its qualifiers only, once</summary>
@@ -81,23 +127,17 @@ namespace WsServer
 		private void TmEnterTaikai(Request req, Answer ans)
 		{
 			Player p = req.Player;
-			uint tmNo = LeagueNo(NowJst());
-			if ((uint)req.Long("TmNo") != tmNo || TmFinals(NowJst()))
+			uint tmNo = TmNoOf((uint)req.Long("TmId"));
+			if (tmNo == 0 || (uint)req.Long("TmNo") != tmNo || TmFinals(NowJst()))
 			{
 				throw new CommandError(400, "OUT_OF_PERIOD");
 			}
-			if (p.TmRecords.ContainsKey(tmNo))
+			if (p.TmRecords.ContainsKey(tmNo) && p.TmRecords[tmNo].Start == VsTermStart(NowJst()))
 			{
 				throw new CommandError(400, "ALREADY_ENTERED");
 			}
-			p.TmRecords[tmNo] = new Player.TmRecord { TmId = (uint)req.Long("TmId") };
+			p.TmRecords[tmNo] = new Player.TmRecord { TmId = (uint)req.Long("TmId"), Start = VsTermStart(NowJst()) };
 			TmGetNewInfo(req, ans);
-		}
-
-		[Command("mode.tm.SetPushNotificationSetting")]
-		private void TmSetPushNotificationSetting(Request req, Answer ans)
-		{
-			req.Player.TmPushOn = req.Bool("Enabled");
 		}
 
 		/// <summary>asks for a match: an entered player, in the finals a finalist, with the BP</summary>
@@ -106,7 +146,7 @@ namespace WsServer
 		{
 			Player p = req.Player;
 			Player.TmRecord rec;
-			if (!p.TmRecords.TryGetValue((uint)req.Long("TmNo"), out rec) || (uint)req.Long("TmNo") != LeagueNo(NowJst()))
+			if (!p.TmRecords.TryGetValue((uint)req.Long("TmNo"), out rec) || rec.Start != VsTermStart(NowJst()))
 			{
 				throw new CommandError(400, "NOT_ENTERED");
 			}
@@ -138,6 +178,7 @@ namespace WsServer
 			List<int> npcs = _master["MasterNpc"].Rows.Keys.ToList();
 			StartMatch(p, ans, 12, (uint)req.Long("TmNo"), p.TmEntry.Item1, p.TmEntry.Item2, (uint)npcs[(int)rec.Wins % npcs.Count], 0, 0, 0, 0);
 			p.TmEntry = null;
+			p.TmStart = ans.State("Result", "StartMatch");
 			TakeBp(p, TmConsumeBp);
 			uint today;
 			rec.MatchesByDay.TryGetValue(NowJst().Date, out today);
@@ -166,6 +207,7 @@ namespace WsServer
 			rec.Wins += won ? 1u : 0;
 			rec.WinningStreak = won ? rec.WinningStreak + 1 : 0;
 			rec.TotalEp += m.Retired ? 0 : m.SelfEp;
+			_tmReplays.Add(new TmReplay { Id = (ulong)_tmReplays.Count + 1, TmNo = m.ModeId, Player = p, Start = p.TmStart, Match = m, Dt = NowJst() });
 		}
 
 		/// <summary>the tournaments the player entered, newest first</summary>
@@ -173,12 +215,11 @@ namespace WsServer
 		private void TmGetUserHistory(Request req, Answer ans)
 		{
 			Player p = req.Player;
-			DateTime first = VsTermStart(NowJst()).AddDays(-7 * (LeagueNo(NowJst()) - 1));
 			Dictionary<string, object> histories = new Dictionary<string, object>();
 			int n = 0;
 			foreach (KeyValuePair<uint, Player.TmRecord> r in p.TmRecords.Reverse())
 			{
-				DateTime start = first.AddDays(7 * (r.Key - 1));
+				DateTime start = r.Value.Start;
 				histories[(++n).ToString()] = new Dictionary<string, object>
 				{
 					{ "Index", n }, { "TmId", r.Value.TmId }, { "TmNo", r.Key }, { "QualifiersStartDt", DateText(start) }, { "FinalsEndDt", DateText(start.AddDays(7)) },
@@ -188,6 +229,145 @@ namespace WsServer
 			var history = ans.State("Result", "Mode", "Tm", "GetUserHistory");
 			history["UserHistories"] = histories;
 			history["BestEpHiScoreOfAll"] = p.TmRecords.Values.Select(r => r.TotalEp).DefaultIfEmpty(0u).Max();
+		}
+
+		/// <summary>a tournament match played, kept for watching</summary>
+		private sealed class TmReplay
+		{
+			public ulong Id;
+			public uint TmNo;
+			public Player Player;
+			public Dictionary<string, object> Start;
+			public Player.Match Match;
+			public DateTime Dt;
+		}
+
+		private readonly List<TmReplay> _tmReplays = new List<TmReplay>();
+
+		private const int TmRankingPageSize = 20;
+
+		private static Dictionary<string, object> TmOtherUser(Player o)
+		{
+			return new Dictionary<string, object> { { "UserId", o.UserId }, { "Level", o.Level }, { "Team", new Dictionary<string, object>(o.Team) } };
+		}
+
+		/// <summary>this week's entered players of the tournament by total EP, best first</summary>
+		private List<KeyValuePair<Player, Player.TmRecord>> TmRanking(uint tmNo)
+		{
+			DateTime start = VsTermStart(NowJst());
+			return _byPlayerId.Values.Where(o => o.TmRecords.ContainsKey(tmNo) && o.TmRecords[tmNo].Start == start)
+				.Select(o => new KeyValuePair<Player, Player.TmRecord>(o, o.TmRecords[tmNo])).OrderByDescending(r => r.Value.TotalEp).ThenBy(r => r.Key.UserId).ToList();
+		}
+
+		/// <summary>one page of the ranking, and the player at the day's qualifying border rank (MasterTmDaily)</summary>
+		[Command("mode.tm.GetRanking")]
+		private void TmGetRanking(Request req, Answer ans)
+		{
+			uint tmNo = (uint)req.Long("TmNo");
+			List<KeyValuePair<Player, Player.TmRecord>> ranking = TmRanking(tmNo);
+			int pages = Math.Max(1, (ranking.Count + TmRankingPageSize - 1) / TmRankingPageSize);
+			int page = Math.Min(Math.Max(1, (int)req.Long("PageNo")), pages);
+			Func<int, Dictionary<string, object>> row = i => new Dictionary<string, object>
+			{
+				{ "Index", i + 1 }, { "TmRank", i + 1 }, { "TotalEpHiScore", ranking[i].Value.TotalEp }, { "User", TmOtherUser(ranking[i].Key) },
+			};
+			var result = ans.State("Result", "Mode", "Tm", "GetRanking");
+			result["MaxPageNo"] = pages;
+			result["CurrentPageNo"] = page;
+			var users = ans.State("Result", "Mode", "Tm", "GetRanking", "RankingUsers");
+			for (int i = (page - 1) * TmRankingPageSize; i < Math.Min(ranking.Count, page * TmRankingPageSize); i++)
+			{
+				users[(i + 1).ToString()] = row(i);
+			}
+			Master.Table daily = _master["MasterTmDaily"];
+			int dayRow = daily.Rows.Keys.FirstOrDefault(id => daily.Get(id, "tm_id") == req.Long("TmId").ToString() && daily.Get(id, "tm_no") == tmNo.ToString() && daily.Get(id, "day") == req.Long("TmDay").ToString());
+			int border = dayRow == 0 ? 0 : int.Parse(daily.Get(dayRow, "qualifiers_border_rank"));
+			if (border > 0 && border <= ranking.Count)
+			{
+				result["BorderUser"] = row(border - 1);
+			}
+		}
+
+		private Dictionary<string, object> TmReplaySummary(TmReplay r)
+		{
+			List<KeyValuePair<Player, Player.TmRecord>> ranking = TmRanking(r.TmNo);
+			int rank = ranking.FindIndex(x => x.Key == r.Player) + 1;
+			var home = (Dictionary<string, object>)r.Start["HomeTeam"];
+			var away = (Dictionary<string, object>)r.Start["AwayTeam"];
+			return new Dictionary<string, object>
+			{
+				{ "MatchReplayId", r.Id }, { "MatchDt", DateText(r.Dt) },
+				{ "HomeUser", new Dictionary<string, object> { { "TeamTotalParam", home.ContainsKey("TotalParam") ? home["TotalParam"] : 0 }, { "TmRank", rank }, { "TotalEp", r.Match.SelfEp }, { "User", TmOtherUser(r.Player) } } },
+				{ "AwayUser", new Dictionary<string, object> { { "TeamTotalParam", away.ContainsKey("TotalParam") ? away["TotalParam"] : 0 }, { "TmRank", 0 }, { "TotalEp", 0 }, { "User", new Dictionary<string, object> { { "UserId", 0 }, { "Team", new Dictionary<string, object> { { "TeamName", away.ContainsKey("TeamName") ? away["TeamName"] : "" } } } } } } },
+			};
+		}
+
+		/// <summary>the replays of the tournament: the newest, the best by EP, and the top-ranked player's best</summary>
+		[Command("mode.tm.GetReplaySummaryList")]
+		private void TmGetReplaySummaryList(Request req, Answer ans)
+		{
+			uint tmNo = (uint)req.Long("TmNo");
+			List<TmReplay> replays = _tmReplays.Where(r => r.TmNo == tmNo && r.Start != null).ToList();
+			var result = ans.State("Result", "Mode", "Tm", "GetReplaySummaryList");
+			result["NewReplaySummaryList"] = replays.OrderByDescending(r => r.Id).Take(10).Select((r, i) => new { r, i }).ToDictionary(x => (x.i + 1).ToString(), x => (object)TmReplaySummary(x.r));
+			result["BestEpReplaySummaryList"] = replays.OrderByDescending(r => r.Match.SelfEp).ThenBy(r => r.Id).Take(10).Select((r, i) => new { r, i }).ToDictionary(x => (x.i + 1).ToString(), x => (object)TmReplaySummary(x.r));
+			KeyValuePair<Player, Player.TmRecord> top = TmRanking(tmNo).FirstOrDefault();
+			TmReplay best = replays.Where(r => r.Player == top.Key).OrderByDescending(r => r.Match.SelfEp).FirstOrDefault();
+			if (best != null)
+			{
+				result["TopUserReplay"] = TmReplaySummary(best);
+			}
+		}
+
+		/// <summary>a replay: the start answer of the match it keeps, to be played again as it was (same teams, same seed)</summary>
+		[Command("mode.tm.ReplayMatch")]
+		private void TmReplayMatch(Request req, Answer ans)
+		{
+			TmReplay r = _tmReplays.FirstOrDefault(x => x.Id == (ulong)req.Long("MatchReplayId") && x.TmNo == (uint)req.Long("TmNo") && x.Start != null);
+			if (r == null)
+			{
+				throw new CommandError(400, "REPLAY_NOT_FOUND");
+			}
+			ans.State("Result")["StartMatch"] = r.Start;
+		}
+
+		/// <summary>the reward gacha, once a tournament for an entered player: one card of a rarity up to the gacha's level</summary>
+		[Command("mode.tm.DoGacha")]
+		private void TmDoGacha(Request req, Answer ans)
+		{
+			Player p = req.Player;
+			Player.TmRecord rec;
+			if (!p.TmRecords.TryGetValue((uint)req.Long("TmNo"), out rec) || rec.Start != VsTermStart(NowJst()))
+			{
+				throw new CommandError(400, "NOT_ENTERED");
+			}
+			if (rec.GachaDone)
+			{
+				throw new CommandError(400, "ALREADY_EXECUTED");
+			}
+			if (p.Cards.Count >= p.CardMax)
+			{
+				throw new CommandError(400, "CARD_BOX_FULL");
+			}
+			uint level = TmGachaLevel(rec);
+			List<int> pool = _master["MasterCard"].Rows.Keys.Where(id => Rarity((uint)id) <= level).ToList();
+			uint cardId = (uint)pool[_random.Next(pool.Count)];
+			bool isNew = !p.CardsHad.Contains(cardId);
+			Player.Card card = p.AddCard(cardId);
+			rec.GachaDone = true;
+			ans.State("User", "Cards")[card.UserCardId.ToString()] = card.State();
+			Master.Table rarity = _master["MasterCardRarity"];
+			var disp = ans.State("Result", "Mode", "Tm", "DoGacha", "GachaDisp");
+			disp["GachaId"] = 0;
+			disp["ShootBallId"] = ULong(rarity, (int)Rarity(cardId), "ball_id");
+			disp["TargetIndex"] = 0;
+			disp["RetryCnt"] = 0;
+			ans.State("Result", "Mode", "Tm", "DoGacha", "GachaDisp", "GachaResults")["0"] = new Dictionary<string, object>
+			{
+				{ "Index", 0 }, { "Reward", new Dictionary<string, object> { { "RewardCat1", 3 }, { "RewardCat2", cardId }, { "RewardCat3", 0 }, { "RewardValue", 1 } } },
+				{ "UserCardId", card.UserCardId }, { "Card", card.State() }, { "IsNew", isNew },
+			};
+			TmTaikaiState(p, ans, rec.TmId);
 		}
 	}
 }
