@@ -21,6 +21,8 @@ namespace WsServer
 			info["IsReceiveMails"] = p.HasAutoReceiveMail();
 			SpMatchState(p, ans);
 			RtgState(p, ans);
+			TmState(p, ans);
+			EmState(p, ans);
 		}
 
 		/// <summary>the first login of the game day: counts it in the login bonus running now (MasterLoginBonus) and gives the day's rewards (LoginBonus.cs)</summary>

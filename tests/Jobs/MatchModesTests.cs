@@ -50,11 +50,20 @@ namespace Tests.Jobs
             return lines.Where( l => l.StartsWith( "scene: " ) ).Select( l => l.Substring( 7 ) ).ToList();
         }
 
-        // job 15: the hub's VS button opens the VS mode's top
+        // job 15: the hub's VS button opens the VS mode's top, showing the AP of the player's stadium level (MasterVsStadiumRankLv)
         [Fact]
         public void VsModeTopFromTheMatchHub()
         {
-            AssertInOrder( Scenes( FromMatchHub( "call MTHomeBaseObj.OnClickVSMode", "run 100" ) ), "MTHome", "VsModeTop" );
+            var lines = FromMatchHub( "call MTHomeBaseObj.OnClickVSMode", "run 100" );
+            AssertInOrder( Scenes( lines ), "MTHome", "VsModeTop" );
+            Assert.Contains( lines, l => l.EndsWith( "/_txtWinApNum: +30" ) );
+        }
+
+        // job 16: the eleven match offered today (MasterEmMatch, with user.GetMyInfo) lets the hub open its top
+        [Fact]
+        public void ElevenMatchTopFromTheMatchHub()
+        {
+            AssertInOrder( Scenes( FromMatchHub( "call MTHomeBaseObj.OnClickEM", "run 100" ) ), "MTHome", "TBnxTop" );
         }
 
         // job 18: a code typed on the code screen that no room has finds nothing: the player stays on the code screen
@@ -213,6 +222,22 @@ namespace Tests.Jobs
             Assert.Equal( 1u, Work.Mode.Tm.Taikais.First().User.TodayMatchCnt );
             Send( new Ws.Net.Mode.Tm.GetUserHistory() );
             Assert.Equal( 150u, Work.Result.Mode.Tm.GetUserHistory.BestEpHiScoreOfAll );
+
+            // the ranking holds the player by his EP; his match is kept as a replay that starts as it was played
+            Send( new Ws.Net.Mode.Tm.GetRanking { TmId = 1, TmNo = tmNo, TmDay = 1, PageNo = 1 } );
+            Assert.Equal( 150u, Work.Result.Mode.Tm.GetRanking.RankingUsers.Single().TotalEpHiScore );
+            Send( new Ws.Net.Mode.Tm.GetReplaySummaryList { TmId = 1, TmNo = tmNo } );
+            var replay = Work.Result.Mode.Tm.GetReplaySummaryList.NewReplaySummaryList.Single().MatchReplayId;
+            Send( new Ws.Net.Mode.Tm.ReplayMatch { TmId = 1, TmNo = tmNo, MatchReplayId = replay } );
+            Assert.Equal( "Kawasaki", Work.Result.StartMatch.HomeTeam.TeamName );
+            Assert.Equal( "REPLAY_NOT_FOUND", Refused( () => Send( new Ws.Net.Mode.Tm.ReplayMatch { TmId = 1, TmNo = tmNo, MatchReplayId = replay + 1 } ) ) );
+
+            // the reward gacha draws one card, once a tournament
+            var cards = Work.User.Cards.Count;
+            Send( new Ws.Net.Mode.Tm.DoGacha { TmId = 1, TmNo = tmNo } );
+            Assert.Equal( cards + 1, Work.User.Cards.Count );
+            Assert.True( Work.Mode.Tm.Taikais.First().User.IsGachaExecuted );
+            Assert.Equal( "ALREADY_EXECUTED", Refused( () => Send( new Ws.Net.Mode.Tm.DoGacha { TmId = 1, TmNo = tmNo } ) ) );
         }
 
         // job 19: the league's table holds eight teams in order of win points; a team under the league's level is not in it
@@ -227,6 +252,16 @@ namespace Tests.Jobs
             Assert.Equal( 8, table.Count );
             Assert.Equal( table.Select( r => r.WinPt ).OrderByDescending( p => p ), table.Select( r => r.WinPt ) );
             Assert.All( table, r => Assert.Equal( r.WinCnt * 3 + r.DrawCnt, r.WinPt ) );
+
+            // last week's league is played out: seven sections for each team; the scorers are the player's deck's cards
+            Send( new Ws.Net.Mode.League.GetPrevUserRanking() );
+            Assert.All( Work.Result.Mode.League.GetPrevUserRanking.UserRanking.Ranking, r => Assert.Equal( 7u, r.WinCnt + r.LoseCnt + r.DrawCnt ) );
+            var goals = Work.Result.Mode.League.GetPrevUserRanking.UserRanking.Ranking.Single( r => r.UserId == Work.User.UserId ).GoalFor;
+            Send( new Ws.Net.Mode.League.GetPrevCardRanking { LeagueCardRankingCat = (int)CSDEF.LEAGUE.CARD_RANKING_CAT.SCORER } );
+            Assert.Equal( goals, (uint)Work.Result.Mode.League.GetPrevCardRanking.CardRanking.Sum( c => c.TotalGoal ) );
+
+            // the SP league takes a team of the league's level only
+            Assert.Equal( "LEVEL_SHORT", Refused( () => Send( new Ws.Net.Mode.SpLeague.EnterSpLeague() ) ) );
         }
     }
 }
