@@ -15,6 +15,7 @@ namespace WsServer
 		{
 			Player p = req.Player;
 			ans.GameState["User"] = p.UserState(_master);
+			ans.State("User")["Mission"] = MissionState(p);
 			var info = ans.State("Result", "User", "GetMyInfo");
 			info["IsDailyLogin"] = GameDay(p.LastDailyLogin) != GameDay(NowJst());
 			info["IsSuspend"] = Suspended(p) != 0;
@@ -34,6 +35,7 @@ namespace WsServer
 				return;
 			}
 			p.LastDailyLogin = now;
+			ans.State("User")["Mission"] = MissionState(p);
 			GrantSpLoginBonus(p, ans);
 			Master.Table bonus = _master["MasterLoginBonus"];
 			int id = bonus.Rows.Keys.FirstOrDefault(i => Date(bonus.Get(i, "start_dt")) <= now && now < Date(bonus.Get(i, "end_dt")));

@@ -77,6 +77,17 @@ namespace Tests.Jobs
             Assert.Contains( after, l => l.EndsWith( "_txtAllMailNum: 0" ) );
         }
 
+        // job 9: the mission button opens the missions of the day; the login mission, cleared by today's login, gives its reward
+        [Fact]
+        public void MissionScreenGivesTheLoginMissionsReward()
+        {
+            var lines = FromHome( "call MainHomeBaseObj.OnClickMission", "run 200", "call MissionPanelItemObj.OnSuccessButtonClicked", "run 100" );
+            AssertInOrder( Scenes( lines ), "MainHome", "AcademyRegular" );
+            Assert.Contains( lines, l => l.EndsWith( "MissionItemPanel_0001_Daily/_missionText: ログインする" ) );
+            Assert.DoesNotContain( lines, l => l.Contains( "MissionItemPanel_0001_Daily/_progressText" ) );
+            Assert.Contains( lines.SkipWhile( l => !l.EndsWith( "OnSuccessButtonClicked" ) ), l => l.EndsWith( "ItemGetDialog(Clone)/_msgText: 500" ) );
+        }
+
         // job 10: the footer's match button opens the match hub; its VS mode opens the mode's top
         [Fact]
         public void MatchHubOpensVsMode()
@@ -122,11 +133,12 @@ namespace Tests.Jobs
             Assert.Equal( 0, Work.Result.User.OpenMails.Rewards.Count );
         }
 
-        // job 9: a mission's reward once its count is reached, once; the next norma follows
+        // job 9: the day's login counts in the login mission at once; a mission's reward once its count is reached, once; the next norma follows
         [Fact]
         public void MissionRewardOnlyWhenClearedAndOnlyOnce()
         {
             Send( new Ws.Net.User.DoDailyLogin() );
+            Assert.Equal( 1u, Work.User.Mission.Missions[ 1 ].Progress );
             Send( new Ws.Net.Mode.Home.GetHomeData() );
             var money = Work.User.Money;
             Send( new Ws.Net.Mode.Mission.ReceiveReward { MissionId = 1, NormaNo = 1 } );
