@@ -84,6 +84,16 @@ namespace Tests.Jobs
             AssertInOrder( Scenes( after ), "Title", "MainHome" );
         }
 
+        // job 3: taking data over by Google on a device without Google sign-in (the stand-in's) fails before any request
+        [Fact]
+        public void TakeDataOverByGoogleWithoutSignInFails()
+        {
+            var lines = Steps( "run 450", "call TitleBaseObj.OnStartButtonClicked", "run 30", "call TitleGameStartPopup.OnClickBtnInheritData", "run 30",
+                "call TitleMigratePopup.OnClickBtnOsId", "run 60" );
+            Assert.Contains( lines.SkipWhile( l => !l.EndsWith( "OnClickBtnOsId" ) ), l => l.EndsWith( "_title: 引き継ぎ失敗" ) );
+            Assert.Equal( "Title", Scenes( lines ).Last() );
+        }
+
         // job 4: the tutorial's intro windows one after another (NEXT shows 2 s after each), then the tutorial match is asked for
         [Fact]
         public void TutorialIntroUpToTheMatch()
@@ -121,7 +131,7 @@ namespace Tests.Jobs
             AssertInOrder( Scenes( lines ), "MainHome", "OptionHome", "OptionDownloading", "OptionHome" );
         }
 
-        // data taken over: the new device's token signs in, the old one no more; an unknown player or Google id is an invalid account
+        // data taken over: the new device's token signs in, the old one no more; an unknown player or Google id is an invalid account, a linked Google id takes it over
         [Fact]
         public void TakenOverDataLeavesTheOldDevice()
         {
@@ -134,13 +144,22 @@ namespace Tests.Jobs
             Assert.Equal( playerId, taken.PlayerId );
             Assert.NotEqual( token, taken.AuthToken );
             Assert.Equal( "INVALID_TOKEN", Refused( () => Send( new Ws.Net.Account.SignIn { token = token } ) ) );
-            Send( new Ws.Net.Account.SignIn { token = taken.AuthToken } );
+            var newToken = taken.AuthToken;
+            Send( new Ws.Net.Account.SignIn { token = newToken } );
 
             Work.Init();
             Send( new Ws.Net.DebugWscs2.User.MigrateByPlayerId { PlayerId = "000-000-000" } );
             Assert.Equal( CSDEF.MIGRATION.MIGRATION_RESULT_CAT.INVALID_ACCOUNT, Work.Result.User.MigrateByGarvetraId.MigrationResultCat );
             Send( new Ws.Net.User.MigrateByGoogleId { GoogleId = "nobody" } );
             Assert.Equal( CSDEF.MIGRATION.MIGRATION_RESULT_CAT.INVALID_ACCOUNT, Work.Result.User.MigrateByGoogleId.MigrationResultCat );
+
+            // a Google id linked from the data linkage screen takes the data over to another device
+            _ssid = (string)Send( new Ws.Net.Account.SignIn { token = newToken } )[ "ssid" ];
+            Send( new Ws.Net.User.SetGoogleId { GoogleId = "g-1" } );
+            _ssid = "";
+            Send( new Ws.Net.User.MigrateByGoogleId { GoogleId = "g-1" } );
+            Assert.Equal( CSDEF.MIGRATION.MIGRATION_RESULT_CAT.SUCCESS, Work.Result.User.MigrateByGoogleId.MigrationResultCat );
+            Assert.Equal( playerId, Work.Result.User.MigrateByGoogleId.PlayerId );
         }
 
         // recovery only for data given up, and only with its own token; once recovered its token signs in again
