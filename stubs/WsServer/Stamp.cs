@@ -1,5 +1,6 @@
-// Stand-in for the game server: the player's stamps (a new team owns the MasterStamp rows marked has_initially, the first
-// ten in its stamp deck) and user.SetStampDeck.
+// Stand-in for the game server: the player's stamps and user.SetStampDeck. Every team may use the MasterStamp rows marked
+// has_initially (a new team has the first ten in its stamp deck); the user's StampIds list only the stamps gained beyond
+// those, as SCDialogCategoryObj reads it.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -7,6 +8,7 @@ namespace WsServer
 {
 	public sealed partial class Player
 	{
+		/// <summary>stamps gained (not those every team has initially)</summary>
 		public readonly SortedSet<uint> Stamps = new SortedSet<uint>();
 		/// <summary>the stamp deck's slots (0: empty)</summary>
 		public readonly uint[] StampDeck = new uint[10];
@@ -27,21 +29,22 @@ namespace WsServer
 	{
 		private void GiveStamps(Player p)
 		{
-			Master.Table stamps = _master["MasterStamp"];
-			foreach (int id in stamps.Rows.Keys.Where(id => stamps.Get(id, "has_initially") == "1"))
-			{
-				p.Stamps.Add((uint)id);
-			}
-			p.Stamps.Take(p.StampDeck.Length).ToList().CopyTo(p.StampDeck);
+			InitialStamps().Take(p.StampDeck.Length).ToList().CopyTo(p.StampDeck);
 		}
 
-		/// <summary>the stamp deck: owned stamps (or 0), one a slot</summary>
+		private IEnumerable<uint> InitialStamps()
+		{
+			Master.Table stamps = _master["MasterStamp"];
+			return stamps.Rows.Keys.Where(id => stamps.Get(id, "has_initially") == "1").OrderBy(id => id).Select(id => (uint)id);
+		}
+
+		/// <summary>the stamp deck: stamps the team has initially or has gained (or 0), one a slot</summary>
 		[Command("user.SetStampDeck")]
 		private void SetStampDeck(Request req, Answer ans)
 		{
 			Player p = req.Player;
 			uint[] ids = req.UInts("StampIds");
-			if (ids.Length > p.StampDeck.Length || ids.Any(id => id != 0 && !p.Stamps.Contains(id)))
+			if (ids.Length > p.StampDeck.Length || ids.Any(id => id != 0 && !p.Stamps.Contains(id) && !InitialStamps().Contains(id)))
 			{
 				throw new CommandError(400, "STAMP_NOT_OWNED");
 			}

@@ -214,21 +214,24 @@ namespace Tests.Jobs
             Assert.Equal( master.Rows.Keys.Select( id => master.Get( id, "book_id" ) ).Distinct().Count(), had.Cast<bool>().Count( b => b ) );
         }
 
-        // job 25: the stamp deck holds owned stamps only (a new team owns the stamps it has initially)
+        // job 25: the stamp deck holds stamps every team has initially (StampIds lists only those gained beyond them, as
+        // SCTop reads it) or gained ones; a stamp neither is refused
         [Fact]
-        public void StampDeckTakesOwnedStampsOnly()
+        public void StampDeckTakesUsableStampsOnly()
         {
-            var owned = Work.User.StampIds.Select( s => s.Id ).ToArray();
-            Assert.Equal( owned, Work.User.StampDeck.GetStampIds().Where( id => id != 0 ).ToArray() );
+            var stamps = WsServer.Master.Load( WsServer.Master.FindAssets() )[ "MasterStamp" ];
+            var initial = stamps.Rows.Keys.Where( id => stamps.Get( id, "has_initially" ) == "1" ).Select( id => (uint)id ).ToArray();
+            Assert.Empty( Work.User.StampIds );
+            Assert.Equal( initial, Work.User.StampDeck.GetStampIds().Where( id => id != 0 ).ToArray() );
 
             var deck = new uint[ Work.User.StampDeck.GetStampIds().Count ];
-            deck[ 0 ] = owned.Last();
+            deck[ 0 ] = initial.Last();
             Send( new Ws.Net.User.SetStampDeck { StampIds = deck } );
             Assert.Equal( deck, Work.User.StampDeck.GetStampIds().ToArray() );
 
-            var notOwned = owned.Max() + 1;
+            var notOwned = (uint)stamps.Rows.Keys.First( id => stamps.Get( id, "has_initially" ) != "1" );
             Assert.Equal( "STAMP_NOT_OWNED", Refused( () => Send( new Ws.Net.User.SetStampDeck { StampIds = new[] { notOwned } } ) ) );
-            Assert.Equal( owned.Last(), Work.User.StampDeck.StampId1 );
+            Assert.Equal( initial.Last(), Work.User.StampDeck.StampId1 );
         }
 
         // job 29: a player found by its player id is supported and the support cancelled; nobody supports himself
