@@ -356,7 +356,16 @@ public class FormationMainBaseObj : MonoBehaviour
 		uint deckId = FormationDataManager._nowSelectDeckId;
 		FormationDataManager._dicAllDeckUserCardIds[deckId].Clear();
 		FormationDataManager._dicAllDeckUserCardIds[deckId].AddRange( ids );
+		// 控えは埋まる分だけ返る: 残りの枠は空（18枠）
+		FormationDataManager._dicAllDeckUserCardIds[deckId].AddRange( new ulong[getWorkDeckCards( Work.User.Decks[deckId] ).Count - ids.Count] );
 		FormationDataManager._dicAllDeckData[deckId].FormationId = (uint)formationId;
+		// 役割の選手がスタメンから外れたら、その役割はスタメンの先頭の選手に
+		var roles = FormationDataManager._dicAllMatchRole[deckId];
+		for( int i = 0; i < roles.Count; i++ )
+		{
+			int pos = ids.IndexOf( roles[i] );
+			if( pos < 0 || pos >= (int)CSDEF.FORMATION.POSITION_NO.MAX ) roles[i] = ids[0];
+		}
 		dispDeck();
 		checkSaveButton();
 		StartCoroutine( resetTapButtons() );
