@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Tests.Jobs
 {
-    // Issue 15 (jobs 22, 24, 25, 26, 28, 29, 30): cards, card directory, stamps, items, coin store, supporters, options.
+    // Issue 15 (jobs 22-26, 28, 29, 30): cards, card directory, stamps, items, coin store, supporters, options.
     // The game's requests (Ws.Net.*, sent as the client sends them: RequestData by JsonUtility) go to the server stand-in,
     // and its answers, through JSON as on the wire, are merged into the game's work data (Work.Import) where the game's own
     // code reads them: the card list, money, items (ItemUtil), GP (ExUserWork), the coin store's coins and buy counts
@@ -197,6 +197,22 @@ namespace Tests.Jobs
 
             Assert.Equal( coins, CoinStoreCommon.GetStoreCoinNum( store ) );
             Assert.Equal( balls, Have( CSDEF.ITEM.CATE.CARD_EXP, 1 ) );
+        }
+
+        // job 23 in the player: footer -> "FormationMain", the deck renamed (user.SetDeckName), the auto formation saved
+        // (user.SetDeck, its set-piece takers kept among the starters); the next start shows the new name
+        [Fact]
+        public void PlayerFormationRenamesAndSavesTheDeck()
+        {
+            string[] toFormation = { "call MenuManager.onClickFooterButton Button_formation", "run 300" };
+            Play( NewAccountThroughTutorial );
+            var lines = PlayLines( ToHome.Concat( toFormation ).Concat( new[] { "call FormationMainBaseObj.OnClickEdit", "run 30",
+                "call FormationMainDeckInfo.OnEndEditDeckName Reds", "run 60", "call FormationMainBaseObj.OnClickAuto", "run 30",
+                "call FormationMainBaseObj.OnClickSave", "run 60" } ).ToArray() );
+            Assert.EndsWith( "_txtDeckName: DECK 1", lines.First( l => l.Contains( "_txtDeckName" ) ) );
+            Assert.DoesNotContain( lines, l => l.StartsWith( "error:" ) || l.Contains( "BasicMessageDialog(Clone)/_title" ) );
+
+            Assert.EndsWith( "_txtDeckName: Reds", PlayLines( ToHome.Concat( toFormation ).ToArray() ).First( l => l.Contains( "_txtDeckName" ) ) );
         }
 
         // job 24: the card directory marks every card the player has had (one bit per book id, as DTTopBaseObj reads it), sold ones too
