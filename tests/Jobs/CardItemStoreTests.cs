@@ -215,6 +215,24 @@ namespace Tests.Jobs
             Assert.EndsWith( "_txtDeckName: Reds", PlayLines( ToHome.Concat( toFormation ).ToArray() ).First( l => l.Contains( "_txtDeckName" ) ) );
         }
 
+        // jobs 22 and 29 in the player, as far as the screens go without their prefabs' lists: the card list's sell mode
+        // counts the squad and the money; the supporters screen shows the player's id and counts (user.GetSupportListCache)
+        [Fact]
+        public void PlayerCardListSellModeAndSupporters()
+        {
+            Play( NewAccountThroughTutorial );
+            var cards = PlayLines( ToHome.Concat( new[] { "call MenuManager.onClickFooterButton Button_card", "run 200",
+                "call CardListTopBaseObj.OnSellButtonClicked", "run 60" } ).ToArray() );
+            Assert.Contains( cards, l => l.EndsWith( "_cardViewHaveNumObj/_numText: 16/100" ) );
+            Assert.Contains( cards, l => l.EndsWith( "_selectInfo/_coinPanel/_totalCoinText: 10000" ) );
+
+            var supporters = PlayLines( ToHome.Concat( new[] { "call MainHomeBaseObj.OnClickMenu", "run 30",
+                "call MainHomePopupObj.OnClickSupporter", "run 300" } ).ToArray() );
+            var id = supporters.First( l => l.Contains( "_textPlayerId: UserID:" ) ).Split( ':' ).Last();
+            Assert.Contains( supporters, l => l.EndsWith( "_txtMyId: " + id ) );
+            Assert.Contains( supporters, l => l.EndsWith( "_txtSupportNum: 0/10" ) );
+        }
+
         // job 24: the card directory marks every card the player has had (one bit per book id, as DTTopBaseObj reads it), sold ones too
         [Fact]
         public void CardBookKeepsSoldCards()
