@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Tests.Jobs
 {
-    // Issue 15 (jobs 22, 24, 25, 26, 28, 29, 30): cards, card directory, stamps, items, coin store, supporters, options.
+    // Issue 15 (jobs 22-26, 28, 29, 30): cards, card directory, stamps, items, coin store, supporters, options.
     // The game's requests (Ws.Net.*, sent as the client sends them: RequestData by JsonUtility) go to the server stand-in,
     // and its answers, through JSON as on the wire, are merged into the game's work data (Work.Import) where the game's own
     // code reads them: the card list, money, items (ItemUtil), GP (ExUserWork), the coin store's coins and buy counts
@@ -199,6 +199,40 @@ namespace Tests.Jobs
             Assert.Equal( balls, Have( CSDEF.ITEM.CATE.CARD_EXP, 1 ) );
         }
 
+        // job 23 in the player: footer -> "FormationMain", the deck renamed (user.SetDeckName), the auto formation saved
+        // (user.SetDeck, its set-piece takers kept among the starters); the next start shows the new name
+        [Fact]
+        public void PlayerFormationRenamesAndSavesTheDeck()
+        {
+            string[] toFormation = { "call MenuManager.onClickFooterButton Button_formation", "run 300" };
+            Play( NewAccountThroughTutorial );
+            var lines = PlayLines( ToHome.Concat( toFormation ).Concat( new[] { "call FormationMainBaseObj.OnClickEdit", "run 30",
+                "call FormationMainDeckInfo.OnEndEditDeckName Reds", "run 60", "call FormationMainBaseObj.OnClickAuto", "run 30",
+                "call FormationMainBaseObj.OnClickSave", "run 60" } ).ToArray() );
+            Assert.EndsWith( "_txtDeckName: DECK 1", lines.First( l => l.Contains( "_txtDeckName" ) ) );
+            Assert.DoesNotContain( lines, l => l.StartsWith( "error:" ) || l.Contains( "BasicMessageDialog(Clone)/_title" ) );
+
+            Assert.EndsWith( "_txtDeckName: Reds", PlayLines( ToHome.Concat( toFormation ).ToArray() ).First( l => l.Contains( "_txtDeckName" ) ) );
+        }
+
+        // jobs 22 and 29 in the player, as far as the screens go without their prefabs' lists: the card list's sell mode
+        // counts the squad and the money; the supporters screen shows the player's id and counts (user.GetSupportListCache)
+        [Fact]
+        public void PlayerCardListSellModeAndSupporters()
+        {
+            Play( NewAccountThroughTutorial );
+            var cards = PlayLines( ToHome.Concat( new[] { "call MenuManager.onClickFooterButton Button_card", "run 200",
+                "call CardListTopBaseObj.OnSellButtonClicked", "run 60" } ).ToArray() );
+            Assert.Contains( cards, l => l.EndsWith( "_cardViewHaveNumObj/_numText: 16/100" ) );
+            Assert.Contains( cards, l => l.EndsWith( "_selectInfo/_coinPanel/_totalCoinText: 10000" ) );
+
+            var supporters = PlayLines( ToHome.Concat( new[] { "call MainHomeBaseObj.OnClickMenu", "run 30",
+                "call MainHomePopupObj.OnClickSupporter", "run 300" } ).ToArray() );
+            var id = supporters.First( l => l.Contains( "_textPlayerId: UserID:" ) ).Split( ':' ).Last();
+            Assert.Contains( supporters, l => l.EndsWith( "_txtMyId: " + id ) );
+            Assert.Contains( supporters, l => l.EndsWith( "_txtSupportNum: 0/10" ) );
+        }
+
         // job 24: the card directory marks every card the player has had (one bit per book id, as DTTopBaseObj reads it), sold ones too
         [Fact]
         public void CardBookKeepsSoldCards()
@@ -214,21 +248,24 @@ namespace Tests.Jobs
             Assert.Equal( master.Rows.Keys.Select( id => master.Get( id, "book_id" ) ).Distinct().Count(), had.Cast<bool>().Count( b => b ) );
         }
 
-        // job 25: the stamp deck holds owned stamps only (a new team owns the stamps it has initially)
+        // job 25: the stamp deck holds stamps every team has initially (StampIds lists only those gained beyond them, as
+        // SCTop reads it) or gained ones; a stamp neither is refused
         [Fact]
-        public void StampDeckTakesOwnedStampsOnly()
+        public void StampDeckTakesUsableStampsOnly()
         {
-            var owned = Work.User.StampIds.Select( s => s.Id ).ToArray();
-            Assert.Equal( owned, Work.User.StampDeck.GetStampIds().Where( id => id != 0 ).ToArray() );
+            var stamps = WsServer.Master.Load( WsServer.Master.FindAssets() )[ "MasterStamp" ];
+            var initial = stamps.Rows.Keys.Where( id => stamps.Get( id, "has_initially" ) == "1" ).Select( id => (uint)id ).ToArray();
+            Assert.Empty( Work.User.StampIds );
+            Assert.Equal( initial, Work.User.StampDeck.GetStampIds().Where( id => id != 0 ).ToArray() );
 
             var deck = new uint[ Work.User.StampDeck.GetStampIds().Count ];
-            deck[ 0 ] = owned.Last();
+            deck[ 0 ] = initial.Last();
             Send( new Ws.Net.User.SetStampDeck { StampIds = deck } );
             Assert.Equal( deck, Work.User.StampDeck.GetStampIds().ToArray() );
 
-            var notOwned = owned.Max() + 1;
+            var notOwned = (uint)stamps.Rows.Keys.First( id => stamps.Get( id, "has_initially" ) != "1" );
             Assert.Equal( "STAMP_NOT_OWNED", Refused( () => Send( new Ws.Net.User.SetStampDeck { StampIds = new[] { notOwned } } ) ) );
-            Assert.Equal( owned.Last(), Work.User.StampDeck.StampId1 );
+            Assert.Equal( initial.Last(), Work.User.StampDeck.StampId1 );
         }
 
         // job 29: a player found by its player id is supported and the support cancelled; nobody supports himself
