@@ -6,10 +6,10 @@
 //                            starts over with one empty active scene "Main" and Time at 0; PlayerPrefs are read again
 //                            from (a possibly new) persistentDataPath.
 //   EngineLoop.Frame()       runs one frame: Time advances 1/30 s; due async operations (scene loads, asset loads) finish;
-//                            Start for behaviours not yet started; Update; coroutines; LateUpdate; coroutines waiting for the
+//                            Start for behaviours not yet started; Update; coroutines; LateUpdate; OnGUI; coroutines waiting for the
 //                            end of the frame; Destroy()ed objects go.
 //   EngineLoop.Frames(n)     runs n frames.
-// Messages (Awake, OnEnable, Start, Update, LateUpdate, OnDisable, OnDestroy) are found by name by reflection, private ones too.
+// Messages (Awake, OnEnable, Start, Update, LateUpdate, OnGUI, OnDisable, OnDestroy) are found by name by reflection, private ones too.
 // Game objects made while the engine builds a placeholder or a clone are assets (prefabs): they get no messages until they
 // are instantiated into a scene.
 using System;
@@ -96,6 +96,7 @@ namespace UnityEngine
 			CallAll("Update");
 			RunCoroutines(false);
 			CallAll("LateUpdate");
+			CallAll("OnGUI");
 			RunCoroutines(true);
 			foreach (KeyValuePair<Object, float> entry in s_destroyQueue.ToArray())
 			{

@@ -1,7 +1,10 @@
 // Stand-in for the Unity engine (UnityEngine.dll): the immediate-mode GUI (GUI, GUILayout) that debug overlays use.
-// Nothing is drawn and no mouse or key events reach it, so no button is ever pressed and every field and
-// toggle returns the value it was given.
+// Nothing is drawn: the controls of each frame's OnGUI pass are kept as data (GUIInput.Drawn), and the host's input
+// reaches them by name (GUIInput.Press, GUIInput.Enter) at the next pass, as a click or typing would: a button is
+// true once, a toggle flips, a text field returns the text entered; GUI.changed tells of it as in Unity. A control's
+// name is its text (a text field's: the label drawn before it); "label/text" names it after the last label drawn.
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -28,7 +31,8 @@ namespace UnityEngine
 	{
 		public GUIStyle box = new GUIStyle();
 		public GUIStyle button = new GUIStyle();
-		public GUIStyle[] customStyles = new GUIStyle[0];
+		// a new skin holds one custom style, as Unity's does
+		public GUIStyle[] customStyles = { new GUIStyle() };
 	}
 
 	public sealed class GUILayoutOption { }
@@ -54,9 +58,9 @@ namespace UnityEngine
 		public static bool changed { get; set; }
 		public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;
 
-		public static bool Button(Rect position, string text, GUIStyle style) { return false; }
+		public static bool Button(Rect position, string text, GUIStyle style) { return GUIInput.Button(text); }
 
-		public static void Label(Rect position, string text, GUIStyle style) { }
+		public static void Label(Rect position, string text, GUIStyle style) { GUIInput.Label(text); }
 
 		/// <summary>Runs the window's contents and leaves the window where it is (it cannot be dragged).</summary>
 		public static Rect Window(int id, Rect clientRect, WindowFunction func, string text)
@@ -84,9 +88,96 @@ namespace UnityEngine
 		public static void Space(float pixels) { }
 		public static void FlexibleSpace() { }
 
-		public static void Label(string text, params GUILayoutOption[] options) { }
-		public static bool Button(string text, params GUILayoutOption[] options) { return false; }
-		public static bool Toggle(bool value, string text, params GUILayoutOption[] options) { return value; }
-		public static string TextField(string text, params GUILayoutOption[] options) { return text; }
+		public static void Label(string text, params GUILayoutOption[] options) { GUIInput.Label(text); }
+		public static bool Button(string text, params GUILayoutOption[] options) { return GUIInput.Button(text); }
+		public static bool Toggle(bool value, string text, params GUILayoutOption[] options) { return GUIInput.Toggle(value, text); }
+		public static string TextField(string text, params GUILayoutOption[] options) { return GUIInput.TextField(text); }
+	}
+
+	/// <summary>The host's and tests' side of the GUI: what the last OnGUI pass drew, and input for the next one.</summary>
+	public static class GUIInput
+	{
+		private static readonly List<string> s_drawn = new List<string>();
+		private static int s_frame = -1;
+		private static string s_label = "";
+		private static string s_target;
+		private static string s_text;
+
+		/// <summary>The controls of the last OnGUI pass: "label X", "button X", "toggle [x] X", "field X = value".</summary>
+		public static IList<string> Drawn { get { return s_frame == Time.frameCount ? s_drawn.AsReadOnly() : new List<string>().AsReadOnly(); } }
+
+		/// <summary>A click on the button or toggle of that name at the next OnGUI pass.</summary>
+		public static void Press(string name)
+		{
+			s_target = name;
+			s_text = null;
+		}
+
+		/// <summary>The text typed into the text field of that name at the next OnGUI pass.</summary>
+		public static void Enter(string name, string text)
+		{
+			s_target = name;
+			s_text = text;
+		}
+
+		/// <summary>Whether input given is still waiting for a control of its name (none was drawn); it is dropped.</summary>
+		public static bool Untaken()
+		{
+			bool untaken = s_target != null;
+			s_target = null;
+			return untaken;
+		}
+
+		// a new frame's pass starts a new list of controls
+		private static void Draw(string entry)
+		{
+			if (Time.frameCount != s_frame)
+			{
+				s_frame = Time.frameCount;
+				s_drawn.Clear();
+				s_label = "";
+				GUI.changed = false;
+			}
+			s_drawn.Add(entry);
+		}
+
+		private static bool Takes(string name, bool text)
+		{
+			if (s_target == null || (s_text != null) != text || (s_target != name && s_target != s_label + "/" + name))
+			{
+				return false;
+			}
+			s_target = null;
+			GUI.changed = true;
+			return true;
+		}
+
+		internal static void Label(string text)
+		{
+			Draw("label " + text);
+			s_label = text;
+		}
+
+		internal static bool Button(string text)
+		{
+			Draw("button " + text);
+			return Takes(text, false);
+		}
+
+		internal static bool Toggle(bool value, string text)
+		{
+			bool result = Takes(text, false) ? !value : value;
+			Draw("toggle [" + (result ? "x" : " ") + "] " + text);
+			return result;
+		}
+
+		internal static string TextField(string text)
+		{
+			string name = s_label;
+			string entered = s_text;
+			string result = Takes(name, true) ? entered : text;
+			Draw("field " + name + " = " + result);
+			return result;
+		}
 	}
 }

@@ -5,11 +5,18 @@
 //   call <Component>.<Method> [argument]     the method on the active component of that type (what a button
 //                                            wired in a prefab would call; private too: a listener the code wires to
 //                                            the prefab's buttons, e.g. BasicMessageDialog.onButtonClicked 1)
+//                                            An explicit interface method is called by its short name; a method taking
+//                                            one object (e.g. the GameObject a touch came from) gets none when no
+//                                            argument is given
 //   type <InputField name or path> <text>    the text typed into the field (or into the Text that shows it)
 //   select <Dropdown name or path> <option>  the option picked from the dropdown's list (the list is the prefab's, not
 //                                            written: an option it lacks is added); a handler wired to the pick is a call
+//   gui <name>                               a click on the OnGUI button or toggle of that name ("label/text" for the
+//                                            one after that label), taken by the next frame's OnGUI pass (one frame runs)
+//   gui <name> = <text>                      the text typed into the OnGUI text field after the label <name> (one frame)
 //   frames <n>                               runs n frames (1/30 s each)
-//   screen                                   the current scene and the texts of the active objects
+//   screen                                   the current scene, the texts of the active objects and the controls the
+//                                            last OnGUI pass drew
 //   quit
 using System;
 using System.Collections;
@@ -68,7 +75,16 @@ namespace UnityPlayer
 			{
 				new GameObject(name, typeof(RectTransform), typeof(Canvas), typeof(CanvasScaler), typeof(GraphicRaycaster));
 			}
-			new GameObject("CommonController", game.GetType("CommonController", true));
+			// The boot scene's CommonController holds the debug settings prefab (a placeholder holding DebugSetting, whose
+			// GUI skin is blank art), set before its Awake as a scene's serialized fields are.
+			GameObject common = new GameObject("CommonController");
+			common.SetActive(false);
+			Component controller = common.AddComponent(game.GetType("CommonController", true));
+			GameObject debugSetting = Resources.Load<GameObject>("DebugSetting");
+			Component setting = debugSetting.GetComponent(game.GetType("DebugSetting", true));
+			setting.GetType().GetField("customSkin", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(setting, Resources.Load<GUISkin>("DebugSettingSkin"));
+			controller.GetType().GetField("mDebugSettingPrefab", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(controller, debugSetting);
+			common.SetActive(true);
 		}
 
 		public static void Run(string line)
@@ -114,6 +130,22 @@ namespace UnityPlayer
 					dropdown.value = dropdown.options.FindIndex(o => o.text == pick[1]);
 					dropdown.RefreshShownValue();
 					break;
+				case "gui":
+					int eq = rest.IndexOf(" = ", StringComparison.Ordinal);
+					if (eq < 0)
+					{
+						GUIInput.Press(rest);
+					}
+					else
+					{
+						GUIInput.Enter(rest.Substring(0, eq), rest.Substring(eq + 3));
+					}
+					EngineLoop.Frame();
+					if (GUIInput.Untaken())
+					{
+						Console.WriteLine("no OnGUI control took " + rest);
+					}
+					break;
 				case "frames":
 					EngineLoop.Frames(int.Parse(rest, CultureInfo.InvariantCulture));
 					break;
@@ -152,12 +184,14 @@ namespace UnityPlayer
 			{
 				throw new ArgumentException("no active " + typeName);
 			}
-			MethodInfo method = type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length == (parts.Length > 1 ? 1 : 0));
+			MethodInfo[] named = type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Where(m => m.Name == methodName || m.Name.EndsWith("." + methodName, StringComparison.Ordinal)).ToArray();
+			MethodInfo method = named.FirstOrDefault(m => m.GetParameters().Length == (parts.Length > 1 ? 1 : 0))
+				?? (parts.Length > 1 ? null : named.FirstOrDefault(m => m.GetParameters().Length == 1 && !m.GetParameters()[0].ParameterType.IsValueType));
+			object[] arguments = method != null && method.GetParameters().Length == 1 ? new object[1] : null;
 			if (method == null)
 			{
 				throw new ArgumentException("no method " + typeName + "." + methodName);
 			}
-			object[] arguments = null;
 			if (parts.Length > 1)
 			{
 				Type p = method.GetParameters()[0].ParameterType;
@@ -189,6 +223,10 @@ namespace UnityPlayer
 				{
 					sb.AppendLine("  " + PathOf(t.transform) + ": " + t.text.Replace("\n", "\\n"));
 				}
+			}
+			foreach (string control in GUIInput.Drawn)
+			{
+				sb.AppendLine("  gui " + control);
 			}
 			return sb.ToString();
 		}
