@@ -48,6 +48,20 @@ namespace Tests.Jobs
             AssertInOrder( scenes, "SceneSelecter", "MatchRepeater" );
         }
 
+        // job 34: the debug settings overlay (the boot scene's DebugSetting, toggled by CommonController's long touch, drawn
+        // by OnGUI): its buttons send debug.user.* (the GP spent shows in the header), a toggle flips, closing hides it
+        [Fact]
+        public void DebugOverlaySendsDebugCommands()
+        {
+            Play( NewAccountThroughTutorial );
+            var lines = PlayLines( ToHome.Concat( new[] { "call CommonController.OnLongTouched", "run 1", "gui GP消費", "run 30",
+                "gui 3D試合をスキップする", "run 1", "gui 画面を閉じる", "run 1" } ).ToArray() );
+            var opened = lines.IndexOf( "  gui button GP消費" );
+            Assert.True( opened >= 0 && lines.IndexOf( "  gui toggle [x] 3D試合をスキップする" ) > lines.IndexOf( "  gui toggle [ ] 3D試合をスキップする" ) );
+            Assert.Contains( "  CvMenu/HeaderRoot(Clone)/_txtNowGc: 0", lines.Skip( opened ) );
+            Assert.DoesNotContain( lines.Skip( lines.FindLastIndex( l => l.StartsWith( "scene: " ) ) ), l => l.StartsWith( "  gui " ) );
+        }
+
         private static S2MatchInterface.s2mResultData Result( ushort home, ushort away )
         {
             var result = new S2MatchInterface.s2mResultData { aTeamStats = new S2MatchInterface.s2mResultData.TeamStats[ 2 ] };
