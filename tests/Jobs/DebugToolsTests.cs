@@ -62,6 +62,34 @@ namespace Tests.Jobs
             Assert.DoesNotContain( lines.Skip( lines.FindLastIndex( l => l.StartsWith( "scene: " ) ) ), l => l.StartsWith( "  gui " ) );
         }
 
+        // job 35: the match simulator's replay (MatchView) re-runs each fetched match on the engine from its recorded init
+        // data, each result in the slot of its record (the same seed gives the same score), then leaves for its result view
+        [Fact]
+        public void SimulatorReplaysEachRecordedMatchIntoItsSlot()
+        {
+            EngineLoop.Reset();
+            var shared = new match_simulator.SharedParam();
+            foreach ( var seed in new uint[] { 11, 12, 11 } )
+            {
+                var init = new S2MatchInterface.s2mInitData();
+                init.Init();
+                init.match.uRandSeed = seed;
+                shared.serverInfo.inits.Add( new match_simulator.ServerInfo.InitData { init = init, isUserHome = true } );
+                shared.serverInfo.results.Add( new Ws.Net.Match.EndMatch() );
+                shared.clientResults.Add( new match_simulator.ClientInfo() );
+            }
+            var view = new GameObject( "MatchView" ).AddComponent<match_simulator.MatchView>();
+            view.Init( () => shared, () => null );
+            match_simulator.Views.Init();
+            match_simulator.Views.Register( view );
+            match_simulator.Views.ChangeView( match_simulator.Views.ViewName.MATCH );
+            EngineLoop.Frames( 10 );
+
+            var scores = shared.clientResults.Select( c => c.result.aTeamStats.Select( t => t.uScore ).ToArray() ).ToList();
+            Assert.Equal( scores[ 0 ], scores[ 2 ] );
+            Assert.False( view.gameObject.activeSelf );
+        }
+
         private static S2MatchInterface.s2mResultData Result( ushort home, ushort away )
         {
             var result = new S2MatchInterface.s2mResultData { aTeamStats = new S2MatchInterface.s2mResultData.TeamStats[ 2 ] };
