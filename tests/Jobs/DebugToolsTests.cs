@@ -48,6 +48,48 @@ namespace Tests.Jobs
             AssertInOrder( scenes, "SceneSelecter", "MatchRepeater" );
         }
 
+        // job 34: the debug settings overlay (the boot scene's DebugSetting, toggled by CommonController's long touch, drawn
+        // by OnGUI): its buttons send debug.user.* (the GP spent shows in the header), a toggle flips, closing hides it
+        [Fact]
+        public void DebugOverlaySendsDebugCommands()
+        {
+            Play( NewAccountThroughTutorial );
+            var lines = PlayLines( ToHome.Concat( new[] { "call CommonController.OnLongTouched", "run 1", "gui GP消費", "run 30",
+                "gui 3D試合をスキップする", "run 1", "gui 画面を閉じる", "run 1" } ).ToArray() );
+            var opened = lines.IndexOf( "  gui button GP消費" );
+            Assert.True( opened >= 0 && lines.IndexOf( "  gui toggle [x] 3D試合をスキップする" ) > lines.IndexOf( "  gui toggle [ ] 3D試合をスキップする" ) );
+            Assert.Contains( "  CvMenu/HeaderRoot(Clone)/_txtNowGc: 0", lines.Skip( opened ) );
+            Assert.DoesNotContain( lines.Skip( lines.FindLastIndex( l => l.StartsWith( "scene: " ) ) ), l => l.StartsWith( "  gui " ) );
+        }
+
+        // job 35: the match simulator's replay (MatchView) re-runs each fetched match on the engine from its recorded init
+        // data, each result in the slot of its record (the same seed gives the same score), then leaves for its result view
+        [Fact]
+        public void SimulatorReplaysEachRecordedMatchIntoItsSlot()
+        {
+            EngineLoop.Reset();
+            var shared = new match_simulator.SharedParam();
+            foreach ( var seed in new uint[] { 11, 12, 11 } )
+            {
+                var init = new S2MatchInterface.s2mInitData();
+                init.Init();
+                init.match.uRandSeed = seed;
+                shared.serverInfo.inits.Add( new match_simulator.ServerInfo.InitData { init = init, isUserHome = true } );
+                shared.serverInfo.results.Add( new Ws.Net.Match.EndMatch() );
+                shared.clientResults.Add( new match_simulator.ClientInfo() );
+            }
+            var view = new GameObject( "MatchView" ).AddComponent<match_simulator.MatchView>();
+            view.Init( () => shared, () => null );
+            match_simulator.Views.Init();
+            match_simulator.Views.Register( view );
+            match_simulator.Views.ChangeView( match_simulator.Views.ViewName.MATCH );
+            EngineLoop.Frames( 10 );
+
+            var scores = shared.clientResults.Select( c => c.result.aTeamStats.Select( t => t.uScore ).ToArray() ).ToList();
+            Assert.Equal( scores[ 0 ], scores[ 2 ] );
+            Assert.False( view.gameObject.activeSelf );
+        }
+
         private static S2MatchInterface.s2mResultData Result( ushort home, ushort away )
         {
             var result = new S2MatchInterface.s2mResultData { aTeamStats = new S2MatchInterface.s2mResultData.TeamStats[ 2 ] };
