@@ -69,8 +69,9 @@ public class MatchBeforeController : MonoBehaviour, ISceneInfo.BackKey, IBackKey
 
 				GameObject go = GameObject.Instantiate( prefab, _root.transform, false );
 
-				_TMMatchBefore = go.GetComponent<TMMatchBeforeBaseObj>();
-				_MatchBefore = go.GetComponent<MatchBeforeBaseObj>();
+				// the prefab loaded holds one of the two: ask only for the one of this match type
+				_TMMatchBefore = isTournament ? go.GetComponent<TMMatchBeforeBaseObj>() : null;
+				_MatchBefore = isTournament ? null : go.GetComponent<MatchBeforeBaseObj>();
 				if( _TMMatchBefore != null )
 				{
 					yield return StartCoroutine( _TMMatchBefore.Init() );
@@ -98,11 +99,12 @@ public class MatchBeforeController : MonoBehaviour, ISceneInfo.BackKey, IBackKey
 		baseObj.dataCommon.Set( MatchDataManager.startInfo.matchName, MatchDataManager.startInfo.costValue );
 
 		var left = MatchDataManager.startInfo.teamInfo[ MatchDataManager.dispLeft ];
-		baseObj.dataMatchTeam.dataTeamHome.Set( (TEAM.SIDE)MatchDataManager.dispLeft, left.teamName, left.emblemId, left.countryId, MatchDataManager.GetTextMatchInfoBottom( (TEAM.SIDE)MatchDataManager.dispLeft ), false );
+		baseObj.dataMatchTeam.dataTeamHome.Set( (TEAM.SIDE)MatchDataManager.dispLeft, left.teamName, left.emblemId, left.countryId, MatchDataManager.GetTextMatchInfoBottom( (TEAM.SIDE)MatchDataManager.dispLeft ) );
 		baseObj.dataFormationUniformHome.Set( Total( left.paramTeam ), left.formationId, left.deckId, left.uniformSide, left.uniformIds, left.mainColorIds, left.subColorIds );
 
+		// no reception animation: that is the friend match's wait for its guest (FBMatchBeforeBaseObj); the NPC team is there
 		var right = MatchDataManager.startInfo.teamInfo[ MatchDataManager.dispRight ];
-		baseObj.dataMatchTeam.dataTeamAway.Set( (TEAM.SIDE)MatchDataManager.dispRight, right.teamName, right.emblemId, right.countryId, MatchDataManager.GetTextMatchInfoBottom( (TEAM.SIDE)MatchDataManager.dispRight ), true );
+		baseObj.dataMatchTeam.dataTeamAway.Set( (TEAM.SIDE)MatchDataManager.dispRight, right.teamName, right.emblemId, right.countryId, MatchDataManager.GetTextMatchInfoBottom( (TEAM.SIDE)MatchDataManager.dispRight ) );
 		baseObj.dataFormationUniformAway.Set( Total( right.paramTeam ), right.formationId, right.deckId, right.uniformSide, right.uniformIds, right.mainColorIds, right.subColorIds );
 	}
 
