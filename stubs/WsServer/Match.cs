@@ -27,6 +27,8 @@ namespace WsServer
 			public uint RivalPkScore;
 			public uint SelfEp;
 			public string StartMatchConf;
+			/// <summary>the start answer (Result.StartMatch), given again when the match is resumed</summary>
+			public Dictionary<string, object> Start;
 			/// <summary>the EndMatch request as sent (JSON), for the debug match tools</summary>
 			public string BattleResult;
 		}
@@ -65,7 +67,8 @@ namespace WsServer
 
 		/// <summary>
 		/// Result.StartMatch: the player's deck at home (left), the NPC team away, a new seed, the mode's GP taken; the match is kept
-		/// until EndMatch. type: CSDEF.MATCH.TYPE; modeId: the stage or SP match id.
+		/// until EndMatch, suspended (CSDEF.SUSPEND.CAT.MATCH) for a day. type: CSDEF.MATCH.TYPE; modeId: the stage or SP match id,
+		/// the answer's MatchId (the title finds the suspended match's stage or SP match by it).
 		/// </summary>
 		private void StartMatch(Player p, Answer ans, uint type, uint modeId, uint deckId, long uniformSide, uint npcId, uint settingId, uint gpCost, uint userExp, uint epRewardGroupId)
 		{
@@ -85,10 +88,13 @@ namespace WsServer
 			start["Seed"] = m.Seed;
 			start["EpRewardId"] = epRewardId;
 			start["MatchType"] = type;
-			start["MatchId"] = m.MatchId;
+			start["MatchId"] = modeId;
 			start["HomeTeam"] = UserTeam(p, deckId, uniformSide == 0 ? 1 : uniformSide);
 			start["AwayTeam"] = NpcTeam(npcId, uniformSide == 2 ? 1 : 2);
 			p.Matches.Add(m);
+			m.Start = start;
+			p.SuspendCat = 1;
+			p.SuspendExpiry = NowJst().AddDays(1);
 			p.AddPointState(ans.State("User"));
 		}
 
@@ -190,8 +196,8 @@ namespace WsServer
 		}
 
 		/// <summary>
-		/// records the result the client reports for the match started last; the user EXP of the mode (none when
-		/// retired), the EP the team earned, its rewards and the mode's own record (Rtg.cs, SpMatch.cs)
+		/// records the result the client reports for the match started last (no longer suspended); the user EXP of the mode (none
+		/// when retired), the EP the team earned, its rewards and the mode's own record (Rtg.cs, SpMatch.cs)
 		/// </summary>
 		[Command("match.EndMatch")]
 		private void EndMatch(Request req, Answer ans)
@@ -203,6 +209,7 @@ namespace WsServer
 				throw new CommandError(400, "MATCH_NOT_STARTED");
 			}
 			m.Ended = true;
+			p.SuspendCat = 0;
 			m.Retired = req.Bool("Retired");
 			m.SelfScore = (uint)req.Long("SelfScore");
 			m.RivalScore = (uint)req.Long("RivalScore");

@@ -12,6 +12,15 @@ namespace WsServer
 			{
 				state["ExpiryDt"] = DateText(req.Player.SuspendExpiry);
 			}
+			// what the title resumes from: the suspended match's start, or the RTG draws waiting
+			if (req.Player.SuspendCat == 1 && req.Player.CurrentMatch != null)
+			{
+				ans.State("Result")["StartMatch"] = req.Player.CurrentMatch.Start;
+			}
+			else if (req.Player.SuspendCat == 4)
+			{
+				RtgGachaState(req.Player, ans);
+			}
 		}
 
 		/// <summary>the play left unfinished (CSDEF.SUSPEND.CAT): knacks to choose after a limit break, else what a mode set</summary>

@@ -1,6 +1,9 @@
 // Stand-in for the game server: Road to Glory (mode.rtg.*). A stage (MasterRgStage) is a season in a league of
-// the player and the stage's NPC teams (MasterRgNpc); each sec the player meets the next NPC, and the other NPCs
-// meet each other, their score from their attack and defence points. The season's table gives the rank.
+// the player and the stage's NPC teams (MasterRgNpc), each met twice (home, then away, as the league list counts
+// them); each sec the player meets the next NPC, and the other NPCs meet each other, their score from their attack
+// and defence points. The season's table gives the rank; a rank at or above the next stage's unlock_rank_prev_stage
+// opens it. The EP the player's team earns add up to RTG gacha draws (ep_bonus_per_gacha each, mode.rtg.DoRtgGacha),
+// drawn from the stage's rg_gacha_reward_prob_group_id rows of MasterRewardProb.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -36,6 +39,9 @@ namespace WsServer
 		public RtgSeason Rtg;
 		/// <summary>championships by stage id</summary>
 		public readonly SortedDictionary<uint, uint> RtgChampionCnt = new SortedDictionary<uint, uint>();
+		/// <summary>the best season's rank and win points by stage id</summary>
+		public readonly SortedDictionary<uint, uint> RtgBestRank = new SortedDictionary<uint, uint>();
+		public readonly SortedDictionary<uint, uint> RtgBestWinPt = new SortedDictionary<uint, uint>();
 	}
 
 	public sealed partial class Server
@@ -47,7 +53,8 @@ namespace WsServer
 		{
 			Master.Table stages = _master["MasterRgStage"];
 			uint need = uint.Parse(stages.Get(stageId, "unlock_rg_stage_id"));
-			return need == 0 || p.RtgChampionCnt.ContainsKey(need);
+			uint rank;
+			return need == 0 || p.RtgBestRank.TryGetValue(need, out rank) && rank <= uint.Parse(stages.Get(stageId, "unlock_rank_prev_stage"));
 		}
 
 		/// <summary>the table in rank order: win points, then goal difference</summary>
@@ -63,11 +70,12 @@ namespace WsServer
 			var stages = new Dictionary<string, object>();
 			foreach (int id in _master["MasterRgStage"].Rows.Keys.Where(id => RtgUnlocked(p, id)))
 			{
-				uint cnt;
+				uint cnt, winPt;
 				p.RtgChampionCnt.TryGetValue((uint)id, out cnt);
+				p.RtgBestWinPt.TryGetValue((uint)id, out winPt);
 				stages[id.ToString()] = new Dictionary<string, object>
 				{
-					{ "StageId", id }, { "IsNew", false }, { "ChampionCnt", cnt }, { "StartDt", DateText(NowJst().Date) }, { "EndDt", DateText(NowJst().Date.AddDays(1)) },
+					{ "StageId", id }, { "IsNew", false }, { "ChampionCnt", cnt }, { "BestRgWinPt", winPt }, { "StartDt", DateText(NowJst().Date) }, { "EndDt", DateText(NowJst().Date.AddDays(1)) },
 				};
 			}
 			rtg["Stages"] = stages;
@@ -121,10 +129,17 @@ namespace WsServer
 				Master.Table npcs = _master["MasterRgNpc"];
 				Player.RtgSeason s = new Player.RtgSeason { StageId = (uint)stageId };
 				s.Teams.Add(new Player.RtgTeam());
-				foreach (int id in npcs.Rows.Keys.Where(id => npcs.Get(id, "rg_stage_id") == stageId.ToString()))
+				List<int> ids = npcs.Rows.Keys.Where(id => npcs.Get(id, "rg_stage_id") == stageId.ToString()).ToList();
+				foreach (int id in ids)
 				{
-					s.Secs.Add(new uint[] { (uint)id, (uint)(s.Secs.Count % 2 == 0 ? 1 : 0), 0, 0, 0 });
 					s.Teams.Add(new Player.RtgTeam { NpcId = (uint)id });
+				}
+				foreach (uint home in new uint[] { 1, 0 })
+				{
+					foreach (int id in ids)
+					{
+						s.Secs.Add(new uint[] { (uint)id, home, 0, 0, 0 });
+					}
 				}
 				p.Rtg = s;
 			}
@@ -195,18 +210,88 @@ namespace WsServer
 			}
 			s.SecNo++;
 			s.EpBonusCnt += m.Retired ? 0 : m.SelfEp;
-			var end = ans.State("Result", "Mode", "Rtg", "EndMatch");
-			end["RtgGacha"] = new Dictionary<string, object> { { "EpBonusCnt", s.EpBonusCnt }, { "EpBonusPerGacha", uint.Parse(_master["MasterRgStage"].Get((int)s.StageId, "ep_bonus_per_gacha")) } };
+			var end = RtgGachaState(p, ans);
 			if (s.Over)
 			{
 				uint rank = (uint)RtgTable(s).FindIndex(t => t.NpcId == 0) + 1;
+				uint cnt, best, winPt;
 				if (rank == 1)
 				{
-					uint cnt;
 					p.RtgChampionCnt.TryGetValue(s.StageId, out cnt);
 					p.RtgChampionCnt[s.StageId] = cnt + 1;
 				}
+				p.RtgBestRank[s.StageId] = p.RtgBestRank.TryGetValue(s.StageId, out best) ? Math.Min(best, rank) : rank;
+				p.RtgBestWinPt[s.StageId] = Math.Max(p.RtgBestWinPt.TryGetValue(s.StageId, out winPt) ? winPt : 0, s.Teams[0].WinPt);
 				end["LastResult"] = new Dictionary<string, object> { { "StageId", s.StageId }, { "Rank", rank } };
+			}
+			if (s.EpBonusCnt >= RtgEpPerGacha(s))
+			{
+				p.SuspendCat = 4;
+			}
+			RtgState(p, ans);
+		}
+
+		private uint RtgEpPerGacha(Player.RtgSeason s)
+		{
+			return uint.Parse(_master["MasterRgStage"].Get((int)s.StageId, "ep_bonus_per_gacha"));
+		}
+
+		/// <summary>Result.Mode.Rtg.EndMatch.RtgGacha: the EP of the season not yet drawn and the EP a draw takes</summary>
+		private Dictionary<string, object> RtgGachaState(Player p, Answer ans)
+		{
+			var end = ans.State("Result", "Mode", "Rtg", "EndMatch");
+			end["RtgGacha"] = new Dictionary<string, object> { { "EpBonusCnt", p.Rtg.EpBonusCnt }, { "EpBonusPerGacha", RtgEpPerGacha(p.Rtg) } };
+			return end;
+		}
+
+		/// <summary>
+		/// the RTG gacha: as many draws as the season's EP bonus holds (ep_bonus_per_gacha each), each one row of the stage's
+		/// reward group (MasterRewardProb by reward_prob_1), given to the player; the draws waiting at the title are done
+		/// </summary>
+		[Command("mode.rtg.DoRtgGacha")]
+		private void DoRtgGacha(Request req, Answer ans)
+		{
+			Player p = req.Player;
+			Player.RtgSeason s = p.Rtg;
+			uint per = s == null ? 0 : RtgEpPerGacha(s);
+			uint draws = per == 0 ? 0 : s.EpBonusCnt / per;
+			if (draws == 0)
+			{
+				throw new CommandError(400, "NOT_ENOUGH_EP_BONUS");
+			}
+			Master.Table prob = _master["MasterRewardProb"];
+			string group = _master["MasterRgStage"].Get((int)s.StageId, "rg_gacha_reward_prob_group_id");
+			List<int> rows = prob.Rows.Keys.Where(r => prob.Get(r, "reward_prob_group_id") == group && prob.Get(r, "campaign_id") == "0").ToList();
+			int total = rows.Sum(r => int.Parse(prob.Get(r, "reward_prob_1")));
+			if (total == 0)
+			{
+				throw new CommandError(500, "GACHA_NO_LOTTERY");
+			}
+			s.EpBonusCnt -= draws * per;
+			var results = ans.State("Result", "Mode", "Rtg", "DoRtgGacha", "GachaDisp", "GachaResults");
+			for (int i = 0; i < draws; i++)
+			{
+				int roll = _random.Next(total);
+				int drawn = rows.First(r => (roll -= int.Parse(prob.Get(r, "reward_prob_1"))) < 0);
+				uint[] reward = new[] { "reward_cat_1_id", "reward_cat_2_id", "reward_cat_3_id", "reward_num" }.Select(c => uint.Parse(prob.Get(drawn, c))).ToArray();
+				bool isNew = reward[0] == 3 && !p.CardsHad.Contains(reward[1]);
+				ulong lastCard = p.Cards.Count > 0 ? p.Cards.Keys.Last() : 0;
+				Grant(p, reward[0], reward[1], reward[2], reward[3], ans);
+				Dictionary<string, object> result = new Dictionary<string, object>
+				{
+					{ "Index", i }, { "IsNew", isNew },
+					{ "Reward", new Dictionary<string, object> { { "RewardCat1", reward[0] }, { "RewardCat2", reward[1] }, { "RewardCat3", reward[2] }, { "RewardValue", reward[3] } } },
+				};
+				if (p.Cards.Count > 0 && p.Cards.Keys.Last() != lastCard)
+				{
+					result["UserCardId"] = p.Cards.Keys.Last();
+					result["Card"] = p.Cards.Values.Last().State();
+				}
+				results[i.ToString()] = result;
+			}
+			if (p.SuspendCat == 4)
+			{
+				p.SuspendCat = 0;
 			}
 			RtgState(p, ans);
 		}

@@ -75,14 +75,14 @@ namespace Tests.Jobs
             SpStart( 3 );
         }
 
-        // job 13: a season of stage 1 won in every sec ranks first and opens stage 2; a reset gives the season up
+        // job 13: a season of stage 1 (each of its 3 NPC teams met twice) won in every sec ranks first and opens stage 2; a reset gives the season up
         [Fact]
         public void RoadToGlorySeasonWonOpensTheNextStage()
         {
             Assert.Equal( "RTG_STAGE_LOCKED", Refused( () => Send( new Ws.Net.Mode.Rtg.EnterStage { StageId = 2 } ) ) );
             Send( new Ws.Net.Mode.Rtg.EnterStage { StageId = 1 } );
             Assert.Equal( 4, Work.Mode.RoadToGlory.CurrentStage.Teams.Count );
-            for ( int sec = 0; sec < 3; sec++ )
+            for ( int sec = 0; sec < 6; sec++ )
             {
                 Send( new Ws.Net.Mode.Rtg.StartMatch { StageId = 1, DeckId = 1, UniformSide = CSDEF.UNIFORM.SIDE.HOME } );
                 End( 3, 0, 40 );
