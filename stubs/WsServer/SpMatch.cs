@@ -1,6 +1,6 @@
 // Stand-in for the game server: special matches (mode.spmatch.*) from MasterSpMatch / MasterSpMatchGroup.
-// Groups that are not unlockable stand open all day; an unlockable group opens for an hour once the player uses
-// an unlock item (item category 4, id 1) on it.
+// Groups that are not unlockable stand open all day; an unlockable group opens once the player uses
+// an unlock item (item category 4, id 1) on it, for the 30 minutes the unlock dialog (SPMatchBaseObj) tells.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -20,7 +20,7 @@ namespace WsServer
 	{
 		private const uint SpUnlockItemCat = 4;
 		private const uint SpUnlockItemId = 1;
-		private const int SpUnlockMinutes = 60;
+		private const int SpUnlockMinutes = 30;
 		/// <summary>the category of the present matches (CSDEF.SP_MATCH.CAT.PRESENT), played once each</summary>
 		private const string SpPresentCat = "3";
 
@@ -70,7 +70,7 @@ namespace WsServer
 			state["LastUnlockEffectEndDt"] = DateText(p.SpUnlocked.TryGetValue(p.SpLastUnlockGroupId, out last) ? last : DateTime.MinValue);
 		}
 
-		/// <summary>opens an unlockable group for an hour for one unlock item</summary>
+		/// <summary>opens an unlockable group for 30 minutes for one unlock item</summary>
 		[Command("mode.spmatch.UseSpMatchUnlockItem")]
 		private void UseSpMatchUnlockItem(Request req, Answer ans)
 		{
