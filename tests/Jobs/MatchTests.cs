@@ -82,6 +82,7 @@ namespace Tests.Jobs
             Assert.Equal( "RTG_STAGE_LOCKED", Refused( () => Send( new Ws.Net.Mode.Rtg.EnterStage { StageId = 2 } ) ) );
             Send( new Ws.Net.Mode.Rtg.EnterStage { StageId = 1 } );
             Assert.Equal( 4, Work.Mode.RoadToGlory.CurrentStage.Teams.Count );
+            Send( new Ws.Net.Mode.Store.RecoverGp() );
             for ( int sec = 0; sec < 6; sec++ )
             {
                 Send( new Ws.Net.Mode.Rtg.StartMatch { StageId = 1, DeckId = 1, UniformSide = CSDEF.UNIFORM.SIDE.HOME } );

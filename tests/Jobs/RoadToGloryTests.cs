@@ -1,0 +1,129 @@
+using System.Collections.Generic;
+using System.Linq;
+using Ws.Net;
+using Ws.WorkData;
+using Xunit;
+
+namespace Tests.Jobs
+{
+    // Issues 13 and 14 (jobs 11, 13, 14 and the resume of job 3): Road to Glory and the special match run in the player from the
+    // match hub to the pre-match screen; the season, the RTG gacha and the suspended match are tried with the game's requests
+    // (Ws.Net.*) against the server stand-in, its answers merged into the game's work data (Work.Import).
+    public class RoadToGloryTests : PlayerRun
+    {
+        public RoadToGloryTests()
+        {
+            Work.Init();
+            var token = (string)Send( new Ws.Net.Account.Regist { device_id = "rtg-device" } )[ "token" ];
+            _ssid = (string)Send( new Ws.Net.Account.SignIn { token = token } )[ "ssid" ];
+            Send( new Ws.Net.User.CreateUser { TeamName = "Glory FC", EmblemId = 1 } );
+        }
+
+        /// <summary>A new account; at its next start, from "MainHome" to the match hub, then the commands.</summary>
+        private List<string> FromMatchHub( params string[] commands )
+        {
+            Play( NewAccountThroughTutorial );
+            return PlayLines( ToHome.Concat( new[] { "call MenuManager.onClickFooterButton Button_matchselect", "frames 200", "screen" } ).Concat( commands ).ToArray() );
+        }
+
+        private static List<string> Scenes( List<string> lines )
+        {
+            return lines.Where( l => l.StartsWith( "scene: " ) ).Select( l => l.Substring( 7 ) ).ToList();
+        }
+
+        private void Start()
+        {
+            Send( new Ws.Net.Mode.Rtg.StartMatch { StageId = 1, DeckId = 1, UniformSide = CSDEF.UNIFORM.SIDE.HOME } );
+        }
+
+        private void End( uint self, uint rival, uint ep, bool retired = false )
+        {
+            Send( new Ws.Net.Match.EndMatch { SelfScore = self, RivalScore = rival, SelfEp = ep, Retired = retired } );
+        }
+
+        // jobs 13, 11: the hub's Road to Glory lists the stages; the first one entered shows its season, and kick-off opens the
+        // pre-match screen with the player's team and the sec's NPC team
+        [Fact]
+        public void StageEnteredLeadsToThePreMatchScreen()
+        {
+            var lines = FromMatchHub( "click MT_CHAMP_ROAD_0_0", "frames 200", "screen", "click _objSelectButton", "frames 30",
+                "call BasicMessageDialog.onButtonClicked 1", "frames 300", "call CRSelectLeaguePopupObj.onClickLeaveReward", "frames 300", "screen",
+                "call CRHomeBaseObj.onClickKickOff", "frames 300", "screen" );
+            AssertInOrder( Scenes( lines ), "MTHome", "CRSelectLeague", "CRHome", "MatchBefore" );
+            Assert.Contains( lines, l => l.EndsWith( "_txtMatchNum: 6" ) );
+            Assert.Contains( lines, l => l.EndsWith( "teamInfoHome/TeamInfoObj(Clone)/teamNameObj: Kawasaki" ) );
+        }
+
+        // job 14: a locked skill group is opened with the unlock item; its difficulties are listed and one opens the pre-match screen
+        [Fact]
+        public void SkillGroupUnlockedLeadsToThePreMatchScreen()
+        {
+            var lines = FromMatchHub( "click MT_SPECIAL_MATCH_2_20000", "frames 200", "screen", "click _btnSkillMatch", "frames 30",
+                "call BasicMessageDialog.onButtonClicked 1", "frames 200", "click _btnSkillMatch", "frames 200", "screen",
+                "click _btnSelectDifficult", "frames 200", "screen" );
+            AssertInOrder( Scenes( lines ), "MTHome", "SPMatch", "MatchBefore" );
+            Assert.Contains( lines, l => l.EndsWith( "_txtItemNum: 0" ) );
+        }
+
+        // job 13: each of the stage's 3 NPC teams is met twice; a season lost ranks last, records no win points and keeps
+        // the next stage locked
+        [Fact]
+        public void SeasonLostKeepsTheNextStageLocked()
+        {
+            Send( new Ws.Net.Mode.Rtg.EnterStage { StageId = 1 } );
+            Assert.Equal( 6, Work.Mode.RoadToGlory.CurrentStage.Secs.Count );
+            Send( new Ws.Net.Mode.Store.RecoverGp() );
+            for ( int sec = 0; sec < 6; sec++ )
+            {
+                Start();
+                End( 0, 3, 10 );
+            }
+            Assert.Equal( 4u, Work.Result.Mode.Rtg.EndMatch.LastResult.Rank );
+            Assert.Equal( 0u, Work.Mode.RoadToGlory.Stages[ 1u ].BestRgWinPt );
+            Assert.Equal( "RTG_STAGE_LOCKED", Refused( () => Send( new Ws.Net.Mode.Rtg.EnterStage { StageId = 2 } ) ) );
+        }
+
+        // jobs 13, 3: the EP of the season add up to RTG gacha draws (100 a draw at stage 1); draws waiting are what the title
+        // resumes; the gacha takes whole draws only, and none without the EP
+        [Fact]
+        public void SeasonEpBuysRtgGachaDraws()
+        {
+            Send( new Ws.Net.Mode.Rtg.EnterStage { StageId = 1 } );
+            Start();
+            End( 2, 0, 250 );
+            Assert.Equal( 250u, Work.Result.Mode.Rtg.EndMatch.RtgGacha.EpBonusCnt );
+            Send( new Ws.Net.Mode.ResumeSuspend() );
+            Assert.Equal( CSDEF.SUSPEND.CAT.RTG_GACHA, Work.Result.Mode.ResumeSuspend.SuspendCat );
+
+            Send( new Ws.Net.Mode.Rtg.DoRtgGacha() );
+            Assert.Equal( 2, Work.Result.Mode.Rtg.DoRtgGacha.GachaDisp.GachaResults.Count );
+            Assert.Equal( 50u, Work.Mode.RoadToGlory.CurrentStage.EpBonusCnt );
+            Send( new Ws.Net.Mode.ResumeSuspend() );
+            Assert.Equal( CSDEF.SUSPEND.CAT.NONE, Work.Result.Mode.ResumeSuspend.SuspendCat );
+            Assert.Equal( "NOT_ENOUGH_EP_BONUS", Refused( () => Send( new Ws.Net.Mode.Rtg.DoRtgGacha() ) ) );
+        }
+
+        // job 3: a started match is suspended; a new start of the app resumes it from its start answer (the stage it was
+        // started for); given up (retired), the sec counts as lost 0-3 and nothing is suspended
+        [Fact]
+        public void StartedMatchIsSuspendedUntilEnded()
+        {
+            Send( new Ws.Net.Mode.Rtg.EnterStage { StageId = 1 } );
+            Start();
+            Work.Init();
+            Send( new Ws.Net.User.GetMyInfo() );
+            Assert.True( Work.Result.User.GetMyInfo.IsSuspend );
+            Send( new Ws.Net.Mode.ResumeSuspend() );
+            Assert.Equal( CSDEF.SUSPEND.CAT.MATCH, Work.Result.Mode.ResumeSuspend.SuspendCat );
+            Assert.Equal( CSDEF.MATCH.TYPE.CHAMP_ROAD, Work.Result.StartMatch.MatchType );
+            Assert.Equal( Work.Mode.RoadToGlory.CurrentStage.StageId, Work.Result.StartMatch.MatchId );
+
+            End( 0, 0, 0, true );
+            var sec = Work.Mode.RoadToGlory.CurrentStage.Secs[ 1u ];
+            Assert.Equal( 3u, sec.AwayScore );
+            Assert.Equal( 4u, sec.MatchResult );
+            Send( new Ws.Net.User.GetMyInfo() );
+            Assert.False( Work.Result.User.GetMyInfo.IsSuspend );
+        }
+    }
+}
