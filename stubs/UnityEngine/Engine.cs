@@ -1112,10 +1112,12 @@ namespace UnityEngine
 		private static Component FillChild(GameObject owner, string name, Type type, List<Component> chain, bool image)
 		{
 			GameObject child = NewChild(owner, name, type);
-			Component c = AddComponent(child, type);
-			AddDefaultImage(child, image || type.IsDefined(typeof(UI.DefaultImageAttribute), true));
-			FillObject(child, chain);
-			return c;
+			// Unity のように、埋めてから Awake を呼ぶ (育つ途中の子も)
+			return AddComponent(child, type, c =>
+			{
+				AddDefaultImage(child, image || type.IsDefined(typeof(UI.DefaultImageAttribute), true));
+				FillObject(child, chain);
+			});
 		}
 
 		// Unity の既定の UI 部品のように Image を持たせる (UI.DefaultImageAttribute)
