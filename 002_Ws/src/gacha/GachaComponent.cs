@@ -4,7 +4,8 @@ using UnityEngine;
 namespace gacha
 {
 	/// <summary>
-	/// 3D ガチャ演出のプレハブの根: 下にある LWF の演出をすべて読み込んだら準備完了
+	/// 3D ガチャ演出のプレハブの根: 下にある LWF の演出をすべて読み込んだら準備完了。
+	/// 演出が終わったら次の画面へ (LocalPlayData.scenePlay2dAfter、指定が無ければ結果画面 "GachaResult")
 	/// </summary>
 	public class GachaComponent : MonoBehaviour
 	{
@@ -23,6 +24,10 @@ namespace gacha
 				}
 			}
 			IsReady = true;
+
+			var local = GachaCommon.GetLocalPlayData();
+			string next = string.IsNullOrEmpty(local.scenePlay2dAfter) ? "GachaResult" : local.scenePlay2dAfter;
+			Ws.SceneManager.Instance.RequestScene(Ws.SceneManager.Action.Follow, next);
 		}
 	}
 }
