@@ -198,7 +198,8 @@ namespace Tests.Jobs
             Assert.Equal( CSDEF.MIGRATION.GARVETRA_ID_STATE.NOT_AUTHED, Work.Result.User.GetMigrationInfo.GarvetraIdState );
         }
 
-        // job 32: the team's name is changed; an NG word or an emblem not owned is refused; the stats count the cards had
+        // job 32: the team's name and country are changed; an NG word, an emblem not owned, an unknown country are refused; the
+        // stats count the cards had
         [Fact]
         public void UserInfoChangesTheTeam()
         {
@@ -208,6 +209,9 @@ namespace Tests.Jobs
             Assert.Equal( "NOT_OWNED", Refused( () => Send( new Ws.Net.User.SetUserEmblem { EmblemId = 999 } ) ) );
             Send( new Ws.Net.User.SetUserEmblem { EmblemId = 3 } );
             Assert.Equal( 3u, Work.User.Team.EmblemId );
+            Send( new Ws.Net.User.SetUserCountryId { CountryId = 2 } );
+            Assert.Equal( 2u, Work.User.Team.CountryId );
+            Assert.Equal( "INVALID_PARAM", Refused( () => Send( new Ws.Net.User.SetUserCountryId { CountryId = 99 } ) ) );
 
             Send( new Ws.Net.User.GetUserStats() );
             var book = Work.Result.User.GetUserStats.UserStats.Single( s => s.UserStatsCat == CSDEF.USER_STATS.CAT.CARD_BOOK_CNT );
@@ -245,6 +249,31 @@ namespace Tests.Jobs
             Assert.Single( lines.Where( l => l.Contains( "_txtPbNum" ) ).Select( l => l.Substring( l.LastIndexOf( ':' ) ) ).Distinct() );
         }
 
+        // job 27 from the start: the store's card box extension, confirmed, takes 5 PB for 5 more cards
+        [Fact]
+        public void CardBoxExtendsFromTheStore()
+        {
+            var lines = FromHomeMenu( "call MainHomePopupObj.OnClickPBStore", "frames 200", "call PBStoreTopBaseObj.OnClickBoxExpansionButton", "frames 60",
+                "call BasicMessageDialog.onButtonClicked 1", "frames 100", "screen" );
+
+            Assert.Contains( lines, l => l.EndsWith( "/_txtPbNum: 295" ) );
+            Assert.Contains( lines, l => l.EndsWith( "/AfterValue: 105" ) );
+        }
+
+        // job 28 from the start: the friend match's coin store, an item exchanged for 20 of its 100 coins, the item counted
+        [Fact]
+        public void CoinStoreItemIsBoughtFromTheFriendMatch()
+        {
+            Play( NewAccountThroughTutorial );
+            var lines = PlayLines( ToHome.Concat( new[] { "call MenuManager.onClickFooterButton Button_matchselect", "frames 200", "call MTHomeBaseObj.OnClickFM", "frames 100",
+                "call FBHomeBaseObj.OnClickButtonCoinStore", "frames 200", "call CoinStorePurchaseItemPlateObj.OnClickPlate", "frames 30",
+                "call CoinStorePurchaseNumSelectPopup.OnClickChangeButton", "frames 30", "call BasicMessageDialog.onButtonClicked 1", "frames 100", "screen" } ).ToArray() );
+
+            Assert.Contains( "scene: CoinStorePurchase", lines );
+            var values = lines.Where( l => l.Contains( "/NameBeforeAfterValue(Clone)/" ) ).Select( l => l.Substring( l.LastIndexOf( '/' ) + 1 ) ).ToList();
+            Assert.Equal( new[] { "NameText: Friend Coin", "BeforeValue: 100", "AfterValue: 80", "NameText: Training Ball", "BeforeValue: 5", "AfterValue: 6" }, values );
+        }
+
         // job 33 from the start: the push manager registers with the push stand-in and sets the local reminders by the
         // options (the GP and BP reminders are off until the options turn them on)
         [Fact]
@@ -258,16 +287,20 @@ namespace Tests.Jobs
             Assert.Contains( "OptionでOffしたのでBP(ID: 2通知が削除された", lines );
         }
 
-        // jobs 31 and 32 from the start: the linkage screen reads the links, the user info screen the stats
+        // jobs 31 and 32 from the start: the linkage screen reads the links and opens the ID site for the ID code; the user
+        // info screen reads the stats and sets the country
         [Fact]
         public void LinkageAndUserInfoScreensReadTheServer()
         {
-            var linkage = FromHomeMenu( "call MainHomePopupObj.OnClickIdSetting", "frames 200", "screen" );
+            var linkage = FromHomeMenu( "call MainHomePopupObj.OnClickIdSetting", "frames 200", "call DMTopBaseObj.OnMailButtonClicked", "frames 30",
+                "call BasicMessageDialog.onButtonClicked 1", "frames 60" );
             Assert.Contains( " ==> GetMigrationInfo() State=NoLogin Setting=False Match=False", linkage );
+            Assert.Contains( linkage, l => l.StartsWith( "OpenURL: " ) );
 
             var info = PlayLines( ToHome.Concat( new[] { "call LoginBonusHomeBaseObj.onClickOk", "frames 300", "call MainHomeBaseObj.OnClickMenu", "frames 30",
-                "call MainHomePopupObj.OnClickUserInfo", "frames 200", "screen" } ).ToArray() );
+                "call MainHomePopupObj.OnClickUserInfo", "frames 200", "call UserInfoMainBaseObj.OnClickCountry", "frames 60", "screen" } ).ToArray() );
             Assert.Contains( info, l => l.Contains( "_txtStats: " ) && l.Contains( "CARD_BOOK_CNT : " ) );
+            Assert.Contains( info, l => l.EndsWith( "/_txtCountry: Japan" ) );
         }
     }
 }
