@@ -218,11 +218,11 @@ namespace Tests.Jobs
             Assert.Equal( (uint)Work.User.Cards.Select( c => c.CardId ).Distinct().Count(), book.Value );
         }
 
-        /// <summary>A returning player's start to the home screen and its menu, then the commands.</summary>
+        /// <summary>A returning player's start to the home screen (the news page closed, if it opened) and its menu, then the commands.</summary>
         private List<string> FromHomeMenu( params string[] commands )
         {
             Play( NewAccountThroughTutorial );
-            return PlayLines( ToHome.Concat( new[] { "call LoginBonusHomeBaseObj.onClickOk", "frames 300", "call MainHomeBaseObj.OnClickMenu", "frames 30" } ).Concat( commands ).ToArray() );
+            return PlayLines( ToHome.Concat( new[] { "call LoginBonusHomeBaseObj.onClickOk", "frames 300", "call WebViewManager.CloseDialog", "call MainHomeBaseObj.OnClickMenu", "frames 30" } ).Concat( commands ).ToArray() );
         }
 
         // job 20 from the start: the footer's gacha button (the footer prefab is not in the commit) opens the gacha menu
@@ -235,13 +235,13 @@ namespace Tests.Jobs
             AssertInOrder( scenes, "Title", "GachaMenu" );
         }
 
-        // job 27 from the start: the store lists the server's products; a purchase (age given, confirmed) ends unpaid and
+        // job 27 from the start: the store lists the server's products; a plate's purchase (age given, confirmed) ends unpaid and
         // the player's PB stays as it was
         [Fact]
         public void PbStorePurchaseEndsUnpaid()
         {
             var lines = FromHomeMenu( "call MainHomePopupObj.OnClickPBStore", "frames 200", "call PBStoreTopBaseObj.OnClickPremiumBallPurchaseButton", "frames 300",
-                "call PBStorePurchaseBaseObj.buyItemProc ws.pb.0001", "frames 60", "call PBStorePurchaseBaseObj.OnAgeSelectKids", "frames 60",
+                "call PBStorePBPlateItemObj.OnClickPlate", "frames 60", "call PBStorePurchaseBaseObj.OnAgeSelectKids", "frames 60",
                 "call BasicMessageDialog.onButtonClicked 1", "frames 60", "call BasicMessageDialog.onButtonClicked 1", "frames 200", "screen" );
 
             Assert.Contains( "Billing.GetPurchases end, PurchasesCount=3", lines );
@@ -265,7 +265,7 @@ namespace Tests.Jobs
         public void CoinStoreItemIsBoughtFromTheFriendMatch()
         {
             Play( NewAccountThroughTutorial );
-            var lines = PlayLines( ToHome.Concat( new[] { "call MenuManager.onClickFooterButton Button_matchselect", "frames 200", "call MTHomeBaseObj.OnClickFM", "frames 100",
+            var lines = PlayLines( ToHome.Concat( new[] { "call WebViewManager.CloseDialog", "call MenuManager.onClickFooterButton Button_matchselect", "frames 200", "call MTHomeBaseObj.OnClickFM", "frames 100",
                 "call FBHomeBaseObj.OnClickButtonCoinStore", "frames 200", "call CoinStorePurchaseItemPlateObj.OnClickPlate", "frames 30",
                 "call CoinStorePurchaseNumSelectPopup.OnClickChangeButton", "frames 30", "call BasicMessageDialog.onButtonClicked 1", "frames 100", "screen" } ).ToArray() );
 
