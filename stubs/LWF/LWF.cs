@@ -5,6 +5,9 @@
 //   texture <file name>   instance <name>   label <name> <frame>   event <name> <frame>
 // Other data (e.g. real binary LWF) gives an empty movie of one frame. A movie whose data lists no
 // events fires, when _root plays to its end, every event a handler was added for, in that order.
+// A movie whose art is not in the first commit ships as a blank placeholder file holding only
+// "frames 1" (002_Ws/Assets/<bundle>/<name>_lwf.bytes): it loads as an empty movie of one frame, so
+// the game's LWFLoader, which gives up on missing data, hands it on to its callers.
 using System;
 using System.Collections.Generic;
 using System.Linq;

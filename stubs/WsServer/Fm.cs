@@ -45,12 +45,12 @@ namespace WsServer
 				var r = ans.State("Mode", "Fm", "Room");
 				r["HostUserId"] = room.Host.UserId;
 				r["GuestUserId"] = room.Guest != null ? room.Guest.UserId : 0;
-				r["InviteCode"] = room.InviteCode;
+				r["InviteCode"] = room.InviteCode.Insert(3, "-");
 				r["MatchState"] = room.State;
 			}
 		}
 
-		/// <summary>the request's invite code; the code entry screen sends it as "123-456"</summary>
+		/// <summary>the request's invite code: the client holds and sends it as "123-456" (the host's screen shows its digits 0-2 and 4-6)</summary>
 		private static string FmCode(Request req)
 		{
 			return req.Str("InviteCode").Replace("-", "");

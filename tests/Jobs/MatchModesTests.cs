@@ -45,6 +45,17 @@ namespace Tests.Jobs
             return PlayLines( ToHome.Concat( new[] { "call MenuManager.onClickFooterButton Button_matchselect", "run 200" } ).Concat( commands ).ToArray() );
         }
 
+        /// <summary>One request of another player to the player's own server, as the client sends it (as Send does in process).</summary>
+        private Dictionary<string, object> Post<T>( T request ) where T : RequestBase
+        {
+            using ( var web = new System.Net.WebClient { Encoding = System.Text.Encoding.UTF8 } )
+            {
+                var answer = (Dictionary<string, object>)MiniJSON.Json.Deserialize( web.UploadString( PlayerServerUrl, JsonUtility.ToJson( new RequestData<T>( request ) { ssid = _ssid } ) ) );
+                Work.Import( (Dictionary<string, object>)answer[ "gameState" ] );
+                return (Dictionary<string, object>)answer[ "result" ];
+            }
+        }
+
         private static List<string> Scenes( List<string> lines )
         {
             return lines.Where( l => l.StartsWith( "scene: " ) ).Select( l => l.Substring( 7 ) ).ToList();
@@ -80,6 +91,36 @@ namespace Tests.Jobs
             Assert.Equal( "FBInputCode", scenes.Last() );
         }
 
+        // job 18: the player, as a guest, types the code of a room that another player of his server hosts, enters its
+        // pre-match screen and gets ready; the host, polling as his screen does, starts, and the guest's poll takes him to the match
+        [Fact]
+        public void FriendMatchGuestInThePlayerGoesToTheMatchTheHostStarts()
+        {
+            Play( NewAccountThroughTutorial );
+            _ssid = "";
+            _ssid = (string)Post( new Ws.Net.Account.SignIn { token = (string)Post( new Ws.Net.Account.Regist { device_id = "host" } )[ "token" ] } )[ "ssid" ];
+            Post( new Ws.Net.User.CreateUser { TeamName = "Kashima", ShortTeamName = "Kas", EmblemId = 1 } );
+            Post( new Ws.Net.Mode.Fm.CreateRoom { DeckId = Work.User.CurrentDeckId } );
+            var code = Work.Mode.Fm.Room.InviteCode;
+            Assert.Matches( "^[0-9]{3}-[0-9]{3}$", code );
+            var host = new System.Threading.Thread( () =>
+            {
+                while ( Work.Mode.Fm.Room.MatchState != CSDEF.MODE_FM.MATCH_STATE.READY_TO_MATCH )
+                {
+                    Post( new Ws.Net.Mode.Fm.GetRoomData { InviteCode = code, IsReady = true } );
+                    System.Threading.Thread.Sleep( 200 );
+                }
+            } ) { IsBackground = true };
+            host.Start();
+
+            var digits = code.Replace( "-", "" ).Select( d => "call FBInputCodeBaseObj.OnClickButton" + d );
+            var lines = PlayLines( ToHome.Concat( new[] { "call MenuManager.onClickFooterButton Button_matchselect", "run 200",
+                "call MTHomeBaseObj.OnClickFM", "run 100", "call FBHomeBaseObj.OnClickButtonEntry", "run 100" } ).Concat( digits ).Concat( new[] {
+                "run 5", "call FBInputCodeBaseObj.OnClickButtonEntry", "run 200", "call FBMatchBeforeGuestBaseObj.OnClickButtonPrepare", "run 300" } ).ToArray() );
+            AssertInOrder( Scenes( lines ), "FBHome", "FBInputCode", "FBMatchBefore", "MatchScene" );
+            Assert.Contains( code, lines );
+        }
+
         // job 15: matching takes the BP asked only when the player has them; a cancelled matching fails at the next poll;
         // otherwise the poll starts the match against an NPC team, the player's team at home, the BP taken
         [Fact]
@@ -106,7 +147,7 @@ namespace Tests.Jobs
             Assert.Equal( Work.User.BpMax - 2, Work.User.BpLastUpdated );
         }
 
-        // job 18: the host's room is found by its code as the code screen sends it ("123-456"); the guest gets ready, the
+        // job 18: the host's room is found by its code as the host holds it and the code screen sends it ("123-456"); the guest gets ready, the
         // host starts, and both get the same match, the host at home; once the host leaves, the room is gone for the guest
         [Fact]
         public void FriendRoomByCodeStartsOneMatchForBoth()
@@ -118,7 +159,7 @@ namespace Tests.Jobs
 
             As( _guest, new Ws.Net.Mode.Fm.EntryRoom { InviteCode = "000-000", DeckId = deck } );
             Assert.False( Work.Result.Mode.Fm.EntryRoom.IsFound );
-            As( _guest, new Ws.Net.Mode.Fm.EntryRoom { InviteCode = code.Substring( 0, 3 ) + "-" + code.Substring( 3 ), DeckId = deck } );
+            As( _guest, new Ws.Net.Mode.Fm.EntryRoom { InviteCode = code, DeckId = deck } );
             Assert.True( Work.Result.Mode.Fm.EntryRoom.IsFound );
             Assert.Equal( CSDEF.MODE_FM.MATCH_STATE.WAITING_FOR_GUEST_READY_TO_MATCH, Work.Mode.Fm.Room.MatchState );
 

@@ -22,6 +22,8 @@ namespace Tests.Jobs
         // A server of its own for the requests sent in process (Send), as the client sends them.
         protected readonly WsServer.Server _server = new WsServer.Server( WsServer.Master.Load( WsServer.Master.FindAssets() ) );
         protected string _ssid = "";
+        /// <summary>The address the player's server answers at, for a second player of that server driven by a test.</summary>
+        protected string PlayerServerUrl { get { return _listener.Prefixes.First() + "api"; } }
 
         public PlayerRun()
         {
