@@ -103,9 +103,10 @@ namespace Tests.Jobs
             Post( new Ws.Net.Mode.Fm.CreateRoom { DeckId = Work.User.CurrentDeckId } );
             var code = Work.Mode.Fm.Room.InviteCode;
             Assert.Matches( "^[0-9]{3}-[0-9]{3}$", code );
+            var playing = true;
             var host = new System.Threading.Thread( () =>
             {
-                while ( Work.Mode.Fm.Room.MatchState != CSDEF.MODE_FM.MATCH_STATE.READY_TO_MATCH )
+                while ( playing && Work.Mode.Fm.Room.MatchState != CSDEF.MODE_FM.MATCH_STATE.READY_TO_MATCH )
                 {
                     Post( new Ws.Net.Mode.Fm.GetRoomData { InviteCode = code, IsReady = true } );
                     System.Threading.Thread.Sleep( 200 );
@@ -117,6 +118,8 @@ namespace Tests.Jobs
             var lines = PlayLines( ToHome.Concat( new[] { "call MenuManager.onClickFooterButton Button_matchselect", "run 200",
                 "call MTHomeBaseObj.OnClickFM", "run 100", "call FBHomeBaseObj.OnClickButtonEntry", "run 100" } ).Concat( digits ).Concat( new[] {
                 "run 5", "call FBInputCodeBaseObj.OnClickButtonEntry", "run 200", "call FBMatchBeforeGuestBaseObj.OnClickButtonPrepare", "run 300" } ).ToArray() );
+            playing = false;
+            host.Join();
             AssertInOrder( Scenes( lines ), "FBHome", "FBInputCode", "FBMatchBefore", "MatchScene" );
             Assert.Contains( code, lines );
         }
