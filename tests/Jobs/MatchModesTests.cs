@@ -70,11 +70,13 @@ namespace Tests.Jobs
             Assert.Contains( lines, l => l.EndsWith( "/_txtWinApNum: +30" ) );
         }
 
-        // job 16: the eleven match offered today (MasterEmMatch, with user.GetMyInfo) lets the hub open its top
+        // job 16: the eleven match offered today (MasterEmMatch, with user.GetMyInfo) lets the hub open its top; a random
+        // match of a difficulty goes on to the card select
         [Fact]
         public void ElevenMatchTopFromTheMatchHub()
         {
-            AssertInOrder( Scenes( FromMatchHub( "call MTHomeBaseObj.OnClickEM", "run 100" ) ), "MTHome", "TBnxTop" );
+            AssertInOrder( Scenes( FromMatchHub( "call MTHomeBaseObj.OnClickEM", "run 100", "call TBnxTopBaseObj.OnRandomMatchClicked", "run 10",
+                "call TBnxTopBaseObj.OnDiffClicked 1", "run 100" ) ), "MTHome", "TBnxTop", "TBnxCardSelect" );
         }
 
         // job 18: a code typed on the code screen that no room has finds nothing: the player stays on the code screen
