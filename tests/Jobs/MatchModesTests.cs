@@ -45,6 +45,17 @@ namespace Tests.Jobs
             return PlayLines( ToHome.Concat( new[] { "call MenuManager.onClickFooterButton Button_matchselect", "run 200" } ).Concat( commands ).ToArray() );
         }
 
+        /// <summary>One request of another player to the player's own server, as the client sends it (as Send does in process).</summary>
+        private Dictionary<string, object> Post<T>( T request ) where T : RequestBase
+        {
+            using ( var web = new System.Net.WebClient { Encoding = System.Text.Encoding.UTF8 } )
+            {
+                var answer = (Dictionary<string, object>)MiniJSON.Json.Deserialize( web.UploadString( PlayerServerUrl, JsonUtility.ToJson( new RequestData<T>( request ) { ssid = _ssid } ) ) );
+                Work.Import( (Dictionary<string, object>)answer[ "gameState" ] );
+                return (Dictionary<string, object>)answer[ "result" ];
+            }
+        }
+
         private static List<string> Scenes( List<string> lines )
         {
             return lines.Where( l => l.StartsWith( "scene: " ) ).Select( l => l.Substring( 7 ) ).ToList();
@@ -59,11 +70,13 @@ namespace Tests.Jobs
             Assert.Contains( lines, l => l.EndsWith( "/_txtWinApNum: +30" ) );
         }
 
-        // job 16: the eleven match offered today (MasterEmMatch, with user.GetMyInfo) lets the hub open its top
+        // job 16: the eleven match offered today (MasterEmMatch, with user.GetMyInfo) lets the hub open its top; a random
+        // match of a difficulty goes on to the card select
         [Fact]
         public void ElevenMatchTopFromTheMatchHub()
         {
-            AssertInOrder( Scenes( FromMatchHub( "call MTHomeBaseObj.OnClickEM", "run 100" ) ), "MTHome", "TBnxTop" );
+            AssertInOrder( Scenes( FromMatchHub( "call MTHomeBaseObj.OnClickEM", "run 100", "call TBnxTopBaseObj.OnRandomMatchClicked", "run 10",
+                "call TBnxTopBaseObj.OnDiffClicked 1", "run 100" ) ), "MTHome", "TBnxTop", "TBnxCardSelect" );
         }
 
         // job 18: a code typed on the code screen that no room has finds nothing: the player stays on the code screen
@@ -78,6 +91,39 @@ namespace Tests.Jobs
             AssertInOrder( scenes, "MTHome", "FBHome", "FBInputCode" );
             Assert.Contains( "123-456", lines );
             Assert.Equal( "FBInputCode", scenes.Last() );
+        }
+
+        // job 18: the player, as a guest, types the code of a room that another player of his server hosts, enters its
+        // pre-match screen and gets ready; the host, polling as his screen does, starts, and the guest's poll takes him to the match
+        [Fact]
+        public void FriendMatchGuestInThePlayerGoesToTheMatchTheHostStarts()
+        {
+            Play( NewAccountThroughTutorial );
+            _ssid = "";
+            _ssid = (string)Post( new Ws.Net.Account.SignIn { token = (string)Post( new Ws.Net.Account.Regist { device_id = "host" } )[ "token" ] } )[ "ssid" ];
+            Post( new Ws.Net.User.CreateUser { TeamName = "Kashima", ShortTeamName = "Kas", EmblemId = 1 } );
+            Post( new Ws.Net.Mode.Fm.CreateRoom { DeckId = Work.User.CurrentDeckId } );
+            var code = Work.Mode.Fm.Room.InviteCode;
+            Assert.Matches( "^[0-9]{3}-[0-9]{3}$", code );
+            var playing = true;
+            var host = new System.Threading.Thread( () =>
+            {
+                while ( playing && Work.Mode.Fm.Room.MatchState != CSDEF.MODE_FM.MATCH_STATE.READY_TO_MATCH )
+                {
+                    Post( new Ws.Net.Mode.Fm.GetRoomData { InviteCode = code, IsReady = true } );
+                    System.Threading.Thread.Sleep( 200 );
+                }
+            } ) { IsBackground = true };
+            host.Start();
+
+            var digits = code.Replace( "-", "" ).Select( d => "call FBInputCodeBaseObj.OnClickButton" + d );
+            var lines = PlayLines( ToHome.Concat( new[] { "call MenuManager.onClickFooterButton Button_matchselect", "run 200",
+                "call MTHomeBaseObj.OnClickFM", "run 100", "call FBHomeBaseObj.OnClickButtonEntry", "run 100" } ).Concat( digits ).Concat( new[] {
+                "run 5", "call FBInputCodeBaseObj.OnClickButtonEntry", "run 200", "call FBMatchBeforeGuestBaseObj.OnClickButtonPrepare", "run 300" } ).ToArray() );
+            playing = false;
+            host.Join();
+            AssertInOrder( Scenes( lines ), "FBHome", "FBInputCode", "FBMatchBefore", "MatchScene" );
+            Assert.Contains( code, lines );
         }
 
         // job 15: matching takes the BP asked only when the player has them; a cancelled matching fails at the next poll;
@@ -106,7 +152,7 @@ namespace Tests.Jobs
             Assert.Equal( Work.User.BpMax - 2, Work.User.BpLastUpdated );
         }
 
-        // job 18: the host's room is found by its code as the code screen sends it ("123-456"); the guest gets ready, the
+        // job 18: the host's room is found by its code as the host holds it and the code screen sends it ("123-456"); the guest gets ready, the
         // host starts, and both get the same match, the host at home; once the host leaves, the room is gone for the guest
         [Fact]
         public void FriendRoomByCodeStartsOneMatchForBoth()
@@ -118,7 +164,7 @@ namespace Tests.Jobs
 
             As( _guest, new Ws.Net.Mode.Fm.EntryRoom { InviteCode = "000-000", DeckId = deck } );
             Assert.False( Work.Result.Mode.Fm.EntryRoom.IsFound );
-            As( _guest, new Ws.Net.Mode.Fm.EntryRoom { InviteCode = code.Substring( 0, 3 ) + "-" + code.Substring( 3 ), DeckId = deck } );
+            As( _guest, new Ws.Net.Mode.Fm.EntryRoom { InviteCode = code, DeckId = deck } );
             Assert.True( Work.Result.Mode.Fm.EntryRoom.IsFound );
             Assert.Equal( CSDEF.MODE_FM.MATCH_STATE.WAITING_FOR_GUEST_READY_TO_MATCH, Work.Mode.Fm.Room.MatchState );
 
