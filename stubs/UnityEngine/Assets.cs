@@ -4,7 +4,8 @@
 // from the current directory (then from the program's folder). Resources.Load("a/b") reads <root>/Resources/a/b.<any extension>;
 // an asset bundle "x/y" is the folder <root>/x/y, its assets the files in it (found by file name without extension).
 // What a file becomes: a TextAsset (text and bytes of the file), or a ScriptableObject of the asked type filled from the
-// file's JSON by JsonUtility's rules. An asset without a file is a placeholder: a GameObject asked for by the name of a
+// file's JSON by JsonUtility's rules (a ".asset" file asked for as any Object is of the class its JSON names in "m_Script", as
+// in Unity's .asset files). An asset without a file is a placeholder: a GameObject asked for by the name of a
 // MonoBehaviour of the game (e.g. "TitleBaseObj") is a prefab holding that component, its serialized fields filled as Unity
 // would deserialize them (EngineLoop.Placeholder); anything else is a blank object of the asked type named after the asset.
 // Async loads finish in the next frame. Loading the same asset again gives the same object until it is unloaded.
@@ -186,6 +187,10 @@ namespace UnityEngine
 
 		private static Object CreateAsset(string file, string name, Type type)
 		{
+			if (file != null && (type == typeof(Object) || type == typeof(ScriptableObject)))
+			{
+				type = ScriptOf(file) ?? type;
+			}
 			if (file != null && (type == typeof(TextAsset) || type == typeof(Object)))
 			{
 				TextAsset text = new TextAsset();
@@ -216,6 +221,12 @@ namespace UnityEngine
 			{
 				return null;
 			}
+			return Blank(type, name);
+		}
+
+		// 空のアセット (マテリアルはシェーダを持つ)
+		internal static Object Blank(Type type, string name)
+		{
 			Object blank = (Object)FormatterServices.GetUninitializedObject(type);
 			System.Reflection.ConstructorInfo ctor = type.GetConstructor(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic, null, Type.EmptyTypes, null);
 			if (ctor != null)
@@ -223,7 +234,25 @@ namespace UnityEngine
 				ctor.Invoke(blank, null);
 			}
 			blank.name = name;
+			Material material = blank as Material;
+			if (material != null)
+			{
+				material.shader = Shader.Find(name);
+			}
 			return blank;
+		}
+
+		// Unity の .asset ファイルのように、JSON の "m_Script" がスクリプト (ScriptableObject のクラス名) を言うファイル
+		private static Type ScriptOf(string file)
+		{
+			if (!file.EndsWith(".asset", StringComparison.OrdinalIgnoreCase))
+			{
+				return null;
+			}
+			object json = JsonUtility.Parse(File.ReadAllText(file, Encoding.UTF8));
+			Dictionary<string, object> fields = json as Dictionary<string, object>;
+			object script;
+			return fields != null && fields.TryGetValue("m_Script", out script) ? EngineLoop.FindGameType(script as string, typeof(ScriptableObject)) : null;
 		}
 	}
 

@@ -747,8 +747,18 @@ namespace UnityEngine
 		// ゲームの MonoBehaviour を名前 (または名前空間付きの名前) で探す (無ければ null)
 		internal static Type FindGameBehaviour(string name)
 		{
+			return FindGameType(name, typeof(MonoBehaviour));
+		}
+
+		// ゲームの kind の (抽象でない) 型を名前 (または名前空間付きの名前) で探す (無ければ null)
+		internal static Type FindGameType(string name, Type kind)
+		{
 			Type found;
-			if (!s_gameTypes.TryGetValue(name, out found))
+			if (name == null)
+			{
+				return null;
+			}
+			if (!s_gameTypes.TryGetValue(kind.Name + ":" + name, out found))
 			{
 				Type[] types = new Type[0];
 				if (GameAssembly != null)
@@ -762,8 +772,8 @@ namespace UnityEngine
 						types = e.Types.Where(t => t != null).ToArray();
 					}
 				}
-				found = types.FirstOrDefault(t => (t.Name == name || t.FullName == name) && typeof(MonoBehaviour).IsAssignableFrom(t) && !t.IsAbstract && !t.IsGenericTypeDefinition);
-				s_gameTypes[name] = found;
+				found = types.FirstOrDefault(t => (t.Name == name || t.FullName == name) && kind.IsAssignableFrom(t) && !t.IsAbstract && !t.IsGenericTypeDefinition);
+				s_gameTypes[kind.Name + ":" + name] = found;
 			}
 			return found;
 		}
@@ -1051,6 +1061,21 @@ namespace UnityEngine
 		{
 			foreach (FieldInfo f in CopiedFields(target.GetType()))
 			{
+				if (IsAssetType(f.FieldType) && f.GetValue(target) == null && (IsSerializedField(f) || IsEngineType(target.GetType())))
+				{
+					// 絵などのアセットは無い: フィールド (プロパティ) の名の空のアセット
+					f.SetValue(target, Resources.Blank(f.FieldType, AssetName(f)));
+					continue;
+				}
+				Array assets = f.GetValue(target) as Array;
+				if (assets != null && assets.Length == 0 && IsAssetType(f.FieldType.GetElementType()) && IsEngineType(target.GetType()))
+				{
+					// エンジンの部品のアセットの配列 (Renderer.sharedMaterials) は空のアセット 1 つ
+					assets = Array.CreateInstance(f.FieldType.GetElementType(), 1);
+					assets.SetValue(Resources.Blank(f.FieldType.GetElementType(), AssetName(f)), 0);
+					f.SetValue(target, assets);
+					continue;
+				}
 				if (f.FieldType.IsValueType || f.GetValue(target) != null || !IsSerializedField(f))
 				{
 					continue;
@@ -1088,6 +1113,19 @@ namespace UnityEngine
 			}
 		}
 
+		// 絵、音、マテリアルなど、エンジンのアセットの型 (GameObject、コンポーネント、ScriptableObject、テキスト、バンドル、描画先でないもの)
+		private static bool IsAssetType(Type t)
+		{
+			return t != null && typeof(Object).IsAssignableFrom(t) && IsEngineType(t) && !t.IsAbstract && t != typeof(Object) && t != typeof(GameObject)
+				&& !typeof(Component).IsAssignableFrom(t) && !typeof(ScriptableObject).IsAssignableFrom(t) && t != typeof(TextAsset) && t != typeof(AssetBundle) && !typeof(RenderTexture).IsAssignableFrom(t);
+		}
+
+		// フィールドの名 (自動プロパティはプロパティの名)
+		private static string AssetName(FieldInfo f)
+		{
+			return f.Name.StartsWith("<") ? f.Name.Substring(1, f.Name.IndexOf('>') - 1) : f.Name;
+		}
+
 		// UI の下の子、または UI に置かれるコンポーネントを持つ子は RectTransform を持つ
 		private static GameObject NewChild(GameObject owner, string name, Type component)
 		{
@@ -1107,6 +1145,15 @@ namespace UnityEngine
 		internal static Component Grow(GameObject go, Type type)
 		{
 			return AddComponent(go, type, c => FillFields(c, go, new List<Component> { c }, new List<Type>()));
+		}
+
+		// プレハブの名の付いたスクリプトの別のモードの版 (MatchBeforeBaseObj のプレハブに TMMatchBeforeBaseObj): 同じ画面の
+		// 別のプレハブのスクリプトなので、このプレハブには無い
+		internal static bool IsVariantOfScript(GameObject go, Type type)
+		{
+			string name = go.name.EndsWith("(Clone)") ? go.name.Substring(0, go.name.Length - 7) : go.name;
+			return typeof(MonoBehaviour).IsAssignableFrom(type) && type.Name != name && (type.Name.EndsWith(name) || name.EndsWith(type.Name))
+				&& go.m_components.Any(c => c.GetType().Name == name);
 		}
 
 		private static Component FillChild(GameObject owner, string name, Type type, List<Component> chain, bool image)

@@ -107,7 +107,7 @@ namespace UnityEngine
 					return c;
 				}
 			}
-			return m_blank && !type.IsAbstract && typeof(Component).IsAssignableFrom(type) && !typeof(Transform).IsAssignableFrom(type) ? EngineLoop.Grow(this, type) : null;
+			return m_blank && !type.IsAbstract && typeof(Component).IsAssignableFrom(type) && !typeof(Transform).IsAssignableFrom(type) && !EngineLoop.IsVariantOfScript(this, type) ? EngineLoop.Grow(this, type) : null;
 		}
 
 		public T[] GetComponents<T>()

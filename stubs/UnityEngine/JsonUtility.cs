@@ -295,7 +295,7 @@ namespace UnityEngine
 			return obj;
 		}
 
-		private static object Parse(string json)
+		internal static object Parse(string json)
 		{
 			int pos = 0;
 			object value = ParseValue(json, ref pos);

@@ -155,8 +155,8 @@ namespace match
 
 		private static IEnumerator<object> setupAnim()
 		{
+			// AI のアニメの表 (アニメの資源から作るもの) は無い: AI は動作の既定の時間のまま (AIAnimationDB は null)
 			MatchCommon.Common.AnimationDB = ScriptableObject.CreateInstance<PlayerAnimationDB>();
-			AIAnimationDB = ScriptableObject.CreateInstance<ai.MatchAIAnimationDB>();
 			yield break;
 		}
 
