@@ -88,7 +88,7 @@ namespace WsServer
 			p.AddStoreCoinState(ans.State("User"));
 		}
 
-		/// <summary>gives a reward (CSDEF.REWARD.CATE: money, card, item, store coin, rare points) and puts what changed in the answer</summary>
+		/// <summary>gives a reward (CSDEF.REWARD.CATE: money, card, item, store coin, rare points, scratch card) and puts what changed in the answer</summary>
 		private void Grant(Player p, uint cat1, uint cat2, uint cat3, uint num, Answer ans)
 		{
 			var user = ans.State("User");
@@ -116,6 +116,9 @@ namespace WsServer
 				case 14:
 					p.RarePt += num;
 					user["RarePt"] = p.RarePt;
+					break;
+				case ScratchCardCat:
+					MailScratchCard(p, cat2, num, ans);
 					break;
 				default:
 					throw new CommandError(500, "REWARD_NOT_GIVEN");

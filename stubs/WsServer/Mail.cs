@@ -1,5 +1,6 @@
 // Stand-in for the game server: the mailbox. A reward of MasterReward marked is_mail waits there as a mail until the
-// player opens it (user.OpenMail, user.OpenMails); its present then lands in the player's currencies and items.
+// player opens it (user.OpenMail, user.OpenMails); its present then lands in the player's currencies and items. A scratch
+// card (a reward of category 15) always waits as a mail carrying it, and is scratched as user.OpenMail opens it (Scratch.cs).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -17,6 +18,8 @@ namespace WsServer
 		{
 			public DateTime ReceivedDt;
 			public DateTime ExpiryDt;
+			/// <summary>the present the mail carries itself (the client's RewardWork), a scratch card given as a reward; else null and RewardId says</summary>
+			public Dictionary<string, object> Reward;
 		}
 	}
 
@@ -31,22 +34,50 @@ namespace WsServer
 			Master.Table rewards = _master["MasterReward"];
 			if (rewards.Get(rewardId, "is_mail") != "0")
 			{
-				Player.Mail mail = new Player.Mail();
-				mail.UserMailId = ++p.LastMailId;
-				mail.RewardId = (uint)rewardId;
-				mail.ReceivedDt = NowJst();
-				mail.ExpiryDt = mail.ReceivedDt.AddDays(MailDays);
-				p.Mails.Add(mail.UserMailId, mail);
-				ans.State("User")["Mails"] = p.MailState();
+				AddMail(p, (uint)rewardId, null, ans);
 				return;
 			}
 			Grant(p, uint.Parse(rewards.Get(rewardId, "reward_cat_1_id")), uint.Parse(rewards.Get(rewardId, "reward_cat_2_id")),
 				uint.Parse(rewards.Get(rewardId, "reward_cat_3_id")), uint.Parse(rewards.Get(rewardId, "reward_num")), ans);
 		}
 
+		/// <summary>puts a mail in the mailbox: a MasterReward row's, or one carrying its present (reward)</summary>
+		private void AddMail(Player p, uint rewardId, Dictionary<string, object> reward, Answer ans)
+		{
+			Player.Mail mail = new Player.Mail();
+			mail.UserMailId = ++p.LastMailId;
+			mail.RewardId = rewardId;
+			mail.Reward = reward;
+			mail.ReceivedDt = NowJst();
+			mail.ExpiryDt = mail.ReceivedDt.AddDays(MailDays);
+			p.Mails.Add(mail.UserMailId, mail);
+			ans.State("User")["Mails"] = p.MailState();
+		}
+
 		/// <summary>opens one mail: its present lands, the mail leaves the mailbox (missions counting mails go on); gives the present (the client's RewardWork)</summary>
 		private Dictionary<string, object> Open(Player p, Player.Mail mail, Answer ans)
 		{
+			Dictionary<string, object> reward = MailReward(mail);
+			if ((uint)reward["RewardCat1"] == ScratchCardCat)
+			{
+				Scratch(p, (uint)reward["RewardCat2"], (uint)reward["RewardValue"], ans);
+			}
+			else
+			{
+				Grant(p, (uint)reward["RewardCat1"], (uint)reward["RewardCat2"], (uint)reward["RewardCat3"], (uint)reward["RewardValue"], ans);
+			}
+			p.Mails.Remove(mail.UserMailId);
+			p.MailsOpened++;
+			return reward;
+		}
+
+		/// <summary>the present of a mail (the client's RewardWork): the one it carries, else its MasterReward row's</summary>
+		private Dictionary<string, object> MailReward(Player.Mail mail)
+		{
+			if (mail.Reward != null)
+			{
+				return new Dictionary<string, object>(mail.Reward);
+			}
 			Master.Table rewards = _master["MasterReward"];
 			int id = (int)mail.RewardId;
 			Dictionary<string, object> reward = new Dictionary<string, object>();
@@ -54,9 +85,6 @@ namespace WsServer
 			reward["RewardCat2"] = uint.Parse(rewards.Get(id, "reward_cat_2_id"));
 			reward["RewardCat3"] = uint.Parse(rewards.Get(id, "reward_cat_3_id"));
 			reward["RewardValue"] = uint.Parse(rewards.Get(id, "reward_num"));
-			Grant(p, (uint)reward["RewardCat1"], (uint)reward["RewardCat2"], (uint)reward["RewardCat3"], (uint)reward["RewardValue"], ans);
-			p.Mails.Remove(mail.UserMailId);
-			p.MailsOpened++;
 			return reward;
 		}
 
@@ -82,13 +110,14 @@ namespace WsServer
 			ans.State("User")["Mission"] = MissionState(p);
 		}
 
-		/// <summary>opens every mail of the mailbox that has not expired</summary>
+		/// <summary>opens every mail of the mailbox that has not expired, but a scratch card's (opened one by one, to scratch it)</summary>
 		[Command("user.OpenMails")]
 		private void OpenMails(Request req, Answer ans)
 		{
 			Player p = req.Player;
 			DateTime now = NowJst();
-			List<Player.Mail> mails = p.Mails.Values.Where(m => now < m.ExpiryDt).ToList();
+			List<Player.Mail> mails = p.Mails.Values.Where(m => now < m.ExpiryDt && (uint)MailReward(m)["RewardCat1"] != ScratchCardCat).ToList();
+			bool scratchLeft = p.Mails.Values.Any(m => now < m.ExpiryDt && (uint)MailReward(m)["RewardCat1"] == ScratchCardCat);
 			var rewards = new Dictionary<string, object>();
 			foreach (Player.Mail mail in mails)
 			{
@@ -99,7 +128,7 @@ namespace WsServer
 			var result = ans.State("Result", "User", "OpenMails");
 			result["Rewards"] = rewards;
 			result["IsExceeded"] = false;
-			result["hasBatchUnavailableMails"] = false;
+			result["hasBatchUnavailableMails"] = scratchLeft;
 			ans.State("User")["Mails"] = p.MailState(mails.Select(m => m.UserMailId).ToArray());
 			ans.State("User")["Mission"] = MissionState(p);
 		}

@@ -79,6 +79,10 @@ namespace WsServer
 				mail["RewardId"] = m.RewardId;
 				mail["ReceivedDt"] = Server.DateText(m.ReceivedDt);
 				mail["ExpiryDt"] = Server.DateText(m.ExpiryDt);
+				if (m.Reward != null)
+				{
+					mail["Reward"] = m.Reward;
+				}
 				mails[m.UserMailId.ToString()] = mail;
 			}
 			return mails;
