@@ -15,6 +15,8 @@ namespace match
 	internal static class MatchResourceMan
 	{
 		private const int AIQueueCapacity = 4096;
+		private const int ReplayFrameCapacity = (int)(AIMessageQueue.KeepTime * ai.AI.FPS);
+		private const int ReplayEventCapacity = 256;
 
 		private static Dictionary<string, Task> g_tasks;
 		private static List<GameObject> g_matchObjects;
@@ -176,6 +178,10 @@ namespace match
 				yield return null;
 			}
 			AIParser = new AIParser(queue);
+			// 試合のカメラ (カメラの設定の表は空) と、リプレイの記録 (キューが保つ時間の分のフレーム)
+			GameObject cameraObj = createObject("camera");
+			man.CreateCamera(ScriptableObject.CreateInstance<camera.MatchCameraManConfig>(), cameraObj.AddComponent<Camera>());
+			man.SetReplayDataSize(ReplayFrameCapacity, ReplayEventCapacity);
 			MatchCommon.Common.PlaybackManager = man;
 		}
 

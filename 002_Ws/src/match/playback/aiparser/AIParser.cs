@@ -311,6 +311,8 @@ namespace match.playback.aiparser
 
                 case Opcode.MATCH_END:
                     matchEnd(time);
+                    // 試合の再生の終わり
+                    m_queue.Push(new ActionMatchAIMessage(time, (t, args) => args.Man.SetFinished(t, frame)));
                     break;
             }
         }
@@ -342,6 +344,8 @@ namespace match.playback.aiparser
                     m_half = MatchHalf.Second;
                     m_clockSec = 0;
                     m_queue.Push(new ActionMatchAIMessage(time, (t, args) => args.Man.SetMatchHalf(t, MatchHalf.Second)));
+                    // 前半終了の演出: 再生はここで止まる (MatchPlaybackManager.PopDemoStage)
+                    m_queue.Push(new ActionMatchAIMessage(time, (t, args) => args.Man.PushDemoStage(t, DemoStage.Timeup1stHalf)));
                     break;
                 case OutOfPlayCause.Timeup2ndHalf:
                     m_queue.Push(new ActionMatchAIMessage(time, (t, args) => args.Man.SetMatchEndOutOfPlayCause(t)));
