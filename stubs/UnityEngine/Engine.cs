@@ -1076,7 +1076,16 @@ namespace UnityEngine
 					f.SetValue(target, assets);
 					continue;
 				}
-				if (f.FieldType.IsValueType || f.GetValue(target) != null || !IsSerializedField(f))
+				object present = f.GetValue(target);
+				if (present != null && IsSerializedField(f) && !f.FieldType.IsValueType && IsFilledClass(present.GetType()) && !classes.Contains(present.GetType()))
+				{
+					// 宣言で作られた [Serializable] のクラスも、Unity が読むときのように中身が埋まる
+					classes.Add(present.GetType());
+					FillFields(present, owner, chain, classes);
+					classes.Remove(present.GetType());
+					continue;
+				}
+				if (f.FieldType.IsValueType || present != null || !IsSerializedField(f))
 				{
 					continue;
 				}
@@ -1111,6 +1120,13 @@ namespace UnityEngine
 				}
 				f.SetValue(target, value);
 			}
+		}
+
+		// 埋める中身のあるクラス (ゲームの [Serializable] のクラス。文字列、配列、リスト、Unity のオブジェクトでないもの)
+		private static bool IsFilledClass(Type t)
+		{
+			return !t.IsValueType && t != typeof(string) && !t.IsArray && !(t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
+				&& !typeof(Object).IsAssignableFrom(t) && !IsEngineType(t) && IsSerializableType(t);
 		}
 
 		// 絵、音、マテリアルなど、エンジンのアセットの型 (GameObject、コンポーネント、ScriptableObject、テキスト、バンドル、描画先でないもの)

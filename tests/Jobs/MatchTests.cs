@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Ws.Net;
 using Ws.WorkData;
@@ -48,6 +49,30 @@ namespace Tests.Jobs
             Assert.True( Work.Mode.SpMatch.PresentMatches[ 4 ].Completed );
             Assert.Equal( "SP_MATCH_CLOSED", Refused( () => SpStart( 4 ) ) );
             Assert.Equal( "MATCH_NOT_STARTED", Refused( () => End( 1, 0, 0 ) ) );
+        }
+
+        // job 12, from the start in the player: the hub's present match, MatchBefore's start, the match scene (the engine run and
+        // the playback of both halves, the result sent with match.EndMatch, totals, stats), the EXP screen with its level up,
+        // the EP lottery, back to the special match list
+        [Fact]
+        public void PresentMatchPlaysFromItsStartToTheExpAndEpScreens()
+        {
+            Play( NewAccountThroughTutorial );
+            var lines = PlayLines( ToHome.Concat( new[]
+            {
+                "call MenuManager.onClickFooterButton Button_matchselect", "frames 200",
+                "call MTHomeBaseObj.OnClickSPPresent 4", "frames 200", "screen",
+                "call MatchBeforeBaseObj.OnClickStart", "frames 300", "screen", "frames 20700",
+                "call MatchSceneTotalObj.OnClickButtonOK", "frames 200", "call MatchSceneStatsObj.OnClickButtonOK", "frames 300", "screen",
+                "call MatchGetExpLevelUpPopObj.OnClickButtonOK", "frames 100", "call MatchGetExpController.OnClickOk", "frames 300", "screen",
+                "call EPRewardLotteryBaseObj.OnSkipClicked", "frames 100", "call EPRewardLotteryBaseObj.OnOkButton", "frames 300", "screen",
+            } ).ToArray() );
+            var scenes = lines.Where( l => l.StartsWith( "scene: " ) ).Select( l => l.Substring( 7 ) ).ToList();
+            AssertInOrder( scenes, "MatchBefore", "MatchScene", "MatchGetExp", "EPRewardLottery", "SPMatch" );
+            Assert.Contains( lines, l => l.EndsWith( "/TXT_NB__00030: +100" ) );
+            Assert.Contains( lines, l => l.EndsWith( "MatchGetExpLevelUpPopObj(Clone)/afterVal: 2" ) );
+            Assert.Contains( lines, l => l.StartsWith( "  EPRewardLottery/_root/_winEp: " ) );
+            Assert.Equal( "  CvMenu/HeaderRoot(Clone)/_txtNowLv: 2", lines.Last( l => l.Contains( "_txtNowLv" ) ) );
         }
 
         // job 11: GP runs out (5 at level 1, 4 a match); stones buy it back (mode.store.RecoverGp)
