@@ -232,11 +232,11 @@ namespace MatchScene
 		}
 
 		/// <summary>
-		/// 終了コマンド (観戦だけのリプレイは送らない)
+		/// 終了コマンド (観戦だけのリプレイと、開始コマンドの無いチュートリアルの試合は送らない)
 		/// </summary>
 		private IEnumerator EndMatch()
 		{
-			if (MatchDataManager.replayId > 0)
+			if (MatchDataManager.replayId > 0 || MatchDataManager.matchType == CSDEF.MATCH.TYPE.TUTORIAL)
 			{
 				yield break;
 			}
