@@ -12,6 +12,12 @@
 // Messages (Awake, OnEnable, Start, Update, LateUpdate, OnDisable, OnDestroy) are found by name by reflection, private ones too.
 // Game objects made while the engine builds a placeholder or a clone are assets (prefabs): they get no messages until they
 // are instantiated into a scene.
+// Placeholder filling (as Unity deserializes a prefab whose contents are not written): each serialized field of a
+// placeholder's components gets a blank value; an asset field (Sprite, Texture, Material with its Shader, AudioClip, Font,
+// Mesh, RuntimeAnimatorController...) a blank asset named after the field, and so do the asset properties of the engine
+// components that filling makes (Image.sprite, Text.font, Renderer.sharedMaterial...). Components that game code adds
+// itself stay as Unity leaves them. A placeholder prefab named after a game script does not grow another mode's version of
+// that script (TMMatchBeforeBaseObj on the MatchBeforeBaseObj prefab).
 using System;
 using System.Collections;
 using System.Collections.Generic;
