@@ -249,7 +249,8 @@ namespace UnityEngine
 			{
 				return null;
 			}
-			object json = JsonUtility.Parse(File.ReadAllText(file, Encoding.UTF8));
+			string text = File.ReadAllText(file, Encoding.UTF8);
+			object json = text.TrimStart().StartsWith("{") ? JsonUtility.Parse(text) : null;
 			Dictionary<string, object> fields = json as Dictionary<string, object>;
 			object script;
 			return fields != null && fields.TryGetValue("m_Script", out script) ? EngineLoop.FindGameType(script as string, typeof(ScriptableObject)) : null;
