@@ -12,6 +12,12 @@
 // Messages (Awake, OnEnable, Start, Update, LateUpdate, OnGUI, OnDisable, OnDestroy) are found by name by reflection, private ones too.
 // Game objects made while the engine builds a placeholder or a clone are assets (prefabs): they get no messages until they
 // are instantiated into a scene.
+// Placeholder filling (as Unity deserializes a prefab whose contents are not written): each serialized field of a
+// placeholder's components gets a blank value; an asset field (Sprite, Texture, Material with its Shader, AudioClip, Font,
+// Mesh, RuntimeAnimatorController...) a blank asset named after the field, and so do the asset properties of the engine
+// components that filling makes (Image.sprite, Text.font, Renderer.sharedMaterial...). Components that game code adds
+// itself stay as Unity leaves them. A placeholder prefab named after a game script does not grow another mode's version of
+// that script (TMMatchBeforeBaseObj on the MatchBeforeBaseObj prefab).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -1077,7 +1083,16 @@ namespace UnityEngine
 					f.SetValue(target, assets);
 					continue;
 				}
-				if (f.FieldType.IsValueType || f.GetValue(target) != null || !IsSerializedField(f))
+				object present = f.GetValue(target);
+				if (present != null && IsSerializedField(f) && !f.FieldType.IsValueType && IsFilledClass(present.GetType()) && !classes.Contains(present.GetType()))
+				{
+					// 宣言で作られた [Serializable] のクラスも、Unity が読むときのように中身が埋まる
+					classes.Add(present.GetType());
+					FillFields(present, owner, chain, classes);
+					classes.Remove(present.GetType());
+					continue;
+				}
+				if (f.FieldType.IsValueType || present != null || !IsSerializedField(f))
 				{
 					continue;
 				}
@@ -1112,6 +1127,13 @@ namespace UnityEngine
 				}
 				f.SetValue(target, value);
 			}
+		}
+
+		// 埋める中身のあるクラス (ゲームの [Serializable] のクラス。文字列、配列、リスト、Unity のオブジェクトでないもの)
+		private static bool IsFilledClass(Type t)
+		{
+			return !t.IsValueType && t != typeof(string) && !t.IsArray && !(t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
+				&& !typeof(Object).IsAssignableFrom(t) && !IsEngineType(t) && IsSerializableType(t);
 		}
 
 		// 絵、音、マテリアルなど、エンジンのアセットの型 (GameObject、コンポーネント、ScriptableObject、テキスト、バンドル、描画先でないもの)
