@@ -57,7 +57,8 @@ namespace UnityPlayer
 				}
 				catch (Exception e)
 				{
-					Console.WriteLine("error: " + e.Message);
+					// a handler run by "call" throws inside Invoke: its own exception is the one to show, with its stack
+					Console.WriteLine(e is TargetInvocationException && e.InnerException != null ? "error: " + e.InnerException : "error: " + e.Message);
 				}
 			}
 			return 0;

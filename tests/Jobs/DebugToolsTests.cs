@@ -49,7 +49,8 @@ namespace Tests.Jobs
         }
 
         // job 34: the debug settings overlay (the boot scene's DebugSetting, toggled by CommonController's long touch, drawn
-        // by OnGUI): its buttons send debug.user.* (the GP spent shows in the header), a toggle flips, closing hides it
+        // by OnGUI): its buttons send debug.user.* (the GP spent shows in the header), a toggle flips, closing hides it and
+        // saves the settings (ConfigManager), which the next start shows again
         [Fact]
         public void DebugOverlaySendsDebugCommands()
         {
@@ -60,6 +61,7 @@ namespace Tests.Jobs
             Assert.True( opened >= 0 && lines.IndexOf( "  gui toggle [x] 3D試合をスキップする" ) > lines.IndexOf( "  gui toggle [ ] 3D試合をスキップする" ) );
             Assert.Contains( "  CvMenu/HeaderRoot(Clone)/_txtNowGc: 0", lines.Skip( opened ) );
             Assert.DoesNotContain( lines.Skip( lines.FindLastIndex( l => l.StartsWith( "scene: " ) ) ), l => l.StartsWith( "  gui " ) );
+            Assert.Contains( "  gui toggle [x] 3D試合をスキップする", PlayLines( ToHome.Concat( new[] { "call CommonController.OnLongTouched", "run 1" } ).ToArray() ) );
         }
 
         // job 35: the match simulator's replay (MatchView) re-runs each fetched match on the engine from its recorded init

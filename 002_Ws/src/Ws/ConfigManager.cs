@@ -86,9 +86,16 @@ namespace Ws
 				new AppSettings();
 		}
 
-		public static void Save() { }
-		public static void Load() { }
-		public static void Save( ConfigData data ) { }
-		public static void Load( ConfigData data ) { }
+		public static void Save() { save_data( SingletonMonoBehaviour<ConfigManager>.Instance.config ); }
+		public static void Load() { Load( SingletonMonoBehaviour<ConfigManager>.Instance.config ); }
+		public static void Save( ConfigData data ) { save_data( data ); }
+		public static void Load( ConfigData data )
+		{
+			ConfigData loaded = load_data();
+			if( loaded != null ){
+				data.dev = loaded.dev;
+				data.app = loaded.app;
+			}
+		}
 	}
 }
