@@ -1,0 +1,47 @@
+using System;
+using System.Linq;
+using Xunit;
+
+namespace Tests.Jobs
+{
+    // Job 33: the store-review prompt. Home asks ReviewManager for it once the player has seen the first explanation (here
+    // set by recovering deleted data) and the review count has grown (gacha results add new top-rarity cards; the gacha
+    // menu's draw buttons are prefab content, so the developer screen Vellarex's review page adds to the count).
+    public class PushReviewTests : PlayerRun
+    {
+        // job 33: at 2 the home shows the review dialog (over the day's news page, closed first, which blocks its buttons);
+        // its review button opens the store page of the server's URLs, and the prompt does not come back
+        [Fact]
+        public void HomeShowsTheReviewPromptOnceTheCountIsReached()
+        {
+            Play( NewAccountThroughTutorial );
+            Play( ToHome.Concat( new[] { "call MainHomeBaseObj.OnClickMenu", "run 10", "call MainHomePopupObj.OnClickDataDelete", "run 30",
+                "click _tglDataDelete", "run 5", "call MainHomePopupObj.OnClickDataDeleteOk", "run 60", "call BasicMessageDialog.onButtonClicked 1", "run 500",
+                "call TitleBaseObj.OnStartButtonClicked", "run 30", "call TitleGameStartPopup.OnClickBtnRecoverData", "run 60",
+                "call BasicMessageDialog.onButtonClicked 1", "run 200", "call BasicMessageDialog.onButtonClicked 0", "run 60",
+                "call TitleBulkDownloadPopup.OnClickBtnNoLoad", "run 300" } ).ToArray() );
+            Environment.SetEnvironmentVariable( "WS_SCENE_SELECTER", "1" );
+            try
+            {
+                Play( "run 400", "select SceneSelecter/dropdown Vellarex", "call SceneSelecterController.OnSceneSelect 0", "run 60",
+                    "call VellarexSelectButtonListBaseObj.OnClickButtonReview", "run 10", "call VellarexReviewBaseObj.OnClickAddCnt",
+                    "call VellarexReviewBaseObj.OnClickAddCnt", "run 1" );
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable( "WS_SCENE_SELECTER", null );
+            }
+
+            var lines = PlayLines( "run 450", "call TitleBaseObj.OnStartButtonClicked", "run 500", "call WebViewManager.CloseDialog", "run 1",
+                "call SRDialogAndroid.OnClickWriteReview", "run 10", "call SRDialogAndroid.OnClickClose", "run 30" );
+            Assert.Contains( "Review info:01/01/0001 00:00:00,0,2", lines );
+            Assert.Contains( lines, l => l.StartsWith( "OpenURL: http://127.0.0.1:" ) && l.EndsWith( "/store/google" ) );
+            Assert.DoesNotContain( lines, l => l.StartsWith( "error:" ) );
+
+            // once reviewed, the next start does not ask again
+            lines = PlayLines( "run 450", "call TitleBaseObj.OnStartButtonClicked", "run 500", "call SRDialogAndroid.OnClickClose" );
+            Assert.Contains( lines, l => l.StartsWith( "Review info:" ) && l.EndsWith( ",2,2" ) );
+            Assert.Contains( "error: no active SRDialogAndroid", lines );
+        }
+    }
+}
