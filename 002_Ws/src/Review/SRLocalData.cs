@@ -155,10 +155,12 @@ namespace Review
         #region // デバッグメニュー用
         public void ResetDateReview()
         {
+            UpdateDateReview( DateTime.MinValue );
         }
 
 		public void ResetAll()
         {
+            Ws.LocalSaveData.SaveSRLocalData( new SRLocalData() );
         }
         #endregion
 
