@@ -8,7 +8,7 @@ using Ws;
 /// MainHomeBaseObj と MainHomePopupObj を読み込み、3Dモデルとカード演出を渡して初期化する
 /// </summary>
 [RequireComponent(typeof(TransitionLeader))]
-public class MainHomeController : MonoBehaviour, ISceneInfo.BackKey, IBackKeyMessage
+public class MainHomeController : MonoBehaviour, ISceneInfo.BackKey, IBackKeyMessage, AcademyCommon.IEventNotifyHome
 {
 	[SerializeField]
 	private Camera		_3DCamera;		//3Dモデル用カメラ
@@ -31,6 +31,8 @@ public class MainHomeController : MonoBehaviour, ISceneInfo.BackKey, IBackKeyMes
 
 	private MainHomeBaseObj		_MainHomeBase;
 	private MainHomePopupObj	_MainHomePopup;
+	private GameObject			_prefab3dModelObj;
+	private CSDEF.HOME.PROC_CAT	_homeCat;
 
 	bool ISceneInfo.BackKey.Enable()
 	{
@@ -49,7 +51,7 @@ public class MainHomeController : MonoBehaviour, ISceneInfo.BackKey, IBackKeyMes
 		SoundManager.PlayBgm( SoundManager.BGM_TYPE.MainMenu );
 
 		// フェス期間は3Dモデルを出さない
-		CSDEF.HOME.PROC_CAT homeCat = WSCCommon.IsDispFest() ? CSDEF.HOME.PROC_CAT.FEST : CSDEF.HOME.PROC_CAT.NORMAL;
+		CSDEF.HOME.PROC_CAT homeCat = _homeCat = WSCCommon.IsDispFest() ? CSDEF.HOME.PROC_CAT.FEST : CSDEF.HOME.PROC_CAT.NORMAL;
 		SingletonMonoBehaviour<BgManager>.Instance.SetBg( homeCat == CSDEF.HOME.PROC_CAT.FEST ? BgManager.BUNDLE_BG_ID.Fest : BgManager.BUNDLE_BG_ID.Basic );
 
 		// ポップアップ
@@ -71,7 +73,7 @@ public class MainHomeController : MonoBehaviour, ISceneInfo.BackKey, IBackKeyMes
 		if( async3dModel != null )
 		{
 			yield return StartCoroutine( async3dModel );
-			prefab3dModelObj = async3dModel.GetAsset<GameObject>();
+			prefab3dModelObj = _prefab3dModelObj = async3dModel.GetAsset<GameObject>();
 			AsBundleManager.UnloadAssetBundle( MAIN_HOME_MAIN_BUNDLE );
 		}
 
@@ -123,6 +125,22 @@ public class MainHomeController : MonoBehaviour, ISceneInfo.BackKey, IBackKeyMes
 
 	void OnDisappearSceneEnd()
 	{
+	}
+
+	/// <summary>
+	/// アカデミーから戻った時: ミッションのバッジを描き直す
+	/// </summary>
+	void AcademyCommon.IEventNotifyHome.OnRefleshMissionInfo()
+	{
+		_MainHomeBase.checkBudge();
+	}
+
+	/// <summary>
+	/// アカデミーで初回説明を見て戻った時: ホームを初めから描き直す(ログインボーナス、ホームデータ)
+	/// </summary>
+	void AcademyCommon.IEventNotifyHome.OnRefleshAll()
+	{
+		StartCoroutine( _MainHomeBase.init( _MainHomePopup, _prefab3dModelObj, _3DCamera, _homeCat, _leader ) );
 	}
 
 	/// <summary>

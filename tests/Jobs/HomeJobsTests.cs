@@ -106,6 +106,21 @@ namespace Tests.Jobs
             Assert.Equal( 1u, Work.User.Mails.Single().RewardId );
         }
 
+        // job 6: a special login bonus running now (the shipped row has ended, so its end is moved on here) gives every reward
+        // of its group beside the day's bonus, and names itself for the client's special bonus screen
+        [Fact]
+        public void SpecialLoginBonusRunningNowGivesItsRewards()
+        {
+            var master = WsServer.Master.Load( WsServer.Master.FindAssets() );
+            var sp = master[ "MasterSpLoginBonus" ];
+            sp.Rows[ 1 ][ sp.Columns[ "end_dt" ] ] = "2099-01-01 00:00:00";
+            _server = new WsServer.Server( master );
+            _ssid = (string)Send( new Ws.Net.Account.SignIn { token = (string)Send( new Ws.Net.Account.Regist { device_id = "sp" } )[ "token" ] } )[ "ssid" ];
+            Send( new Ws.Net.User.DoDailyLogin() );
+            Assert.Equal( 1u, Work.User.LoginBonus.SpLoginBonusId );
+            Assert.Equal( new uint[] { 1, 6, 7 }, Work.User.Mails.Select( m => m.RewardId ).OrderBy( r => r ) );
+        }
+
         // job 8: opening a mail lands its present in the player's money; a mail already opened is refused
         [Fact]
         public void OpenedMailLandsAndCannotBeOpenedAgain()

@@ -20,7 +20,7 @@ namespace Tests.Jobs
         private readonly HttpListener _listener = WsServer.Program.Listen( 0 );
         protected readonly string Data = Path.Combine( Path.GetTempPath(), "ws-run-" + Guid.NewGuid().ToString( "N" ) );
         // A server of its own for the requests sent in process (Send), as the client sends them.
-        protected readonly WsServer.Server _server = new WsServer.Server( WsServer.Master.Load( WsServer.Master.FindAssets() ) );
+        protected WsServer.Server _server = new WsServer.Server( WsServer.Master.Load( WsServer.Master.FindAssets() ) );
         protected string _ssid = "";
 
         public PlayerRun()

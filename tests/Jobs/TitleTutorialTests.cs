@@ -59,6 +59,8 @@ namespace Tests.Jobs
             Assert.Contains( after, l => l.EndsWith( "_title: データ復旧" ) );
             Assert.Contains( after, l => l.EndsWith( "_title: 復旧完了" ) );
             AssertInOrder( Scenes( after ), "Title", "MainHome" );
+            // recovery counts the first explanation as seen, so this home reads mode.home.GetHomeData and draws its badges
+            Assert.Contains( after, l => l.EndsWith( "MainHomeBaseObj(Clone)/_objBudgePresent: 1" ) );
         }
 
         // job 3: taking data over by player id (typed with or without hyphens): an unknown id fails, the player's own id brings it back
