@@ -20,7 +20,7 @@ namespace Tests.Jobs
         private readonly HttpListener _listener = WsServer.Program.Listen( 0 );
         protected readonly string Data = Path.Combine( Path.GetTempPath(), "ws-run-" + Guid.NewGuid().ToString( "N" ) );
         // A server of its own for the requests sent in process (Send), as the client sends them.
-        protected readonly WsServer.Server _server = new WsServer.Server( WsServer.Master.Load( WsServer.Master.FindAssets() ) );
+        protected WsServer.Server _server = new WsServer.Server( WsServer.Master.Load( WsServer.Master.FindAssets() ) );
         protected string _ssid = "";
         /// <summary>The address the player's server answers at, for a second player of that server driven by a test.</summary>
         protected string PlayerServerUrl { get { return _listener.Prefixes.First() + "api"; } }
