@@ -61,6 +61,8 @@ namespace UnityPlayer
 					Console.WriteLine(e is TargetInvocationException && e.InnerException != null ? "error: " + e.InnerException : "error: " + e.Message);
 				}
 			}
+			// the app quits as a whole: a match engine thread still running must not keep the process alive
+			Environment.Exit(0);
 			return 0;
 		}
 
