@@ -1084,6 +1084,12 @@ namespace UnityEngine
 					continue;
 				}
 				object present = f.GetValue(target);
+				if (present is Array && IsSerializedField(f))
+				{
+					// 宣言で大きさの決まった配列 (new GameObject[4]) の空きは、プレハブが指す物: 空の子 (クラスは空のインスタンス)
+					FillSlots((Array)present, f.Name, owner, chain, classes);
+					continue;
+				}
 				if (present != null && IsSerializedField(f) && !f.FieldType.IsValueType && IsFilledClass(present.GetType()) && !classes.Contains(present.GetType()))
 				{
 					// 宣言で作られた [Serializable] のクラスも、Unity が読むときのように中身が埋まる
@@ -1126,6 +1132,38 @@ namespace UnityEngine
 					classes.Remove(t);
 				}
 				f.SetValue(target, value);
+			}
+		}
+
+		private static void FillSlots(Array slots, string name, GameObject owner, List<Component> chain, List<Type> classes)
+		{
+			Type t = slots.GetType().GetElementType();
+			for (int i = 0; i < slots.Length; i++)
+			{
+				if (slots.GetValue(i) != null)
+				{
+					continue;
+				}
+				if (t == typeof(GameObject))
+				{
+					slots.SetValue(NewChild(owner, name + i, null), i);
+				}
+				else if (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract)
+				{
+					slots.SetValue(FillChild(owner, name + i, t, chain, false), i);
+				}
+				else if (IsAssetType(t))
+				{
+					slots.SetValue(Resources.Blank(t, name + i), i);
+				}
+				else if (IsFilledClass(t) && !classes.Contains(t))
+				{
+					object value = NewInstance(t);
+					classes.Add(t);
+					FillFields(value, owner, chain, classes);
+					classes.Remove(t);
+					slots.SetValue(value, i);
+				}
 			}
 		}
 
