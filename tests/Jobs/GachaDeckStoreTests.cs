@@ -225,14 +225,25 @@ namespace Tests.Jobs
             return PlayLines( ToHome.Concat( new[] { "call LoginBonusHomeBaseObj.onClickOk", "frames 300", "call WebViewManager.CloseDialog", "call MainHomeBaseObj.OnClickMenu", "frames 30" } ).Concat( commands ).ToArray() );
         }
 
-        // job 20 from the start: the footer's gacha button (the footer prefab is not in the commit) opens the gacha menu
+        // job 20 from the start: once home has read its gacha data (recovered data counts the first explanation as seen), the
+        // footer's gacha button (the footer prefab is not in the commit) opens the gacha menu: a plate per gacha group (the
+        // single and ten-card draws of group 1 share one). A plate's draw buttons are prefab content (the types of
+        // GachaMenuPlateButtons._elms), so no draw is made.
         [Fact]
         public void GachaMenuOpensFromTheFooter()
         {
             Play( NewAccountThroughTutorial );
-            var scenes = Play( ToHome.Concat( new[] { "call MenuManager.onClickFooterButton Button_gacha", "run 200" } ).ToArray() );
+            Play( ToHome.Concat( new[] { "call MainHomeBaseObj.OnClickMenu", "frames 10", "call MainHomePopupObj.OnClickDataDelete", "frames 30",
+                "click _tglDataDelete", "frames 5", "call MainHomePopupObj.OnClickDataDeleteOk", "frames 60", "call BasicMessageDialog.onButtonClicked 1", "frames 500",
+                "call TitleBaseObj.OnStartButtonClicked", "frames 30", "call TitleGameStartPopup.OnClickBtnRecoverData", "frames 60",
+                "call BasicMessageDialog.onButtonClicked 1", "frames 200", "call BasicMessageDialog.onButtonClicked 0", "frames 60",
+                "call TitleBulkDownloadPopup.OnClickBtnNoLoad", "frames 300" } ).ToArray() );
+            var lines = PlayLines( "frames 450", "call TitleBaseObj.OnStartButtonClicked", "frames 400", "call WebViewManager.CloseDialog",
+                "call MenuManager.onClickFooterButton Button_gacha", "frames 200", "screen" );
 
-            AssertInOrder( scenes, "Title", "GachaMenu" );
+            Assert.Equal( "scene: GachaMenu", lines.Last( l => l.StartsWith( "scene: " ) ) );
+            var plates = lines.Where( l => l.Contains( "/_content/GachaMenuPlate_" ) ).Select( l => l.Split( '/' )[ 3 ] ).Distinct();
+            Assert.Equal( new[] { "GachaMenuPlate_1", "GachaMenuPlate_2" }, plates );
         }
 
         // job 27 from the start: the store lists the server's products; a plate's purchase (age given, confirmed) ends unpaid and
