@@ -177,6 +177,16 @@ public static class MatchDataManager
 		public void SetMatchInGameWork()
 		{
 			StartMatchWork work = Work.Result.StartMatch;
+			if (matchType == CSDEF.MATCH.TYPE.TUTORIAL)
+			{
+				// チュートリアルの試合: 開始コマンドは無く、チュートリアルの試合設定のホームとアウェイの NPC どうし
+				matchSetting = MasterData.MatchSetting[(uint)CSDEF.TUTORIAL.MATCH_SETTING_ID];
+				SetDisp(CSDEF.TEAM.SIDE.HOME);
+				teamInfo[(int)CSDEF.TEAM.SIDE.HOME] = CreateNpcTeamInfo(matchSetting.HomeNpcId, CSDEF.UNIFORM.SIDE.HOME);
+				teamInfo[(int)CSDEF.TEAM.SIDE.AWAY] = CreateNpcTeamInfo(matchSetting.AwayNpcId);
+				isInGame = true;
+				return;
+			}
 			if (!work.Exists())
 			{
 				return;
@@ -359,14 +369,14 @@ public static class MatchDataManager
 			return t;
 		}
 
-		private static TeamInfo CreateNpcTeamInfo(uint npcId)
+		private static TeamInfo CreateNpcTeamInfo(uint npcId, CSDEF.UNIFORM.SIDE uniformSide = CSDEF.UNIFORM.SIDE.AWAY)
 		{
 			MasterNpc npc = MasterData.Npc[npcId];
 			TeamInfo t = new TeamInfo
 			{
 				teamName = npc.NpcTeamName,
 				teamNameShort = npc.NpcTeamName,
-				uniformSide = CSDEF.UNIFORM.SIDE.AWAY,
+				uniformSide = uniformSide,
 				emblemId = npc.NpcEmblemId,
 				formationId = npc.FormationId,
 				chPlanBtl = npc.ChPlanBtl,
