@@ -96,18 +96,36 @@ namespace Tests.Jobs
             Assert.Equal( "Title", Scenes( lines ).Last() );
         }
 
-        // job 4: the tutorial's intro windows one after another (NEXT shows 2 s after each), then the tutorial match is asked for
+        // job 4: the tutorial's intro windows one after another (NEXT shows 2 s after each), the tutorial match between the two NPC teams
+        // of the tutorial's match setting played to its totals, "TutorialMain" again for the team (its setup screen is prefab content, so
+        // the screen's own calls make it), then "BulkDownload" with the intro movie only (the download was put off), skip, home
         [Fact]
-        public void TutorialIntroUpToTheMatch()
+        public void TutorialThroughItsMatchToHome()
         {
-            var lines = PlayLines( "run 450", "call TitleBaseObj.OnStartButtonClicked", "run 30", "call TitleGameStartPopup.OnClickBtnNewData", "run 30",
+            var lines = PlayLines( new[]
+            {
+                "run 450", "call TitleBaseObj.OnStartButtonClicked", "run 30", "call TitleGameStartPopup.OnClickBtnNewData", "run 30",
                 "call TitleTermsOfUsePopup.OnClickBtnNext", "run 200", "call TitleBulkDownloadPopup.OnClickBtnNoLoad", "run 300",
-                "call TutorialMainBaseObj.OnClickNext", "run 70", "call TutorialMainBaseObj.OnClickNext", "run 70", "call TutorialMainBaseObj.OnClickNext", "run 70",
-                "call TutorialMainBaseObj.OnClickNext", "run 70", "call TutorialMainBaseObj.OnClickNext", "run 70", "call TutorialMainBaseObj.OnClickNext", "run 70",
-                "call TutorialMainBaseObj.OnClickNext", "run 70" );
+            }.Concat( Enumerable.Repeat( new[] { "call TutorialMainBaseObj.OnClickNext", "run 70" }, 7 ).SelectMany( x => x ) ).Concat( new[]
+            {
+                "call TutorialMainBaseObj.OnClickNext", "frames 100", "screen", "frames 18200",
+            } ).Concat( Enumerable.Repeat( new[]
+            {
+                "frames 1000", "screen", "call MatchSceneTotalObj.OnClickButtonOK", "frames 200", "call MatchSceneStatsObj.OnClickButtonOK", "frames 300",
+            }, 8 ).SelectMany( x => x ) ).Concat( new[]
+            {
+                "screen", "type _ipfTeamNameLong Kawasaki", "call TutorialMainBaseObj.checkNgWord", "frames 30", "call TutorialMainBaseObj.createUser",
+                "frames 100", "call TutorialMainBaseObj.getUser", "frames 300", "screen", "call BulkDownloadBaseObj.OnSkipButtonClicked", "frames 300", "screen",
+            } ).ToArray() );
             AssertInOrder( lines.Where( l => l.Contains( "_txtTutorial" ) ).Select( l => l.Substring( l.IndexOf( ": " ) + 2 ) ).Distinct().ToList(),
-                "ようこそ！まずはチームの監督として試合を見てみましょう。", "試合はカードで組んだチームで行います。", "それでは試合を始めましょう。", "試合開始！" );
-            Assert.Equal( "TutorialMain", Scenes( lines ).Last() );
+                "ようこそ！まずはチームの監督として試合を見てみましょう。", "試合はカードで組んだチームで行います。", "それでは試合を始めましょう。", "試合開始！",
+                "次はあなたのチームを作りましょう。" );
+            // MasterMatchSetting 7: home NPC 2, away NPC 1
+            Assert.Contains( lines, l => l.EndsWith( "MatchSceneTotalObj(Clone)/_ObjMatchInfo/MatchInfoObj(Clone)/teamInfoHome/TeamInfoObj(Clone)/teamNameObj: ユナイテッド・ヒルズ" ) );
+            Assert.Contains( lines, l => l.EndsWith( "teamInfoAway/TeamInfoObj(Clone)/teamNameObj: FCリバーサイド" ) );
+            AssertInOrder( Scenes( lines ).Distinct().ToList(), "TutorialMain", "MatchScene", "BulkDownload", "MainHome" );
+            Assert.Equal( "TutorialMain", Scenes( lines ).SkipWhile( s => s != "MatchScene" ).SkipWhile( s => s == "MatchScene" ).First() );
+            Assert.Contains( lines, l => l.EndsWith( "MainHomeBaseObj(Clone)/_txtTeamName: Kawasaki" ) );
         }
 
         // job 5: bulk download chosen at the title: after the tutorial the master's bundles download (100%), skip, home
