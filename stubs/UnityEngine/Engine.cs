@@ -654,6 +654,11 @@ namespace UnityEngine
 				}
 				if (co.m_done)
 				{
+					// stopped in its own last step (its object deactivated itself as the routine ended): it has ended, and what waits on it goes on
+					if (!moved && co.m_stack.Count == 1)
+					{
+						Finish(co);
+					}
 					return;
 				}
 				if (!moved)
