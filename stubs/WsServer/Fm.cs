@@ -213,6 +213,24 @@ namespace WsServer
 			p.AddPointState(ans.State("User"));
 		}
 
+		/// <summary>the friend-match part of EndMatch: the rival of the player's room is suggested, with the support between them
+		/// as the player sees it (1: he supports the rival, 2: the rival supports him)</summary>
+		private void FmEndMatch(Player p, Answer ans)
+		{
+			FmRoom room = _fmRooms.Values.FirstOrDefault(r => r.Host == p || r.Guest == p);
+			Player rival = room == null ? null : room.Host == p ? room.Guest : room.Host;
+			Dictionary<string, object> suggests = new Dictionary<string, object>();
+			if (rival != null)
+			{
+				suggests[rival.UserId.ToString()] = new Dictionary<string, object>
+				{
+					{ "UserId", rival.UserId }, { "Level", rival.Level }, { "Team", new Dictionary<string, object>(rival.Team) },
+					{ "SupporterState", (p.Supporting.Contains(rival.UserId) ? 1 : 0) | (rival.Supporting.Contains(p.UserId) ? 2 : 0) },
+				};
+			}
+			ans.State("Result", "Mode", "Fm", "EndMatch")["SupportSuggests"] = suggests;
+		}
+
 		/// <summary>the guest leaving frees the room for another; the host leaving closes it</summary>
 		[Command("mode.fm.LeaveRoom")]
 		private void FmLeaveRoom(Request req, Answer ans)

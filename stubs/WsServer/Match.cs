@@ -245,6 +245,10 @@ namespace WsServer
 			{
 				EmEndMatch(p, m, ans);
 			}
+			else if (m.Type == 10)
+			{
+				FmEndMatch(p, ans);
+			}
 			ans.GameState["User"] = p.UserState(_master);
 		}
 

@@ -61,13 +61,21 @@ namespace Tests.Jobs
             return lines.Where( l => l.StartsWith( "scene: " ) ).Select( l => l.Substring( 7 ) ).ToList();
         }
 
-        // job 15: the hub's VS button opens the VS mode's top, showing the AP of the player's stadium level (MasterVsStadiumRankLv)
+        // job 15: the hub's VS button opens the VS mode's top, showing the AP of the player's stadium level (MasterVsStadiumRankLv);
+        // kick-off, the pre-match start: the matching dialog (mode.vs.EnterMatch, Polling) finds an NPC rival, the match plays
+        // to its end, and the VS result shows the AP won before going back to the top, where the AP now stands
         [Fact]
-        public void VsModeTopFromTheMatchHub()
+        public void VsModeFromTheMatchHubThroughAMatchToItsResult()
         {
-            var lines = FromMatchHub( "call MTHomeBaseObj.OnClickVSMode", "run 100" );
-            AssertInOrder( Scenes( lines ), "MTHome", "VsModeTop" );
+            var lines = FromMatchHub( new[] { "click MT_VS_MODE_0_0", "run 100", "call VsModeTopBaseObj.onClickKickOff", "frames 200", "screen",
+                "call MatchBeforeBaseObj.OnClickStart", "frames 300", "screen", "frames 18000" }
+                .Concat( Enumerable.Repeat( new[] { "frames 1000", "call MatchSceneTotalObj.OnClickButtonOK", "frames 200", "call MatchSceneStatsObj.OnClickButtonOK", "frames 300" }, 8 ).SelectMany( x => x ) )
+                .Concat( new[] { "screen", "call MatchGetExpController.OnClickOk", "frames 30", "screen", "frames 300", "screen" } ).ToArray() );
+            AssertInOrder( Scenes( lines ), "MTHome", "VsModeTop", "MatchBefore", "MatchScene", "MatchGetExp", "VsModeResult", "VsModeTop" );
             Assert.Contains( lines, l => l.EndsWith( "/_txtWinApNum: +30" ) );
+            // the AP of the match (a loss takes AP, down to none)
+            var ap = int.Parse( lines.Last( l => l.Contains( "VsModeResultBaseObj(Clone)/_objectApResult/_txtTotalAp: " ) ).Split( ' ' ).Last() );
+            Assert.Equal( "  VsModeTop/_root/VsModeTopBaseObj(Clone)/_txtNowAp: " + Math.Max( 0, ap ), lines.Last( l => l.Contains( "/_txtNowAp: " ) ) );
         }
 
         // job 16: the eleven match offered today (MasterEmMatch, with user.GetMyInfo) lets the hub open its top; a random
@@ -124,6 +132,45 @@ namespace Tests.Jobs
             host.Join();
             AssertInOrder( Scenes( lines ), "FBHome", "FBInputCode", "FBMatchBefore", "MatchScene" );
             Assert.Contains( code, lines );
+        }
+
+        // job 18, the host in the player: his room's code is shown; another player of his server (the test) enters it by that code
+        // and gets ready; the host starts, the match plays to its result (mode.fm's result screen) and on to the friend request
+        [Fact]
+        public void FriendMatchHostInThePlayerPlaysTheGuestThatEntersByTheCode()
+        {
+            Play( NewAccountThroughTutorial );
+            _ssid = "";
+            _ssid = (string)Post( new Ws.Net.Account.SignIn { token = (string)Post( new Ws.Net.Account.Regist { device_id = "guest" } )[ "token" ] } )[ "ssid" ];
+            Post( new Ws.Net.User.CreateUser { TeamName = "Kashima", ShortTeamName = "Kas", EmblemId = 1 } );
+            var digits = new char[ 6 ];
+            var guest = new System.Threading.Thread( () =>
+            {
+                Post( new Ws.Net.Mode.Fm.EntryRoom { InviteCode = new string( digits ).Insert( 3, "-" ), DeckId = Work.User.CurrentDeckId } );
+                while ( Work.Result.Mode.Fm.EntryRoom.IsFound && Work.Mode.Fm.Room.MatchState != CSDEF.MODE_FM.MATCH_STATE.READY_TO_MATCH )
+                {
+                    Post( new Ws.Net.Mode.Fm.GetRoomData { InviteCode = new string( digits ).Insert( 3, "-" ), IsReady = true } );
+                    System.Threading.Thread.Sleep( 100 );
+                }
+            } ) { IsBackground = true };
+            OnLine = l =>
+            {
+                var m = System.Text.RegularExpressions.Regex.Match( l, "/Code([1-6]): ([0-9])$" );
+                if ( m.Success )
+                {
+                    digits[ int.Parse( m.Groups[ 1 ].Value ) - 1 ] = m.Groups[ 2 ].Value[ 0 ];
+                    if ( m.Groups[ 1 ].Value == "6" && !guest.IsAlive ) { guest.Start(); }
+                }
+            };
+            var lines = PlayLines( ToHome.Concat( new[] { "call MenuManager.onClickFooterButton Button_matchselect", "frames 200",
+                "call MTHomeBaseObj.OnClickFM", "frames 150", "call FBHomeBaseObj.OnClickButtonInvite", "frames 300", "screen" } )
+                .Concat( Enumerable.Repeat( new[] { "frames 100", "call FBMatchBeforeHostBaseObj.OnClickStartMatch" }, 10 ).SelectMany( x => x ) )
+                .Concat( new[] { "frames 300", "screen", "frames 18000" } )
+                .Concat( Enumerable.Repeat( new[] { "frames 1000", "call MatchSceneTotalObj.OnClickButtonOK", "frames 200", "call MatchSceneStatsObj.OnClickButtonOK", "frames 300" }, 8 ).SelectMany( x => x ) )
+                .Concat( new[] { "screen", "call MatchGetExpController.OnClickOk", "frames 300", "screen", "call FBMatchResultBaseObj.OnClickButtonOK", "frames 300", "screen" } ).ToArray() );
+            guest.Join( 1000 );
+            AssertInOrder( Scenes( lines ), "FBMatchBefore", "MatchScene", "MatchGetExp", "FBMatchResult", "FBFriendRequest" );
+            Assert.Contains( lines, l => l.StartsWith( "  FBFriendRequest/" ) && l.Contains( "/_platePrefab(Clone)/" ) );
         }
 
         // job 15: matching takes the BP asked only when the player has them; a cancelled matching fails at the next poll;

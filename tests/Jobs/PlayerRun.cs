@@ -24,6 +24,8 @@ namespace Tests.Jobs
         protected string _ssid = "";
         /// <summary>The address the player's server answers at, for a second player of that server driven by a test.</summary>
         protected string PlayerServerUrl { get { return _listener.Prefixes.First() + "api"; } }
+        /// <summary>Called with each line the player prints, as it prints it (for a second player that answers the screen).</summary>
+        protected Action<string> OnLine;
 
         public PlayerRun()
         {
@@ -63,6 +65,7 @@ namespace Tests.Jobs
                 while ( ( line = player.StandardOutput.ReadLine() ) != null )
                 {
                     lines.Add( line );
+                    OnLine?.Invoke( line );
                 }
                 player.WaitForExit();
             }
