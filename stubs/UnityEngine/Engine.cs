@@ -1210,6 +1210,11 @@ namespace UnityEngine
 		// Unity のように、埋めてから Awake を呼ぶ
 		internal static Component Grow(GameObject go, Type type)
 		{
+			// a UI component's object is a UI object (RectTransform), as the prefab's would be
+			if (UsesUI(type))
+			{
+				EnsureRectTransform(go);
+			}
 			return AddComponent(go, type, c => FillFields(c, go, new List<Component> { c }, new List<Type>()));
 		}
 

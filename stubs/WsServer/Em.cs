@@ -18,6 +18,8 @@ namespace WsServer
 		/// <summary>the other players of the eleven match being played</summary>
 		public List<Player> EmMates = new List<Player>();
 		public uint EmMatchEmId;
+		/// <summary>the player's own card in the eleven match being played</summary>
+		public ulong EmUserCardId;
 		/// <summary>the random-matching entry (null: none)</summary>
 		public EmEntryData EmEntry;
 
@@ -90,6 +92,8 @@ namespace WsServer
 			{
 				p.EmCleared[group] = m.ModeId;
 			}
+			// the card the player played (no EPP rule is shipped: its EPP stays as it was)
+			ans.State("Result", "Mode", "Em", "EndMatch")["EppReward"] = new Dictionary<string, object> { { "UserCardId", p.EmUserCardId } };
 			ans.State("Result", "Mode", "Em", "EndMatch")["SupportSuggests"] = p.EmMates.Where(o => !p.Supporting.Contains(o.UserId))
 				.ToDictionary(o => o.UserId.ToString(), o => (object)new Dictionary<string, object> { { "UserId", o.UserId }, { "Level", o.Level }, { "Team", new Dictionary<string, object>(o.Team) } });
 			EmState(p, ans);
@@ -173,6 +177,7 @@ namespace WsServer
 				slot["User"] = new Dictionary<string, object> { { "UserId", c.Key.UserId }, { "TeamName", c.Key.Team.ContainsKey("TeamName") ? c.Key.Team["TeamName"] : "" } };
 			}
 			Player.Match m = new Player.Match { MatchId = (uint)p.Matches.Count + 1, Type = 11, ModeId = difficulty, NpcId = awayNpc, Seed = seed };
+			p.EmUserCardId = cards[p];
 			p.EmMates = cards.Keys.Where(o => o != p).ToList();
 			p.EmMatchEmId = emId;
 			var start = ans.State("Result", "StartMatch");

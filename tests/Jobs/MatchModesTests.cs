@@ -78,13 +78,19 @@ namespace Tests.Jobs
             Assert.Equal( "  VsModeTop/_root/VsModeTopBaseObj(Clone)/_txtNowAp: " + Math.Max( 0, ap ), lines.Last( l => l.Contains( "/_txtNowAp: " ) ) );
         }
 
-        // job 16: the eleven match offered today (MasterEmMatch, with user.GetMyInfo) lets the hub open its top; a random
-        // match of a difficulty goes on to the card select
+        // job 16: the eleven match offered today (MasterEmMatch, with user.GetMyInfo) lets the hub open its top; a random match of
+        // a difficulty goes on to the card select (the formation's markers); matching puts the player's card in the team, the
+        // match plays, and the reward screen shows the card he played
         [Fact]
-        public void ElevenMatchTopFromTheMatchHub()
+        public void ElevenMatchFromTheMatchHubThroughAMatchToTheReward()
         {
-            AssertInOrder( Scenes( FromMatchHub( "call MTHomeBaseObj.OnClickEM", "run 100", "call TBnxTopBaseObj.OnRandomMatchClicked", "run 10",
-                "call TBnxTopBaseObj.OnDiffClicked 1", "run 100" ) ), "MTHome", "TBnxTop", "TBnxCardSelect" );
+            var lines = FromMatchHub( new[] { "call MTHomeBaseObj.OnClickEM", "run 100", "call TBnxTopBaseObj.OnRandomMatchClicked", "run 10",
+                "call TBnxTopBaseObj.OnDiffClicked 1", "run 100", "call TBnxCardSelectBaseObj.OnMatchingButtonClicked", "frames 300", "screen", "frames 18000" }
+                .Concat( Enumerable.Repeat( new[] { "frames 1000", "call MatchSceneTotalObj.OnClickButtonOK", "frames 200", "call MatchSceneStatsObj.OnClickButtonOK", "frames 300" }, 8 ).SelectMany( x => x ) )
+                .Concat( new[] { "screen" } ).ToArray() );
+            AssertInOrder( Scenes( lines ), "MTHome", "TBnxTop", "TBnxCardSelect", "MatchScene", "TBnxRewardReceive" );
+            Assert.Contains( lines, l => l.StartsWith( "  MatchScene/" ) && l.EndsWith( "/teamInfoHome/TeamInfoObj(Clone)/teamNameObj: Kawasaki" ) );
+            Assert.Contains( lines, l => l.StartsWith( "  TBnxRewardReceive/_root/_cardName: " ) );
         }
 
         // job 18: a code typed on the code screen that no room has finds nothing: the player stays on the code screen
