@@ -654,6 +654,11 @@ namespace UnityEngine
 				}
 				if (co.m_done)
 				{
+					// stopped in its own last step (its object deactivated itself as the routine ended): it has ended, and what waits on it goes on
+					if (!moved && co.m_stack.Count == 1)
+					{
+						Finish(co);
+					}
 					return;
 				}
 				if (!moved)
@@ -1205,6 +1210,11 @@ namespace UnityEngine
 		// Unity のように、埋めてから Awake を呼ぶ
 		internal static Component Grow(GameObject go, Type type)
 		{
+			// a UI component's object is a UI object (RectTransform), as the prefab's would be
+			if (UsesUI(type))
+			{
+				EnsureRectTransform(go);
+			}
 			return AddComponent(go, type, c => FillFields(c, go, new List<Component> { c }, new List<Type>()));
 		}
 
