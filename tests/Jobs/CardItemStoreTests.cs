@@ -216,15 +216,22 @@ namespace Tests.Jobs
         }
 
         // jobs 22 and 29 in the player, as far as the screens go without their prefabs' lists: the card list's sell mode
-        // counts the squad and the money; the supporters screen shows the player's id and counts (user.GetSupportListCache)
+        // counts the squad and the money; a training of the first card with one exp item (confirmed, mode.card.DoTraining,
+        // its result popup closed) spends the item and raises the card's level; the supporters screen shows the player's id
+        // and counts (user.GetSupportListCache)
         [Fact]
         public void PlayerCardListSellModeAndSupporters()
         {
             Play( NewAccountThroughTutorial );
             var cards = PlayLines( ToHome.Concat( new[] { "call MenuManager.onClickFooterButton Button_card", "run 200",
-                "call CardListTopBaseObj.OnSellButtonClicked", "run 60" } ).ToArray() );
+                "call CardListTopBaseObj.OnSellButtonClicked", "run 60", "call CardListTopBaseObj.OnTrainingButtonClickedFromCursor", "run 60",
+                "call ItemListItemObj.OnPlusButtonClicked", "call CardListTopBaseObj.OnTrainingExecButtonClicked", "run 30",
+                "call BasicMessageDialog.onButtonClicked 1", "run 300", "call UserCardDetailInfoPopup.OnClickClose", "run 100" } ).ToArray() );
             Assert.Contains( cards, l => l.EndsWith( "_cardViewHaveNumObj/_numText: 16/100" ) );
             Assert.Contains( cards, l => l.EndsWith( "_selectInfo/_coinPanel/_totalCoinText: 10000" ) );
+            var trained = cards.SkipWhile( l => !l.EndsWith( "OnClickClose" ) ).ToList();
+            Assert.Contains( trained, l => l.EndsWith( "_itemSelectItemPrefab(Clone)/_maxItemNumText: x4" ) );
+            Assert.Contains( trained, l => l.Contains( "_cardInfo/_levelNum: " ) && !l.EndsWith( ": 1" ) );
 
             var supporters = PlayLines( ToHome.Concat( new[] { "call MainHomeBaseObj.OnClickMenu", "run 30",
                 "call MainHomePopupObj.OnClickSupporter", "run 300" } ).ToArray() );
