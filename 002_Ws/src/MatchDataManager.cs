@@ -888,7 +888,7 @@ public static class MatchDataManager
 		switch (matchType)
 		{
 		case CSDEF.MATCH.TYPE.CHAMP_ROAD:
-			return new SceneInfo { Action = SceneManager.Action.Follow, Name = "CRAfterAddTotalEP" };
+			return new SceneInfo { Action = SceneManager.Action.Follow, Name = "CRAfterSeason" };
 		case CSDEF.MATCH.TYPE.SPECIAL_MATCH:
 			return new SceneInfo { Action = SceneManager.Action.Reset, Name = "SPMatch" };
 		case CSDEF.MATCH.TYPE.VS_MODE:

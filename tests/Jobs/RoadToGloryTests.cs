@@ -1,5 +1,7 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using UnityEngine;
 using Ws.Net;
 using Ws.WorkData;
 using Xunit;
@@ -39,6 +41,59 @@ namespace Tests.Jobs
         private void End( uint self, uint rival, uint ep, bool retired = false )
         {
             Send( new Ws.Net.Match.EndMatch { SelfScore = self, RivalScore = rival, SelfEp = ep, Retired = retired } );
+        }
+
+        /// <summary>One request of the player's own account (its token from the device data) to the player's server, as the client sends it.</summary>
+        private Dictionary<string, object> AsPlayer<T>( T request ) where T : RequestBase
+        {
+            if ( _ssid == "" )
+            {
+                var token = File.ReadAllLines( Path.Combine( Data, "PlayerPrefs.txt" ) ).First( l => l.Contains( "AuthToken\t" ) ).Split( '\t' )[ 1 ];
+                _ssid = "-";
+                _ssid = (string)AsPlayer( new Ws.Net.Account.SignIn { token = token } )[ "ssid" ];
+            }
+            using ( var web = new System.Net.WebClient { Encoding = System.Text.Encoding.UTF8 } )
+            {
+                var answer = (Dictionary<string, object>)MiniJSON.Json.Deserialize( web.UploadString( PlayerServerUrl, JsonUtility.ToJson( new RequestData<T>( request ) { ssid = _ssid } ) ) );
+                Work.Import( (Dictionary<string, object>)answer[ "gameState" ] );
+                return (Dictionary<string, object>)answer[ "result" ];
+            }
+        }
+
+        /// <summary>the player's whole match from MatchBefore's start: the engine's playback, the result tapped until it is there</summary>
+        private static readonly string[] MatchPlayed = new[] { "frames 18000" }.Concat( Enumerable.Repeat( new[]
+        {
+            "frames 1000", "call MatchSceneTotalObj.OnClickButtonOK", "frames 200", "call MatchSceneStatsObj.OnClickButtonOK", "frames 300",
+        }, 8 ).SelectMany( x => x ) ).Concat( new[]
+        {
+            "screen", "call MatchGetExpLevelUpPopObj.OnClickButtonOK", "frames 100", "call MatchGetExpController.OnClickOk", "frames 300", "screen",
+            "call EPRewardLotteryBaseObj.OnSkipClicked", "frames 100", "call EPRewardLotteryBaseObj.OnOkButton", "frames 300", "screen",
+        } ).ToArray();
+
+        // job 13: the season's last sec (five won with the game's requests to the player's server, GP bought back) played in
+        // the player from the stage's home; the season won goes to its result, the EP total and the RTG gacha, whose draws are done
+        [Fact]
+        public void LastSecPlayedInThePlayerEndsTheSeason()
+        {
+            Play( NewAccountThroughTutorial );
+            _ssid = "";
+            AsPlayer( new Ws.Net.Mode.Rtg.EnterStage { StageId = 1 } );
+            for ( int sec = 0; sec < 5; sec++ )
+            {
+                AsPlayer( new Ws.Net.Mode.Rtg.StartMatch { StageId = 1, DeckId = 1, UniformSide = CSDEF.UNIFORM.SIDE.HOME } );
+                AsPlayer( new Ws.Net.Match.EndMatch { SelfScore = 3, RivalScore = 0, SelfEp = 10 } );
+            }
+            AsPlayer( new Ws.Net.Mode.Store.RecoverGp() );
+            var lines = PlayLines( ToHome.Concat( new[] { "call MenuManager.onClickFooterButton Button_matchselect", "frames 200", "click MT_CHAMP_ROAD_0_0", "frames 200", "screen", "call CRHomeBaseObj.onClickKickOff", "frames 300", "screen",
+                "call MatchBeforeBaseObj.OnClickStart", "frames 100", "screen" }.Concat( MatchPlayed ).Concat( new[] {
+                "frames 300", "screen", "call CRSeasonResultBaseObj.onClickOk", "frames 300", "screen",
+                "call CRAfterAddTotalEPBaseObj.onClickGacha", "frames 600", "screen" } ).ToArray() ).ToArray() );
+            AssertInOrder( Scenes( lines ), "CRHome", "MatchBefore", "MatchScene", "MatchGetExp", "CRSeasonResult", "CRAfterAddTotalEP", "CRGachaResult" );
+            Assert.Contains( lines, l => l.StartsWith( "  CRAfterAddTotalEP/_root/CRAfterAddTotalEPBaseObj(Clone)/_objTextHaveEpNum: " ) );
+            _ssid = "";
+            AsPlayer( new Ws.Net.Mode.ResumeSuspend() );
+            Assert.Equal( CSDEF.SUSPEND.CAT.NONE, Work.Result.Mode.ResumeSuspend.SuspendCat );
+            Assert.Equal( 1u, Work.Mode.RoadToGlory.Stages[ 1u ].ChampionCnt );
         }
 
         // jobs 13, 11: the hub's Road to Glory lists the stages; the first one entered shows its season, and kick-off opens the
