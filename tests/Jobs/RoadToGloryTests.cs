@@ -93,20 +93,33 @@ namespace Tests.Jobs
             _ssid = "";
             AsPlayer( new Ws.Net.Mode.ResumeSuspend() );
             Assert.Equal( CSDEF.SUSPEND.CAT.NONE, Work.Result.Mode.ResumeSuspend.SuspendCat );
+            AsPlayer( new Ws.Net.Mode.Rtg.EnterStage { StageId = 2 } );
             Assert.Equal( 1u, Work.Mode.RoadToGlory.Stages[ 1u ].ChampionCnt );
+            Assert.Equal( 2u, Work.Mode.RoadToGlory.CurrentStage.StageId );
         }
 
-        // jobs 13, 11: the hub's Road to Glory lists the stages; the first one entered shows its season, and kick-off opens the
-        // pre-match screen with the player's team and the sec's NPC team
+        // jobs 13, 11, 3: the hub's Road to Glory lists the stages; the first one entered shows its season, kick-off opens the
+        // pre-match screen (the player's team, the sec's NPC team) and its start the match, which the app quits midway. At the
+        // next start the title finds the match suspended; its setting resumes it (resume_on), so "OK" in the title's dialog plays
+        // it again from its start to its end, the sec's rank (CRAfterSeason) and back to the stage's home
         [Fact]
-        public void StageEnteredLeadsToThePreMatchScreen()
+        public void MatchQuitMidwayIsResumedAtTheNextStart()
         {
             var lines = FromMatchHub( "click MT_CHAMP_ROAD_0_0", "frames 200", "screen", "click _objSelectButton", "frames 30",
                 "call BasicMessageDialog.onButtonClicked 1", "frames 300", "call CRSelectLeaguePopupObj.onClickLeaveReward", "frames 300", "screen",
-                "call CRHomeBaseObj.onClickKickOff", "frames 300", "screen" );
-            AssertInOrder( Scenes( lines ), "MTHome", "CRSelectLeague", "CRHome", "MatchBefore" );
+                "call CRHomeBaseObj.onClickKickOff", "frames 300", "screen", "call MatchBeforeBaseObj.OnClickStart", "frames 1500", "screen" );
+            AssertInOrder( Scenes( lines ), "MTHome", "CRSelectLeague", "CRHome", "MatchBefore", "MatchScene" );
             Assert.Contains( lines, l => l.EndsWith( "_txtMatchNum: 6" ) );
             Assert.Contains( lines, l => l.EndsWith( "teamInfoHome/TeamInfoObj(Clone)/teamNameObj: Kawasaki" ) );
+
+            lines = PlayLines( new[] { "frames 430", "call TitleBaseObj.OnStartButtonClicked", "frames 300", "screen", "call BasicMessageDialog.onButtonClicked 1",
+                "frames 300", "screen" }.Concat( MatchPlayed ).Concat( new[] { "call CRAfterSeasonPopupObj.onClickOkNext", "frames 300", "screen" } ).ToArray() );
+            AssertInOrder( Scenes( lines ), "Title", "MatchScene", "MatchGetExp", "CRAfterSeason", "CRHome" );
+            _ssid = "";
+            AsPlayer( new Ws.Net.Mode.ResumeSuspend() );
+            Assert.NotEqual( CSDEF.SUSPEND.CAT.MATCH, Work.Result.Mode.ResumeSuspend.SuspendCat );
+            AsPlayer( new Ws.Net.Mode.Rtg.EnterStage { StageId = 1 } );
+            Assert.Equal( 2u, Work.Mode.RoadToGlory.CurrentStage.SecNo );
         }
 
         // job 14: a locked skill group is opened with the unlock item; its difficulties are listed and one opens the pre-match screen
