@@ -9,7 +9,7 @@ using static CSDEF;
 /// 遠征戦なら TMMatchBeforeBaseObj、それ以外は MatchBeforeBaseObj を読み込み、startInfo の内容を渡して初期化する
 /// </summary>
 [RequireComponent(typeof(TransitionLeader))]
-public class MatchBeforeController : MonoBehaviour, ISceneInfo.BackKey, IBackKeyMessage
+public class MatchBeforeController : MonoBehaviour, ISceneInfo.BackKey, IBackKeyMessage, EPRewardExplain.IEventNotifyClose
 {
 	private const string ASSET_BASE = "MatchBeforeBaseObj";
 
@@ -146,6 +146,15 @@ public class MatchBeforeController : MonoBehaviour, ISceneInfo.BackKey, IBackKey
 		if( _MatchBefore != null )
 		{
 			( (IBackKeyMessage)_MatchBefore ).OnBackKeyRecieved();
+		}
+	}
+
+	// EPRewardExplain tells the scenes' controllers that it closed; the screen's object waits for that to take input again
+	public void OnCloseEPRewardExplain()
+	{
+		if( _MatchBefore != null )
+		{
+			_MatchBefore.OnCloseEPRewardExplain();
 		}
 	}
 }

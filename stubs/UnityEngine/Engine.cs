@@ -654,6 +654,11 @@ namespace UnityEngine
 				}
 				if (co.m_done)
 				{
+					// stopped in its own step (it made its object inactive): one that ended in that step has still finished, as in Unity
+					if (!moved && co.m_stack.Count == 1)
+					{
+						Finish(co);
+					}
 					return;
 				}
 				if (!moved)

@@ -122,6 +122,21 @@ namespace Tests.Jobs
             Assert.Equal( 2u, Work.Mode.RoadToGlory.CurrentStage.SecNo );
         }
 
+        // job 11: the pre-match screen's EP rewards open their explanation (the EP steps, the rewards) and come back; with the GP
+        // spent (the debug overlay's button), the start opens the GP recovery dialog, whose store button leads to the stone store
+        [Fact]
+        public void PreMatchExplainsEpRewardsAndOffersGpRecovery()
+        {
+            Play( NewAccountThroughTutorial );
+            var lines = PlayLines( ToHome.Concat( new[] { "call CommonController.OnLongTouched", "frames 1", "gui GP消費", "frames 30", "gui 画面を閉じる", "frames 1",
+                "call MenuManager.onClickFooterButton Button_matchselect", "frames 200", "call MTHomeBaseObj.OnClickSPPresent 4", "frames 200", "screen",
+                "call MatchBeforeBaseObj.OnClickPageReward", "frames 300", "screen", "call EPRewardExplainBaseObj.OnOkButton", "frames 300", "screen",
+                "call MatchBeforeBaseObj.OnClickStart", "frames 100", "call NBDialogHealSelectObj.OnClickButtonStore", "frames 100", "screen" } ).ToArray() );
+            AssertInOrder( Scenes( lines ), "MatchBefore", "EPRewardExplain", "MatchBefore", "PBStorePurchase" );
+            Assert.Contains( "  EPRewardExplain/_root/_boxList/_boxPrefab(Clone)/epText: 100", lines );
+            Assert.Contains( "  CvMenu/HeaderRoot(Clone)/_txtNowGc: 0", lines );
+        }
+
         // job 14: a locked skill group is opened with the unlock item; its difficulties are listed and one opens the pre-match screen
         [Fact]
         public void SkillGroupUnlockedLeadsToThePreMatchScreen()
