@@ -70,8 +70,9 @@ namespace Tests.Jobs
             "call EPRewardLotteryBaseObj.OnSkipClicked", "frames 100", "call EPRewardLotteryBaseObj.OnOkButton", "frames 300", "screen",
         } ).ToArray();
 
-        // job 13: the season's last sec (five won with the game's requests to the player's server, GP bought back) played in
-        // the player from the stage's home; the season won goes to its result, the EP total and the RTG gacha, whose draws are done
+        // job 13: the season's last sec (five lost with the game's requests to the player's server, GP bought back) played in
+        // the player from the stage's home; the season ends in its result, the EP total (the match's EP draw the RTG gacha, when
+        // they reach a draw) and, the rank short of the next stage's, the game over
         [Fact]
         public void LastSecPlayedInThePlayerEndsTheSeason()
         {
@@ -81,21 +82,21 @@ namespace Tests.Jobs
             for ( int sec = 0; sec < 5; sec++ )
             {
                 AsPlayer( new Ws.Net.Mode.Rtg.StartMatch { StageId = 1, DeckId = 1, UniformSide = CSDEF.UNIFORM.SIDE.HOME } );
-                AsPlayer( new Ws.Net.Match.EndMatch { SelfScore = 3, RivalScore = 0, SelfEp = 10 } );
+                AsPlayer( new Ws.Net.Match.EndMatch { SelfScore = 0, RivalScore = 3, SelfEp = 0 } );
             }
             AsPlayer( new Ws.Net.Mode.Store.RecoverGp() );
-            var lines = PlayLines( ToHome.Concat( new[] { "call MenuManager.onClickFooterButton Button_matchselect", "frames 200", "click MT_CHAMP_ROAD_0_0", "frames 200", "screen", "call CRHomeBaseObj.onClickKickOff", "frames 300", "screen",
-                "call MatchBeforeBaseObj.OnClickStart", "frames 100", "screen" }.Concat( MatchPlayed ).Concat( new[] {
+            var lines = PlayLines( ToHome.Concat( new[] { "call MenuManager.onClickFooterButton Button_matchselect", "frames 200", "click MT_CHAMP_ROAD_0_0", "frames 200",
+                "screen", "call CRHomeBaseObj.onClickKickOff", "frames 300", "screen", "call MatchBeforeBaseObj.OnClickStart", "frames 100", "screen" } ).Concat( MatchPlayed ).Concat( new[]
+            {
                 "frames 300", "screen", "call CRSeasonResultBaseObj.onClickOk", "frames 300", "screen",
-                "call CRAfterAddTotalEPBaseObj.onClickGacha", "frames 600", "screen" } ).ToArray() ).ToArray() );
-            AssertInOrder( Scenes( lines ), "CRHome", "MatchBefore", "MatchScene", "MatchGetExp", "CRSeasonResult", "CRAfterAddTotalEP", "CRGachaResult" );
-            Assert.Contains( lines, l => l.StartsWith( "  CRAfterAddTotalEP/_root/CRAfterAddTotalEPBaseObj(Clone)/_objTextHaveEpNum: " ) );
+                "call CRAfterAddTotalEPBaseObj.onClickGacha", "frames 600", "screen", "call CRGachaResultBaseObj.onClickOk", "frames 300", "screen",
+            } ).ToArray() );
+            AssertInOrder( Scenes( lines ), "CRHome", "MatchBefore", "MatchScene", "MatchGetExp", "CRSeasonResult", "CRAfterAddTotalEP", "CRGameOver" );
             _ssid = "";
             AsPlayer( new Ws.Net.Mode.ResumeSuspend() );
             Assert.Equal( CSDEF.SUSPEND.CAT.NONE, Work.Result.Mode.ResumeSuspend.SuspendCat );
-            AsPlayer( new Ws.Net.Mode.Rtg.EnterStage { StageId = 2 } );
-            Assert.Equal( 1u, Work.Mode.RoadToGlory.Stages[ 1u ].ChampionCnt );
-            Assert.Equal( 2u, Work.Mode.RoadToGlory.CurrentStage.StageId );
+            AsPlayer( new Ws.Net.Mode.Rtg.EnterStage { StageId = 1 } );
+            Assert.False( Work.Mode.RoadToGlory.Stages.ContainsKey( 2u ) );
         }
 
         // jobs 13, 11, 3: the hub's Road to Glory lists the stages; the first one entered shows its season, kick-off opens the
