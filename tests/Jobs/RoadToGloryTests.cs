@@ -8,9 +8,10 @@ using Xunit;
 
 namespace Tests.Jobs
 {
-    // Issues 13 and 14 (jobs 11, 13, 14 and the resume of job 3): Road to Glory and the special match run in the player from the
-    // match hub to the pre-match screen; the season, the RTG gacha and the suspended match are tried with the game's requests
-    // (Ws.Net.*) against the server stand-in, its answers merged into the game's work data (Work.Import).
+    // Issues 13 and 14 (jobs 11, 13, 14 and the resume of job 3): Road to Glory, the pre-match screen and the special match run in
+    // the player from the match hub (a league match played, quit and resumed, a season ended); the season, the RTG gacha and the
+    // suspended match are tried with the game's requests (Ws.Net.*) against the server stand-in, its answers merged into the
+    // game's work data (Work.Import).
     public class RoadToGloryTests : PlayerRun
     {
         public RoadToGloryTests()
