@@ -1,14 +1,17 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using UnityEngine;
 using Ws.Net;
 using Ws.WorkData;
 using Xunit;
 
 namespace Tests.Jobs
 {
-    // Issues 13 and 14 (jobs 11, 13, 14 and the resume of job 3): Road to Glory and the special match run in the player from the
-    // match hub to the pre-match screen; the season, the RTG gacha and the suspended match are tried with the game's requests
-    // (Ws.Net.*) against the server stand-in, its answers merged into the game's work data (Work.Import).
+    // Issues 13 and 14 (jobs 11, 13, 14 and the resume of job 3): Road to Glory, the pre-match screen and the special match run in
+    // the player from the match hub (a league match played, quit and resumed, a season ended); the season, the RTG gacha and the
+    // suspended match are tried with the game's requests (Ws.Net.*) against the server stand-in, its answers merged into the
+    // game's work data (Work.Import).
     public class RoadToGloryTests : PlayerRun
     {
         public RoadToGloryTests()
@@ -41,17 +44,99 @@ namespace Tests.Jobs
             Send( new Ws.Net.Match.EndMatch { SelfScore = self, RivalScore = rival, SelfEp = ep, Retired = retired } );
         }
 
-        // jobs 13, 11: the hub's Road to Glory lists the stages; the first one entered shows its season, and kick-off opens the
-        // pre-match screen with the player's team and the sec's NPC team
+        /// <summary>One request of the player's own account (its token from the device data) to the player's server, as the client sends it.</summary>
+        private Dictionary<string, object> AsPlayer<T>( T request ) where T : RequestBase
+        {
+            if ( _ssid == "" )
+            {
+                var token = File.ReadAllLines( Path.Combine( Data, "PlayerPrefs.txt" ) ).First( l => l.Contains( "AuthToken\t" ) ).Split( '\t' )[ 1 ];
+                _ssid = "-";
+                _ssid = (string)AsPlayer( new Ws.Net.Account.SignIn { token = token } )[ "ssid" ];
+            }
+            using ( var web = new System.Net.WebClient { Encoding = System.Text.Encoding.UTF8 } )
+            {
+                var answer = (Dictionary<string, object>)MiniJSON.Json.Deserialize( web.UploadString( PlayerServerUrl, JsonUtility.ToJson( new RequestData<T>( request ) { ssid = _ssid } ) ) );
+                Work.Import( (Dictionary<string, object>)answer[ "gameState" ] );
+                return (Dictionary<string, object>)answer[ "result" ];
+            }
+        }
+
+        /// <summary>the player's whole match from MatchBefore's start: the engine's playback, the result tapped until it is there</summary>
+        private static readonly string[] MatchPlayed = new[] { "frames 18000" }.Concat( Enumerable.Repeat( new[]
+        {
+            "frames 1000", "call MatchSceneTotalObj.OnClickButtonOK", "frames 200", "call MatchSceneStatsObj.OnClickButtonOK", "frames 300",
+        }, 8 ).SelectMany( x => x ) ).Concat( new[]
+        {
+            "screen", "call MatchGetExpLevelUpPopObj.OnClickButtonOK", "frames 100", "call MatchGetExpController.OnClickOk", "frames 300", "screen",
+            "call EPRewardLotteryBaseObj.OnSkipClicked", "frames 100", "call EPRewardLotteryBaseObj.OnOkButton", "frames 300", "screen",
+        } ).ToArray();
+
+        // job 13: the season's last sec (five lost with the game's requests to the player's server, GP bought back) played in
+        // the player from the stage's home; the season ends in its result, the EP total (the match's EP draw the RTG gacha, when
+        // they reach a draw) and, the rank short of the next stage's, the game over
         [Fact]
-        public void StageEnteredLeadsToThePreMatchScreen()
+        public void LastSecPlayedInThePlayerEndsTheSeason()
+        {
+            Play( NewAccountThroughTutorial );
+            _ssid = "";
+            AsPlayer( new Ws.Net.Mode.Rtg.EnterStage { StageId = 1 } );
+            for ( int sec = 0; sec < 5; sec++ )
+            {
+                AsPlayer( new Ws.Net.Mode.Rtg.StartMatch { StageId = 1, DeckId = 1, UniformSide = CSDEF.UNIFORM.SIDE.HOME } );
+                AsPlayer( new Ws.Net.Match.EndMatch { SelfScore = 0, RivalScore = 3, SelfEp = 0 } );
+            }
+            AsPlayer( new Ws.Net.Mode.Store.RecoverGp() );
+            var lines = PlayLines( ToHome.Concat( new[] { "call MenuManager.onClickFooterButton Button_matchselect", "frames 200", "click MT_CHAMP_ROAD_0_0", "frames 200",
+                "screen", "call CRHomeBaseObj.onClickKickOff", "frames 300", "screen", "call MatchBeforeBaseObj.OnClickStart", "frames 100", "screen" } ).Concat( MatchPlayed ).Concat( new[]
+            {
+                "frames 300", "screen", "call CRSeasonResultBaseObj.onClickOk", "frames 300", "screen",
+                "call CRAfterAddTotalEPBaseObj.onClickGacha", "frames 600", "screen", "call CRGachaResultBaseObj.onClickOk", "frames 300", "screen",
+            } ).ToArray() );
+            AssertInOrder( Scenes( lines ), "CRHome", "MatchBefore", "MatchScene", "MatchGetExp", "CRSeasonResult", "CRAfterAddTotalEP", "CRGameOver" );
+            _ssid = "";
+            AsPlayer( new Ws.Net.Mode.ResumeSuspend() );
+            Assert.Equal( CSDEF.SUSPEND.CAT.NONE, Work.Result.Mode.ResumeSuspend.SuspendCat );
+            AsPlayer( new Ws.Net.Mode.Rtg.EnterStage { StageId = 1 } );
+            Assert.False( Work.Mode.RoadToGlory.Stages.ContainsKey( 2u ) );
+        }
+
+        // jobs 13, 11, 3: the hub's Road to Glory lists the stages; the first one entered shows its season, kick-off opens the
+        // pre-match screen (the player's team, the sec's NPC team) and its start the match, which the app quits midway. At the
+        // next start the title finds the match suspended; its setting resumes it (resume_on), so "OK" in the title's dialog plays
+        // it again from its start to its end, the sec's rank (CRAfterSeason) and back to the stage's home
+        [Fact]
+        public void MatchQuitMidwayIsResumedAtTheNextStart()
         {
             var lines = FromMatchHub( "click MT_CHAMP_ROAD_0_0", "frames 200", "screen", "click _objSelectButton", "frames 30",
                 "call BasicMessageDialog.onButtonClicked 1", "frames 300", "call CRSelectLeaguePopupObj.onClickLeaveReward", "frames 300", "screen",
-                "call CRHomeBaseObj.onClickKickOff", "frames 300", "screen" );
-            AssertInOrder( Scenes( lines ), "MTHome", "CRSelectLeague", "CRHome", "MatchBefore" );
+                "call CRHomeBaseObj.onClickKickOff", "frames 300", "screen", "call MatchBeforeBaseObj.OnClickStart", "frames 1500", "screen" );
+            AssertInOrder( Scenes( lines ), "MTHome", "CRSelectLeague", "CRHome", "MatchBefore", "MatchScene" );
             Assert.Contains( lines, l => l.EndsWith( "_txtMatchNum: 6" ) );
             Assert.Contains( lines, l => l.EndsWith( "teamInfoHome/TeamInfoObj(Clone)/teamNameObj: Kawasaki" ) );
+
+            lines = PlayLines( new[] { "frames 430", "call TitleBaseObj.OnStartButtonClicked", "frames 300", "screen", "call BasicMessageDialog.onButtonClicked 1",
+                "frames 300", "screen" }.Concat( MatchPlayed ).Concat( new[] { "call CRAfterSeasonPopupObj.onClickOkNext", "frames 300", "screen" } ).ToArray() );
+            AssertInOrder( Scenes( lines ), "Title", "MatchScene", "MatchGetExp", "CRAfterSeason", "CRHome" );
+            _ssid = "";
+            AsPlayer( new Ws.Net.Mode.ResumeSuspend() );
+            Assert.NotEqual( CSDEF.SUSPEND.CAT.MATCH, Work.Result.Mode.ResumeSuspend.SuspendCat );
+            AsPlayer( new Ws.Net.Mode.Rtg.EnterStage { StageId = 1 } );
+            Assert.Equal( 2u, Work.Mode.RoadToGlory.CurrentStage.SecNo );
+        }
+
+        // job 11: the pre-match screen's EP rewards open their explanation (the EP steps, the rewards) and come back; with the GP
+        // spent (the debug overlay's button), the start opens the GP recovery dialog, whose store button leads to the stone store
+        [Fact]
+        public void PreMatchExplainsEpRewardsAndOffersGpRecovery()
+        {
+            Play( NewAccountThroughTutorial );
+            var lines = PlayLines( ToHome.Concat( new[] { "call CommonController.OnLongTouched", "frames 1", "gui GP消費", "frames 30", "gui 画面を閉じる", "frames 1",
+                "call MenuManager.onClickFooterButton Button_matchselect", "frames 200", "call MTHomeBaseObj.OnClickSPPresent 4", "frames 200", "screen",
+                "call MatchBeforeBaseObj.OnClickPageReward", "frames 300", "screen", "call EPRewardExplainBaseObj.OnOkButton", "frames 300", "screen",
+                "call MatchBeforeBaseObj.OnClickStart", "frames 100", "call NBDialogHealSelectObj.OnClickButtonStore", "frames 100", "screen" } ).ToArray() );
+            AssertInOrder( Scenes( lines ), "MatchBefore", "EPRewardExplain", "MatchBefore", "PBStorePurchase" );
+            Assert.Contains( "  EPRewardExplain/_root/_boxList/_boxPrefab(Clone)/epText: 100", lines );
+            Assert.Contains( "  CvMenu/HeaderRoot(Clone)/_txtNowGc: 0", lines );
         }
 
         // job 14: a locked skill group is opened with the unlock item; its difficulties are listed and one opens the pre-match screen
