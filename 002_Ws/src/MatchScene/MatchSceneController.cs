@@ -11,7 +11,7 @@ namespace MatchScene
 	/// シーン "MatchScene": 対戦情報から試合の設定を作り、場面 (同期、開始、前半、ハーフ、後半、結果、合計、統計) を順に見せ、
 	/// 終了コマンドを送ってモードの次のシーンへ進む
 	/// </summary>
-	[RequireComponent(typeof(TransitionLeader))]
+	[RequireComponent(typeof(TransitionLeader), typeof(Canvas))]
 	public class MatchSceneController : MonoBehaviour, ISceneInfo.BackKey
 	{
 		private static readonly SCENE[] DefaultSequence =
@@ -69,6 +69,12 @@ namespace MatchScene
 			SetUpMatchConfig(MatchConfigManager.Instance.GetMatchConfig());
 
 			_leader.IsLoading = false;
+
+			// チュートリアルの試合: 説明 (EP、スキル) の画面を試合の間ずっと重ねる
+			if (MatchDataManager.matchType == CSDEF.MATCH.TYPE.TUTORIAL)
+			{
+				yield return PlayTutorial();
+			}
 
 			foreach (SCENE scene in GetSequence())
 			{
@@ -142,19 +148,7 @@ namespace MatchScene
 				yield break;
 			}
 			MatchSceneObj sceneObj = null;
-			string bundle = Define.DicBundle[BUNDLE.MATCH_SCENE_BASE];
-			AssetBundleLoadAssetOperation asyncObj = AsBundleManager.LoadAssetAsync(bundle, assetName, typeof(GameObject));
-			if (asyncObj != null)
-			{
-				yield return asyncObj;
-				GameObject prefab = asyncObj.GetAsset<GameObject>();
-				if (prefab != null)
-				{
-					GameObject go = Instantiate(prefab, _root != null ? _root.transform : transform, false);
-					sceneObj = go.GetComponent<MatchSceneObj>();
-				}
-				AsBundleManager.UnloadAssetBundle(bundle);
-			}
+			yield return LoadSceneObj(assetName, (obj) => { sceneObj = obj; });
 			if (sceneObj == null)
 			{
 				yield break;
@@ -179,6 +173,40 @@ namespace MatchScene
 
 			yield return sceneObj.Finish();
 			Destroy(sceneObj.gameObject);
+		}
+
+		/// <summary>
+		/// 場面の画面 (MatchSceneObj) のプレハブを読んで置く
+		/// </summary>
+		private IEnumerator LoadSceneObj(string assetName, System.Action<MatchSceneObj> onLoaded)
+		{
+			string bundle = Define.DicBundle[BUNDLE.MATCH_SCENE_BASE];
+			AssetBundleLoadAssetOperation asyncObj = AsBundleManager.LoadAssetAsync(bundle, assetName, typeof(GameObject));
+			if (asyncObj != null)
+			{
+				yield return asyncObj;
+				GameObject prefab = asyncObj.GetAsset<GameObject>();
+				if (prefab != null)
+				{
+					GameObject go = Instantiate(prefab, _root != null ? _root.transform : transform, false);
+					onLoaded(go.GetComponent<MatchSceneObj>());
+				}
+				AsBundleManager.UnloadAssetBundle(bundle);
+			}
+		}
+
+		/// <summary>
+		/// チュートリアルの説明の画面を置いて始める (EP の段階から。試合の終わりまで残る)
+		/// </summary>
+		private IEnumerator PlayTutorial()
+		{
+			MatchSceneObj tutorialObj = null;
+			yield return LoadSceneObj("MatchSceneTutorialObj", (obj) => { tutorialObj = obj; });
+			if (tutorialObj != null)
+			{
+				yield return tutorialObj.Init(GetConfig(SCENE.NONE));
+				tutorialObj.Play();
+			}
 		}
 
 		/// <summary>

@@ -179,7 +179,7 @@ namespace match
 			}
 			AIParser = new AIParser(queue);
 			// 試合のカメラ (カメラの設定の表は空) と、リプレイの記録 (キューが保つ時間の分のフレーム)
-			GameObject cameraObj = createObject("camera");
+			GameObject cameraObj = createObject("3D Camera");
 			man.CreateCamera(ScriptableObject.CreateInstance<camera.MatchCameraManConfig>(), cameraObj.AddComponent<Camera>());
 			man.SetReplayDataSize(ReplayFrameCapacity, ReplayEventCapacity);
 			MatchCommon.Common.PlaybackManager = man;
