@@ -97,7 +97,7 @@ namespace Tests.Jobs
         }
 
         // job 4: the tutorial's intro windows one after another (NEXT shows 2 s after each), the tutorial match between the two NPC teams
-        // of the tutorial's match setting played to its totals, "TutorialMain" again for the team (its setup screen is prefab content, so
+        // of the tutorial's match setting (its EP overlay tapped through) played to its totals, "TutorialMain" again for the team (its setup screen is prefab content, so
         // the screen's own calls make it), then "BulkDownload" with the intro movie only (the download was put off), skip, home
         [Fact]
         public void TutorialThroughItsMatchToHome()
@@ -108,7 +108,8 @@ namespace Tests.Jobs
                 "call TitleTermsOfUsePopup.OnClickBtnNext", "run 200", "call TitleBulkDownloadPopup.OnClickBtnNoLoad", "run 300",
             }.Concat( Enumerable.Repeat( new[] { "call TutorialMainBaseObj.OnClickNext", "run 70" }, 7 ).SelectMany( x => x ) ).Concat( new[]
             {
-                "call TutorialMainBaseObj.OnClickNext", "frames 100", "screen", "frames 18200",
+                "call TutorialMainBaseObj.OnClickNext", "frames 100", "screen", "frames 2000", "screen", "click _TextPlayer", "frames 30", "screen",
+                "click _TextGauge", "frames 30", "screen", "click _TextGauge", "frames 16230",
             } ).Concat( Enumerable.Repeat( new[]
             {
                 "frames 1000", "screen", "call MatchSceneTotalObj.OnClickButtonOK", "frames 200", "call MatchSceneStatsObj.OnClickButtonOK", "frames 300",
@@ -120,6 +121,10 @@ namespace Tests.Jobs
             AssertInOrder( lines.Where( l => l.Contains( "_txtTutorial" ) ).Select( l => l.Substring( l.IndexOf( ": " ) + 2 ) ).Distinct().ToList(),
                 "ようこそ！まずはチームの監督として試合を見てみましょう。", "試合はカードで組んだチームで行います。", "それでは試合を始めましょう。", "試合開始！",
                 "次はあなたのチームを作りましょう。" );
+            // in the match the tutorial overlay pauses at the first EP an ally earns: the player, the gauge, then what EP is for, a tap each
+            AssertInOrder( lines.Where( l => l.Contains( "MatchSceneTutorialObj(Clone)/_Ep/" ) ).Select( l => l.Substring( l.IndexOf( ": " ) + 2 ) ).Distinct().ToList(),
+                "この選手がEPを獲得しました。", "獲得したEPはこのゲージにたまります。", "EPをためて試合を盛り上げましょう。" );
+            Assert.DoesNotContain( lines.SkipWhile( l => !l.Contains( "MatchSceneTotalObj(Clone)" ) ), l => l.Contains( "MatchSceneTutorialObj" ) );
             // MasterMatchSetting 7: home NPC 2, away NPC 1
             Assert.Contains( lines, l => l.EndsWith( "MatchSceneTotalObj(Clone)/_ObjMatchInfo/MatchInfoObj(Clone)/teamInfoHome/TeamInfoObj(Clone)/teamNameObj: ユナイテッド・ヒルズ" ) );
             Assert.Contains( lines, l => l.EndsWith( "teamInfoAway/TeamInfoObj(Clone)/teamNameObj: FCリバーサイド" ) );
