@@ -9,6 +9,7 @@ namespace Ws.WorkData
     /// A view onto one branch of a shared dictionary tree. It holds no data of its own, only the
     /// root, its parent and a key, and resolves its branch on each access.
     /// </summary>
+    [System.Serializable]
     public class WorkNode
     {
         protected static readonly System.Collections.Generic.Dictionary<string, object> emptyDic = new System.Collections.Generic.Dictionary<string, object>();

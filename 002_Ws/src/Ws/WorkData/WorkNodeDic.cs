@@ -8,6 +8,7 @@ namespace Ws.WorkData
     /// Id-keyed collection of child nodes. Keys are numbers stored as decimal strings, and children
     /// are cached per id.
     /// </summary>
+    [System.Serializable]
     public class WorkNodeDic<T> : WorkNode, IEnumerable<T> where T : WorkNode, new()
     {
         private Dictionary<ulong, T> childNodes = new Dictionary<ulong, T>();
