@@ -22,6 +22,8 @@ namespace WsServer
 		private const int LeagueTeams = 8;
 		private const uint LeagueUnlockLevel = 10;
 		private const int LeagueMatchHour = 20;
+		/// <summary>the MasterReward group of the league's final ranks</summary>
+		private const uint LeagueRewardGroupId = 401;
 
 		/// <summary>one team's record in the player's league</summary>
 		private sealed class LeagueRecord
@@ -108,6 +110,7 @@ namespace WsServer
 			league["IsEntry"] = entry;
 			league["NextSecNo"] = played + 1;
 			league["Rank"] = entry ? standings.IndexOf(own) + 1 : 0;
+			league["PrevRank"] = entry ? LeagueStandings(p, leagueNo - 1, LeagueTeams - 1).FindIndex(r => r.Index == 0) + 1 : 0;
 			league["WinCnt"] = own.Win;
 			league["LoseCnt"] = own.Lose;
 			league["DrawCnt"] = own.Draw;
@@ -133,6 +136,7 @@ namespace WsServer
 				league["LeagueCat"] = 1;
 				league["MaxSecNo"] = LeagueTeams - 1;
 				league["Div"] = league["NextDiv"] = 10;
+				league["UserRankRewardGroupId"] = LeagueRewardGroupId;
 			}
 		}
 

@@ -1,0 +1,33 @@
+using System.Linq;
+using Xunit;
+
+namespace Tests.Jobs
+{
+    // Job 19: nothing in the game opens the league screens but themselves, so they are reached as its testers reach them: the
+    // debug overlay turns the SceneSelecter start on before "Initial" picks the next scene, and SceneSelecter (signed in by its
+    // GetMyInfo button) opens them by name.
+    public class LeagueTests : PlayerRun
+    {
+        // job 19: special entry -> "LeagueMain": the standings the server gives (the player's team among eight) and the
+        // rewards of the league's group -> the scorer ranking -> back to the league
+        [Fact]
+        public void LeagueScreensShowTheServersStandings()
+        {
+            Play( NewAccountThroughTutorial );
+            var lines = PlayLines( "frames 1", "call CommonController.OnLongTouched", "frames 1", "gui シーンセレクタを起動する", "frames 1",
+                "gui 画面を閉じる", "frames 400", "call SceneSelecterController.OnGetMyInfoClicked", "frames 60",
+                "select SceneSelecter/dropdown LeagueSpecialEntry", "call SceneSelecterController.OnSceneSelect 0", "frames 200", "screen",
+                "call LeagueSpecialEntryBaseObj.OnClickEntry", "frames 200", "screen",
+                "call LeagueMainBaseObj.OnClickScorerRanking", "frames 200", "screen",
+                "call LeaguePlayerRankingBaseObj.OnClickBack", "frames 200", "screen" );
+            var scenes = lines.Where( l => l.StartsWith( "scene: " ) ).Select( l => l.Substring( 7 ) ).ToList();
+            Assert.Equal( new[] { "LeagueSpecialEntry", "LeagueMain", "LeaguePlayerRanking", "LeagueMain" }, scenes );
+            var main = lines.Skip( lines.IndexOf( "scene: LeagueMain" ) ).TakeWhile( l => l != "scene: LeaguePlayerRanking" ).ToList();
+            Assert.Equal( 8, main.Count( l => l.Contains( "_objLoopItemRanking(Clone)/_txtTeamName: " ) ) );
+            Assert.Contains( "  LeagueMain/_root/LeagueMainBaseObj(Clone)/_objLoopTopRanking/_objLoopItemRanking(Clone)/_txtTeamName: Kawasaki", main );
+            Assert.Contains( main, l => l.EndsWith( "_objLoopItem(Clone)/_txtRank: 2位-4位" ) );
+            Assert.Contains( "  LeaguePlayerRanking/_root/LeaguePlayerRankingBaseObj(Clone)/_txtTitle: 得点ランキング", lines );
+            Assert.DoesNotContain( lines, l => l.StartsWith( "error:" ) );
+        }
+    }
+}
