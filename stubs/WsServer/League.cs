@@ -4,7 +4,7 @@
 // and the section, so every answer of the week tells the same results. The previous league is last week's, all played. The
 // card rankings give the goals of the player's team to the cards of his current deck (forwards first), as the section's
 // score tells; replays are the sections' matches (StartMatch of the two teams, seeded by the section). The SP league is the
-// same week's league, entered once by mode.spleague.EnterSpLeague.
+// same week's league, entered once by mode.spleague.EnterSpLeague. The league's ranks are rewarded from MasterReward group 401.
 using System;
 using System.Collections.Generic;
 using System.Linq;
