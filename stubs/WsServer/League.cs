@@ -4,7 +4,7 @@
 // and the section, so every answer of the week tells the same results. The previous league is last week's, all played. The
 // card rankings give the goals of the player's team to the cards of his current deck (forwards first), as the section's
 // score tells; replays are the sections' matches (StartMatch of the two teams, seeded by the section). The SP league is the
-// same week's league, entered once by mode.spleague.EnterSpLeague.
+// same week's league, entered once by mode.spleague.EnterSpLeague. The league's ranks are rewarded from MasterReward group 401.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -22,6 +22,8 @@ namespace WsServer
 		private const int LeagueTeams = 8;
 		private const uint LeagueUnlockLevel = 10;
 		private const int LeagueMatchHour = 20;
+		/// <summary>the MasterReward group of the league's final ranks</summary>
+		private const uint LeagueRewardGroupId = 401;
 
 		/// <summary>one team's record in the player's league</summary>
 		private sealed class LeagueRecord
@@ -108,6 +110,7 @@ namespace WsServer
 			league["IsEntry"] = entry;
 			league["NextSecNo"] = played + 1;
 			league["Rank"] = entry ? standings.IndexOf(own) + 1 : 0;
+			league["PrevRank"] = entry ? LeagueStandings(p, leagueNo - 1, LeagueTeams - 1).FindIndex(r => r.Index == 0) + 1 : 0;
 			league["WinCnt"] = own.Win;
 			league["LoseCnt"] = own.Lose;
 			league["DrawCnt"] = own.Draw;
@@ -133,6 +136,7 @@ namespace WsServer
 				league["LeagueCat"] = 1;
 				league["MaxSecNo"] = LeagueTeams - 1;
 				league["Div"] = league["NextDiv"] = 10;
+				league["UserRankRewardGroupId"] = LeagueRewardGroupId;
 			}
 		}
 
