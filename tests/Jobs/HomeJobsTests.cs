@@ -18,9 +18,7 @@ namespace Tests.Jobs
 
         public HomeJobsTests()
         {
-            Work.Init();
-            _token = (string)Send( new Ws.Net.Account.Regist { device_id = "test-device" } )[ "token" ];
-            _ssid = (string)Send( new Ws.Net.Account.SignIn { token = _token } )[ "ssid" ];
+            _token = (string)NewAccount( "test-device" )[ "token" ];
         }
 
         private static List<string> Scenes( List<string> lines )

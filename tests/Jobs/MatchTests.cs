@@ -16,9 +16,7 @@ namespace Tests.Jobs
 
         public MatchTests()
         {
-            Work.Init();
-            var token = (string)Send( new Ws.Net.Account.Regist { device_id = "match-device" } )[ "token" ];
-            _ssid = (string)Send( new Ws.Net.Account.SignIn { token = token } )[ "ssid" ];
+            NewAccount( "match-device" );
             Send( new Ws.Net.User.CreateUser { TeamName = "Match FC", EmblemId = 1 } );
         }
 

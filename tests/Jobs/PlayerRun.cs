@@ -85,6 +85,16 @@ namespace Tests.Jobs
             return (Dictionary<string, object>)answer[ "result" ];
         }
 
+        /// <summary>A new account on the in-process server, signed in, the work data cleared first: the Regist answer (token, player_id).</summary>
+        protected Dictionary<string, object> NewAccount( string device )
+        {
+            Work.Init();
+            _ssid = "";
+            var regist = Send( new Ws.Net.Account.Regist { device_id = device } );
+            _ssid = (string)Send( new Ws.Net.Account.SignIn { token = (string)regist[ "token" ] } )[ "ssid" ];
+            return regist;
+        }
+
         protected static string Refused( Action send )
         {
             return Assert.Throws<InvalidOperationException>( send ).Message;

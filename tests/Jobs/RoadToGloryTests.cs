@@ -16,9 +16,7 @@ namespace Tests.Jobs
     {
         public RoadToGloryTests()
         {
-            Work.Init();
-            var token = (string)Send( new Ws.Net.Account.Regist { device_id = "rtg-device" } )[ "token" ];
-            _ssid = (string)Send( new Ws.Net.Account.SignIn { token = token } )[ "ssid" ];
+            NewAccount( "rtg-device" );
             Send( new Ws.Net.User.CreateUser { TeamName = "Glory FC", EmblemId = 1 } );
         }
 

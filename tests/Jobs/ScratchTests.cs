@@ -29,9 +29,7 @@ namespace Tests.Jobs
         [Fact]
         public void ScratchCardMailGivesItsRewardsOnce()
         {
-            Work.Init();
-            var token = (string)Send( new Ws.Net.Account.Regist { device_id = "scratch" } )[ "token" ];
-            _ssid = (string)Send( new Ws.Net.Account.SignIn { token = token } )[ "ssid" ];
+            NewAccount( "scratch" );
             Send( new Ws.Net.User.DoDailyLogin() );
             Send( new Ws.Net.User.OpenMail { UserMailId = Work.User.Mails.Single().UserMailId } );
             Send( new Ws.Net.Mode.Mission.ReceiveReward { MissionId = 2, NormaNo = 1 } );

@@ -18,10 +18,8 @@ namespace Tests.Jobs
         /// <summary>A new player signed in: its token and player id</summary>
         private string NewPlayer( out string playerId )
         {
-            Work.Init();
-            var regist = Send( new Ws.Net.Account.Regist { device_id = "test-device" } );
+            var regist = NewAccount( "test-device" );
             playerId = (string)regist[ "player_id" ];
-            _ssid = (string)Send( new Ws.Net.Account.SignIn { token = (string)regist[ "token" ] } )[ "ssid" ];
             return (string)regist[ "token" ];
         }
 
