@@ -95,7 +95,7 @@ namespace WsServer
 			// the card the player played (no EPP rule is shipped: its EPP stays as it was)
 			ans.State("Result", "Mode", "Em", "EndMatch")["EppReward"] = new Dictionary<string, object> { { "UserCardId", p.EmUserCardId } };
 			ans.State("Result", "Mode", "Em", "EndMatch")["SupportSuggests"] = p.EmMates.Where(o => !p.Supporting.Contains(o.UserId))
-				.ToDictionary(o => o.UserId.ToString(), o => (object)new Dictionary<string, object> { { "UserId", o.UserId }, { "Level", o.Level }, { "Team", new Dictionary<string, object>(o.Team) } });
+				.ToDictionary(o => o.UserId.ToString(), o => (object)OtherUserState(p, o));
 			EmState(p, ans);
 		}
 

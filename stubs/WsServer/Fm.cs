@@ -101,7 +101,7 @@ namespace WsServer
 			FmModeState(ans, room);
 		}
 
-		/// <summary>the open rooms waiting for a guest whose host supports the player or whom the player supports, as the host opened it</summary>
+		/// <summary>the open rooms waiting for a guest, whose host opened them to the player (to his supporters, or to mutual ones)</summary>
 		[Command("mode.fm.GetUnlockedRooms")]
 		private void FmGetUnlockedRooms(Request req, Answer ans)
 		{
@@ -109,15 +109,11 @@ namespace WsServer
 			Dictionary<string, object> users = new Dictionary<string, object>();
 			foreach (FmRoom room in _fmRooms.Values.Where(r => r.State == FmWaitingForGuestEntry && r.Host != p))
 			{
-				bool hostSupports = room.Host.Supporting.Contains(p.UserId);
-				bool supportsHost = p.Supporting.Contains(room.Host.UserId);
-				if ((room.SupporterState & 1) != 0 && hostSupports || (room.SupporterState & 2) != 0 && supportsHost)
+				// the host opened it to SUPPORTER (2: who supports him) or BOTH (3: mutual), as he sees the player
+				long asHostSees = (room.Host.Supporting.Contains(p.UserId) ? 1 : 0) | (p.Supporting.Contains(room.Host.UserId) ? 2 : 0);
+				if (room.SupporterState != 0 && (asHostSees & room.SupporterState) == room.SupporterState)
 				{
-					users[room.Host.UserId.ToString()] = new Dictionary<string, object>
-					{
-						{ "UserId", room.Host.UserId }, { "Level", room.Host.Level }, { "Team", new Dictionary<string, object>(room.Host.Team) },
-						{ "SupporterState", (hostSupports ? 1 : 0) | (supportsHost ? 2 : 0) },
-					};
+					users[room.Host.UserId.ToString()] = OtherUserState(p, room.Host);
 				}
 			}
 			ans.State("Result", "Mode", "Fm", "GetUnlockedRooms")["OtherUsers"] = users;
@@ -222,11 +218,7 @@ namespace WsServer
 			Dictionary<string, object> suggests = new Dictionary<string, object>();
 			if (rival != null)
 			{
-				suggests[rival.UserId.ToString()] = new Dictionary<string, object>
-				{
-					{ "UserId", rival.UserId }, { "Level", rival.Level }, { "Team", new Dictionary<string, object>(rival.Team) },
-					{ "SupporterState", (p.Supporting.Contains(rival.UserId) ? 1 : 0) | (rival.Supporting.Contains(p.UserId) ? 2 : 0) },
-				};
+				suggests[rival.UserId.ToString()] = OtherUserState(p, rival);
 			}
 			ans.State("Result", "Mode", "Fm", "EndMatch")["SupportSuggests"] = suggests;
 		}

@@ -20,7 +20,7 @@ namespace WsServer
 			var users = ans.State("Mode", "Supporter", "Users");
 			foreach (Player other in req.ULongs("UserIds").Select(PlayerOf).Where(o => o != null))
 			{
-				users[other.UserId.ToString()] = OtherUserState(other);
+				users[other.UserId.ToString()] = OtherUserState(req.Player, other);
 			}
 		}
 
@@ -31,7 +31,7 @@ namespace WsServer
 			Player other;
 			if (_byPlayerId.TryGetValue(req.Str("PlayerId"), out other) && other.Team.Count > 0)
 			{
-				ans.State("Result", "User", "SearchUser")["User"] = OtherUserState(other);
+				ans.State("Result", "User", "SearchUser")["User"] = OtherUserState(req.Player, other);
 			}
 		}
 
@@ -71,30 +71,14 @@ namespace WsServer
 			foreach (ulong id in p.Supporting)
 			{
 				supports[id.ToString()] = new Dictionary<string, object> { { "Index", i++ }, { "Value", id } };
-				users[id.ToString()] = OtherUserState(PlayerOf(id));
+				users[id.ToString()] = OtherUserState(p, PlayerOf(id));
 			}
 			i = 0;
 			foreach (Player o in supporters)
 			{
 				supporterIds[o.UserId.ToString()] = new Dictionary<string, object> { { "Index", i++ }, { "Value", o.UserId } };
-				users[o.UserId.ToString()] = OtherUserState(o);
+				users[o.UserId.ToString()] = OtherUserState(p, o);
 			}
-		}
-
-		private Dictionary<string, object> OtherUserState(Player o)
-		{
-			Dictionary<string, object> user = new Dictionary<string, object>();
-			user["UserId"] = o.UserId;
-			user["TeamName"] = o.Team.ContainsKey("TeamName") ? o.Team["TeamName"] : "";
-			user["ShortTeamName"] = o.Team.ContainsKey("ShortTeamName") ? o.Team["ShortTeamName"] : "";
-			user["EmblemId"] = o.Team.ContainsKey("EmblemId") ? o.Team["EmblemId"] : 0;
-			user["UserLevel"] = o.Level;
-			user["SupporterNum"] = _byPlayerId.Values.Count(s => s.Supporting.Contains(o.UserId));
-			if (o.LastDailyLogin != DateTime.MinValue)
-			{
-				user["LastLoginDt"] = DateText(o.LastDailyLogin);
-			}
-			return user;
 		}
 	}
 }

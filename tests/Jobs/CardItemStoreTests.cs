@@ -325,5 +325,34 @@ namespace Tests.Jobs
 
             Assert.EndsWith( "_txtTimeEnd: 1:00", PlayLines( ToHome.Concat( toOption ).ToArray() ).First( l => l.Contains( "_txtTimeEnd" ) ) );
         }
+
+        // job 29 in the player: "SupporterMain" finds a team of the player's server by its player id, supports it (its plate
+        // shows it, 1/10) and cancels the support from the plate (0/10)
+        [Fact]
+        public void SupporterMainSearchesSupportsAndCancels()
+        {
+            var account = Post( new Ws.Net.Account.Regist { device_id = "Yokohama" }, "" );
+            var ssid = (string)Post( new Ws.Net.Account.SignIn { token = (string)account[ "token" ] }, "" )[ "ssid" ];
+            Post( new Ws.Net.User.CreateUser { TeamName = "Yokohama", ShortTeamName = "Yok" }, ssid );
+            Play( NewAccountThroughTutorial );
+            var lines = PlayLines( ToHome.Concat( new[] { "call MainHomeBaseObj.OnClickMenu", "run 30", "call MainHomePopupObj.OnClickSupporter", "run 300",
+                "type _ifSearchId " + account[ "player_id" ], "call SupporterMainBaseObj.OnClickSearch", "run 60", "call BasicMessageDialog.onButtonClicked 1", "run 60",
+                "call BasicMessageDialog.onButtonClicked 0", "run 100", "call SupportWindowUserPlate.OnPlateButtonClicked", "run 60",
+                "call BasicMessageDialog.onButtonClicked 1", "run 60", "call BasicMessageDialog.onButtonClicked 0", "run 100" } ).ToArray() );
+            var supported = lines.SkipWhile( l => !l.EndsWith( "OnClickSearch" ) ).TakeWhile( l => !l.EndsWith( "OnPlateButtonClicked" ) ).ToList();
+            Assert.Contains( supported, l => l.Contains( "/_objLoopTopSupport/" ) && l.EndsWith( "/_userName: Yokohama" ) );
+            Assert.Contains( supported, l => l.EndsWith( "_txtSupportNum: 1/10" ) );
+            Assert.EndsWith( "_txtSupportNum: 0/10", lines.Last( l => l.Contains( "_txtSupportNum: " ) ) );
+        }
+
+        /// <summary>One request of another team to the player's own server, as the client sends it.</summary>
+        private Dictionary<string, object> Post<T>( T request, string ssid ) where T : RequestBase
+        {
+            using ( var web = new System.Net.WebClient { Encoding = System.Text.Encoding.UTF8 } )
+            {
+                var answer = (Dictionary<string, object>)MiniJSON.Json.Deserialize( web.UploadString( PlayerServerUrl, JsonUtility.ToJson( new RequestData<T>( request ) { ssid = ssid } ) ) );
+                return (Dictionary<string, object>)answer[ "result" ];
+            }
+        }
     }
 }
