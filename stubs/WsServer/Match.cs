@@ -239,7 +239,7 @@ namespace WsServer
 			}
 			else if (m.Type == 12)
 			{
-				TmEndMatch(p, m);
+				TmEndMatch(p, m, ans);
 			}
 			else if (m.Type == 11)
 			{

@@ -84,11 +84,12 @@ namespace WsServer
 			taikai["TmId"] = tmId;
 			taikai["TmNo"] = tmNo;
 			taikai["Day"] = day;
-			// the period: the last of the day's MasterTmDaily start hours passed, an hour long
+			// the period: of the day's MasterTmDaily start hours, an hour long, the one on or the next (the client reads the next
+			// between periods); after the day's last, that last
 			Master.Table daily = _master["MasterTmDaily"];
 			int row = daily.Rows.Keys.FirstOrDefault(id => daily.Get(id, "tm_id") == tmId.ToString() && daily.Get(id, "tm_no") == tmNo.ToString() && daily.Get(id, "day") == day.ToString());
 			List<int> hours = row == 0 ? new List<int>() : Enumerable.Range(1, 8).Select(n => int.Parse(daily.Get(row, "period_no_" + n + "_start_hour"))).Where(h => h > 0).ToList();
-			int period = hours.Count(h => h <= now.Hour);
+			int period = Math.Min(hours.Count, hours.Count(h => h + 1 <= now.Hour) + 1);
 			DateTime periodStart = now.Date.AddHours(period > 0 ? hours[period - 1] : 0);
 			taikai["Period"] = period;
 			taikai["PeriodStartDt"] = DateText(periodStart);
@@ -195,8 +196,8 @@ namespace WsServer
 			req.Player.TmEntry = null;
 		}
 
-		/// <summary>the tournament part of EndMatch: the win counts and the winning streak, the EP adds up</summary>
-		private void TmEndMatch(Player p, Player.Match m)
+		/// <summary>the tournament part of EndMatch: the win counts and the winning streak, the EP adds up (the result screen's EP)</summary>
+		private void TmEndMatch(Player p, Player.Match m, Answer ans)
 		{
 			Player.TmRecord rec;
 			if (!p.TmRecords.TryGetValue(m.ModeId, out rec))
@@ -207,6 +208,8 @@ namespace WsServer
 			rec.Wins += won ? 1u : 0;
 			rec.WinningStreak = won ? rec.WinningStreak + 1 : 0;
 			rec.TotalEp += m.Retired ? 0 : m.SelfEp;
+			var ep = ans.State("Result", "Mode", "Tm", "EndMatch", "EpHiScoreResult");
+			ep["SelfEp"] = ep["TotalEp"] = m.Retired ? 0 : m.SelfEp;
 			_tmReplays.Add(new TmReplay { Id = (ulong)_tmReplays.Count + 1, TmNo = m.ModeId, Player = p, Start = p.TmStart, Match = m, Dt = NowJst() });
 		}
 

@@ -362,5 +362,35 @@ namespace Tests.Jobs
             // the SP league takes a team of the league's level only
             Assert.Equal( "LEVEL_SHORT", Refused( () => Send( new Ws.Net.Mode.SpLeague.EnterSpLeague() ) ) );
         }
+
+        // job 17 in the player: the team raised to level 5 with the game's debug request (debug.user.AddExp), the hub's tournament
+        // shows the entry letter; entered in the qualifiers, its top; in a period of the day (the server's, MasterTmDaily) the
+        // pre-match screen, the match against an NPC team and its EP on the result screen, back to the top
+        [Fact]
+        public void TournamentEnteredAndPlayedInThePlayer()
+        {
+            Play( NewAccountThroughTutorial );
+            _ssid = "";
+            AsPlayer( new Ws.Net.DebugWscs2.User.AddExp { AddValue = 100000 } );
+            AsPlayer( new Ws.Net.Mode.Tm.GetNewInfo { TmId = 1 } );
+            var taikai = Work.Mode.Tm.Taikais.First();
+            var lines = PlayLines( ToHome.Concat( new[] { "call MenuManager.onClickFooterButton Button_matchselect", "run 200", "click MT_TOURNAMENT_0_1", "run 300",
+                "click TMEntryBaseObj(Clone)", "frames 30", "call TMEntryBaseObj.OnClickEntry", "frames 400", "call BasicMessageDialog.onButtonClicked 1", "frames 100",
+                "call TMDialogGachaNoticeObj.OnClickButtonOK", "run 300", "call TMTopFooterObj.OnClickButtonMain", "run 300", "call TMMatchBeforeBaseObj.OnClickButtonKickOff",
+                "run 100" } ).Concat( MatchPlayed.TakeWhile( c => !c.StartsWith( "call MatchGetExpController" ) ) ).Concat( new[] { "call MatchGetExpController.OnClickOk", "run 600" } ).ToArray() );
+            var scenes = Scenes( lines );
+            AssertInOrder( scenes, "MTHome", "TMEntry" );
+            var now = WsServer.Server.NowJst();
+            if ( taikai.TmState != CSDEF.TM.TM_STATE.QUALIFIERS || now < taikai.PeriodStartDt || now >= taikai.PeriodEndDt )
+            {
+                // on the weekend (finals) the entry is refused; between the periods the top keeps the team from matching
+                Assert.DoesNotContain( "MatchBefore", scenes );
+                return;
+            }
+            AssertInOrder( scenes, "TMEntry", "TMTop", "MatchBefore", "MatchScene", "MatchGetExp", "TMMatchResult", "TMTop" );
+            _ssid = "";
+            AsPlayer( new Ws.Net.Mode.Tm.GetUserHistory() );
+            Assert.Contains( lines, l => l.EndsWith( "getScore/textTotalEP: " + Work.Result.Mode.Tm.GetUserHistory.BestEpHiScoreOfAll ) );
+        }
     }
 }

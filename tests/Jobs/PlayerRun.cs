@@ -85,6 +85,23 @@ namespace Tests.Jobs
             return (Dictionary<string, object>)answer[ "result" ];
         }
 
+        /// <summary>One request of the player's own account (its token from the device data) to the player's server, as the client sends it.</summary>
+        protected Dictionary<string, object> AsPlayer<T>( T request ) where T : RequestBase
+        {
+            if ( _ssid == "" )
+            {
+                var token = File.ReadAllLines( Path.Combine( Data, "PlayerPrefs.txt" ) ).First( l => l.Contains( "AuthToken\t" ) ).Split( '\t' )[ 1 ];
+                _ssid = "-";
+                _ssid = (string)AsPlayer( new Ws.Net.Account.SignIn { token = token } )[ "ssid" ];
+            }
+            using ( var web = new System.Net.WebClient { Encoding = System.Text.Encoding.UTF8 } )
+            {
+                var answer = (Dictionary<string, object>)MiniJSON.Json.Deserialize( web.UploadString( PlayerServerUrl, JsonUtility.ToJson( new RequestData<T>( request ) { ssid = _ssid } ) ) );
+                Work.Import( (Dictionary<string, object>)answer[ "gameState" ] );
+                return (Dictionary<string, object>)answer[ "result" ];
+            }
+        }
+
         protected static string Refused( Action send )
         {
             return Assert.Throws<InvalidOperationException>( send ).Message;
@@ -113,6 +130,16 @@ namespace Tests.Jobs
                 Assert.True( at >= 0, scene + " not reached in order; seen: " + string.Join( " ", seen ) );
             }
         }
+
+        /// <summary>the player's whole match from MatchBefore's start: the engine's playback, the result tapped until it is there</summary>
+        protected static readonly string[] MatchPlayed = new[] { "frames 18000" }.Concat( Enumerable.Repeat( new[]
+        {
+            "frames 1000", "call MatchSceneTotalObj.OnClickButtonOK", "frames 200", "call MatchSceneStatsObj.OnClickButtonOK", "frames 300",
+        }, 8 ).SelectMany( x => x ) ).Concat( new[]
+        {
+            "screen", "call MatchGetExpLevelUpPopObj.OnClickButtonOK", "frames 100", "call MatchGetExpController.OnClickOk", "frames 300", "screen",
+            "call EPRewardLotteryBaseObj.OnSkipClicked", "frames 100", "call EPRewardLotteryBaseObj.OnOkButton", "frames 300", "screen",
+        } ).ToArray();
 
         /// <summary>A new account, through the tutorial, so that the next start is a returning player's.</summary>
         protected static readonly string[] NewAccountThroughTutorial =

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Ws.Net;
@@ -43,33 +42,6 @@ namespace Tests.Jobs
         {
             Send( new Ws.Net.Match.EndMatch { SelfScore = self, RivalScore = rival, SelfEp = ep, Retired = retired } );
         }
-
-        /// <summary>One request of the player's own account (its token from the device data) to the player's server, as the client sends it.</summary>
-        private Dictionary<string, object> AsPlayer<T>( T request ) where T : RequestBase
-        {
-            if ( _ssid == "" )
-            {
-                var token = File.ReadAllLines( Path.Combine( Data, "PlayerPrefs.txt" ) ).First( l => l.Contains( "AuthToken\t" ) ).Split( '\t' )[ 1 ];
-                _ssid = "-";
-                _ssid = (string)AsPlayer( new Ws.Net.Account.SignIn { token = token } )[ "ssid" ];
-            }
-            using ( var web = new System.Net.WebClient { Encoding = System.Text.Encoding.UTF8 } )
-            {
-                var answer = (Dictionary<string, object>)MiniJSON.Json.Deserialize( web.UploadString( PlayerServerUrl, JsonUtility.ToJson( new RequestData<T>( request ) { ssid = _ssid } ) ) );
-                Work.Import( (Dictionary<string, object>)answer[ "gameState" ] );
-                return (Dictionary<string, object>)answer[ "result" ];
-            }
-        }
-
-        /// <summary>the player's whole match from MatchBefore's start: the engine's playback, the result tapped until it is there</summary>
-        private static readonly string[] MatchPlayed = new[] { "frames 18000" }.Concat( Enumerable.Repeat( new[]
-        {
-            "frames 1000", "call MatchSceneTotalObj.OnClickButtonOK", "frames 200", "call MatchSceneStatsObj.OnClickButtonOK", "frames 300",
-        }, 8 ).SelectMany( x => x ) ).Concat( new[]
-        {
-            "screen", "call MatchGetExpLevelUpPopObj.OnClickButtonOK", "frames 100", "call MatchGetExpController.OnClickOk", "frames 300", "screen",
-            "call EPRewardLotteryBaseObj.OnSkipClicked", "frames 100", "call EPRewardLotteryBaseObj.OnOkButton", "frames 300", "screen",
-        } ).ToArray();
 
         // job 13: the season's last sec (five lost with the game's requests to the player's server, GP bought back) played in
         // the player from the stage's home; the season ends in its result, the EP total (the match's EP draw the RTG gacha, when
