@@ -331,9 +331,10 @@ namespace Tests.Jobs
         [Fact]
         public void SupporterMainSearchesSupportsAndCancels()
         {
-            var account = Post( new Ws.Net.Account.Regist { device_id = "Yokohama" }, "" );
-            var ssid = (string)Post( new Ws.Net.Account.SignIn { token = (string)account[ "token" ] }, "" )[ "ssid" ];
-            Post( new Ws.Net.User.CreateUser { TeamName = "Yokohama", ShortTeamName = "Yok" }, ssid );
+            _ssid = "";
+            var account = Post( new Ws.Net.Account.Regist { device_id = "Yokohama" } );
+            _ssid = (string)Post( new Ws.Net.Account.SignIn { token = (string)account[ "token" ] } )[ "ssid" ];
+            Post( new Ws.Net.User.CreateUser { TeamName = "Yokohama", ShortTeamName = "Yok" } );
             Play( NewAccountThroughTutorial );
             var lines = PlayLines( ToHome.Concat( new[] { "call MainHomeBaseObj.OnClickMenu", "run 30", "call MainHomePopupObj.OnClickSupporter", "run 300",
                 "type _ifSearchId " + account[ "player_id" ], "call SupporterMainBaseObj.OnClickSearch", "run 60", "call BasicMessageDialog.onButtonClicked 1", "run 60",
@@ -343,16 +344,6 @@ namespace Tests.Jobs
             Assert.Contains( supported, l => l.Contains( "/_objLoopTopSupport/" ) && l.EndsWith( "/_userName: Yokohama" ) );
             Assert.Contains( supported, l => l.EndsWith( "_txtSupportNum: 1/10" ) );
             Assert.EndsWith( "_txtSupportNum: 0/10", lines.Last( l => l.Contains( "_txtSupportNum: " ) ) );
-        }
-
-        /// <summary>One request of another team to the player's own server, as the client sends it.</summary>
-        private Dictionary<string, object> Post<T>( T request, string ssid ) where T : RequestBase
-        {
-            using ( var web = new System.Net.WebClient { Encoding = System.Text.Encoding.UTF8 } )
-            {
-                var answer = (Dictionary<string, object>)MiniJSON.Json.Deserialize( web.UploadString( PlayerServerUrl, JsonUtility.ToJson( new RequestData<T>( request ) { ssid = ssid } ) ) );
-                return (Dictionary<string, object>)answer[ "result" ];
-            }
         }
     }
 }
