@@ -88,7 +88,7 @@ namespace WsServer
 			p.AddStoreCoinState(ans.State("User"));
 		}
 
-		/// <summary>gives a reward (CSDEF.REWARD.CATE: money, card, item, store coin, rare points, scratch card) and puts what changed in the answer</summary>
+		/// <summary>gives a reward (CSDEF.REWARD.CATE: money, card, item, gacha ticket, store coin, rare points, scratch card) and puts what changed in the answer</summary>
 		private void Grant(Player p, uint cat1, uint cat2, uint cat3, uint num, Answer ans)
 		{
 			var user = ans.State("User");
@@ -108,6 +108,10 @@ namespace WsServer
 				case 4:
 					p.GiveItem(cat2, cat3, num);
 					p.AddItemState(user);
+					break;
+				case 9:
+					p.GachaTicket += num;
+					user["GachaTicket"] = p.GachaTicket;
 					break;
 				case 10:
 					p.StoreCoins[cat2] = (p.StoreCoins.ContainsKey(cat2) ? p.StoreCoins[cat2] : 0) + num;

@@ -1,5 +1,5 @@
-// Stand-in for the game server: the developer commands (debug.user.*, debug.match.*) that the debug overlay and the
-// match tools send. debug.match answers from the matches that match.EndMatch recorded (Match.cs) and the teams the
+// Stand-in for the game server: the developer commands (debug.user.*, debug.match.*, debug.gacha.*) that the debug
+// overlay, the match tools and the EvleraGacha scene send. debug.match answers from the matches that match.EndMatch recorded (Match.cs) and the teams the
 // players hold; a log id is the user id * 10000 + the match id.
 using System;
 using System.Collections.Generic;
@@ -85,6 +85,18 @@ namespace WsServer
 		private void DebugAddReward(Request req, Answer ans)
 		{
 			Grant(req.Player, (uint)req.Long("RewardCat1"), (uint)req.Long("RewardCat2"), (uint)req.Long("RewardCat3"), (uint)req.Long("Num"), ans);
+		}
+
+		/// <summary>a draw of a gacha of the master as mode.gacha.DoGacha draws it, for no cost; the cards given and the draw counted
+		/// only when IsWrite</summary>
+		[Command("debug.gacha.DoDebugGacha")]
+		private void DoDebugGacha(Request req, Answer ans)
+		{
+			if (!_master["MasterGacha"].Rows.ContainsKey((int)req.Long("GachaId")))
+			{
+				throw new CommandError(400, "INVALID_PARAM");
+			}
+			DrawGacha(req.Player, (uint)req.Long("GachaId"), req.Bool("IsWrite"), ans);
 		}
 
 		/// <summary>the deck of a player as the home team of a match start (Result.StartMatch.HomeTeam)</summary>

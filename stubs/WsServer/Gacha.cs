@@ -97,6 +97,28 @@ namespace WsServer
 				throw new CommandError(400, ticket ? "NOT_ENOUGH_TICKET" : "NOT_ENOUGH_PB");
 			}
 
+			DrawGacha(p, gachaId, true, ans);
+			if (ticket)
+			{
+				p.GachaTicket -= cost;
+			}
+			else
+			{
+				p.PaidPb -= paidOnly ? cost : 0;
+				TakePb(p, cost);
+			}
+			ans.State("User")["Pb"] = p.Pb;
+			ans.State("User")["PaidPb"] = p.PaidPb;
+			ans.State("User")["GachaTicket"] = p.GachaTicket;
+		}
+
+		/// <summary>draws the cards of gacha gachaId for p into the answer (Result.Mode.Gacha.DoGacha.GachaDisp); only when write
+		/// are the cards given and the draw counted</summary>
+		private void DrawGacha(Player p, uint gachaId, bool write, Answer ans)
+		{
+			Master.Table gacha = _master["MasterGacha"];
+			Player.GachaCounter counter = p.GachaOf(gachaId);
+			uint cardNum = (uint)ULong(gacha, (int)gachaId, "card_num");
 			// the lottery rows of this draw: the first-time rows of the next first-time count while there are any, else the
 			// rows of the next count (as the plate shows them), and their cards
 			Master.Table lottery = _master["MasterGachaLottery"];
@@ -114,16 +136,6 @@ namespace WsServer
 			if (total == 0)
 			{
 				throw new CommandError(500, "GACHA_NO_LOTTERY");
-			}
-
-			if (ticket)
-			{
-				p.GachaTicket -= cost;
-			}
-			else
-			{
-				p.PaidPb -= paidOnly ? cost : 0;
-				TakePb(p, cost);
 			}
 
 			var disp = ans.State("Result", "Mode", "Gacha", "DoGacha", "GachaDisp");
@@ -145,8 +157,11 @@ namespace WsServer
 				});
 				uint cardId = uint.Parse(prob.Get(row, "reward_cat_2_id"));
 				bool isNew = !p.CardsHad.Contains(cardId);
-				Player.Card card = p.AddCard(cardId);
-				ans.State("User", "Cards")[card.UserCardId.ToString()] = card.State();
+				Player.Card card = write ? p.AddCard(cardId) : new Player.Card { CardId = cardId, BirthDt = NowJst() };
+				if (write)
+				{
+					ans.State("User", "Cards")[card.UserCardId.ToString()] = card.State();
+				}
 				if (Rarity(cardId) > bestRarity)
 				{
 					bestRarity = Rarity(cardId);
@@ -172,6 +187,10 @@ namespace WsServer
 				balls[r.ToString()] = new Dictionary<string, object> { { "BallId", ULong(rarity, r, "ball_id") }, { "Prob", 100 / rarity.Rows.Count } };
 			}
 			disp["RetryCnt"] = 0;
+			if (!write)
+			{
+				return;
+			}
 
 			// the counters: the lottery counter goes back as MasterGacha's reset category says (CSDEF.GACHA.COUNTER_RESET_CAT)
 			counter.PlayCnt++;
@@ -192,9 +211,6 @@ namespace WsServer
 				counter.ResetCnt += reset == "3" ? 1u : 0u;
 			}
 			GachaState(p, ans, gachaId);
-			ans.State("User")["Pb"] = p.Pb;
-			ans.State("User")["PaidPb"] = p.PaidPb;
-			ans.State("User")["GachaTicket"] = p.GachaTicket;
 		}
 	}
 }

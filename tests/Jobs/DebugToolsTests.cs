@@ -64,6 +64,29 @@ namespace Tests.Jobs
             Assert.Contains( "  gui toggle [x] 3D試合をスキップする", PlayLines( ToHome.Concat( new[] { "call CommonController.OnLongTouched", "run 1" } ).ToArray() ) );
         }
 
+        // job 34: the EvleraGacha scene's draw (debug.gacha.DoDebugGacha) draws a gacha's cards as the game's draw does, for no
+        // cost; only a written draw gives them and counts it; an unknown gacha is refused. The overlay's gacha tickets
+        // (debug.user.AddReward, category 9) are the player's.
+        [Fact]
+        public void DebugGachaGivesItsCardsOnlyWhenWritten()
+        {
+            NewAccount( "debug-gacha" );
+            Send( new Ws.Net.User.CreateUser { TeamName = "Sapporo", ShortTeamName = "SAP" } );
+            var pb = Work.User.Pb;
+            var cards = Work.User.Cards.Count;
+            Send( new Ws.Net.DebugWscs2.Gacha.DoDebugGacha { GachaId = 2 } );
+            Assert.Equal( 10, Work.Result.Mode.Gacha.DoGacha.GachaDisp.GachaResults.Count( r => r.UserCardId == 0 && r.Card.CardId == r.Reward.RewardCat2 ) );
+            Assert.Equal( cards, Work.User.Cards.Count );
+
+            Send( new Ws.Net.DebugWscs2.Gacha.DoDebugGacha { GachaId = 2, IsWrite = true } );
+            Assert.All( Work.Result.Mode.Gacha.DoGacha.GachaDisp.GachaResults, r => Assert.Equal( r.Reward.RewardCat2, Work.User.Cards[ r.UserCardId ].CardId ) );
+            Assert.Equal( new[] { cards + 10, (int)pb, 1 }, new[] { Work.User.Cards.Count, (int)Work.User.Pb, (int)Work.Mode.Gacha.Gachas[ 2 ].PlayCnt } );
+            Assert.Equal( "INVALID_PARAM", Refused( () => Send( new Ws.Net.DebugWscs2.Gacha.DoDebugGacha { GachaId = 99 } ) ) );
+
+            Send( new Ws.Net.DebugWscs2.User.AddReward { RewardCat1 = CSDEF.REWARD.CATE.GACHA_TICKET, RewardCat2 = 1, Num = 10 } );
+            Assert.Equal( 10u, Work.User.GachaTicket );
+        }
+
         // job 35: the match simulator's replay (MatchView) re-runs each fetched match on the engine from its recorded init
         // data, each result in the slot of its record (the same seed gives the same score), then leaves for its result view
         [Fact]
