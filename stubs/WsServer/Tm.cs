@@ -35,6 +35,8 @@ namespace WsServer
 		private const uint TmFinalistWins = 3;
 		private const uint TmConsumeBp = 1;
 		private const int TmQualifiersDays = 5;
+		/// <summary>the tournament's coin store (CSDEF.COIN_STORE.STORE_ID.TM)</summary>
+		private const uint TmStoreId = 5;
 
 		private static bool TmFinals(DateTime now)
 		{
@@ -196,7 +198,10 @@ namespace WsServer
 			req.Player.TmEntry = null;
 		}
 
-		/// <summary>the tournament part of EndMatch: the win counts and the winning streak, the EP adds up (the result screen's EP)</summary>
+		/// <summary>the tournament part of EndMatch: the win counts and the winning streak, the EP adds up (the result screen's EP);
+		/// the store coins of the tournament's MasterTm row (CSDEF.COIN_STORE.STORE_ID.TM, the lines and texts of the client's reward
+		/// list, TMDataManager.GetReward*): for the match played and for a win, in the qualifiers or the finals, and for reaching the
+		/// finals on the win that makes the player a finalist</summary>
 		private void TmEndMatch(Player p, Player.Match m, Answer ans)
 		{
 			Player.TmRecord rec;
@@ -210,6 +215,29 @@ namespace WsServer
 			rec.TotalEp += m.Retired ? 0 : m.SelfEp;
 			var ep = ans.State("Result", "Mode", "Tm", "EndMatch", "EpHiScoreResult");
 			ep["SelfEp"] = ep["TotalEp"] = m.Retired ? 0 : m.SelfEp;
+			Master.Table t = _master["MasterTm"];
+			int row = t.Rows.Keys.First(id => t.Get(id, "tm_id") == rec.TmId.ToString() && t.Get(id, "tm_no") == m.ModeId.ToString());
+			string stage = TmFinals(NowJst()) ? "finals" : "qualifiers";
+			var lines = new List<Tuple<string, string>> { Tuple.Create("TXT_TM__00012", stage + "_match_play_coins") };
+			if (won)
+			{
+				lines.Add(Tuple.Create("TXT_TM__00080", stage + "_match_win_coins"));
+			}
+			if (won && stage == "qualifiers" && rec.Wins == TmFinalistWins)
+			{
+				lines.Add(Tuple.Create("TXT_TM__00045", "reach_finals_coins"));
+			}
+			var reward = ans.State("Result", "Mode", "Tm", "EndMatch", "StoreCoinReward");
+			reward["StoreId"] = TmStoreId;
+			var coins = ans.State("Result", "Mode", "Tm", "EndMatch", "StoreCoinReward", "StoreCoins");
+			foreach (Tuple<string, string> line in lines.Where(l => t.Get(row, l.Item2) != "0"))
+			{
+				uint value = uint.Parse(t.Get(row, line.Item2));
+				int index = coins.Count + 1;
+				coins[index.ToString()] = new Dictionary<string, object> { { "Index", index }, { "DispString", new Dictionary<string, object> { { "StrKey", line.Item1 } } }, { "Value", value } };
+				p.StoreCoins[TmStoreId] = (p.StoreCoins.ContainsKey(TmStoreId) ? p.StoreCoins[TmStoreId] : 0) + value;
+			}
+			p.AddStoreCoinState(ans.State("User"));
 			_tmReplays.Add(new TmReplay { Id = (ulong)_tmReplays.Count + 1, TmNo = m.ModeId, Player = p, Start = p.TmStart, Match = m, Dt = NowJst() });
 		}
 

@@ -281,7 +281,7 @@ namespace Tests.Jobs
         }
 
         // job 17: only an entered player gets a tournament match; entry is once, during the qualifiers; a won match counts
-        // in the winning streak and the player's history
+        // in the winning streak and the player's history, and gives the coins that the tournament's coin store takes (job 28)
         [Fact]
         public void TournamentEntryMatchAndHistory()
         {
@@ -304,7 +304,13 @@ namespace Tests.Jobs
             Send( new Ws.Net.Mode.Tm.EnterMatch { TmId = 1, TmNo = tmNo, DeckId = deck } );
             Send( new Ws.Net.Mode.Tm.Polling { TmId = 1, TmNo = tmNo } );
             Assert.Equal( CSDEF.MATCH.TYPE.TOURNAMENT, Work.Result.StartMatch.MatchType );
+            var coins = CoinStoreCommon.GetStoreCoinNum( CSDEF.COIN_STORE.STORE_ID.TM );
             Send( new Ws.Net.Match.EndMatch { SelfScore = 2, RivalScore = 1, SelfEp = 150 } );
+            // the win in the qualifiers gives the tournament's coins for playing and for winning (MasterTm), and the store spends them
+            Assert.Equal( new[] { 10, 20 }, Work.Result.Mode.Tm.EndMatch.StoreCoinReward.StoreCoins.Select( c => c.Value ) );
+            Assert.Equal( coins + 30, CoinStoreCommon.GetStoreCoinNum( CSDEF.COIN_STORE.STORE_ID.TM ) );
+            Send( new Ws.Net.Mode.CoinStore.BuyCoinStoreItem { CoinStoreItemId = 5, Value = 1 } );
+            Assert.Equal( coins + 30 - 120, CoinStoreCommon.GetStoreCoinNum( CSDEF.COIN_STORE.STORE_ID.TM ) );
             Send( new Ws.Net.Mode.Tm.GetNewInfo { TmId = 1, TmNo = tmNo } );
             Assert.Equal( 1u, Work.Mode.Tm.Taikais.First().User.WinningStreak );
             Assert.Equal( 1u, Work.Mode.Tm.Taikais.First().User.TodayMatchCnt );
