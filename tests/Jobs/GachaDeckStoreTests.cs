@@ -233,11 +233,7 @@ namespace Tests.Jobs
         public void GachaMenuOpensFromTheFooter()
         {
             Play( NewAccountThroughTutorial );
-            Play( ToHome.Concat( new[] { "call MainHomeBaseObj.OnClickMenu", "frames 10", "call MainHomePopupObj.OnClickDataDelete", "frames 30",
-                "click _tglDataDelete", "frames 5", "call MainHomePopupObj.OnClickDataDeleteOk", "frames 60", "call BasicMessageDialog.onButtonClicked 1", "frames 500",
-                "call TitleBaseObj.OnStartButtonClicked", "frames 30", "call TitleGameStartPopup.OnClickBtnRecoverData", "frames 60",
-                "call BasicMessageDialog.onButtonClicked 1", "frames 200", "call BasicMessageDialog.onButtonClicked 0", "frames 60",
-                "call TitleBulkDownloadPopup.OnClickBtnNoLoad", "frames 300" } ).ToArray() );
+            Play( ToHome.Concat( DataDeletedAndRecovered ).ToArray() );
             var lines = PlayLines( "frames 450", "call TitleBaseObj.OnStartButtonClicked", "frames 400", "call WebViewManager.CloseDialog",
                 "call MenuManager.onClickFooterButton Button_gacha", "frames 200", "screen" );
 

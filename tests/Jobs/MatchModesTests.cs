@@ -57,8 +57,8 @@ namespace Tests.Jobs
         public void VsModeFromTheMatchHubThroughAMatchToItsResult()
         {
             var lines = FromMatchHub( new[] { "click MT_VS_MODE_0_0", "run 100", "call VsModeTopBaseObj.onClickKickOff", "frames 200", "screen",
-                "call MatchBeforeBaseObj.OnClickStart", "frames 300", "screen", "frames 18000" }
-                .Concat( Enumerable.Repeat( new[] { "frames 1000", "call MatchSceneTotalObj.OnClickButtonOK", "frames 200", "call MatchSceneStatsObj.OnClickButtonOK", "frames 300" }, 8 ).SelectMany( x => x ) )
+                "call MatchBeforeBaseObj.OnClickStart", "frames 300", "screen" }
+                .Concat( MatchToItsResult )
                 .Concat( new[] { "screen", "call MatchGetExpController.OnClickOk", "frames 30", "screen", "frames 300", "screen" } ).ToArray() );
             AssertInOrder( Scenes( lines ), "MTHome", "VsModeTop", "MatchBefore", "MatchScene", "MatchGetExp", "VsModeResult", "VsModeTop" );
             Assert.Contains( lines, l => l.EndsWith( "/_txtWinApNum: +30" ) );
@@ -74,8 +74,8 @@ namespace Tests.Jobs
         public void ElevenMatchFromTheMatchHubThroughAMatchToTheReward()
         {
             var lines = FromMatchHub( new[] { "call MTHomeBaseObj.OnClickEM", "run 100", "call TBnxTopBaseObj.OnRandomMatchClicked", "run 10",
-                "call TBnxTopBaseObj.OnDiffClicked 1", "run 100", "call TBnxCardSelectBaseObj.OnMatchingButtonClicked", "frames 300", "screen", "frames 18000" }
-                .Concat( Enumerable.Repeat( new[] { "frames 1000", "call MatchSceneTotalObj.OnClickButtonOK", "frames 200", "call MatchSceneStatsObj.OnClickButtonOK", "frames 300" }, 8 ).SelectMany( x => x ) )
+                "call TBnxTopBaseObj.OnDiffClicked 1", "run 100", "call TBnxCardSelectBaseObj.OnMatchingButtonClicked", "frames 300", "screen" }
+                .Concat( MatchToItsResult )
                 .Concat( new[] { "screen" } ).ToArray() );
             AssertInOrder( Scenes( lines ), "MTHome", "TBnxTop", "TBnxCardSelect", "MatchScene", "TBnxRewardReceive" );
             Assert.Contains( lines, l => l.StartsWith( "  MatchScene/" ) && l.EndsWith( "/teamInfoHome/TeamInfoObj(Clone)/teamNameObj: Kawasaki" ) );
@@ -160,8 +160,8 @@ namespace Tests.Jobs
             var lines = PlayLines( ToHome.Concat( new[] { "call MenuManager.onClickFooterButton Button_matchselect", "frames 200",
                 "call MTHomeBaseObj.OnClickFM", "frames 150", "call FBHomeBaseObj.OnClickButtonInvite", "frames 300", "screen" } )
                 .Concat( Enumerable.Repeat( new[] { "frames 100", "call FBMatchBeforeHostBaseObj.OnClickStartMatch" }, 10 ).SelectMany( x => x ) )
-                .Concat( new[] { "frames 300", "screen", "frames 18000" } )
-                .Concat( Enumerable.Repeat( new[] { "frames 1000", "call MatchSceneTotalObj.OnClickButtonOK", "frames 200", "call MatchSceneStatsObj.OnClickButtonOK", "frames 300" }, 8 ).SelectMany( x => x ) )
+                .Concat( new[] { "frames 300", "screen" } )
+                .Concat( MatchToItsResult )
                 .Concat( new[] { "screen", "call MatchGetExpController.OnClickOk", "frames 300", "screen", "call FBMatchResultBaseObj.OnClickButtonOK", "frames 300", "screen" } ).ToArray() );
             guest.Join( 1000 );
             AssertInOrder( Scenes( lines ), "FBMatchBefore", "MatchScene", "MatchGetExp", "FBMatchResult", "FBFriendRequest" );

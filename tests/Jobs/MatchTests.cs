@@ -60,17 +60,8 @@ namespace Tests.Jobs
             {
                 "call MenuManager.onClickFooterButton Button_matchselect", "frames 200",
                 "call MTHomeBaseObj.OnClickSPPresent 4", "frames 200", "screen",
-                "call MatchBeforeBaseObj.OnClickStart", "frames 300", "screen", "frames 18000",
-            } ).Concat( Enumerable.Repeat( new[]
-            {
-                // the engine's thread feeds the playback: on a busy machine the match takes more frames, so the result is tapped until it is there
-                "frames 1000", "call MatchSceneTotalObj.OnClickButtonOK", "frames 200", "call MatchSceneStatsObj.OnClickButtonOK", "frames 300",
-            }, 8 ).SelectMany( x => x ) ).Concat( new[]
-            {
-                "screen",
-                "call MatchGetExpLevelUpPopObj.OnClickButtonOK", "frames 100", "call MatchGetExpController.OnClickOk", "frames 300", "screen",
-                "call EPRewardLotteryBaseObj.OnSkipClicked", "frames 100", "call EPRewardLotteryBaseObj.OnOkButton", "frames 300", "screen",
-            } ).ToArray() );
+                "call MatchBeforeBaseObj.OnClickStart", "frames 300", "screen",
+            } ).Concat( MatchPlayed ).ToArray() );
             var scenes = lines.Where( l => l.StartsWith( "scene: " ) ).Select( l => l.Substring( 7 ) ).ToList();
             AssertInOrder( scenes, "MatchBefore", "MatchScene", "MatchGetExp", "EPRewardLottery", "SPMatch" );
             Assert.Contains( lines, l => l.EndsWith( "/TXT_NB__00030: +100" ) );

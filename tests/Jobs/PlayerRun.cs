@@ -147,11 +147,15 @@ namespace Tests.Jobs
             }
         }
 
-        /// <summary>the player's whole match from MatchBefore's start: the engine's playback, the result tapped until it is there</summary>
-        protected static readonly string[] MatchPlayed = new[] { "frames 18000" }.Concat( Enumerable.Repeat( new[]
+        /// <summary>the match from MatchBefore's start to its result: the engine's thread feeds the playback (on a busy machine the
+        /// match takes more frames), so the result is tapped until it is there</summary>
+        protected static readonly string[] MatchToItsResult = new[] { "frames 18000" }.Concat( Enumerable.Repeat( new[]
         {
             "frames 1000", "call MatchSceneTotalObj.OnClickButtonOK", "frames 200", "call MatchSceneStatsObj.OnClickButtonOK", "frames 300",
-        }, 8 ).SelectMany( x => x ) ).Concat( new[]
+        }, 8 ).SelectMany( x => x ) ).ToArray();
+
+        /// <summary>the player's whole match from MatchBefore's start: the match to its result, the EXP screen, the EP lottery</summary>
+        protected static readonly string[] MatchPlayed = MatchToItsResult.Concat( new[]
         {
             "screen", "call MatchGetExpLevelUpPopObj.OnClickButtonOK", "frames 100", "call MatchGetExpController.OnClickOk", "frames 300", "screen",
             "call EPRewardLotteryBaseObj.OnSkipClicked", "frames 100", "call EPRewardLotteryBaseObj.OnOkButton", "frames 300", "screen",
@@ -175,6 +179,17 @@ namespace Tests.Jobs
         {
             "run 450", "call TitleBaseObj.OnStartButtonClicked", "run 400",
             "call LoginBonusHomeBaseObj.onClickOk", "run 200",
+        };
+
+        /// <summary>From "MainHome": the menu's "delete data" (to the title), then the title's recovery of the backup's player, to
+        /// "MainHome" again (recovered data counts the first explanation as seen, so the next home reads its data).</summary>
+        protected static readonly string[] DataDeletedAndRecovered =
+        {
+            "call MainHomeBaseObj.OnClickMenu", "run 10", "call MainHomePopupObj.OnClickDataDelete", "run 30",
+            "click _tglDataDelete", "run 5", "call MainHomePopupObj.OnClickDataDeleteOk", "run 60", "call BasicMessageDialog.onButtonClicked 1", "run 500",
+            "call TitleBaseObj.OnStartButtonClicked", "run 30", "call TitleGameStartPopup.OnClickBtnRecoverData", "run 60",
+            "call BasicMessageDialog.onButtonClicked 1", "run 200", "call BasicMessageDialog.onButtonClicked 0", "run 60",
+            "call TitleBulkDownloadPopup.OnClickBtnNoLoad", "run 300",
         };
     }
 }

@@ -15,11 +15,7 @@ namespace Tests.Jobs
         public void HomeShowsTheReviewPromptOnceTheCountIsReached()
         {
             Play( NewAccountThroughTutorial );
-            Play( ToHome.Concat( new[] { "call MainHomeBaseObj.OnClickMenu", "run 10", "call MainHomePopupObj.OnClickDataDelete", "run 30",
-                "click _tglDataDelete", "run 5", "call MainHomePopupObj.OnClickDataDeleteOk", "run 60", "call BasicMessageDialog.onButtonClicked 1", "run 500",
-                "call TitleBaseObj.OnStartButtonClicked", "run 30", "call TitleGameStartPopup.OnClickBtnRecoverData", "run 60",
-                "call BasicMessageDialog.onButtonClicked 1", "run 200", "call BasicMessageDialog.onButtonClicked 0", "run 60",
-                "call TitleBulkDownloadPopup.OnClickBtnNoLoad", "run 300" } ).ToArray() );
+            Play( ToHome.Concat( DataDeletedAndRecovered ).ToArray() );
             Environment.SetEnvironmentVariable( "WS_SCENE_SELECTER", "1" );
             try
             {
