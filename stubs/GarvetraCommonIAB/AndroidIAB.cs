@@ -1,7 +1,6 @@
 // Stand-in for the in-house in-app billing plug-in (GarvetraCommonIAB): billing that answers unpaid.
 // The store lists every product asked for (titled by its id, with no price); every purchase ends
-// cancelled by the user, so nothing is ever paid. Only a test's own call, MarkNextPurchasePaidForTest,
-// lets the next purchase of one product end paid; such a purchase stays owned until consumed.
+// cancelled by the user, so nothing is ever paid.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -93,14 +92,6 @@ namespace GarvetraCommonIAB
 		private const int NotSetUp = -1008;
 
 		private static readonly List<Purchase> s_owned = new List<Purchase>();
-		private static readonly HashSet<string> s_paidForTest = new HashSet<string>();
-		private static int s_orders;
-
-		/// <summary>Test hook: the next purchase of this product ends paid instead of cancelled.</summary>
-		public static void MarkNextPurchasePaidForTest(string productId)
-		{
-			s_paidForTest.Add(productId);
-		}
 
 		public static bool canMakePayment()
 		{
@@ -132,19 +123,7 @@ namespace GarvetraCommonIAB
 			{
 				return false;
 			}
-			if (!s_paidForTest.Remove(product.productId))
-			{
-				callback(new Result(UserCancelled, "User cancelled"), null);
-				return true;
-			}
-			var purchase = new AndroidPurchase
-			{
-				productId = product.productId,
-				orderId = "TEST." + (++s_orders),
-				developerPayload = developerPayload,
-			};
-			s_owned.Add(purchase);
-			callback(new Result(0, "OK"), purchase);
+			callback(new Result(UserCancelled, "User cancelled"), null);
 			return true;
 		}
 

@@ -55,13 +55,6 @@ namespace UnityEngine
 		public Object[] allAssets { get { return m_assets; } }
 	}
 
-	public class AssetBundleCreateRequest : AsyncOperation
-	{
-		internal AssetBundle m_bundle;
-
-		public AssetBundle assetBundle { get { return m_bundle; } }
-	}
-
 	public static class Resources
 	{
 		private static string s_root;
@@ -288,17 +281,6 @@ namespace UnityEngine
 		}
 
 		public static AssetBundle LoadFromFile(string path) { return Open(path); }
-
-		public static AssetBundleCreateRequest LoadFromFileAsync(string path)
-		{
-			AssetBundleCreateRequest request = new AssetBundleCreateRequest();
-			request.m_finish = () => request.m_bundle = Open(path);
-			EngineLoop.Schedule(request);
-			return request;
-		}
-
-		// 中身の名前はわからないので、空のバンドル (全てプレースホルダ) になる
-		public static AssetBundle LoadFromMemory(byte[] binary) { return Open(""); }
 
 		private string[] Files
 		{

@@ -515,8 +515,6 @@ namespace UnityEngine
 	{
 		private static System.Random s_random = new System.Random(0);
 
-		public static void InitState(int seed) { s_random = new System.Random(seed); }
-
 		public static float value { get { return (float)s_random.NextDouble(); } }
 
 		public static float Range(float min, float max) { return min + (max - min) * (float)s_random.NextDouble(); }

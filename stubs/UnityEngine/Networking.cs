@@ -169,20 +169,6 @@ namespace UnityEngine.Networking
 
 		public void SetRequestHeader(string name, string value) { m_headers[name] = value; }
 
-		public Dictionary<string, string> GetResponseHeaders() { return m_exchange == null ? null : m_exchange.responseHeaders; }
-
-		public AsyncOperation SendWebRequest()
-		{
-			m_exchange = HttpExchange.Run(method, url, m_body, m_headers);
-			if (downloadHandler != null)
-			{
-				downloadHandler.m_exchange = m_exchange;
-			}
-			AsyncOperation op = new AsyncOperation();
-			op.Complete();
-			return op;
-		}
-
 		public void Dispose()
 		{
 		}
