@@ -2,7 +2,8 @@
 // of MasterTm (TmId, TmNo: the newest row of a TmId is held this week): qualifiers Monday to Friday, finals on the weekend,
 // the periods of a day those of MasterTmDaily. An entered player plays NPC teams of the master data (MasterNpc) as in VS
 // mode; TmFinalistWins wins in the qualifiers make him a finalist, and only finalists play the finals. Each match played is
-// kept as a replay; the ranking orders the entered players by their total EP; the reward gacha draws once a tournament.
+// kept as a replay; each day keeps the player's best EP scores (TmEpHiScoreCount of them), their sum his total EP for the
+// day; the ranking orders the entered players by their best day's total; the reward gacha draws once a tournament.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -25,8 +26,21 @@ namespace WsServer
 			public bool GachaDone;
 			public uint Wins;
 			public uint WinningStreak;
-			public uint TotalEp;
 			public readonly Dictionary<DateTime, uint> MatchesByDay = new Dictionary<DateTime, uint>();
+			/// <summary>each day's best EP scores, best first</summary>
+			public readonly SortedDictionary<DateTime, List<uint>> EpHiScores = new SortedDictionary<DateTime, List<uint>>();
+
+			/// <summary>the best day's scores</summary>
+			public List<uint> BestEpHiScores
+			{
+				get { return EpHiScores.Values.OrderByDescending(s => s.Sum(e => (long)e)).FirstOrDefault() ?? new List<uint>(); }
+			}
+
+			/// <summary>the total EP of the best day</summary>
+			public uint TotalEp
+			{
+				get { return (uint)BestEpHiScores.Sum(e => (long)e); }
+			}
 		}
 	}
 
@@ -37,6 +51,15 @@ namespace WsServer
 		private const int TmQualifiersDays = 5;
 		/// <summary>the tournament's coin store (CSDEF.COIN_STORE.STORE_ID.TM)</summary>
 		private const uint TmStoreId = 5;
+		/// <summary>the EP scores kept a day (the client's TMDataManager.EP_SCORE_NUM_MAX)</summary>
+		private const int TmEpHiScoreCount = 3;
+
+		/// <summary>EP scores as the client reads them (UintValueWork by index from 1); the places beyond them deleted</summary>
+		private static Dictionary<string, object> TmScores(List<uint> scores)
+		{
+			return Enumerable.Range(1, TmEpHiScoreCount).ToDictionary(i => i.ToString(), i => (object)(i <= scores.Count
+				? new Dictionary<string, object> { { "Index", i }, { "Value", scores[i - 1] } } : new Dictionary<string, object> { { "_isDelete", 1 } }));
+		}
 
 		private static bool TmFinals(DateTime now)
 		{
@@ -112,6 +135,24 @@ namespace WsServer
 			user["PushNotifictionOn"] = !p.Option.TryGetValue("TmPushNotificationEnabled", out push) || (bool)push;
 			user["IsGachaExecuted"] = rec != null && rec.GachaDone;
 			user["CurrentGachaLevel"] = TmGachaLevel(rec);
+			List<uint> scores;
+			user["EpHiScores"] = TmScores(rec != null && rec.EpHiScores.TryGetValue(now.Date, out scores) ? scores : new List<uint>());
+			user["BestEpHiScores"] = TmScores(rec != null ? rec.BestEpHiScores : new List<uint>());
+			// the days before today: their scores and the player's rank among the entered players by that day's total
+			if (rec != null)
+			{
+				var results = ans.State("Mode", "Tm", "Taikais", tmId.ToString(), "FixedDailyResults");
+				foreach (KeyValuePair<DateTime, List<uint>> d in rec.EpHiScores.Where(d => d.Key < now.Date))
+				{
+					uint dayNo = (uint)(d.Key - start).TotalDays + 1;
+					long total = d.Value.Sum(e => (long)e);
+					int rank = 1 + _byPlayerId.Values.Count(o => o.TmRecords.ContainsKey(tmNo) && o.TmRecords[tmNo].Start == start && o.TmRecords[tmNo].EpHiScores.ContainsKey(d.Key)
+						&& o.TmRecords[tmNo].EpHiScores[d.Key].Sum(e => (long)e) > total);
+					var result = new Dictionary<string, object> { { "Day", dayNo }, { "EpHiScores", TmScores(d.Value) }, { "Rank", rank } };
+					results[dayNo.ToString()] = result;
+					taikai["LastDailyResult"] = result;
+				}
+			}
 			var gachas = ans.State("Mode", "Tm", "Taikais", tmId.ToString(), "GachaInfos");
 			for (int level = 1; level <= 5; level++)
 			{
@@ -212,9 +253,20 @@ namespace WsServer
 			bool won = Player.Won(m);
 			rec.Wins += won ? 1u : 0;
 			rec.WinningStreak = won ? rec.WinningStreak + 1 : 0;
-			rec.TotalEp += m.Retired ? 0 : m.SelfEp;
+			List<uint> scores;
+			if (!rec.EpHiScores.TryGetValue(NowJst().Date, out scores))
+			{
+				rec.EpHiScores[NowJst().Date] = scores = new List<uint>();
+			}
 			var ep = ans.State("Result", "Mode", "Tm", "EndMatch", "EpHiScoreResult");
+			ep["BeforeEpHiScores"] = TmScores(scores);
 			ep["SelfEp"] = ep["TotalEp"] = m.Retired ? 0 : m.SelfEp;
+			if (!m.Retired)
+			{
+				scores.Add(m.SelfEp);
+				scores.Sort((a, b) => b.CompareTo(a));
+				scores.RemoveRange(Math.Min(scores.Count, TmEpHiScoreCount), Math.Max(0, scores.Count - TmEpHiScoreCount));
+			}
 			Master.Table t = _master["MasterTm"];
 			int row = t.Rows.Keys.First(id => t.Get(id, "tm_id") == rec.TmId.ToString() && t.Get(id, "tm_no") == m.ModeId.ToString());
 			string stage = TmFinals(NowJst()) ? "finals" : "qualifiers";
@@ -239,6 +291,7 @@ namespace WsServer
 			}
 			p.AddStoreCoinState(ans.State("User"));
 			_tmReplays.Add(new TmReplay { Id = (ulong)_tmReplays.Count + 1, TmNo = m.ModeId, Player = p, Start = p.TmStart, Match = m, Dt = NowJst() });
+			TmTaikaiState(p, ans, rec.TmId);
 		}
 
 		/// <summary>the tournaments the player entered, newest first</summary>

@@ -360,7 +360,7 @@ namespace Tests.Jobs
 
         // job 17 in the player: the team raised to level 5 with the game's debug request (debug.user.AddExp), the hub's tournament
         // shows the entry letter; entered in the qualifiers, its top; in a period of the day (the server's, MasterTmDaily) the
-        // pre-match screen, the match against an NPC team and its EP on the result screen, back to the top
+        // pre-match screen, the match against an NPC team and its EP on the result screen, back to the top, which shows it as the day's total EP
         [Fact]
         public void TournamentEnteredAndPlayedInThePlayer()
         {
@@ -385,7 +385,12 @@ namespace Tests.Jobs
             AssertInOrder( scenes, "TMEntry", "TMTop", "MatchBefore", "MatchScene", "MatchGetExp", "TMMatchResult", "TMTop" );
             _ssid = "";
             AsPlayer( new Ws.Net.Mode.Tm.GetUserHistory() );
-            Assert.Contains( lines, l => l.EndsWith( "getScore/textTotalEP: " + Work.Result.Mode.Tm.GetUserHistory.BestEpHiScoreOfAll ) );
+            var ep = Work.Result.Mode.Tm.GetUserHistory.BestEpHiScoreOfAll;
+            Assert.Contains( lines, l => l.EndsWith( "getScore/textTotalEP: " + ep ) );
+            // back on the top, the day's total EP is the match's EP, as the player's tournament state holds it (EpHiScores)
+            AsPlayer( new Ws.Net.Mode.Tm.GetNewInfo { TmId = 1 } );
+            Assert.Equal( ep, Work.Mode.Tm.Taikais.First().User.EpHiScores.Sum( e => e.Value ) );
+            Assert.EndsWith( "/textEPValue: " + ep, lines.Last( l => l.StartsWith( "  TMTop/" ) && l.Contains( "/textEPValue: " ) ) );
         }
     }
 }
