@@ -100,7 +100,8 @@ namespace WsServer
 		{
 			ulong[] deck = new ulong[DeckSize];
 			int pos = 0;
-			foreach (int cardId in _master["MasterCard"].Rows.Keys)
+			// card 0 is the blank card shown for an empty or hidden one (CardUtil.DisguiseCardId), no player's card
+			foreach (int cardId in _master["MasterCard"].Rows.Keys.Where(id => id != 0))
 			{
 				Player.Card card = p.AddCard((uint)cardId);
 				if (pos < 11)

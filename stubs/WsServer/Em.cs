@@ -1,7 +1,10 @@
 // Stand-in for the game server: eleven match (mode.em.*, mode.em.room.*). Each player brings one card; a team is eleven
 // players. Random matching: the entry waits one poll, then the team is filled with the NPC team's players of the master data
 // (MasterNpc) and meets another NPC team. Rooms: a host makes a room with a code, others enter by the code (or find the rooms
-// of users they support), each takes a position; when the host is ready the free positions are filled the same way.
+// of users they support), each taking the first free position of the day's formation for his card's role (or the first free
+// one); the room waits for the host (MatchState WAITING_FOR_READY_HOST) until he is ready with another member in the room
+// (SECOND_POLLING_OK), then each member's next poll of the matching (mode.em.Polling) starts the match, the free positions
+// filled the same way.
 // The start answer (Result.StartMatch) is built with Match.cs's NPC team, the players' cards in their positions. The matches
 // offered are the rows of MasterEmMatch (EmId: the row id), open all day; a win clears the difficulty, and the end answer
 // suggests the other players of the team for a friend request.
@@ -46,7 +49,12 @@ namespace WsServer
 			public readonly Dictionary<Player, ulong> Cards = new Dictionary<Player, ulong>();
 			public readonly Dictionary<Player, uint> PosNums = new Dictionary<Player, uint>();
 			public uint Seed;
+			/// <summary>the members whose match has started</summary>
+			public readonly HashSet<Player> Started = new HashSet<Player>();
 		}
+
+		/// <summary>the formation of the day (Mode.Em.Matches' TodaysFormationId)</summary>
+		private const int EmFormationId = 1;
 
 		private readonly Dictionary<string, EmRoom> _emRooms = new Dictionary<string, EmRoom>();
 
@@ -75,7 +83,7 @@ namespace WsServer
 				p.EmCleared.TryGetValue(group, out cleared);
 				matches[g.First().ToString()] = new Dictionary<string, object>
 				{
-					{ "EmId", g.First() }, { "EmMatchGroupId", group }, { "DispId", group }, { "ConsumeBp", EmConsumeBp }, { "TodaysFormationId", 1 },
+					{ "EmId", g.First() }, { "EmMatchGroupId", group }, { "DispId", group }, { "ConsumeBp", EmConsumeBp }, { "TodaysFormationId", EmFormationId },
 					{ "ClearedDifficulty", cleared }, { "StartDt", DateText(today) }, { "EndDt", DateText(today.AddDays(1)) },
 					{ "NpcIds", _master["MasterNpc"].Rows.Keys.Take(2).Select((id, i) => new { id, i }).ToDictionary(x => (x.i + 1).ToString(), x => (object)new Dictionary<string, object> { { "Index", x.i + 1 }, { "Value", x.id } }) },
 				};
@@ -136,6 +144,15 @@ namespace WsServer
 			Player p = req.Player;
 			var polling = ans.State("Result", "Mode", "Em", "Polling");
 			Player.EmEntryData e = p.EmEntry;
+			EmRoom room = _emRooms.Values.FirstOrDefault(r => r.Seed != 0 && r.Cards.ContainsKey(p) && !r.Started.Contains(p));
+			if (e == null && room != null)
+			{
+				polling["CurrentUserNum"] = room.Cards.Count;
+				polling["IsMatchingFailed"] = false;
+				room.Started.Add(p);
+				EmStartMatch(p, ans, room.Cards, room.PosNums, room.Difficulty, room.Seed, room.EmId);
+				return;
+			}
 			if (e == null)
 			{
 				polling["IsMatchingFailed"] = true;
@@ -200,6 +217,7 @@ namespace WsServer
 			var r = ans.State("Mode", "Em", "Room");
 			r["HostUserId"] = room.Host.UserId;
 			r["RoomCode"] = room.RoomCode;
+			r["MatchState"] = room.Seed == 0 ? 1 : 2;
 			var em = ans.State("Mode", "Em");
 			em["PollingIntervalSec"] = 1;
 			em["MatchRoomId"] = room.RoomCode;
@@ -223,6 +241,7 @@ namespace WsServer
 			while (_emRooms.ContainsKey(code));
 			EmRoom room = new EmRoom { RoomCode = code, Host = p, EmId = (uint)req.Long("EmId"), Difficulty = (uint)req.Long("Difficulty") };
 			room.Cards[p] = card;
+			EmTakePos(room, p);
 			_emRooms[code] = room;
 			EmRoomState(ans, room);
 		}
@@ -240,6 +259,7 @@ namespace WsServer
 			{
 				TakeBp(p, EmConsumeBp, false);
 				room.Cards[p] = card;
+				EmTakePos(room, p);
 				EmRoomState(ans, room);
 			}
 		}
@@ -248,10 +268,11 @@ namespace WsServer
 		private void EmGetRoomInfo(Request req, Answer ans)
 		{
 			EmRoom room;
-			bool lost = !_emRooms.TryGetValue(req.Str("RoomCode"), out room) || !room.Cards.ContainsKey(req.Player);
+			bool lost = !_emRooms.TryGetValue(req.Str("RoomCode"), out room) || room.Seed != 0 && !room.Cards.ContainsKey(req.Player);
 			ans.State("Result", "Mode", "Em", "Room", "GetRoomInfo")["IsRoomLost"] = lost;
 			if (!lost)
 			{
+				ans.State("Result", "Mode", "Em", "Room", "GetRoomInfo")["PosAssignedUsers"] = EmPosAssignedUsers(room);
 				EmRoomState(ans, room);
 			}
 		}
@@ -281,22 +302,38 @@ namespace WsServer
 				{
 					room.PosNums[p] = pos;
 				}
-				if (p == room.Host && req.Bool("IsReady") && room.Seed == 0)
+				if (p == room.Host && req.Bool("IsReady") && room.Seed == 0 && room.Cards.Count >= 2)
 				{
 					room.Seed = (uint)_random.Next(1, int.MaxValue);
 				}
 			}
 			polling["IsRequestFailed"] = failed;
 			polling["IsMatchingFailed"] = false;
-			polling["PosAssignedUsers"] = room.PosNums.ToDictionary(o => o.Value.ToString(), o => (object)new Dictionary<string, object>
+			polling["PosAssignedUsers"] = EmPosAssignedUsers(room);
+			EmRoomState(ans, room);
+		}
+
+		/// <summary>who stands where in the room</summary>
+		private static Dictionary<string, object> EmPosAssignedUsers(EmRoom room)
+		{
+			return room.PosNums.ToDictionary(o => o.Value.ToString(), o => (object)new Dictionary<string, object>
 			{
 				{ "PosNum", o.Value }, { "UserId", o.Key.UserId }, { "TeamName", o.Key.Team.ContainsKey("TeamName") ? o.Key.Team["TeamName"] : "" },
 				{ "CardId", o.Key.Cards[room.Cards[o.Key]].CardId }, { "IsKira", false }, { "EpLevel", 0 },
 			});
-			if (room.Seed != 0 && p.CurrentMatch == null)
+		}
+
+		/// <summary>a member's position on entering: the first free one of the day's formation for his card's role, or the first free one</summary>
+		private void EmTakePos(EmRoom room, Player p)
+		{
+			if (room.PosNums.ContainsKey(p))
 			{
-				EmStartMatch(p, ans, room.Cards, room.PosNums, room.Difficulty, room.Seed, room.EmId);
+				return;
 			}
+			Master.Table f = _master["MasterFormation"];
+			List<int> free = Enumerable.Range(1, EmTeamSize).Where(n => !room.PosNums.ContainsValue((uint)n)).ToList();
+			int role = EmRole(p, room.Cards[p]);
+			room.PosNums[p] = (uint)free.Where(n => f.Get(EmFormationId, "pos" + n + "_role") == role.ToString()).DefaultIfEmpty(free[0]).First();
 		}
 
 		/// <summary>the open rooms of the match hosted by users the player supports</summary>

@@ -434,7 +434,7 @@ namespace WsServer
 				throw new CommandError(400, "CARD_BOX_FULL");
 			}
 			uint level = TmGachaLevel(rec);
-			List<int> pool = _master["MasterCard"].Rows.Keys.Where(id => Rarity((uint)id) <= level).ToList();
+			List<int> pool = _master["MasterCard"].Rows.Keys.Where(id => id != 0 && Rarity((uint)id) <= level).ToList();
 			uint cardId = (uint)pool[_random.Next(pool.Count)];
 			bool isNew = !p.CardsHad.Contains(cardId);
 			Player.Card card = p.AddCard(cardId);

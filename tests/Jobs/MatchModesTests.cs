@@ -67,17 +67,56 @@ namespace Tests.Jobs
             Assert.Equal( "  VsModeTop/_root/VsModeTopBaseObj(Clone)/_txtNowAp: " + Math.Max( 0, ap ), lines.Last( l => l.Contains( "/_txtNowAp: " ) ) );
         }
 
-        // job 16: the eleven match offered today (MasterEmMatch, with user.GetMyInfo) lets the hub open its top; a random match of
-        // a difficulty goes on to the card select (the formation's markers); matching puts the player's card in the team, the
-        // match plays, and the reward screen shows the card he played
+        // job 16: the eleven match offered today (MasterEmMatch, with user.GetMyInfo) lets the hub open its top; the player makes a
+        // room of a difficulty from the card select (the formation's markers) and waits in its lobby; another player of his server,
+        // who supports him, finds the room among his supported users' rooms, enters it and takes a position; the host kicks off,
+        // both are matched, the match plays with both players' cards in the team, and the reward screen shows the card he played
+        // the lobby polls the room every second of the clock, not of the frames: a while of frames, the screen shown now and then
+        private static readonly string[] WaitingInTheLobby = Enumerable.Repeat( new[] { "frames 100", "screen" }, 100 ).SelectMany( x => x ).ToArray();
+
         [Fact]
-        public void ElevenMatchFromTheMatchHubThroughAMatchToTheReward()
+        public void ElevenMatchRoomFromTheMatchHubThroughAMatchToTheReward()
         {
-            var lines = FromMatchHub( new[] { "call MTHomeBaseObj.OnClickEM", "run 100", "call TBnxTopBaseObj.OnRandomMatchClicked", "run 10",
-                "call TBnxTopBaseObj.OnDiffClicked 1", "run 100", "call TBnxCardSelectBaseObj.OnMatchingButtonClicked", "frames 300", "screen" }
+            Play( NewAccountThroughTutorial );
+            _ssid = "";
+            AsPlayer( new Ws.Net.User.GetMyInfo() );
+            var hostId = Work.User.UserId;
+            _ssid = "";
+            _ssid = (string)Post( new Ws.Net.Account.SignIn { token = (string)Post( new Ws.Net.Account.Regist { device_id = "guest" } )[ "token" ] } )[ "ssid" ];
+            Post( new Ws.Net.User.CreateUser { TeamName = "Kashima", ShortTeamName = "Kas", EmblemId = 1 } );
+            Post( new Ws.Net.User.GetMyInfo() );
+            Post( new Ws.Net.User.DoSupport { UserId = hostId } );
+            var emId = Work.Mode.Em.Matches.First().EmId;
+            var card = Work.User.Cards.First().UserCardId;
+            var playing = true;
+            var guest = new System.Threading.Thread( () =>
+            {
+                var code = "";
+                while ( playing && code == "" )
+                {
+                    Post( new Ws.Net.Mode.Em.Room.SearchRooms { EmId = emId } );
+                    code = Work.Result.Mode.Em.Room.SearchRooms.FollowerRooms.Select( r => r.RoomCode ).FirstOrDefault() ?? "";
+                    System.Threading.Thread.Sleep( 200 );
+                }
+                Post( new Ws.Net.Mode.Em.Room.EnterRoom { RoomCode = code, UserCardId = card } );
+                while ( playing && Work.Mode.Em.Room.MatchState != CSDEF.EM.GROUP_MATCH_STATE.SECOND_POLLING_OK )
+                {
+                    Post( new Ws.Net.Mode.Em.Room.Polling { RoomCode = code } );
+                    System.Threading.Thread.Sleep( 200 );
+                }
+                Post( new Ws.Net.Mode.Em.Polling() );
+            } ) { IsBackground = true };
+            guest.Start();
+            var lines = PlayLines( ToHome.Concat( new[] { "call MenuManager.onClickFooterButton Button_matchselect", "run 200",
+                "call MTHomeBaseObj.OnClickEM", "run 100", "call TBnxTopBaseObj.OnFriendMatchClicked", "run 10", "call TBnxTopBaseObj.OnHostClicked", "run 10",
+                "call TBnxTopBaseObj.OnDiffClicked 1", "run 100", "call TBnxCardSelectBaseObj.OnMatchingButtonClicked" } )
+                .Concat( WaitingInTheLobby ).Concat( new[] { "call TBnxLobbyBaseObj.OnKickoffButtonClicked" } ).Concat( WaitingInTheLobby )
                 .Concat( MatchToItsResult )
                 .Concat( new[] { "screen" } ).ToArray() );
-            AssertInOrder( Scenes( lines ), "MTHome", "TBnxTop", "TBnxCardSelect", "MatchScene", "TBnxRewardReceive" );
+            playing = false;
+            guest.Join( 1000 );
+            AssertInOrder( Scenes( lines ), "MTHome", "TBnxTop", "TBnxCardSelect", "TBnxLobby", "MatchScene", "TBnxRewardReceive" );
+            Assert.Contains( lines, l => l.StartsWith( "  TBnxLobby/" ) && l.EndsWith( ": Kashima" ) );
             Assert.Contains( lines, l => l.StartsWith( "  MatchScene/" ) && l.EndsWith( "/teamInfoHome/TeamInfoObj(Clone)/teamNameObj: Kawasaki" ) );
             Assert.Contains( lines, l => l.StartsWith( "  TBnxRewardReceive/_root/_cardName: " ) );
         }
