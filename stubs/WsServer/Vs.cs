@@ -1,7 +1,9 @@
 // Stand-in for the game server: VS mode (mode.vs.*) and supporting another user (user.DoSupport).
 // Matchmaking pairs the player with an NPC team of the master data (MasterNpc) chosen by the player's stadium rank;
 // the match starts on the first poll after the entry, as in Match.cs, and EndMatch moves the player's AP and stadium level
-// along the rows of MasterVsStadiumRankLv.
+// along the rows of MasterVsStadiumRankLv. The bonus challenge: the player's challenges follow the rows of MasterVsChallenge
+// in order, the next one after each VS match played; its AP is the stadium level's match_win_ap, one share for a bronze seal
+// (vs_seal_id 4) and one more for each seal above it.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -19,6 +21,8 @@ namespace WsServer
 		/// <summary>the BP and scarves spent on the VS match being played</summary>
 		public uint VsMatchBp;
 		public uint VsMatchScarf;
+		/// <summary>the VS matches played, each with its bonus challenge</summary>
+		public uint VsChallengesPlayed;
 		/// <summary>the entry waiting for a rival (null: not matching)</summary>
 		public VsEntryData VsEntry;
 		/// <summary>the users this player supports</summary>
@@ -63,10 +67,27 @@ namespace WsServer
 			user["Ap"] = p.VsAp;
 			user["Scarf"] = p.VsScarf;
 			user["IsLvUp"] = false;
-			user["VsChallengeNo"] = 1;
+			int challenge = VsChallenge(p);
+			user["VsChallengeNo"] = p.VsChallengesPlayed + 1;
 			user["LastProcDt"] = DateText(start);
-			user["VsChallengeId"] = 1;
-			user["VsChallengeAp"] = 10;
+			user["VsChallengeId"] = challenge;
+			user["VsChallengeAp"] = VsChallengeAp(p, challenge);
+		}
+
+		/// <summary>the player's bonus challenge now: the MasterVsChallenge rows in order of id, one a match played</summary>
+		private int VsChallenge(Player p)
+		{
+			List<int> ids = _master["MasterVsChallenge"].Rows.Keys.OrderBy(id => id).ToList();
+			return ids[(int)(p.VsChallengesPlayed % ids.Count)];
+		}
+
+		/// <summary>a challenge's AP at the player's stadium level: match_win_ap a share, (5 - vs_seal_id) shares</summary>
+		private uint VsChallengeAp(Player p, int challenge)
+		{
+			Master.Table t = _master["MasterVsStadiumRankLv"];
+			int row = VsLevels().FirstOrDefault(id => t.Get(id, "vs_stadium_rank") == p.VsStadiumRank.ToString() && t.Get(id, "vs_stadium_lv") == p.VsStadiumLv.ToString());
+			uint seal = uint.Parse(_master["MasterVsChallenge"].Get(challenge, "vs_seal_id"));
+			return row == 0 ? 0 : uint.Parse(t.Get(row, "match_win_ap")) * (uint)Math.Max(1, 5 - (int)seal);
 		}
 
 		/// <summary>enters the matching: the BP and scarves asked must be there; the match starts at the next poll</summary>
@@ -105,6 +126,13 @@ namespace WsServer
 			List<int> npcs = _master["MasterNpc"].Rows.Keys.ToList();
 			uint npcId = (uint)npcs[(int)(p.VsStadiumRank - 1) % npcs.Count];
 			StartMatch(p, ans, 14, p.VsStadiumRank, e.DeckId, e.UniformSide, npcId, 0, 0, 0, 0);
+			// the player's bonus challenge, shown at the match's start
+			var vs = ans.State("Result", "StartMatch", "HomeTeam", "Mode", "Vs");
+			vs["ConsumeBp"] = e.ConsumeBp;
+			vs["VsStadiumRank"] = p.VsStadiumRank;
+			vs["VsStadiumLv"] = p.VsStadiumLv;
+			vs["VsChallengeId"] = VsChallenge(p);
+			vs["VsChallengeAp"] = VsChallengeAp(p, VsChallenge(p));
 			TakeBp(p, e.ConsumeBp);
 			p.VsScarf -= e.ConsumeScarf;
 			p.VsMatchBp = e.ConsumeBp;
@@ -153,6 +181,7 @@ namespace WsServer
 			Master.Table t = _master["MasterVsStadiumRankLv"];
 			List<int> levels = VsLevels();
 			int at = levels.FindIndex(id => t.Get(id, "vs_stadium_rank") == p.VsStadiumRank.ToString() && t.Get(id, "vs_stadium_lv") == p.VsStadiumLv.ToString());
+			p.VsChallengesPlayed++;
 			if (at < 0)
 			{
 				return;

@@ -52,7 +52,8 @@ namespace Tests.Jobs
 
         // job 15: the hub's VS button opens the VS mode's top, showing the AP of the player's stadium level (MasterVsStadiumRankLv);
         // kick-off, the pre-match start: the matching dialog (mode.vs.EnterMatch, Polling) finds an NPC rival, the match plays
-        // to its end, and the VS result shows the AP won before going back to the top, where the AP now stands
+        // to its end, and the VS result shows the AP won before going back to the top, where the AP now stands, and the next
+        // bonus challenge's AP
         [Fact]
         public void VsModeFromTheMatchHubThroughAMatchToItsResult()
         {
@@ -65,6 +66,12 @@ namespace Tests.Jobs
             // the AP of the match (a loss takes AP, down to none)
             var ap = int.Parse( lines.Last( l => l.Contains( "VsModeResultBaseObj(Clone)/_objectApResult/_txtTotalAp: " ) ).Split( ' ' ).Last() );
             Assert.Equal( "  VsModeTop/_root/VsModeTopBaseObj(Clone)/_txtNowAp: " + Math.Max( 0, ap ), lines.Last( l => l.Contains( "/_txtNowAp: " ) ) );
+            // the bonus challenge's AP on the top: the player's VS state's, a new challenge after the match
+            _ssid = "";
+            AsPlayer( new Ws.Net.Mode.Vs.GetVsInfo() );
+            var bonus = lines.Where( l => l.StartsWith( "  VsModeTop/" ) && l.Contains( "/_txtBonusAp: " ) ).ToList();
+            Assert.EndsWith( "/_txtBonusAp: +" + Work.Mode.Vs.User.VsChallengeAp, bonus.Last() );
+            Assert.NotEqual( bonus.First(), bonus.Last() );
         }
 
         // job 16: the eleven match offered today (MasterEmMatch, with user.GetMyInfo) lets the hub open its top; the player makes a
