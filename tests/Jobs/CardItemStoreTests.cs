@@ -252,7 +252,7 @@ namespace Tests.Jobs
             Send( new Ws.Net.User.GetCardBook() );
             var had = new System.Collections.BitArray( Convert.FromBase64String( Work.Result.User.GetCardBook.CardBookFlags ) );
             Assert.True( had[ book ] );
-            Assert.Equal( master.Rows.Keys.Select( id => master.Get( id, "book_id" ) ).Distinct().Count(), had.Cast<bool>().Count( b => b ) );
+            Assert.Equal( master.Rows.Keys.Where( id => id != 0 ).Select( id => master.Get( id, "book_id" ) ).Distinct().Count(), had.Cast<bool>().Count( b => b ) );
         }
 
         // job 25: the stamp deck holds stamps every team has initially (StampIds lists only those gained beyond them, as
