@@ -52,7 +52,8 @@ namespace Tests.Jobs
 
         // job 15: the hub's VS button opens the VS mode's top, showing the AP of the player's stadium level (MasterVsStadiumRankLv);
         // kick-off, the pre-match start: the matching dialog (mode.vs.EnterMatch, Polling) finds an NPC rival, the match plays
-        // to its end, and the VS result shows the AP won before going back to the top, where the AP now stands
+        // to its end, and the VS result shows the AP won before going back to the top, where the AP now stands, and the next
+        // bonus challenge's AP
         [Fact]
         public void VsModeFromTheMatchHubThroughAMatchToItsResult()
         {
@@ -65,19 +66,64 @@ namespace Tests.Jobs
             // the AP of the match (a loss takes AP, down to none)
             var ap = int.Parse( lines.Last( l => l.Contains( "VsModeResultBaseObj(Clone)/_objectApResult/_txtTotalAp: " ) ).Split( ' ' ).Last() );
             Assert.Equal( "  VsModeTop/_root/VsModeTopBaseObj(Clone)/_txtNowAp: " + Math.Max( 0, ap ), lines.Last( l => l.Contains( "/_txtNowAp: " ) ) );
+            // the bonus challenge's AP on the top: the player's VS state's, a new challenge after the match
+            _ssid = "";
+            AsPlayer( new Ws.Net.Mode.Vs.GetVsInfo() );
+            var bonus = lines.Where( l => l.StartsWith( "  VsModeTop/" ) && l.Contains( "/_txtBonusAp: " ) ).ToList();
+            Assert.EndsWith( "/_txtBonusAp: +" + Work.Mode.Vs.User.VsChallengeAp, bonus.Last() );
+            Assert.NotEqual( bonus.First(), bonus.Last() );
         }
 
-        // job 16: the eleven match offered today (MasterEmMatch, with user.GetMyInfo) lets the hub open its top; a random match of
-        // a difficulty goes on to the card select (the formation's markers); matching puts the player's card in the team, the
-        // match plays, and the reward screen shows the card he played
+        // job 16: the eleven match offered today (MasterEmMatch, with user.GetMyInfo) lets the hub open its top; the player makes a
+        // room of a difficulty from the card select (the formation's markers) and waits in its lobby; another player of his server,
+        // who supports him, finds the room among his supported users' rooms, enters it and takes a position; the host kicks off,
+        // both are matched, the match plays with both players' cards in the team, and the reward screen shows the card he played
+        // the lobby polls the room every second of the clock, not of the frames: a while of frames, the screen shown now and then
+        private static readonly string[] WaitingInTheLobby = Enumerable.Repeat( new[] { "frames 100", "screen" }, 100 ).SelectMany( x => x ).ToArray();
+
         [Fact]
-        public void ElevenMatchFromTheMatchHubThroughAMatchToTheReward()
+        public void ElevenMatchRoomFromTheMatchHubThroughAMatchToTheReward()
         {
-            var lines = FromMatchHub( new[] { "call MTHomeBaseObj.OnClickEM", "run 100", "call TBnxTopBaseObj.OnRandomMatchClicked", "run 10",
-                "call TBnxTopBaseObj.OnDiffClicked 1", "run 100", "call TBnxCardSelectBaseObj.OnMatchingButtonClicked", "frames 300", "screen" }
+            Play( NewAccountThroughTutorial );
+            _ssid = "";
+            AsPlayer( new Ws.Net.User.GetMyInfo() );
+            var hostId = Work.User.UserId;
+            _ssid = "";
+            _ssid = (string)Post( new Ws.Net.Account.SignIn { token = (string)Post( new Ws.Net.Account.Regist { device_id = "guest" } )[ "token" ] } )[ "ssid" ];
+            Post( new Ws.Net.User.CreateUser { TeamName = "Kashima", ShortTeamName = "Kas", EmblemId = 1 } );
+            Post( new Ws.Net.User.GetMyInfo() );
+            Post( new Ws.Net.User.DoSupport { UserId = hostId } );
+            var emId = Work.Mode.Em.Matches.First().EmId;
+            var card = Work.User.Cards.First().UserCardId;
+            var playing = true;
+            var guest = new System.Threading.Thread( () =>
+            {
+                var code = "";
+                while ( playing && code == "" )
+                {
+                    Post( new Ws.Net.Mode.Em.Room.SearchRooms { EmId = emId } );
+                    code = Work.Result.Mode.Em.Room.SearchRooms.FollowerRooms.Select( r => r.RoomCode ).FirstOrDefault() ?? "";
+                    System.Threading.Thread.Sleep( 200 );
+                }
+                Post( new Ws.Net.Mode.Em.Room.EnterRoom { RoomCode = code, UserCardId = card } );
+                while ( playing && Work.Mode.Em.Room.MatchState != CSDEF.EM.GROUP_MATCH_STATE.SECOND_POLLING_OK )
+                {
+                    Post( new Ws.Net.Mode.Em.Room.Polling { RoomCode = code } );
+                    System.Threading.Thread.Sleep( 200 );
+                }
+                Post( new Ws.Net.Mode.Em.Polling() );
+            } ) { IsBackground = true };
+            guest.Start();
+            var lines = PlayLines( ToHome.Concat( new[] { "call MenuManager.onClickFooterButton Button_matchselect", "run 200",
+                "call MTHomeBaseObj.OnClickEM", "run 100", "call TBnxTopBaseObj.OnFriendMatchClicked", "run 10", "call TBnxTopBaseObj.OnHostClicked", "run 10",
+                "call TBnxTopBaseObj.OnDiffClicked 1", "run 100", "call TBnxCardSelectBaseObj.OnMatchingButtonClicked" } )
+                .Concat( WaitingInTheLobby ).Concat( new[] { "call TBnxLobbyBaseObj.OnKickoffButtonClicked" } ).Concat( WaitingInTheLobby )
                 .Concat( MatchToItsResult )
                 .Concat( new[] { "screen" } ).ToArray() );
-            AssertInOrder( Scenes( lines ), "MTHome", "TBnxTop", "TBnxCardSelect", "MatchScene", "TBnxRewardReceive" );
+            playing = false;
+            guest.Join( 1000 );
+            AssertInOrder( Scenes( lines ), "MTHome", "TBnxTop", "TBnxCardSelect", "TBnxLobby", "MatchScene", "TBnxRewardReceive" );
+            Assert.Contains( lines, l => l.StartsWith( "  TBnxLobby/" ) && l.EndsWith( ": Kashima" ) );
             Assert.Contains( lines, l => l.StartsWith( "  MatchScene/" ) && l.EndsWith( "/teamInfoHome/TeamInfoObj(Clone)/teamNameObj: Kawasaki" ) );
             Assert.Contains( lines, l => l.StartsWith( "  TBnxRewardReceive/_root/_cardName: " ) );
         }
@@ -360,7 +406,7 @@ namespace Tests.Jobs
 
         // job 17 in the player: the team raised to level 5 with the game's debug request (debug.user.AddExp), the hub's tournament
         // shows the entry letter; entered in the qualifiers, its top; in a period of the day (the server's, MasterTmDaily) the
-        // pre-match screen, the match against an NPC team and its EP on the result screen, back to the top
+        // pre-match screen, the match against an NPC team and its EP on the result screen, back to the top, which shows it as the day's total EP
         [Fact]
         public void TournamentEnteredAndPlayedInThePlayer()
         {
@@ -385,7 +431,12 @@ namespace Tests.Jobs
             AssertInOrder( scenes, "TMEntry", "TMTop", "MatchBefore", "MatchScene", "MatchGetExp", "TMMatchResult", "TMTop" );
             _ssid = "";
             AsPlayer( new Ws.Net.Mode.Tm.GetUserHistory() );
-            Assert.Contains( lines, l => l.EndsWith( "getScore/textTotalEP: " + Work.Result.Mode.Tm.GetUserHistory.BestEpHiScoreOfAll ) );
+            var ep = Work.Result.Mode.Tm.GetUserHistory.BestEpHiScoreOfAll;
+            Assert.Contains( lines, l => l.EndsWith( "getScore/textTotalEP: " + ep ) );
+            // back on the top, the day's total EP is the match's EP, as the player's tournament state holds it (EpHiScores)
+            AsPlayer( new Ws.Net.Mode.Tm.GetNewInfo { TmId = 1 } );
+            Assert.Equal( ep, Work.Mode.Tm.Taikais.First().User.EpHiScores.Sum( e => e.Value ) );
+            Assert.EndsWith( "/textEPValue: " + ep, lines.Last( l => l.StartsWith( "  TMTop/" ) && l.Contains( "/textEPValue: " ) ) );
         }
     }
 }
