@@ -72,27 +72,46 @@ namespace UnityEngine
 
 	/// <summary>
 	/// The mouse as the host program moves it: EventSystem.SimulateClick, given between frames, presses and releases
-	/// button 0 for the next frame, so GetMouseButtonDown(0) and GetMouseButtonUp(0) are true during that frame.
-	/// No keys, no touches.
+	/// button 0 for the next frame, so GetMouseButtonDown(0) and GetMouseButtonUp(0) are true during that frame;
+	/// EventSystem.SimulateDrag presses it for the frame after the press, moves it, and releases it for the frame after the
+	/// release. No keys, no touches.
 	/// </summary>
 	public sealed class Input
 	{
 		private static readonly Gyroscope s_Gyro = new Gyroscope();
-		private static int s_ClickFrame = -1;
+		private static int s_DownFrame = -1;
+		private static int s_UpFrame = -1;
+		private static Vector3 s_Position = Vector3.zero;
 
-		public static Vector3 mousePosition { get { return Vector3.zero; } }
+		public static Vector3 mousePosition { get { return s_Position; } }
 		public static int touchCount { get { return 0; } }
 		public static Touch[] touches { get { return new Touch[0]; } }
 		public static Gyroscope gyro { get { return s_Gyro; } }
 
 		internal static void Click()
 		{
-			s_ClickFrame = Time.frameCount + 1;
+			s_DownFrame = s_UpFrame = Time.frameCount + 1;
 		}
 
-		public static bool GetMouseButtonDown(int button) { return button == 0 && s_ClickFrame == Time.frameCount; }
+		internal static void Press(Vector2 position)
+		{
+			s_Position = position;
+			s_DownFrame = Time.frameCount + 1;
+		}
 
-		public static bool GetMouseButtonUp(int button) { return button == 0 && s_ClickFrame == Time.frameCount; }
+		internal static void Move(Vector2 position)
+		{
+			s_Position = position;
+		}
+
+		internal static void Release()
+		{
+			s_UpFrame = Time.frameCount + 1;
+		}
+
+		public static bool GetMouseButtonDown(int button) { return button == 0 && s_DownFrame == Time.frameCount; }
+
+		public static bool GetMouseButtonUp(int button) { return button == 0 && s_UpFrame == Time.frameCount; }
 
 		public static bool GetKeyUp(KeyCode key) { return false; }
 	}

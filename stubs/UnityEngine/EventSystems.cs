@@ -2,6 +2,8 @@
 // ExecuteEvents calls the handlers of a GameObject's active components as Unity does.
 // EventSystem.SimulateClick(GameObject) is what the host program calls for a tap on an object:
 // pointer down, pointer up and click go to the handlers the way Unity's input module sends them.
+// EventSystem.SimulateDrag(GameObject, GameObject) is a finger dragging one object onto another: enter, exit, down, up,
+// begin drag, drag, drop and end drag in the order of Unity's touch input module, frames running while it is held.
 using System.Collections.Generic;
 using UnityEngine.Events;
 
@@ -102,6 +104,94 @@ namespace UnityEngine.EventSystems
 			if (pressed != null && pressed == ExecuteEvents.GetEventHandler<IPointerClickHandler>(target))
 				ExecuteEvents.Execute<IPointerClickHandler>(pressed, data, (h, d) => h.OnPointerClick((PointerEventData)d));
 			return pressed != null;
+		}
+
+		/// <summary>Frames a finger rests on the object it pressed before it moves (half a second: long enough for a long press)</summary>
+		private const int HoldFrames = 15;
+
+		/// <summary>
+		/// A finger pressing <paramref name="from"/>, held still (frames run), moved onto <paramref name="to"/> and lifted there, as the
+		/// touch input module gives it. The press: pointer enter on from and its parents, pointer down to the first object up the
+		/// hierarchy that handles it (else the one that handles the click), and the one that handles a drag becomes pointerDrag.
+		/// The move (one frame after the hold): pointer exit on from's chain and enter on to's, up to their common parent; begin
+		/// drag on pointerDrag; the press is let go (pointer up) when it isn't on the dragged object; drag. The lift (one frame
+		/// later): pointer up on the pressed object, drop to the first object up from to that takes it, end drag, pointer exit.
+		/// Positions are the objects' screen points. An object hidden or under a CanvasGroup that lets no raycast through is not
+		/// hit. Called by the host program; returns whether an object took the drag.
+		/// </summary>
+		public static bool SimulateDrag(GameObject from, GameObject to)
+		{
+			if (from == null || !from.activeInHierarchy || !BlocksRaycasts(from.transform) || to == null)
+				return false;
+			var data = new PointerEventData(current);
+			data.position = data.pressPosition = ScreenPoint(from);
+			Input.Press(data.position);
+			Enter(null, from, data);
+			var pressed = ExecuteEvents.ExecuteHierarchy<IPointerDownHandler>(from, data, (h, d) => h.OnPointerDown((PointerEventData)d));
+			if (pressed == null)
+				pressed = ExecuteEvents.GetEventHandler<IPointerClickHandler>(from);
+			data.pointerDrag = ExecuteEvents.GetEventHandler<IDragHandler>(from);
+			EngineLoop.Frames(HoldFrames);
+
+			// the finger moves onto to, where a hidden object or one under a CanvasGroup that lets raycasts through is not hit
+			bool over = to.activeInHierarchy && BlocksRaycasts(to.transform);
+			data.position = over ? ScreenPoint(to) : data.pressPosition;
+			data.delta = data.position - data.pressPosition;
+			Input.Move(data.position);
+			Enter(from, over ? to : null, data);
+			bool dragging = data.pointerDrag != null;
+			if (dragging)
+			{
+				ExecuteEvents.Execute<IBeginDragHandler>(data.pointerDrag, data, (h, d) => h.OnBeginDrag((PointerEventData)d));
+				if (pressed != data.pointerDrag)
+				{
+					ExecuteEvents.Execute<IPointerUpHandler>(pressed, data, (h, d) => h.OnPointerUp((PointerEventData)d));
+					data.lastPress = pressed;
+					pressed = null;
+				}
+				ExecuteEvents.Execute<IDragHandler>(data.pointerDrag, data, (h, d) => h.OnDrag((PointerEventData)d));
+			}
+			EngineLoop.Frame();
+
+			data.delta = Vector2.zero;
+			Input.Release();
+			ExecuteEvents.Execute<IPointerUpHandler>(pressed, data, (h, d) => h.OnPointerUp((PointerEventData)d));
+			GameObject dropped = dragging && over ? ExecuteEvents.ExecuteHierarchy<IDropHandler>(to, data, (h, d) => h.OnDrop((PointerEventData)d)) : null;
+			if (pressed != null)
+				data.lastPress = pressed;
+			if (dragging)
+				ExecuteEvents.Execute<IEndDragHandler>(data.pointerDrag, data, (h, d) => h.OnEndDrag((PointerEventData)d));
+			data.pointerDrag = null;
+			ExecuteEvents.ExecuteHierarchy<IPointerExitHandler>(over ? to : from, data, (h, d) => h.OnPointerExit((PointerEventData)d));
+			return dropped != null;
+		}
+
+		// The point on the screen over an object (a canvas that overlays the screen: its world position in pixels).
+		private static Vector2 ScreenPoint(GameObject go)
+		{
+			return new Vector2(go.transform.position.x, go.transform.position.y);
+		}
+
+		// The pointer leaves the chain of "left" and enters that of "entered", up to the parent they share, as the input module
+		// sends exit and enter when the object under the pointer changes.
+		private static void Enter(GameObject left, GameObject entered, PointerEventData data)
+		{
+			Transform common = null;
+			for (var t = left != null ? left.transform : null; t != null && common == null; t = t.parent)
+			{
+				for (var u = entered != null ? entered.transform : null; u != null; u = u.parent)
+				{
+					if (u == t)
+					{
+						common = t;
+						break;
+					}
+				}
+			}
+			for (var t = left != null ? left.transform : null; t != null && t != common; t = t.parent)
+				ExecuteEvents.Execute<IPointerExitHandler>(t.gameObject, data, (h, d) => h.OnPointerExit((PointerEventData)d));
+			for (var t = entered != null ? entered.transform : null; t != null && t != common; t = t.parent)
+				ExecuteEvents.Execute<IPointerEnterHandler>(t.gameObject, data, (h, d) => h.OnPointerEnter((PointerEventData)d));
 		}
 
 		// As the GraphicRaycaster asks the CanvasGroups above a graphic.

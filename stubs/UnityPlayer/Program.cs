@@ -1,13 +1,21 @@
 // Stand-in for the Unity player (the host's part): loads the game's assembly (Assembly-CSharp), builds the boot scene
 // (the main camera, the canvases CanvasManager finds, the object holding CommonController) and runs the frame loop of the
 // engine stand-in. Input and screen are text, one command a line, from a script file (first argument) or standard input:
-//   click <GameObject name or path>          a tap on the object, as the EventSystem gives it
+//   click <GameObject name or path>          a tap on the object, as the EventSystem gives it ("<name or path>#n":
+//                                            the n-th active object of that name, in the order they were made)
 //   call <Component>.<Method> [argument]     the method on the active component of that type (what a button
 //                                            wired in a prefab would call; private too: a listener the code wires to
 //                                            the prefab's buttons, e.g. BasicMessageDialog.onButtonClicked 1)
 //                                            An explicit interface method is called by its short name; a method taking
 //                                            one object (e.g. the GameObject a touch came from) gets none when no
 //                                            argument is given
+//   drag <from> <to>                         a finger dragging the object <from> onto the object <to> (names or paths):
+//                                            pressed, held half a second (a long press lifts what it lifts), moved onto
+//                                            <to> and lifted there; the EventSystem's enter, exit, down, up, begin-drag,
+//                                            drag, drop and end-drag handlers run in Unity's order (16 frames run)
+//   open <url>                               the app opened again by a link (the page it sent the player to returns
+//                                            with it): it pauses, the link becomes the launch URL (IntentPlugin), and it
+//                                            resumes (OnApplicationPause false)
 //   type <InputField name or path> <text>    the text typed into the field (or into the Text that shows it)
 //   select <Dropdown name or path> <option>  the option picked from the dropdown's list (the list is the prefab's, not
 //                                            written: an option it lacks is added); a handler wired to the pick is a call
@@ -105,6 +113,20 @@ namespace UnityPlayer
 				case "call":
 					Call(rest);
 					break;
+				case "drag":
+					string[] ends = rest.Split(new[] { ' ' }, 2);
+					if (ends.Length < 2 || !EventSystem.SimulateDrag(Find(ends[0]), Find(ends[1].Trim())))
+					{
+						Console.WriteLine("nothing took the drop on " + (ends.Length < 2 ? "" : ends[1].Trim()));
+					}
+					break;
+				case "open":
+					// the app comes back to the front by the link, as a device hands it over: it was away (paused), the
+					// intent plug-in keeps the link, and the game is told it is back
+					SendToAll("OnApplicationPause", true);
+					IntentPlugin.Instance.OpenedBy(rest);
+					SendToAll("OnApplicationPause", false);
+					break;
 				case "type":
 					string[] field = rest.Split(new[] { ' ' }, 2);
 					GameObject go = Find(field[0]);
@@ -160,14 +182,44 @@ namespace UnityPlayer
 			}
 		}
 
+		/// <summary>A message with one value to every active object, as the player sends OnApplicationPause</summary>
+		private static void SendToAll(string message, object value)
+		{
+			foreach (GameObject go in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().Select(b => b.gameObject).Distinct().ToArray())
+			{
+				if (go != null && go.activeInHierarchy)
+				{
+					go.SendMessage(message, value, SendMessageOptions.DontRequireReceiver);
+				}
+			}
+		}
+
+		/// <summary>The active object of that name or path (as GameObject.Find); "name#n" the n-th of those, in the order they were made</summary>
 		private static GameObject Find(string nameOrPath)
 		{
-			GameObject go = GameObject.Find(nameOrPath);
+			int hash = nameOrPath.LastIndexOf('#');
+			int nth;
+			GameObject go = hash > 0 && int.TryParse(nameOrPath.Substring(hash + 1), NumberStyles.None, CultureInfo.InvariantCulture, out nth)
+				? UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => Matches(t, nameOrPath.Substring(0, hash))).Select(t => t.gameObject).Skip(nth - 1).FirstOrDefault()
+				: GameObject.Find(nameOrPath);
 			if (go == null)
 			{
 				throw new ArgumentException("no active object " + nameOrPath);
 			}
 			return go;
+		}
+
+		private static bool Matches(Transform t, string path)
+		{
+			string[] parts = path.TrimStart('/').Split('/');
+			for (int i = parts.Length - 1; i >= 0; i--, t = t.parent)
+			{
+				if (t == null || t.name != parts[i])
+				{
+					return false;
+				}
+			}
+			return !path.StartsWith("/") || t == null;
 		}
 
 		/// <summary>call Component.Method [argument]: the argument is converted to the method's one parameter</summary>

@@ -215,6 +215,20 @@ namespace Tests.Jobs
             Assert.EndsWith( "_txtDeckName: Reds", PlayLines( ToHome.Concat( toFormation ).ToArray() ).First( l => l.Contains( "_txtDeckName" ) ) );
         }
 
+        // job 25 in the player: the menu's stamps -> "SCTop", the third stamp dragged from the list onto the deck's first slot
+        // (the two swap places), the deck saved (user.SetStampDeck)
+        [Fact]
+        public void PlayerStampDeckChangedByDragAndSaved()
+        {
+            Play( NewAccountThroughTutorial );
+            var lines = PlayLines( ToHome.Concat( new[] { "call MainHomeBaseObj.OnClickMenu", "run 30", "call MainHomePopupObj.OnClickStamp", "run 300",
+                "drag element(Clone)#3 elementDeck(Clone)#1", "run 30", "call SCTopBaseObj.OnClickButtonSave", "run 60" } ).ToArray() );
+            Assert.DoesNotContain( lines, l => l.StartsWith( "error:" ) || l.StartsWith( "nothing took" ) );
+            _ssid = "";
+            AsPlayer( new Ws.Net.User.GetMyInfo() );
+            Assert.Equal( new uint[] { 3, 2, 1 }, Work.User.StampDeck.GetStampIds().Take( 3 ).ToArray() );
+        }
+
         // jobs 22 and 29 in the player, as far as the screens go without their prefabs' lists: the card list's sell mode
         // counts the squad and the money; a training of the first card with one exp item (confirmed, mode.card.DoTraining,
         // its result popup closed) spends the item and raises the card's level; the supporters screen shows the player's id
