@@ -84,6 +84,28 @@ namespace Tests.Jobs
             AssertInOrder( Scenes( after ), "Title", "MainHome" );
         }
 
+        // jobs 31 and 3: the ID account linked on the linkage screen (the ID site's return link opens the app with its code:
+        // user.AuthGarvetraId), the data deleted, then taken over from the title by the ID code (user.MigrateByGarvetraId), home
+        [Fact]
+        public void TakeDataOverByTheLinkedIdCode()
+        {
+            const string link = "open jp.garvetra.wecc://konamiid?code=kawasaki";
+            Play( NewAccountThroughTutorial );
+            var linked = Steps( ToHome.Concat( new[] { "call WebViewManager.CloseDialog", "call MainHomeBaseObj.OnClickMenu", "run 30",
+                "call MainHomePopupObj.OnClickIdSetting", "run 200", "call DMTopBaseObj.OnMailButtonClicked", "run 30",
+                "call BasicMessageDialog.onButtonClicked 1", "run 20", link, "run 60" } ).ToArray() );
+            Assert.Contains( linked, l => l.EndsWith( "_title: 連携完了" ) );
+            var lines = Steps( new[] { "run 450", "call TitleBaseObj.OnStartButtonClicked", "run 400" }
+                .Concat( DataDeletedAndRecovered.TakeWhile( c => c != "call TitleGameStartPopup.OnClickBtnRecoverData" ) ).Concat( new[]
+            {
+                "call TitleGameStartPopup.OnClickBtnInheritData", "run 30", "call TitleMigratePopup.OnClickBtnGarvetraId", "run 5", link, "run 200",
+                "call BasicMessageDialog.onButtonClicked 0", "run 60", "call TitleBulkDownloadPopup.OnClickBtnNoLoad", "run 300",
+            } ).ToArray() );
+            var after = lines.SkipWhile( l => !l.EndsWith( "OnClickBtnGarvetraId" ) ).ToList();
+            Assert.Contains( after, l => l.EndsWith( "_title: 引き継ぎ完了" ) );
+            AssertInOrder( Scenes( after ), "Title", "MainHome" );
+        }
+
         // job 3: taking data over by Google on a device without Google sign-in (the stand-in's) fails before any request
         [Fact]
         public void TakeDataOverByGoogleWithoutSignInFails()
