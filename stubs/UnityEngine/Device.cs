@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine.dll): the device and its settings (screen, system info, input,
 // quality and render settings, cache, profiler, social platform, Android bridge) as a desktop player without
-// a touch screen, a social platform or Java shows them.
+// a touch screen or a social platform shows them, its Java bridge that of a device with nothing to share to.
 using System;
 using UnityEngine.Rendering;
 using UnityEngine.SocialPlatforms;
@@ -210,20 +210,28 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// The Java bridge outside an Android player: objects are made but hold nothing, calls do nothing and return
-	/// the default value of their type (null for objects), as Unity's non-Android builds answer.
+	/// The Java bridge as on a device with nothing to share to: objects are made and hold nothing; a call, static call or
+	/// field that gives a Java object gives a blank object, any other its type's default value (null for a string); calls
+	/// that act (starting an activity such as the share chooser) do nothing.
 	/// </summary>
 	public class AndroidJavaObject : IDisposable
 	{
 		public AndroidJavaObject(string className, params object[] args) { }
 
 		public void Call(string methodName, params object[] args) { }
-		public T Call<T>(string methodName, params object[] args) { return default(T); }
-		public T CallStatic<T>(string methodName, params object[] args) { return default(T); }
-		public T GetStatic<T>(string fieldName) { return default(T); }
+		public T Call<T>(string methodName, params object[] args) { return Blank<T>(); }
+		public T CallStatic<T>(string methodName, params object[] args) { return Blank<T>(); }
+		public T GetStatic<T>(string fieldName) { return Blank<T>(); }
 		public void Set<T>(string fieldName, T val) { }
 
 		public void Dispose() { }
+
+		private static T Blank<T>()
+		{
+			if (typeof(T) == typeof(AndroidJavaClass))
+				return (T)(object)new AndroidJavaClass("java.lang.Object");
+			return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject("java.lang.Object") : default(T);
+		}
 	}
 
 	public class AndroidJavaClass : AndroidJavaObject
