@@ -28,7 +28,7 @@ using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
-	public static class EngineLoop
+	public static partial class EngineLoop
 	{
 		private const BindingFlags AllInstance = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
@@ -1071,6 +1071,11 @@ namespace UnityEngine
 		// Unity がシーンやプレハブを読むときのように空の値で埋める。型が巡回するときは上の同じ型のものを指す
 		private static void FillFields(object target, GameObject owner, List<Component> chain, List<Type> classes)
 		{
+			if (target is Component && classes.Count == 0)
+			{
+				// インスペクタで決まる値 (Inspector/<型>.json) を先に読む。空きは下で埋める
+				ApplyInspector((Component)target, owner, chain);
+			}
 			foreach (FieldInfo f in CopiedFields(target.GetType()))
 			{
 				if (IsAssetType(f.FieldType) && f.GetValue(target) == null && (IsSerializedField(f) || IsEngineType(target.GetType())))
@@ -1089,10 +1094,10 @@ namespace UnityEngine
 					continue;
 				}
 				object present = f.GetValue(target);
-				if (present is Array && IsSerializedField(f))
+				if ((present is Array || (present is IList && f.FieldType.IsGenericType)) && IsSerializedField(f))
 				{
-					// 宣言で大きさの決まった配列 (new GameObject[4]) の空きは、プレハブが指す物: 空の子 (クラスは空のインスタンス)
-					FillSlots((Array)present, f.Name, owner, chain, classes);
+					// 大きさの決まった配列やリスト (宣言の new GameObject[4]、インスペクタの値) の空きは、プレハブが指す物: 空の子 (クラスは空のインスタンス)
+					FillSlots((IList)present, f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.GetGenericArguments()[0], f.Name, owner, chain, classes);
 					continue;
 				}
 				if (present != null && IsSerializedField(f) && !f.FieldType.IsValueType && IsFilledClass(present.GetType()) && !classes.Contains(present.GetType()))
@@ -1140,26 +1145,33 @@ namespace UnityEngine
 			}
 		}
 
-		private static void FillSlots(Array slots, string name, GameObject owner, List<Component> chain, List<Type> classes)
+		private static void FillSlots(IList slots, Type t, string name, GameObject owner, List<Component> chain, List<Type> classes)
 		{
-			Type t = slots.GetType().GetElementType();
-			for (int i = 0; i < slots.Length; i++)
+			for (int i = 0; i < slots.Count; i++)
 			{
-				if (slots.GetValue(i) != null)
+				object present = slots[i];
+				if (present != null)
 				{
+					if (IsFilledClass(present.GetType()) && !classes.Contains(present.GetType()))
+					{
+						// 値の読まれたクラスの要素も、空きが埋まる
+						classes.Add(present.GetType());
+						FillFields(present, owner, chain, classes);
+						classes.Remove(present.GetType());
+					}
 					continue;
 				}
 				if (t == typeof(GameObject))
 				{
-					slots.SetValue(NewChild(owner, name + i, null), i);
+					slots[i] = NewChild(owner, name + i, null);
 				}
 				else if (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract)
 				{
-					slots.SetValue(FillChild(owner, name + i, t, chain, false), i);
+					slots[i] = FillChild(owner, name + i, t, chain, false);
 				}
 				else if (IsAssetType(t))
 				{
-					slots.SetValue(Resources.Blank(t, name + i), i);
+					slots[i] = Resources.Blank(t, name + i);
 				}
 				else if (IsFilledClass(t) && !classes.Contains(t))
 				{
@@ -1167,7 +1179,7 @@ namespace UnityEngine
 					classes.Add(t);
 					FillFields(value, owner, chain, classes);
 					classes.Remove(t);
-					slots.SetValue(value, i);
+					slots[i] = value;
 				}
 			}
 		}
@@ -1204,6 +1216,21 @@ namespace UnityEngine
 			child.m_transform.m_parent = owner.m_transform;
 			owner.m_transform.m_children.Add(child.m_transform);
 			return child;
+		}
+
+		// 埋め草に探された、無い子 (Transform.Find): プレハブの中身の空の子。プレハブ (アセット) の子はアセット
+		internal static GameObject GrowChild(GameObject owner, string name)
+		{
+			bool building = s_buildingAsset;
+			s_buildingAsset = owner.m_isAsset;
+			try
+			{
+				return NewChild(owner, name, null);
+			}
+			finally
+			{
+				s_buildingAsset = building;
+			}
 		}
 
 		// 空の子に求められたコンポーネントを、プレハブの埋め草と同じように埋めて持たせる

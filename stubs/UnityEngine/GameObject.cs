@@ -107,6 +107,11 @@ namespace UnityEngine
 					return c;
 				}
 			}
+			if (m_blank && type == typeof(RectTransform))
+			{
+				// 埋め草のオブジェクトに RectTransform を求めるのは UI のプレハブ: UI のオブジェクトにする
+				return EngineLoop.EnsureRectTransform(this);
+			}
 			return m_blank && !type.IsAbstract && typeof(Component).IsAssignableFrom(type) && !typeof(Transform).IsAssignableFrom(type) && !EngineLoop.IsVariantOfScript(this, type) ? EngineLoop.Grow(this, type) : null;
 		}
 
@@ -130,10 +135,16 @@ namespace UnityEngine
 
 		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
 
+		// Unity のように、自分は常に、子はアクティブなものだけ (includeInactive で全て) 探す
 		public T GetComponentInChildren<T>(bool includeInactive)
 		{
-			T[] all = GetComponentsInChildren<T>(includeInactive);
-			return all.Length > 0 ? all[0] : m_blank && GetComponentsInChildren<T>(true).Length == 0 ? (T)(object)GetComponent(typeof(T)) : default(T);
+			List<T> all = new List<T>();
+			Collect(this, typeof(T), all);
+			foreach (Transform child in m_transform.m_children.ToArray())
+			{
+				CollectInChildren(child.m_gameObject, typeof(T), includeInactive, all);
+			}
+			return all.Count > 0 ? all[0] : m_blank && GetComponentsInChildren<T>(true).Length == 0 ? (T)(object)GetComponent(typeof(T)) : default(T);
 		}
 
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
@@ -161,9 +172,19 @@ namespace UnityEngine
 
 		public T GetComponentInParent<T>() { return GetComponentInParent<T>(false); }
 
+		// UI の部品は Canvas の下にある: 埋め草の UI (プレハブ、シーンの中身) の上に Canvas が無ければ、その一番上の UI のオブジェクトが持つ
 		public T GetComponentInParent<T>(bool includeInactive)
 		{
 			T[] all = GetComponentsInParent<T>(includeInactive);
+			if (all.Length == 0 && typeof(T) == typeof(Canvas) && m_transform is RectTransform)
+			{
+				Transform top = m_transform;
+				while (top.m_parent is RectTransform)
+				{
+					top = top.m_parent;
+				}
+				return top.m_gameObject.m_blank && (includeInactive || top.m_gameObject.activeInHierarchy) ? (T)(object)top.m_gameObject.GetComponent(typeof(Canvas)) : default(T);
+			}
 			return all.Length > 0 ? all[0] : default(T);
 		}
 
@@ -211,7 +232,7 @@ namespace UnityEngine
 			}
 		}
 
-		// 名前 ("a/b" はパス) でアクティブなオブジェクトを探す
+		// 名前 ("a/b" はパス) でアクティブなオブジェクトを探す。パスの上の段が埋め草なら、無い下の段はその空の子として作る (Transform.Find)
 		public static GameObject Find(string name)
 		{
 			foreach (GameObject go in EngineLoop.LiveObjects())
@@ -219,6 +240,19 @@ namespace UnityEngine
 				if (go.activeInHierarchy && EngineLoop.MatchesPath(go.m_transform, name))
 				{
 					return go;
+				}
+			}
+			string[] parts = name.Split('/');
+			for (int k = parts.Length - 1; k >= 1; k--)
+			{
+				string head = string.Join("/", parts, 0, k);
+				foreach (GameObject go in EngineLoop.LiveObjects())
+				{
+					if (go.m_blank && go.activeInHierarchy && head.Trim('/').Length > 0 && EngineLoop.MatchesPath(go.m_transform, head))
+					{
+						Transform found = go.m_transform.Find(string.Join("/", parts, k, parts.Length - k));
+						return (object)found != null && found.m_gameObject.activeInHierarchy ? found.m_gameObject : null;
+					}
 				}
 			}
 			return null;

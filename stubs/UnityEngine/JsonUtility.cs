@@ -239,6 +239,11 @@ namespace UnityEngine
 		private static object Convert(object v, Type type, object current, int depth)
 		{
 			Number n = v as Number;
+			if (typeof(Object).IsAssignableFrom(type))
+			{
+				// エンジンのオブジェクトの参照は読み戻さない (配列の要素も)
+				return current;
+			}
 			if (type == typeof(string))
 			{
 				return v as string ?? (n != null ? n.text : "");

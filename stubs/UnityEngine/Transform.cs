@@ -107,6 +107,7 @@ namespace UnityEngine
 		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
 
 		// 子の名前 ("a/b" はパス) で探す。非アクティブな子も対象
+		// 埋め草 (中身の書かれていないプレハブ、その空の子、シーンのコントローラ) に無い子は、プレハブの中身なので空の子として作る (パスの各段)
 		public Transform Find(string n)
 		{
 			Transform t = this;
@@ -123,7 +124,11 @@ namespace UnityEngine
 				}
 				if ((object)next == null)
 				{
-					return null;
+					if (!t.m_gameObject.m_blank || t.m_gameObject.m_destroyed || part.Length == 0)
+					{
+						return null;
+					}
+					next = EngineLoop.GrowChild(t.m_gameObject, part).m_transform;
 				}
 				t = next;
 			}

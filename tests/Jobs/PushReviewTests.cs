@@ -28,7 +28,7 @@ namespace Tests.Jobs
                 Environment.SetEnvironmentVariable( "WS_SCENE_SELECTER", null );
             }
 
-            var lines = PlayLines( "run 450", "call TitleBaseObj.OnStartButtonClicked", "run 500", "call WebViewManager.CloseDialog", "run 1",
+            var lines = PlayLines( "run 450", "call TitleBaseObj.OnStartButtonClicked", "run 500", "call WebViewManager.CloseDialog", "run 10",
                 "call SRDialogAndroid.OnClickWriteReview", "run 10", "call SRDialogAndroid.OnClickClose", "run 30" );
             Assert.Contains( "Review info:01/01/0001 00:00:00,0,2", lines );
             Assert.Contains( lines, l => l.StartsWith( "OpenURL: http://127.0.0.1:" ) && l.EndsWith( "/store/google" ) );

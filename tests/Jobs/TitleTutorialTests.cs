@@ -52,12 +52,14 @@ namespace Tests.Jobs
         public void RecoverDeletedDataFromTheTitle()
         {
             var lines = AfterDeletingData( "call TitleGameStartPopup.OnClickBtnRecoverData", "run 60", "call BasicMessageDialog.onButtonClicked 1", "run 200",
-                "call BasicMessageDialog.onButtonClicked 0", "run 60", "call TitleBulkDownloadPopup.OnClickBtnNoLoad", "run 300" );
+                "call BasicMessageDialog.onButtonClicked 0", "run 60", "call TitleBulkDownloadPopup.OnClickBtnNoLoad", "run 300",
+                "call WebViewManager.CloseDialog", "run 10" );
             var after = lines.SkipWhile( l => !l.EndsWith( "OnClickBtnRecoverData" ) ).ToList();
             Assert.Contains( after, l => l.EndsWith( "_title: データ復旧" ) );
             Assert.Contains( after, l => l.EndsWith( "_title: 復旧完了" ) );
             AssertInOrder( Scenes( after ), "Title", "MainHome" );
-            // recovery counts the first explanation as seen, so this home reads mode.home.GetHomeData and draws its badges
+            // recovery counts the first explanation as seen, so this home reads mode.home.GetHomeData, opens the day's news page
+            // (closed by its tap area's button) and draws its badges
             Assert.Contains( after, l => l.EndsWith( "MainHomeBaseObj(Clone)/_objBudgePresent: 1" ) );
         }
 

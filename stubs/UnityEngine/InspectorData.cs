@@ -1,0 +1,148 @@
+// Stand-in for the Unity engine (UnityEngine.dll): the inspector values of prefab and scene content that is not written
+// (what Unity reads from a prefab or scene for a component), read from plain data.
+//
+// The inspector files:
+//   path   002_Ws/Assets/Inspector/<ComponentType>.json under the assets root (WS_ASSETS); <ComponentType> is the class's
+//          full name with its namespace (Ws.Foo.json), else its plain name (CommonPush.json); the full name is tried first.
+//   keys   the component's serialized fields (public or [SerializeField]) by their names, read by JsonUtility's rules:
+//          numbers, strings, bools, enums as numbers, [Serializable] classes as objects, arrays and lists as JSON arrays.
+//          Only values that the code indexes and no code sets (list sizes, element kinds, plain numbers and strings).
+//   GameObject and Component values are references and are not read: an array or list of them is sized by its JSON array,
+//          whose elements are written {} (or null); each empty element becomes a blank child named <field><index> holding
+//          that component, filled as every placeholder. A single GameObject or Component field needs no key.
+//   concrete types: the sibling key "<field>$type" names the component class to put in a GameObject/Component field whose
+//          declared type is abstract (or a base class): one name (plain or full) for a single field or for every element
+//          of an array or list, or an array of names, one per element (null or "" leaves that element to the filling).
+//          e.g. {"_views": [{}, {}], "_views$type": ["ViewA", "ViewB"]}. Both keys work inside a [Serializable] class's
+//          object too (e.g. {"_tabs": [{"panel$type": "PanelA"}]}).
+//   when   applied to each instance of that type that the stand-in fills (placeholder prefabs, their blank children,
+//          the components grown on them, scene controllers), before Awake; the filling rule then fills the empty slots
+//          (blank children for GameObject/Component elements, new instances for [Serializable] classes).
+//          Components that the game code adds itself (AddComponent on its own objects) get no inspector values.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+
+namespace UnityEngine
+{
+	public static partial class EngineLoop
+	{
+		private const string TypeKeySuffix = "$type";
+
+		private static readonly Dictionary<Type, string> s_inspector = new Dictionary<Type, string>();
+
+		// <ComponentType>.json の中身 (無ければ null)
+		private static string InspectorJson(Type type)
+		{
+			string json;
+			if (!s_inspector.TryGetValue(type, out json))
+			{
+				string dir = Path.Combine(Resources.AssetsRoot, "Inspector");
+				foreach (string name in new[] { type.FullName, type.Name })
+				{
+					string file = Path.Combine(dir, name + ".json");
+					if (json == null && File.Exists(file))
+					{
+						json = File.ReadAllText(file, Encoding.UTF8);
+					}
+				}
+				s_inspector[type] = json;
+			}
+			return json;
+		}
+
+		private static void ApplyInspector(Component target, GameObject owner, List<Component> chain)
+		{
+			string json = InspectorJson(target.GetType());
+			if (json == null)
+			{
+				return;
+			}
+			JsonUtility.FromJsonOverwrite(json, target);
+			ApplyTypes(target, JsonUtility.Parse(json) as Dictionary<string, object>, owner, chain);
+		}
+
+		// "<field>$type" の鍵: 名の型のコンポーネントを持つ空の子を置く。クラスの値の中も同じく
+		private static void ApplyTypes(object target, Dictionary<string, object> values, GameObject owner, List<Component> chain)
+		{
+			if (values == null || target == null)
+			{
+				return;
+			}
+			foreach (FieldInfo f in CopiedFields(target.GetType()))
+			{
+				if (!IsSerializedField(f))
+				{
+					continue;
+				}
+				object names;
+				if (values.TryGetValue(f.Name + TypeKeySuffix, out names))
+				{
+					PlaceTypes(target, f, names, owner, chain);
+				}
+				object v;
+				if (!values.TryGetValue(f.Name, out v))
+				{
+					continue;
+				}
+				object present = f.GetValue(target);
+				IList items = v as IList;
+				IList objects = present as IList;
+				if (items != null && objects != null)
+				{
+					for (int i = 0; i < items.Count && i < objects.Count; i++)
+					{
+						ApplyTypes(objects[i], items[i] as Dictionary<string, object>, owner, chain);
+					}
+				}
+				else if (v is Dictionary<string, object> && !(present is Object))
+				{
+					ApplyTypes(present, (Dictionary<string, object>)v, owner, chain);
+				}
+			}
+		}
+
+		private static void PlaceTypes(object target, FieldInfo f, object names, GameObject owner, List<Component> chain)
+		{
+			IList list = names as IList;
+			IList slots = f.GetValue(target) as IList;
+			if (slots == null)
+			{
+				if (f.GetValue(target) == null)
+				{
+					f.SetValue(target, NewTyped(f.FieldType, names as string, f.Name, owner, chain));
+				}
+				return;
+			}
+			Type element = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.GetGenericArguments()[0];
+			for (int i = 0; i < slots.Count; i++)
+			{
+				if (slots[i] == null)
+				{
+					slots[i] = NewTyped(element, list != null ? (i < list.Count ? list[i] as string : null) : names as string, f.Name + i, owner, chain);
+				}
+			}
+		}
+
+		// 名の型 (declared の派生) のコンポーネントを持つ空の子 (GameObject のフィールドならその子)
+		private static object NewTyped(Type declared, string typeName, string childName, GameObject owner, List<Component> chain)
+		{
+			if (string.IsNullOrEmpty(typeName))
+			{
+				return null;
+			}
+			Type t = FindGameType(typeName, typeof(Component)) ?? typeof(Object).Assembly.GetTypes().FirstOrDefault(x => (x.Name == typeName || x.FullName == typeName) && typeof(Component).IsAssignableFrom(x) && !x.IsAbstract);
+			if (t == null || !(declared.IsAssignableFrom(t) || declared == typeof(GameObject)))
+			{
+				Debug.LogError("Inspector: " + typeName + " is no component for " + childName + " (" + declared + ")");
+				return null;
+			}
+			Component c = FillChild(owner, childName, t, chain, false);
+			return declared == typeof(GameObject) ? (object)c.gameObject : c;
+		}
+	}
+}
