@@ -135,15 +135,11 @@ namespace UnityEngine
 
 		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
 
-		// Unity のように、自分は常に、子はアクティブなものだけ (includeInactive で全て) 探す
+		// Unity のように、自分は常に探す。その下は、自分から見てアクティブな子 (子とその間の親が activeSelf) だけ (includeInactive で全て)
 		public T GetComponentInChildren<T>(bool includeInactive)
 		{
 			List<T> all = new List<T>();
-			Collect(this, typeof(T), all);
-			foreach (Transform child in m_transform.m_children.ToArray())
-			{
-				CollectInChildren(child.m_gameObject, typeof(T), includeInactive, all);
-			}
+			CollectBelow(this, typeof(T), includeInactive, all);
 			return all.Count > 0 ? all[0] : m_blank && GetComponentsInChildren<T>(true).Length == 0 ? (T)(object)GetComponent(typeof(T)) : default(T);
 		}
 
@@ -167,6 +163,18 @@ namespace UnityEngine
 			foreach (Transform child in go.m_transform.m_children.ToArray())
 			{
 				CollectInChildren(child.m_gameObject, type, includeInactive, results);
+			}
+		}
+
+		private static void CollectBelow<T>(GameObject go, Type type, bool includeInactive, List<T> results)
+		{
+			Collect(go, type, results);
+			foreach (Transform child in go.m_transform.m_children.ToArray())
+			{
+				if (includeInactive || child.m_gameObject.m_activeSelf)
+				{
+					CollectBelow(child.m_gameObject, type, includeInactive, results);
+				}
 			}
 		}
 

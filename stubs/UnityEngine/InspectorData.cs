@@ -15,6 +15,9 @@
 //          of an array or list, or an array of names, one per element (null or "" leaves that element to the filling).
 //          e.g. {"_views": [{}, {}], "_views$type": ["ViewA", "ViewB"]}. Both keys work inside a [Serializable] class's
 //          object too (e.g. {"_tabs": [{"panel$type": "PanelA"}]}).
+//   active state: the sibling key "<field>$active" (true or false) is whether the child object that a GameObject/Component
+//          field (or each element of an array or list of them) points to starts active, as the prefab saves it
+//          (e.g. {"_objSelectFlame$active": false} for a selection frame hidden until chosen). Blank children start active.
 //   when   applied to each instance of that type that the stand-in fills (placeholder prefabs, their blank children,
 //          the components grown on them, scene controllers), before Awake; the filling rule then fills the empty slots
 //          (blank children for GameObject/Component elements, new instances for [Serializable] classes).
@@ -32,6 +35,7 @@ namespace UnityEngine
 	public static partial class EngineLoop
 	{
 		private const string TypeKeySuffix = "$type";
+		private const string ActiveKeySuffix = "$active";
 
 		private static readonly Dictionary<Type, string> s_inspector = new Dictionary<Type, string>();
 
@@ -84,6 +88,11 @@ namespace UnityEngine
 				{
 					PlaceTypes(target, f, names, owner, chain);
 				}
+				object active;
+				if (values.TryGetValue(f.Name + ActiveKeySuffix, out active) && active is bool)
+				{
+					PlaceActive(target, f, (bool)active, owner, chain);
+				}
 				object v;
 				if (!values.TryGetValue(f.Name, out v))
 				{
@@ -125,6 +134,36 @@ namespace UnityEngine
 				{
 					slots[i] = NewTyped(element, list != null ? (i < list.Count ? list[i] as string : null) : names as string, f.Name + i, owner, chain);
 				}
+			}
+		}
+
+		// "<field>$active": フィールド (配列やリストなら各要素) の指す子を作って、その始めのアクティブの状態にする
+		private static void PlaceActive(object target, FieldInfo f, bool active, GameObject owner, List<Component> chain)
+		{
+			IList slots = f.GetValue(target) as IList;
+			Type element = slots == null ? f.FieldType : f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.GetGenericArguments()[0];
+			if (element != typeof(GameObject) && (!typeof(Component).IsAssignableFrom(element) || element.IsAbstract))
+			{
+				return;
+			}
+			for (int i = 0; i < (slots == null ? 1 : slots.Count); i++)
+			{
+				object value = slots == null ? f.GetValue(target) : slots[i];
+				if (value == null)
+				{
+					string name = slots == null ? f.Name : f.Name + i;
+					value = element == typeof(GameObject) ? (object)NewChild(owner, name, null) : FillChild(owner, name, element, chain, f.IsDefined(typeof(UI.DefaultImageAttribute), false));
+					if (slots == null)
+					{
+						f.SetValue(target, value);
+					}
+					else
+					{
+						slots[i] = value;
+					}
+				}
+				GameObject go = value as GameObject ?? ((Component)value).gameObject;
+				go.SetActive(active);
 			}
 		}
 

@@ -97,8 +97,8 @@ namespace Tests.Jobs
         }
 
         // job 4: the tutorial's intro windows one after another (NEXT shows 2 s after each), the tutorial match between the two NPC teams
-        // of the tutorial's match setting (its EP overlay tapped through) played to its totals, "TutorialMain" again for the team (its setup screen is prefab content, so
-        // the screen's own calls make it), then "BulkDownload" with the intro movie only (the download was put off), skip, home
+        // of the tutorial's match setting (its EP overlay tapped through) played to its totals, "TutorialMain" again for the team (its setup screen's steps: name,
+        // uniforms, emblem, confirmation, each by its OK button), then "BulkDownload" with the intro movie only (the download was put off), skip, home
         [Fact]
         public void TutorialThroughItsMatchToHome()
         {
@@ -115,12 +115,16 @@ namespace Tests.Jobs
                 "frames 1000", "screen", "call MatchSceneTotalObj.OnClickButtonOK", "frames 200", "call MatchSceneStatsObj.OnClickButtonOK", "frames 300",
             }, 8 ).SelectMany( x => x ) ).Concat( new[]
             {
-                "screen", "type _ipfTeamNameLong Kawasaki", "call TutorialMainBaseObj.checkNgWord", "frames 30", "call TutorialMainBaseObj.createUser",
-                "frames 100", "call TutorialMainBaseObj.getUser", "frames 300", "screen", "call BulkDownloadBaseObj.OnSkipButtonClicked", "frames 300", "screen",
+                "screen", "call TutorialMainBaseObj.OnClickNext", "frames 30", "type _ipfTeamNameLong Kawasaki", "call TutorialMainBaseObj.OnClickOkNext", "frames 30",
+                "call TutorialMainBaseObj.OnClickOkNext", "frames 30", "call TutorialMainBaseObj.OnClickOkNext", "frames 30", "screen",
+                "call TutorialMainBaseObj.OnClickOkNext", "frames 100", "screen", "call TutorialMainBaseObj.OnClickNext", "frames 300", "screen",
+                "call BulkDownloadBaseObj.OnSkipButtonClicked", "frames 300", "screen",
             } ).ToArray() );
             AssertInOrder( lines.Where( l => l.Contains( "_txtTutorial" ) ).Select( l => l.Substring( l.IndexOf( ": " ) + 2 ) ).Distinct().ToList(),
                 "ようこそ！まずはチームの監督として試合を見てみましょう。", "試合はカードで組んだチームで行います。", "それでは試合を始めましょう。", "試合開始！",
-                "次はあなたのチームを作りましょう。" );
+                "次はあなたのチームを作りましょう。", "チームが完成しました！" );
+            // the setup screen: the name (checked for NG words), the uniforms and the emblem (the defaults), the confirmation, then user.CreateUser
+            Assert.Contains( lines, l => l.EndsWith( "_txtConfirmTeamNameLong: Kawasaki" ) );
             // in the match the tutorial overlay pauses at the first EP an ally earns: the player, the gauge, then what EP is for, a tap each
             AssertInOrder( lines.Where( l => l.Contains( "MatchSceneTutorialObj(Clone)/_Ep/" ) ).Select( l => l.Substring( l.IndexOf( ": " ) + 2 ) ).Distinct().ToList(),
                 "この選手がEPを獲得しました。", "獲得したEPはこのゲージにたまります。", "EPをためて試合を盛り上げましょう。" );
