@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Tests.Jobs
 {
-    // Job 33: the store-review prompt. Home asks ReviewManager for it once the player has seen the first explanation (here
+    // Job 33: a delivered local push, and the store-review prompt. Home asks ReviewManager for it once the player has seen the first explanation (here
     // set by recovering deleted data) and the review count has grown (gacha results add new top-rarity cards; the gacha
     // menu's draw buttons are prefab content, so the developer screen Vellarex's review page adds to the count).
     public class PushReviewTests : PlayerRun
@@ -30,6 +30,9 @@ namespace Tests.Jobs
 
             var lines = PlayLines( "run 450", "call TitleBaseObj.OnStartButtonClicked", "run 500", "call WebViewManager.CloseDialog", "run 10",
                 "call SRDialogAndroid.OnClickWriteReview", "run 10", "call SRDialogAndroid.OnClickClose", "run 30" );
+            // the local push set at the start (due in 5 s) is delivered while the app runs: its banner scrolls the message, then closes
+            Assert.Contains( lines, l => l.Contains( "CvOverlap/CommonPush(Clone)/ImageBg/Marquee/Text: [DEBUG] Welcome" ) );
+            Assert.DoesNotContain( lines.SkipWhile( l => !l.EndsWith( "WebViewManager.CloseDialog" ) ), l => l.Contains( "CommonPush" ) );
             Assert.Contains( "Review info:01/01/0001 00:00:00,0,2", lines );
             Assert.Contains( lines, l => l.StartsWith( "OpenURL: http://127.0.0.1:" ) && l.EndsWith( "/store/google" ) );
             Assert.DoesNotContain( lines, l => l.StartsWith( "error:" ) );
