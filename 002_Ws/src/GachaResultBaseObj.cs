@@ -291,9 +291,6 @@ public partial class GachaResultBaseObj : MonoBehaviour, TouchEx.ILongTouchMessa
 	}
 
 	/// <summary>
-	/// レビュー評価を案内する.
-	/// </summary>
-	/// <summary>
 	/// ボーナスアイテムがあれば獲得ダイアログを出し、閉じるまで待つ.
 	/// </summary>
 	private IEnumerator bonusItemDispProc() {
@@ -310,6 +307,9 @@ public partial class GachaResultBaseObj : MonoBehaviour, TouchEx.ILongTouchMessa
 		yield return new WaitWhile(() => SingletonMonoBehaviour<DialogManager>.Instance.IsActive());
 	}
 
+	/// <summary>
+	/// レビュー評価を案内する.
+	/// </summary>
 	private void reviewGuidanceProc() {
 		GachaCommon.LocalPlayData localData = GachaCommon.GetLocalPlayData();
 		// Counts only new cards whose rarity id is 5.
