@@ -26,6 +26,7 @@ namespace Garvetra.WT.WebApi
         public void Dispose()
         {
             RequestData = null;
+            CallBack = null;
             Request = null;
             if ( www != null )
             {

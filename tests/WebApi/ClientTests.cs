@@ -192,6 +192,28 @@ namespace Tests.WebApi
             Assert.Equal( "echo", result.Raw[ "commandName" ] );
         }
 
+        // RequestAsync (HttpWebRequest and a timeout watch on the MonoBehaviour): an answered request calls back once, not
+        // again with RequestTimeout when the watch ends.
+        [Fact]
+        public void RequestAsync_Answered_CallsBackOnceWithoutTimeout()
+        {
+            WTClientConfig.UseEncription = false;
+            var codes = new List<HttpStatusCode?>();
+            string contentType;
+            Send( body => Tuple.Create( 200, body ), c =>
+            {
+                WTRequestAsyncCallback callBack = ( code, json, tag, ex ) => { lock ( codes ) { codes.Add( code ); } };
+                typeof( WTClient ).GetMethod( "RequestAsync", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static )
+                    .Invoke( null, new object[] { "{\"command_name\":\"echo\"}", callBack, "tag-1", new GameObject( "WebApi" ).AddComponent<Runner>() } );
+                for ( int i = 0; i < 300 && codes.Count == 0; i++ ) { EngineLoop.Frame(); System.Threading.Thread.Sleep( 10 ); }
+                System.Threading.Thread.Sleep( 100 );
+                EngineLoop.Frames( 3 );
+                return null;
+            }, out contentType );
+
+            Assert.Equal( new HttpStatusCode?[] { HttpStatusCode.OK }, codes.ToArray() );
+        }
+
         [Fact]
         public void Execute_UnreachablePort_EndsWithRequestError()
         {
