@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Ws;
@@ -74,17 +75,29 @@ public class FormationMainBaseObj : MonoBehaviour
 
 		foreach( DeckWork deck in Work.User.Decks )
 		{
-			List<ulong> ids = getWorkDeckCards( deck );
-			FormationDataManager._dicAllDeckUserCardIds[deck.DeckId] = ids;
-			FormationDataManager._dicAllDeckData[deck.DeckId] = new FormationData.DeckData() { FormationId = deck.FormationId, DeckUserCardIds = ids };
-			FormationDataManager._dicAllMatchRole[deck.DeckId] = new List<ulong>() { ids[(int)deck.CpPosIndex], ids[(int)deck.FkPosIndex], ids[(int)deck.CkPosIndex], ids[(int)deck.PkPosIndex] };
-			FormationDataManager.setMatchPlan( (int)deck.ChPlanAgg, deck.DeckId, FormationDataManager.PLAN.CHANGE );
-			FormationDataManager.setMatchPlan( (int)deck.ChPlanBtl, deck.DeckId, FormationDataManager.PLAN.ACTIVE );
+			loadDeck( deck );
 		}
 
 		_objFormationSelect.SetActive( false );
 		_objRoleSelect.SetActive( false );
 		_objReserveSelect.SetActive( false );
+		showDeck();
+	}
+
+	// デッキの編成中データをユーザーデータから作る
+	private static void loadDeck( DeckWork deck )
+	{
+		List<ulong> ids = getWorkDeckCards( deck );
+		FormationDataManager._dicAllDeckUserCardIds[deck.DeckId] = ids;
+		FormationDataManager._dicAllDeckData[deck.DeckId] = new FormationData.DeckData() { FormationId = deck.FormationId, DeckUserCardIds = ids };
+		FormationDataManager._dicAllMatchRole[deck.DeckId] = getWorkRoles( deck );
+		FormationDataManager.setMatchPlan( (int)deck.ChPlanAgg, deck.DeckId, FormationDataManager.PLAN.CHANGE );
+		FormationDataManager.setMatchPlan( (int)deck.ChPlanBtl, deck.DeckId, FormationDataManager.PLAN.ACTIVE );
+	}
+
+	// 選択中のデッキの名前とカードを表示
+	private void showDeck()
+	{
 		_deckInfo.OwnDeckId = FormationDataManager._nowSelectDeckId;
 		_deckInfo._txtDeckName.text = Work.User.Decks[FormationDataManager._nowSelectDeckId].DeckName;
 		_deckInfo._ipDeckName.text = _deckInfo._txtDeckName.text;
@@ -99,6 +112,13 @@ public class FormationMainBaseObj : MonoBehaviour
 			deck.Pos1UserCardId, deck.Pos2UserCardId, deck.Pos3UserCardId, deck.Pos4UserCardId, deck.Pos5UserCardId, deck.Pos6UserCardId,
 			deck.Pos7UserCardId, deck.Pos8UserCardId, deck.Pos9UserCardId, deck.Pos10UserCardId, deck.Pos11UserCardId, deck.Pos12UserCardId,
 			deck.Pos13UserCardId, deck.Pos14UserCardId, deck.Pos15UserCardId, deck.Pos16UserCardId, deck.Pos17UserCardId, deck.Pos18UserCardId };
+	}
+
+	// 役割（キャプテン・FK・CK・PK）の選手: 位置は1始まり、0は無し
+	private static List<ulong> getWorkRoles( DeckWork deck )
+	{
+		List<ulong> ids = getWorkDeckCards( deck );
+		return new uint[] { deck.CpPosIndex, deck.FkPosIndex, deck.CkPosIndex, deck.PkPosIndex }.Select( pos => pos == 0 ? 0 : ids[(int)pos - 1] ).ToList();
 	}
 
 	/// <summary>
@@ -176,8 +196,7 @@ public class FormationMainBaseObj : MonoBehaviour
 		if( FormationDataManager._dicAllDeckData[deckId].FormationId != work.FormationId
 			|| FormationDataManager.getMatchPlan( deckId, FormationDataManager.PLAN.CHANGE ) != work.ChPlanAgg
 			|| FormationDataManager.getMatchPlan( deckId, FormationDataManager.PLAN.ACTIVE ) != work.ChPlanBtl
-			|| roles[0] != workIds[(int)work.CpPosIndex] || roles[1] != workIds[(int)work.FkPosIndex]
-			|| roles[2] != workIds[(int)work.CkPosIndex] || roles[3] != workIds[(int)work.PkPosIndex] )
+			|| !roles.SequenceEqual( getWorkRoles( work ) ) )
 		{
 			return true;
 		}
@@ -205,10 +224,10 @@ public class FormationMainBaseObj : MonoBehaviour
 			ChPlanBtl = (uint)FormationDataManager.getMatchPlan( deckId, FormationDataManager.PLAN.ACTIVE ),
 			ChPlanAgg = (uint)FormationDataManager.getMatchPlan( deckId, FormationDataManager.PLAN.CHANGE ),
 			PosUserCardIds = ids.ToArray(),
-			CpPosIndex = (uint)ids.IndexOf( roles[0] ),
-			FkPosIndex = (uint)ids.IndexOf( roles[1] ),
-			CkPosIndex = (uint)ids.IndexOf( roles[2] ),
-			PkPosIndex = (uint)ids.IndexOf( roles[3] ),
+			CpPosIndex = (uint)( ids.IndexOf( roles[0] ) + 1 ),
+			FkPosIndex = (uint)( ids.IndexOf( roles[1] ) + 1 ),
+			CkPosIndex = (uint)( ids.IndexOf( roles[2] ) + 1 ),
+			PkPosIndex = (uint)( ids.IndexOf( roles[3] ) + 1 ),
 		}, true, true );
 		checkSaveButton();
 	}
@@ -220,6 +239,52 @@ public class FormationMainBaseObj : MonoBehaviour
 		USnd.AudioManager.Play( SoundManager.SE_OK );
 		StartCoroutine( saveDeck() );
 		StartCoroutine( resetTapButtons() );
+	}
+
+	//--------------------------------------------
+	// デッキ切替（デッキのトグル）・リセット
+	//--------------------------------------------
+	public void OnClickDeck( int deckId )
+	{
+		if( _bRunButton || deckId == FormationDataManager._nowSelectDeckId ) return;
+		_bRunButton = true;
+		USnd.AudioManager.Play( SoundManager.SE_SWITCH );
+		StartCoroutine( changeDeck( (uint)deckId ) );
+		StartCoroutine( resetTapButtons() );
+	}
+
+	// 変更があれば保存してから切り替え、マッチ外では今のデッキにする
+	private IEnumerator changeDeck( uint deckId )
+	{
+		if( isChanged() )
+		{
+			yield return StartCoroutine( saveDeck() );
+		}
+		FormationDataManager._prevSelectDeckId = FormationDataManager._nowSelectDeckId;
+		FormationDataManager._nowSelectDeckId = deckId;
+		if( !MatchFormationManager.IsMatch() )
+		{
+			yield return WebApiManager.Request<SetCurrentDeckId>( new SetCurrentDeckId() { CurrentDeckId = deckId }, true, true );
+		}
+		showDeck();
+	}
+
+	public void OnClickResetDeck()
+	{
+		if( _bRunButton ) return;
+		_bRunButton = true;
+		USnd.AudioManager.Play( SoundManager.SE_OK );
+		StartCoroutine( resetDeck() );
+		StartCoroutine( resetTapButtons() );
+	}
+
+	// 選択中のデッキを空にして、サーバーのデッキで作り直す
+	private IEnumerator resetDeck()
+	{
+		uint deckId = FormationDataManager._nowSelectDeckId;
+		yield return WebApiManager.Request<ResetDeck>( new ResetDeck() { DeckId = deckId }, true, true );
+		loadDeck( Work.User.Decks[deckId] );
+		showDeck();
 	}
 
 	//--------------------------------------------

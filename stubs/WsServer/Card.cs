@@ -95,7 +95,7 @@ namespace WsServer
 		/// <summary>positions in a deck (DeckWork.Pos1..Pos18UserCardId)</summary>
 		private const int DeckSize = 18;
 
-		/// <summary>a new team's squad: one card of each card in MasterCard, the first 11 in deck 1 (GK, 4 DF, 3 MF, 3 FW as MasterFormation 1)</summary>
+		/// <summary>a new team's squad: one card of each card in MasterCard, the first 11 in deck 1 (GK, 4 DF, 3 MF, 3 FW as MasterFormation 1); its other decks empty</summary>
 		private void GiveSquad(Player p)
 		{
 			ulong[] deck = new ulong[DeckSize];
@@ -109,6 +109,10 @@ namespace WsServer
 				}
 			}
 			p.Decks[1] = deck;
+			for (uint deckId = 2; deckId <= NormalDecks; deckId++)
+			{
+				p.Decks[deckId] = new ulong[DeckSize];
+			}
 			p.CurrentDeckId = 1;
 			// captain and set-piece takers: the striker of MasterFormation 1 (position 10; the client reads these 1-based, 0: none)
 			Player.DeckSetting setting = p.DeckSettingOf(1);

@@ -14,7 +14,7 @@ namespace WsServer
 			public uint FormationId;
 			public uint ChPlanBtl;
 			public uint ChPlanAgg;
-			/// <summary>the positions (0-based) of the strongest kicker, FK, CK and PK takers</summary>
+			/// <summary>the positions (1-based, 0: none) of the captain, FK, CK and PK takers</summary>
 			public readonly uint[] KickerPosIndex = new uint[4];
 		}
 
@@ -53,6 +53,8 @@ namespace WsServer
 	{
 		/// <summary>the starting members of a deck (the rest of its 18 positions are the reserves)</summary>
 		private const int DeckStarters = 11;
+		/// <summary>the decks a team has (DeckCat NORMAL)</summary>
+		private const uint NormalDecks = 3;
 
 		[Command("user.SetCurrentDeckId")]
 		private void SetCurrentDeckId(Request req, Answer ans)
@@ -79,7 +81,7 @@ namespace WsServer
 			uint formationId = (uint)req.Long("FormationId");
 			Master.Table formations = _master["MasterFormation"];
 			string[] keys = { "CpPosIndex", "FkPosIndex", "CkPosIndex", "PkPosIndex" };
-			if (!formations.Rows.ContainsKey((int)formationId) || keys.Any(k => req.Long(k) < 0 || req.Long(k) >= DeckStarters))
+			if (!formations.Rows.ContainsKey((int)formationId) || keys.Any(k => req.Long(k) < 0 || req.Long(k) > DeckStarters))
 			{
 				throw new CommandError(400, "INVALID_DECK");
 			}

@@ -109,7 +109,7 @@ namespace WsServer
 			string[] kickers = { "CpPosIndex", "FkPosIndex", "CkPosIndex", "PkPosIndex" };
 			for (int i = 0; i < kickers.Length; i++)
 			{
-				team[kickers[i]] = setting.KickerPosIndex[i] + 1;
+				team[kickers[i]] = setting.KickerPosIndex[i];
 			}
 			Dictionary<string, object> cards = new Dictionary<string, object>();
 			ulong[] deck = p.Decks[deckId];

@@ -200,7 +200,9 @@ namespace Tests.Jobs
         }
 
         // job 23 in the player: footer -> "FormationMain", the deck renamed (user.SetDeckName), the auto formation saved
-        // (user.SetDeck, its set-piece takers kept among the starters); the next start shows the new name
+        // (user.SetDeck, its set-piece takers kept among the starters), the second deck chosen (user.SetCurrentDeckId) and
+        // its auto formation saved; the next start opens on the second deck, whose reset (user.ResetDeck) empties it, and
+        // the first deck shows the new name
         [Fact]
         public void PlayerFormationRenamesAndSavesTheDeck()
         {
@@ -208,11 +210,19 @@ namespace Tests.Jobs
             Play( NewAccountThroughTutorial );
             var lines = PlayLines( ToHome.Concat( toFormation ).Concat( new[] { "call FormationMainBaseObj.OnClickEdit", "run 30",
                 "call FormationMainDeckInfo.OnEndEditDeckName Reds", "run 60", "call FormationMainBaseObj.OnClickAuto", "run 30",
-                "call FormationMainBaseObj.OnClickSave", "run 60" } ).ToArray() );
+                "call FormationMainBaseObj.OnClickSave", "run 60", "call FormationMainBaseObj.OnClickDeck 2", "run 60",
+                "call FormationMainBaseObj.OnClickAuto", "run 30", "call FormationMainBaseObj.OnClickSave", "run 60" } ).ToArray() );
             Assert.EndsWith( "_txtDeckName: DECK 1", lines.First( l => l.Contains( "_txtDeckName" ) ) );
             Assert.DoesNotContain( lines, l => l.StartsWith( "error:" ) || l.Contains( "BasicMessageDialog(Clone)/_title" ) );
 
-            Assert.EndsWith( "_txtDeckName: Reds", PlayLines( ToHome.Concat( toFormation ).ToArray() ).First( l => l.Contains( "_txtDeckName" ) ) );
+            lines = PlayLines( ToHome.Concat( toFormation ).Concat( new[] { "call FormationMainBaseObj.OnClickResetDeck", "run 60",
+                "call FormationMainBaseObj.OnClickDeck 1", "run 60" } ).ToArray() );
+            var reset = lines.IndexOf( "> call FormationMainBaseObj.OnClickResetDeck" );
+            Assert.EndsWith( "_txtDeckName: DECK 2", lines.First( l => l.Contains( "_txtDeckName" ) ) );
+            Assert.Contains( lines.Take( reset ), l => l.Contains( "/_objMainCard1/_txtTotalParam" ) );
+            var afterReset = lines.Take( lines.IndexOf( "> call FormationMainBaseObj.OnClickDeck 1" ) ).Skip( reset ).ToList();
+            Assert.DoesNotContain( afterReset.Skip( afterReset.LastIndexOf( "scene: FormationMain" ) ), l => l.Contains( "/_objMainCard1/_txtTotalParam" ) );
+            Assert.EndsWith( "_txtDeckName: Reds", lines.Last( l => l.Contains( "_txtDeckName" ) ) );
         }
 
         // jobs 22 and 29 in the player, as far as the screens go without their prefabs' lists: the card list's sell mode
