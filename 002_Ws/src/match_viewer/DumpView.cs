@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using System.IO;
 using System.Linq;
+using System.Runtime.InteropServices;
 using UnityEngine.UI;
 using TeamSide = S2MatchDef;
 
@@ -226,6 +227,10 @@ namespace match_viewer
             // The path comes from which page the row came from, so a copy with the same name as an
             // original still resolves to the user folder.
             param.mSelectRootPath = mCurrentContent.IsOrigin ? MatchParam.GetAIPath() : MatchParam.GetUserAIPath();
+            // The dump is the engine's init data as the engine takes it (s2mInitData, laid out as marshalled to s2mInit).
+            GCHandle dump = GCHandle.Alloc(File.ReadAllBytes(param.SelectPath), GCHandleType.Pinned);
+            param.mEditData = (S2MatchInterface.s2mInitData)Marshal.PtrToStructure(dump.AddrOfPinnedObject(), typeof(S2MatchInterface.s2mInitData));
+            dump.Free();
             // Fills mData from the loaded dump first. For a user copy the saved edit file below
             // then replaces mData completely, so saved edits win over the dump values.
             ApplyToUserEditData((int)TeamSide.Side.HOME);
