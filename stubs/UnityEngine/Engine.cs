@@ -6,7 +6,7 @@
 //                            starts over with one empty active scene "Main" and Time at 0; PlayerPrefs are read again
 //                            from (a possibly new) persistentDataPath.
 //   EngineLoop.Frame()       runs one frame: Time advances 1/30 s; due async operations (scene loads, asset loads) finish;
-//                            Start for behaviours not yet started; Update; coroutines; LateUpdate; OnGUI; coroutines waiting for the
+//                            Start for behaviours not yet started (those a Start adds too); Update; coroutines; LateUpdate; OnGUI; coroutines waiting for the
 //                            end of the frame; Destroy()ed objects go.
 //   EngineLoop.Frames(n)     runs n frames.
 // Messages (Awake, OnEnable, Start, Update, LateUpdate, OnGUI, OnDisable, OnDestroy) are found by name by reflection, private ones too.
@@ -87,15 +87,19 @@ namespace UnityEngine
 				s_operations.Remove(op);
 				op.Complete();
 			}
-			foreach (MonoBehaviour mb in s_behaviours.ToArray())
+			for (bool started = true; started; )
 			{
-				if (!mb.m_started && !mb.m_destroyed && mb.isActiveAndEnabled)
+				started = false;
+				foreach (MonoBehaviour mb in s_behaviours.ToArray())
 				{
-					mb.m_started = true;
-					IEnumerator routine = CallMessage(mb, "Start", null) as IEnumerator;
-					if (routine != null)
+					if (!mb.m_started && !mb.m_destroyed && mb.isActiveAndEnabled)
 					{
-						StartCoroutine(mb, routine, null);
+						mb.m_started = started = true;
+						IEnumerator routine = CallMessage(mb, "Start", null) as IEnumerator;
+						if (routine != null)
+						{
+							StartCoroutine(mb, routine, null);
+						}
 					}
 				}
 			}
