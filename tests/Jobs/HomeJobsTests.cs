@@ -84,6 +84,13 @@ namespace Tests.Jobs
             Assert.Contains( lines, l => l.EndsWith( "MissionItemPanel_0001_Daily/_missionText: ログインする" ) );
             Assert.DoesNotContain( lines, l => l.Contains( "MissionItemPanel_0001_Daily/_progressText" ) );
             Assert.Contains( lines.SkipWhile( l => !l.EndsWith( "OnSuccessButtonClicked" ) ), l => l.EndsWith( "ItemGetDialog(Clone)/_msgText: 500" ) );
+
+            // the next start: mission 2 (no mail opened) is refused; the refusal's dialog leads home (CSDEF.ERRORS.ERROR_DIALOG_BTN_MODE.MOVE), no reward shown
+            var refused = PlayLines( "run 450", "call TitleBaseObj.OnStartButtonClicked", "run 400", "call MainHomeBaseObj.OnClickMission", "run 200",
+                "call AcademyRegularBaseObj.OnTabNormalClicked", "run 30", "call MissionPanelItemObj.OnSuccessButtonClicked", "run 60",
+                "call BasicMessageDialog.onButtonClicked 0", "run 100" );
+            Assert.Contains( refused, l => l.EndsWith( "BasicMessageDialog(Clone)/_message: この操作はできません。\\nホームに戻ります。" ) );
+            Assert.DoesNotContain( refused, l => l.Contains( "ItemGetDialog" ) );
         }
 
         // job 10: the footer's match button opens the match hub; its VS mode opens the mode's top
