@@ -8,12 +8,15 @@ namespace Tests.Jobs
     // GetMyInfo button) opens them by name.
     public class LeagueTests : PlayerRun
     {
-        // job 19: special entry -> "LeagueMain": the standings the server gives (the player's team among eight) and the
-        // rewards of the league's group -> the scorer ranking -> back to the league
+        // job 19: special entry -> "LeagueMain": the standings the server gives (the player's team among eight, entered at the
+        // unlock level CSDEF.LEAGUE.UNLOCK_USER_LV reached with the debug EXP) and the rewards of the league's group -> the
+        // scorer ranking -> back to the league
         [Fact]
         public void LeagueScreensShowTheServersStandings()
         {
             Play( NewAccountThroughTutorial );
+            Ws.WorkData.Work.Init();
+            AsPlayer( new Ws.Net.DebugWscs2.User.AddExp { AddValue = 100000 } );
             var lines = PlayLines( "frames 1", "call CommonController.OnLongTouched", "frames 1", "gui シーンセレクタを起動する", "frames 1",
                 "gui 画面を閉じる", "frames 400", "call SceneSelecterController.OnGetMyInfoClicked", "frames 60",
                 "select SceneSelecter/dropdown LeagueSpecialEntry", "call SceneSelecterController.OnSceneSelect 0", "frames 200", "screen",
@@ -26,6 +29,8 @@ namespace Tests.Jobs
             Assert.Equal( 8, main.Count( l => l.Contains( "_objLoopItemRanking(Clone)/_txtTeamName: " ) ) );
             Assert.Contains( "  LeagueMain/_root/LeagueMainBaseObj(Clone)/_objLoopTopRanking/_objLoopItemRanking(Clone)/_txtTeamName: Kawasaki", main );
             Assert.Contains( main, l => l.EndsWith( "_objLoopItem(Clone)/_txtRank: 2位-4位" ) );
+            Assert.Contains( main, l => l.EndsWith( "CvMenu/HeaderRoot(Clone)/_txtNowLv: " + CSDEF.LEAGUE.UNLOCK_USER_LV ) );
+            Assert.Contains( main, l => l.Contains( "LeagueMainBaseObj(Clone)/_txtRank: " ) && !l.EndsWith( ": 0位" ) );
             Assert.Contains( "  LeaguePlayerRanking/_root/LeaguePlayerRankingBaseObj(Clone)/_txtTitle: 得点ランキング", lines );
             Assert.DoesNotContain( lines, l => l.StartsWith( "error:" ) );
         }
