@@ -199,17 +199,20 @@ namespace Tests.Jobs
             Assert.Equal( balls, Have( CSDEF.ITEM.CATE.CARD_EXP, 1 ) );
         }
 
-        // job 23 in the player: footer -> "FormationMain", the deck renamed (user.SetDeckName), the auto formation saved
-        // (user.SetDeck, its set-piece takers kept among the starters); the next start shows the new name
+        // job 23 in the player: footer -> "FormationMain", the deck renamed (user.SetDeckName), another formation picked
+        // (MasterFormation 3), the auto formation saved (user.SetDeck, its set-piece takers kept among the starters); the next
+        // start shows the new name
         [Fact]
         public void PlayerFormationRenamesAndSavesTheDeck()
         {
             string[] toFormation = { "call MenuManager.onClickFooterButton Button_formation", "run 300" };
             Play( NewAccountThroughTutorial );
             var lines = PlayLines( ToHome.Concat( toFormation ).Concat( new[] { "call FormationMainBaseObj.OnClickEdit", "run 30",
-                "call FormationMainDeckInfo.OnEndEditDeckName Reds", "run 60", "call FormationMainBaseObj.OnClickAuto", "run 30",
+                "call FormationMainDeckInfo.OnEndEditDeckName Reds", "run 60", "call FormationMainBaseObj.OnClickSelectFormation", "run 10",
+                "call FormationMainBaseObj.OnSelectFormation 3", "run 30", "call FormationMainBaseObj.OnClickAuto", "run 30",
                 "call FormationMainBaseObj.OnClickSave", "run 60" } ).ToArray() );
             Assert.EndsWith( "_txtDeckName: DECK 1", lines.First( l => l.Contains( "_txtDeckName" ) ) );
+            Assert.Contains( lines, l => l.EndsWith( "_deckInfo/_txtFormationName: 3-5-2" ) );
             Assert.DoesNotContain( lines, l => l.StartsWith( "error:" ) || l.Contains( "BasicMessageDialog(Clone)/_title" ) );
 
             Assert.EndsWith( "_txtDeckName: Reds", PlayLines( ToHome.Concat( toFormation ).ToArray() ).First( l => l.Contains( "_txtDeckName" ) ) );
