@@ -49,17 +49,18 @@ namespace Tests.Jobs
         }
 
         // job 34: the debug settings overlay (the boot scene's DebugSetting, toggled by CommonController's long touch, drawn
-        // by OnGUI): its buttons send debug.user.* (the GP spent shows in the header), a toggle flips, closing hides it and
-        // saves the settings (ConfigManager), which the next start shows again
+        // by OnGUI): its buttons send debug.user.* (the GP spent shows in the header; the exp items from id 16 are granted), a
+        // toggle flips, closing hides it and saves the settings (ConfigManager), which the next start shows again
         [Fact]
         public void DebugOverlaySendsDebugCommands()
         {
             Play( NewAccountThroughTutorial );
             var lines = PlayLines( ToHome.Concat( new[] { "call CommonController.OnLongTouched", "run 1", "gui GP消費", "run 30",
-                "gui 3D試合をスキップする", "run 1", "gui 画面を閉じる", "run 1" } ).ToArray() );
+                "gui 経験値アイテム/10個", "run 30", "gui 3D試合をスキップする", "run 1", "gui 画面を閉じる", "run 1" } ).ToArray() );
             var opened = lines.IndexOf( "  gui button GP消費" );
             Assert.True( opened >= 0 && lines.IndexOf( "  gui toggle [x] 3D試合をスキップする" ) > lines.IndexOf( "  gui toggle [ ] 3D試合をスキップする" ) );
             Assert.Contains( "  CvMenu/HeaderRoot(Clone)/_txtNowGc: 0", lines.Skip( opened ) );
+            Assert.Contains( "[経験値アイテム] 総数:2", lines );
             Assert.DoesNotContain( lines.Skip( lines.FindLastIndex( l => l.StartsWith( "scene: " ) ) ), l => l.StartsWith( "  gui " ) );
             Assert.Contains( "  gui toggle [x] 3D試合をスキップする", PlayLines( ToHome.Concat( new[] { "call CommonController.OnLongTouched", "run 1" } ).ToArray() ) );
         }
