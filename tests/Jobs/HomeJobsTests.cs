@@ -71,7 +71,7 @@ namespace Tests.Jobs
             var lines = FromHome( "call MainHomeBaseObj.OnClickPresent", "run 60", "call MailBoxMainBaseObj.OnClickGet 1", "run 60" );
             var after = lines.SkipWhile( l => !l.EndsWith( "OnClickGet 1" ) ).ToList();
             Assert.Contains( lines, l => l.EndsWith( "_objLoopItem(Clone)/_txtItemNum: x1000" ) );
-            Assert.Contains( after, l => l.EndsWith( "_txtGetItemSingle: x1000" ) );
+            Assert.Contains( after, l => l.EndsWith( "_txtGetItemSingle: マネーx1000" ) );
             Assert.Contains( after, l => l.EndsWith( "_txtAllMailNum: 0" ) );
         }
 
@@ -83,7 +83,7 @@ namespace Tests.Jobs
             AssertInOrder( Scenes( lines ), "MainHome", "AcademyRegular" );
             Assert.Contains( lines, l => l.EndsWith( "MissionItemPanel_0001_Daily/_missionText: ログインする" ) );
             Assert.DoesNotContain( lines, l => l.Contains( "MissionItemPanel_0001_Daily/_progressText" ) );
-            Assert.Contains( lines.SkipWhile( l => !l.EndsWith( "OnSuccessButtonClicked" ) ), l => l.EndsWith( "ItemGetDialog(Clone)/_msgText: 500" ) );
+            Assert.Contains( lines.SkipWhile( l => !l.EndsWith( "OnSuccessButtonClicked" ) ), l => l.EndsWith( "ItemGetDialog(Clone)/_msgText: 500マネー" ) );
 
             // the next start: mission 2 (no mail opened) is refused; the refusal's dialog leads home (CSDEF.ERRORS.ERROR_DIALOG_BTN_MODE.MOVE), no reward shown
             var refused = PlayLines( "run 450", "call TitleBaseObj.OnStartButtonClicked", "run 400", "call MainHomeBaseObj.OnClickMission", "run 200",
