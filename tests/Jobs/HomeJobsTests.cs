@@ -167,6 +167,22 @@ namespace Tests.Jobs
             Assert.Equal( 2u, Work.User.Mission.Missions[ 2 ].NormaNo );
             Assert.Equal( "MISSION_NOT_CLEARED", Refused( () => Send( new Ws.Net.Mode.Mission.ReceiveReward { MissionId = 2, NormaNo = 2 } ) ) );
         }
+        // job 7: the day's news: a home that reads its data (here after recovery) opens the site's news list; a tap on the page's
+        // background (WebViewObject's ImageBgTapArea) closes it; a banner's tap opens its page, closed the same way
+        [Fact]
+        public void NewsPageOpensAndClosesAtHome()
+        {
+            Play( NewAccountThroughTutorial );
+            Play( ToHome.Concat( DataDeletedAndRecovered ).ToArray() );
+            var lines = PlayLines( "frames 450", "call TitleBaseObj.OnStartButtonClicked", "frames 400", "click ImageBgTapArea", "frames 10", "screen",
+                "click _objBannerItem(Clone)", "frames 10", "click ImageBgTapArea", "frames 10", "click ImageBgTapArea" );
+            var opened = lines.Where( l => l.StartsWith( "OpenURL: " ) ).Select( l => l.Substring( 0, l.IndexOf( '?' ) ) ).ToList();
+            Assert.Equal( 2, opened.Count );
+            Assert.EndsWith( "/site//news/index.php", opened[ 0 ] );
+            Assert.EndsWith( "/site//news/1", opened[ 1 ] );
+            Assert.Contains( lines.SkipWhile( l => !l.EndsWith( "click ImageBgTapArea" ) ), l => l.EndsWith( "MainHomeBaseObj(Clone)/_objBudgePresent: 1" ) );
+            Assert.StartsWith( "error: no active object ImageBgTapArea", lines.Last() );
+        }
 
         // job 7: the home data holds the banners running now, not the ones whose time is over
         [Fact]
