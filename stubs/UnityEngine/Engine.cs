@@ -18,6 +18,10 @@
 // components that filling makes (Image.sprite, Text.font, Renderer.sharedMaterial...). Components that game code adds
 // itself stay as Unity leaves them. A placeholder prefab named after a game script does not grow another mode's version of
 // that script (TMMatchBeforeBaseObj on the MatchBeforeBaseObj prefab).
+// Prefab content that the code looks up: a placeholder (placeholder prefab, its blank children, a scene's root) asked by
+// Transform.Find for a child it lacks gets a blank child of that name, each step of a path; GameObject.Find of a path under
+// one does the same, and a scene's root also answers to the name of its controller's object ("XController"). Objects the game
+// makes itself keep Unity's plain Find. Inspector values: InspectorData.cs (Assets/Inspector/<ComponentType>.json).
 using System;
 using System.Collections;
 using System.Collections.Generic;

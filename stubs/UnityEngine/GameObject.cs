@@ -263,6 +263,15 @@ namespace UnityEngine
 					}
 				}
 			}
+			// シーンの埋め草: シーンの唯一のルート ("X") はシーンのオブジェクトの代わり。コントローラのオブジェクト ("XController") もそれ
+			foreach (GameObject go in EngineLoop.LiveObjects())
+			{
+				if (parts.Length == 1 && go.m_blank && go.activeInHierarchy && (object)go.m_transform.m_parent == null && go.m_scene != null && go.m_scene.name == go.name && go.name + "Controller" == name
+					&& go.m_components.Exists(c => c.GetType().Name == name && !c.m_destroyed))
+				{
+					return go;
+				}
+			}
 			return null;
 		}
 

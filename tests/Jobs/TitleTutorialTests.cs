@@ -148,16 +148,17 @@ namespace Tests.Jobs
             AssertInOrder( Scenes( lines ), "TutorialMain", "BulkDownload", "MainHome" );
         }
 
-        // job 5: the options' data download: confirm, download to 100%, OK back to the options
-        [Fact( Skip = "OptionHome's start stops in OptionLanguageBaseObj.loopItem (job 30) before its buttons work" )]
+        // job 5: the options' data download: confirm, download to 100%, OK back to the options (whose buttons work again)
+        [Fact]
         public void RedownloadFromTheOptions()
         {
             Play( NewAccountThroughTutorial );
             var lines = Steps( "run 450", "call TitleBaseObj.OnStartButtonClicked", "run 200", "call LoginBonusHomeBaseObj.onClickOk", "run 300",
                 "call MainHomeBaseObj.OnClickMenu", "run 10", "call MainHomePopupObj.OnClickOption", "run 200", "call OptionHomeBaseObj.onClickDataDownloadSetting", "run 100",
-                "call OptionDownloadingBaseObj.OnOkButtonClicked", "run 100", "call OptionDownloadingBaseObj.OnDownloadingButtonClicked", "run 100" );
+                "call OptionDownloadingBaseObj.OnOkButtonClicked", "run 100", "call OptionDownloadingBaseObj.OnDownloadingButtonClicked", "run 100",
+                "call OptionHomeBaseObj.onClickDataDownloadSetting", "run 100" );
             Assert.Contains( lines, l => l.EndsWith( "_perText: 100%" ) );
-            AssertInOrder( Scenes( lines ), "MainHome", "OptionHome", "OptionDownloading", "OptionHome" );
+            AssertInOrder( Scenes( lines ), "MainHome", "OptionHome", "OptionDownloading", "OptionHome", "OptionDownloading" );
         }
 
         // data taken over: the new device's token signs in, the old one no more; an unknown player or Google id is an invalid account, a linked Google id takes it over
