@@ -19,13 +19,13 @@ namespace Tests.Jobs
             Work.Init();
         }
 
-        /// <summary>One start of the app with the SceneSelecter start chosen; the scenes in order.</summary>
+        /// <summary>One start of the app with the SceneSelecter start chosen; every line the player printed.</summary>
         private List<string> PlayFromSceneSelecter( params string[] commands )
         {
             Environment.SetEnvironmentVariable( "WS_SCENE_SELECTER", "1" );
             try
             {
-                return Play( new[] { "run 400" }.Concat( commands ).ToArray() );
+                return PlayLines( new[] { "run 400" }.Concat( commands ).ToArray() );
             }
             finally
             {
@@ -34,18 +34,28 @@ namespace Tests.Jobs
         }
 
         // job 34: the scene selector reaches the server choice (which, the run's setting naming the server, restarts
-        // against it), the Quariria hub and its SceneTest00, and the match tools' scenes
+        // against it), the Quariria hub and its SceneTest00, and the match tools' scenes; job 35: the match viewer lists
+        // the dump on the device (its original page: persistentDataPath/ai), reads the chosen one into the engine's init
+        // data and starts a match from it (the seed shows once playback has started)
         [Fact]
         public void SceneSelecterReachesTheDebugScenes()
         {
-            var scenes = PlayFromSceneSelecter(
+            Func<List<string>, List<string>> scenes = lines => lines.Where( l => l.StartsWith( "scene: " ) ).Select( l => l.Substring( 7 ) ).ToList();
+            var seen = PlayFromSceneSelecter(
                 "select SceneSelecter/dropdown DbgSysSelectServer", "call SceneSelecterController.OnSceneSelect 0", "run 60",
                 "call DbgSysSelectServerController.OnDevMainClick", "run 400",
                 "select SceneSelecter/dropdown Quariria", "call SceneSelecterController.OnSceneSelect 0", "run 60",
                 "call QuaririaController.OnScene00ButtonClicked", "run 60" );
-            AssertInOrder( scenes, "SceneSelecter", "DbgSysSelectServer", "Initial", "SceneSelecter", "Quariria", "SceneTest00" );
-            scenes = PlayFromSceneSelecter( "select SceneSelecter/dropdown MatchRepeater", "call SceneSelecterController.OnSceneSelect 0", "run 60" );
-            AssertInOrder( scenes, "SceneSelecter", "MatchRepeater" );
+            AssertInOrder( scenes( seen ), "SceneSelecter", "DbgSysSelectServer", "Initial", "SceneSelecter", "Quariria", "SceneTest00" );
+            seen = PlayFromSceneSelecter( "select SceneSelecter/dropdown MatchRepeater", "call SceneSelecterController.OnSceneSelect 0", "run 60" );
+            AssertInOrder( scenes( seen ), "SceneSelecter", "MatchRepeater" );
+
+            Directory.CreateDirectory( Path.Combine( Data, "ai" ) );
+            File.Copy( Path.Combine( WsServer.Master.FindAssets(), "ai", "match-setting-7.ai" ), Path.Combine( Data, "ai", "match-setting-7.ai" ) );
+            seen = PlayFromSceneSelecter( "select SceneSelecter/dropdown MatchViewer", "call SceneSelecterController.OnSceneSelect 0", "run 60",
+                "call DumpContent.OnClickCheckBox", "call MatchViewerController.OnClickStartGame", "frames 600", "screen" );
+            Assert.Contains( seen, l => l.EndsWith( "/mDumpRootList0/mContentPrefab(Clone)/mNameLabel: match-setting-7.ai" ) );
+            Assert.EndsWith( "/mMatchView/mSeedText: 0", seen.Last( l => l.Contains( "/mSeedText: " ) ) );
         }
 
         // job 34: the debug settings overlay (the boot scene's DebugSetting, toggled by CommonController's long touch, drawn
