@@ -75,12 +75,15 @@ namespace Tests.Jobs
             Assert.Contains( after, l => l.EndsWith( "_txtAllMailNum: 0" ) );
         }
 
-        // job 9: the mission button opens the missions of the day; the login mission, cleared by today's login, gives its reward
+        // job 9: the mission button opens the missions of the day (after the academy's first explanation); the login mission,
+        // cleared by today's login, gives its reward; the dialog closed, the normal tab's unfinished mission jumps to its scene
         [Fact]
         public void MissionScreenGivesTheLoginMissionsReward()
         {
-            var lines = FromHome( "call MainHomeBaseObj.OnClickMission", "run 200", "call MissionPanelItemObj.OnSuccessButtonClicked", "run 100" );
-            AssertInOrder( Scenes( lines ), "MainHome", "AcademyRegular" );
+            var lines = FromHome( "call MainHomeBaseObj.OnClickMission", "run 200", "call BasicMessageDialog.onButtonClicked 0", "run 100",
+                "call MissionPanelItemObj.OnSuccessButtonClicked", "run 100", "call ItemGetDialog.OnOkButtonClicked", "run 60",
+                "call AcademyRegularBaseObj.OnTabNormalClicked", "run 5", "click MissionItemPanel_0002_Normal", "run 100" );
+            AssertInOrder( Scenes( lines ), "MainHome", "AcademyRegular", "MTHome" );
             Assert.Contains( lines, l => l.EndsWith( "MissionItemPanel_0001_Daily/_missionText: ログインする" ) );
             Assert.DoesNotContain( lines, l => l.Contains( "MissionItemPanel_0001_Daily/_progressText" ) );
             Assert.Contains( lines.SkipWhile( l => !l.EndsWith( "OnSuccessButtonClicked" ) ), l => l.EndsWith( "ItemGetDialog(Clone)/_msgText: 500" ) );
