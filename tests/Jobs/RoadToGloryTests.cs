@@ -95,7 +95,8 @@ namespace Tests.Jobs
         }
 
         // job 11: the pre-match screen's EP rewards open their explanation (the EP steps, the rewards) and come back; with the GP
-        // spent (the debug overlay's button), the start opens the GP recovery dialog, whose store button leads to the stone store
+        // spent (the debug overlay's button), the start opens the GP recovery dialog, whose store button leads to the stone store;
+        // back, the dialog's first recovery (stones: 5 of them buy the GP back, confirmed) starts the match
         [Fact]
         public void PreMatchExplainsEpRewardsAndOffersGpRecovery()
         {
@@ -103,8 +104,11 @@ namespace Tests.Jobs
             var lines = PlayLines( ToHome.Concat( new[] { "call CommonController.OnLongTouched", "frames 1", "gui GP消費", "frames 30", "gui 画面を閉じる", "frames 1",
                 "call MenuManager.onClickFooterButton Button_matchselect", "frames 200", "call MTHomeBaseObj.OnClickSPPresent 4", "frames 200", "screen",
                 "call MatchBeforeBaseObj.OnClickPageReward", "frames 300", "screen", "call EPRewardExplainBaseObj.OnOkButton", "frames 300", "screen",
-                "call MatchBeforeBaseObj.OnClickStart", "frames 100", "call NBDialogHealSelectObj.OnClickButtonStore", "frames 100", "screen" } ).ToArray() );
-            AssertInOrder( Scenes( lines ), "MatchBefore", "EPRewardExplain", "MatchBefore", "PBStorePurchase" );
+                "call MatchBeforeBaseObj.OnClickStart", "frames 100", "call NBDialogHealSelectObj.OnClickButtonStore", "frames 100", "screen",
+                "call PBStorePurchaseBaseObj.OnClickBackButton", "frames 200", "screen", "call MatchBeforeBaseObj.OnClickStart", "frames 100",
+                "call NBDialogHealSelectElementObj.OnClick", "frames 100", "screen", "call NBDialogHealConfirmObj.OnClickButtonOK", "frames 300", "screen" } ).ToArray() );
+            AssertInOrder( Scenes( lines ), "MatchBefore", "EPRewardExplain", "MatchBefore", "PBStorePurchase", "MatchBefore", "MatchScene" );
+            Assert.Contains( "  CvOverlap/NBDialogHealConfirmObj(Clone)/TXT_USE_AFTER: 295", lines );
             Assert.Contains( "  EPRewardExplain/_root/_boxList/_boxPrefab(Clone)/epText: 100", lines );
             Assert.Contains( "  CvMenu/HeaderRoot(Clone)/_txtNowGc: 0", lines );
         }
