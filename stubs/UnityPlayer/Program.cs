@@ -8,7 +8,8 @@
 //                                            the prefab's buttons, e.g. BasicMessageDialog.onButtonClicked 1)
 //                                            An explicit interface method is called by its short name; a method taking
 //                                            one object (e.g. the GameObject a touch came from) gets none when no
-//                                            argument is given
+//                                            argument is given; one taking a component gets that component of the
+//                                            object named by the argument (name or path, "#n" as for click)
 //   drag <from> <to>                         a finger dragging the object <from> onto the object <to> (names or paths):
 //                                            pressed, held half a second (a long press lifts what it lifts), moved onto
 //                                            <to> and lifted there; the EventSystem's enter, exit, down, up, begin-drag,
@@ -250,7 +251,8 @@ namespace UnityPlayer
 			if (parts.Length > 1)
 			{
 				Type p = method.GetParameters()[0].ParameterType;
-				arguments = new[] { p.IsEnum ? Enum.Parse(p, parts[1]) : Convert.ChangeType(parts[1], p, CultureInfo.InvariantCulture) };
+				// a component argument (the object a wired handler passes, e.g. the list's item) is that component of the named object
+				arguments = new[] { typeof(Component).IsAssignableFrom(p) ? Find(parts[1]).GetComponent(p) : p.IsEnum ? Enum.Parse(p, parts[1]) : Convert.ChangeType(parts[1], p, CultureInfo.InvariantCulture) };
 			}
 			IEnumerator routine = method.Invoke(target, arguments) as IEnumerator;
 			if (routine != null)
