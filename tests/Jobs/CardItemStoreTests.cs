@@ -254,6 +254,49 @@ namespace Tests.Jobs
             Assert.Contains( supporters, l => l.EndsWith( "_txtSupportNum: 0/10" ) );
         }
 
+        // job 24 in the player: a card sold (the player's own request), the menu's card directory -> "DTTop" (user.GetCardBook)
+        // still counts every card the team has had on its released-cards tab; a name searched, the owned-cards tab lists that card
+        [Fact]
+        public void PlayerCardDirectoryCountsSoldCardsAndSwitchesTabs()
+        {
+            Play( NewAccountThroughTutorial );
+            Work.Init();
+            _ssid = "";
+            AsPlayer( new Ws.Net.User.GetMyInfo() );
+            AsPlayer( new Ws.Net.Mode.Card.SellCards { UserCardIds = new[] { FreeCards().First() } } );
+            var lines = PlayLines( ToHome.Concat( new[] { "call MainHomeBaseObj.OnClickMenu", "frames 10", "call MainHomePopupObj.OnClickDirectory",
+                "frames 300", "screen", "type TXT_SEARCH AOKI", "call DTTopBaseObj.OnClickSerach", "frames 100", "call DTTopBaseObj.OnClickPossess",
+                "frames 100", "screen" } ).ToArray() );
+            Assert.Contains( "  DTTop/_root/DTTopBaseObj(Clone)/TXT_CARD_NUM: 16/16", lines );
+            Assert.Contains( "  DTTop/_root/DTTopBaseObj(Clone)/TXT_CARD_NUM: 1/1", lines.SkipWhile( l => !l.EndsWith( "OnClickPossess" ) ) );
+        }
+
+        // job 26 in the player: the menu's item list -> "ItemListTop" on the consumption tab; the GP drink used (confirmed,
+        // user.UseRecoveryItem): GP 5 -> 10, 4 left; the material tab; a bronze boot sold from its popup (confirmed,
+        // user.SellItem): 4 left, its 50 coins paid
+        [Fact]
+        public void PlayerItemListUsesARecoveryItemAndSellsAMaterial()
+        {
+            Play( NewAccountThroughTutorial );
+            var lines = PlayLines( ToHome.Concat( new[] { "call MainHomeBaseObj.OnClickMenu", "frames 10", "call MainHomePopupObj.OnClickItemList",
+                "frames 300", "screen", "call ItemListTopBaseObj.OnClickButton ItemLIstItemPanel_0001_PARAM_RECOVERY", "frames 30",
+                "call BasicMessageDialog.onButtonClicked 1", "frames 60", "call BasicMessageDialog.onButtonClicked 0", "frames 30",
+                "click tgl#2", "call ItemListTopBaseObj.OnTabMaterialClicked", "frames 10",
+                "call ItemListTopBaseObj.OnClickButton ItemLIstItemPanel_0001_SP_SKILL_MATERIAL", "frames 30",
+                "call ItemListSellPopupObj.OnSellButtonClicked", "frames 30", "call BasicMessageDialog.onButtonClicked 1", "frames 60",
+                "call BasicMessageDialog.onButtonClicked 0", "frames 30", "screen" } ).ToArray() );
+            Assert.Contains( "  ItemListTop/_root/_subTitle: 消費アイテム", lines );
+            var after = lines.SkipWhile( l => !l.EndsWith( "OnSellButtonClicked" ) ).ToList();
+            Assert.Contains( "  ItemListTop/_root/_subTitle: 素材アイテム", after );
+            Assert.Contains( "  ItemListTop/_root/bodyContent/ItemLIstItemPanel_0001_PARAM_RECOVERY/_numText: x4", after );
+            Assert.Contains( "  ItemListTop/_root/bodyContent/ItemLIstItemPanel_0001_SP_SKILL_MATERIAL/_numText: x4", after );
+            Assert.Contains( "  CvMenu/HeaderRoot(Clone)/_txtNowGc: 10", after );
+            Work.Init();
+            _ssid = "";
+            AsPlayer( new Ws.Net.User.GetMyInfo() );
+            Assert.Equal( 10050u, Work.User.Money );
+        }
+
         // job 24: the card directory marks every card the player has had (one bit per book id, as DTTopBaseObj reads it), sold ones too
         [Fact]
         public void CardBookKeepsSoldCards()
