@@ -77,7 +77,8 @@ namespace Tests.Jobs
         // job 16: the eleven match offered today (MasterEmMatch, with user.GetMyInfo) lets the hub open its top; the player makes a
         // room of a difficulty from the card select (the formation's markers) and waits in its lobby; another player of his server,
         // who supports him, finds the room among his supported users' rooms, enters it and takes a position; the host kicks off,
-        // both are matched, the match plays with both players' cards in the team, and the reward screen shows the card he played
+        // both are matched, the match plays with both players' cards in the team, and the reward screen shows the card he played,
+        // then its EPP page (the two EP medals), the coins won and the friend request, back to the eleven match's top
         // the lobby polls the room every second of the clock, not of the frames: a while of frames, the screen shown now and then
         private static readonly string[] WaitingInTheLobby = Enumerable.Repeat( new[] { "frames 100", "screen" }, 100 ).SelectMany( x => x ).ToArray();
 
@@ -119,10 +120,11 @@ namespace Tests.Jobs
                 "call TBnxTopBaseObj.OnDiffClicked 1", "run 100", "call TBnxCardSelectBaseObj.OnMatchingButtonClicked" } )
                 .Concat( WaitingInTheLobby ).Concat( new[] { "call TBnxLobbyBaseObj.OnKickoffButtonClicked" } ).Concat( WaitingInTheLobby )
                 .Concat( MatchToItsResult )
-                .Concat( new[] { "screen" } ).ToArray() );
+                .Concat( new[] { "screen", "call TBnxRewardReceiveBaseObj.OnOkButtonClicked", "frames 600", "call TBnxRewardReceiveBaseObj.OnOkButtonClicked", "run 300",
+                    "call TBnxCoinRewardBaseObj.OnOkButtonClicked", "run 300", "call SupportWindowPopup.OnWindowButtonClicked", "run 300" } ).ToArray() );
             playing = false;
             guest.Join( 1000 );
-            AssertInOrder( Scenes( lines ), "MTHome", "TBnxTop", "TBnxCardSelect", "TBnxLobby", "MatchScene", "TBnxRewardReceive" );
+            AssertInOrder( Scenes( lines ), "MTHome", "TBnxTop", "TBnxCardSelect", "TBnxLobby", "MatchScene", "TBnxRewardReceive", "TBnxCoinReward", "TBFriendRequest", "TBnxTop" );
             Assert.Contains( lines, l => l.StartsWith( "  TBnxLobby/" ) && l.EndsWith( ": Kashima" ) );
             Assert.Contains( lines, l => l.StartsWith( "  MatchScene/" ) && l.EndsWith( "/teamInfoHome/TeamInfoObj(Clone)/teamNameObj: Kawasaki" ) );
             Assert.Contains( lines, l => l.StartsWith( "  TBnxRewardReceive/_root/_cardName: " ) );
@@ -406,7 +408,8 @@ namespace Tests.Jobs
 
         // job 17 in the player: the team raised to level 5 with the game's debug request (debug.user.AddExp), the hub's tournament
         // shows the entry letter; entered in the qualifiers, its top; in a period of the day (the server's, MasterTmDaily) the
-        // pre-match screen, the match against an NPC team and its EP on the result screen, back to the top, which shows it as the day's total EP
+        // pre-match screen, the match against an NPC team and its EP on the result screen, the day's best EP scores (a tap), the coins won
+        // (OK), back to the top, which shows it as the day's total EP
         [Fact]
         public void TournamentEnteredAndPlayedInThePlayer()
         {
@@ -418,7 +421,8 @@ namespace Tests.Jobs
             var lines = PlayLines( ToHome.Concat( new[] { "call MenuManager.onClickFooterButton Button_matchselect", "run 200", "click MT_TOURNAMENT_0_1", "run 300",
                 "click TMEntryBaseObj(Clone)", "frames 30", "call TMEntryBaseObj.OnClickEntry", "frames 400", "call BasicMessageDialog.onButtonClicked 1", "frames 100",
                 "call TMDialogGachaNoticeObj.OnClickButtonOK", "run 300", "call TMTopFooterObj.OnClickButtonMain", "run 300", "call TMMatchBeforeBaseObj.OnClickButtonKickOff",
-                "run 100" } ).Concat( MatchPlayed.TakeWhile( c => !c.StartsWith( "call MatchGetExpController" ) ) ).Concat( new[] { "call MatchGetExpController.OnClickOk", "run 600" } ).ToArray() );
+                "run 100" } ).Concat( MatchPlayed.TakeWhile( c => !c.StartsWith( "call MatchGetExpController" ) ) ).Concat( new[] { "call MatchGetExpController.OnClickOk", "run 600", "click highScore", "run 100",
+                    "call TMMatchResultEPObj.OnClickButtonOK", "run 300" } ).ToArray() );
             var scenes = Scenes( lines );
             AssertInOrder( scenes, "MTHome", "TMEntry" );
             var now = WsServer.Server.NowJst();
@@ -433,6 +437,9 @@ namespace Tests.Jobs
             AsPlayer( new Ws.Net.Mode.Tm.GetUserHistory() );
             var ep = Work.Result.Mode.Tm.GetUserHistory.BestEpHiScoreOfAll;
             Assert.Contains( lines, l => l.EndsWith( "getScore/textTotalEP: " + ep ) );
+            // the day's best EP scores: the match's EP takes the first of the three, the tap goes on to the coins won
+            Assert.Contains( lines, l => l.EndsWith( "highScore/textHighScoreEPs0: " + ep ) );
+            Assert.Contains( lines, l => l.EndsWith( "highScore/textHighScoreTotal: " + ep ) );
             // back on the top, the day's total EP is the match's EP, as the player's tournament state holds it (EpHiScores)
             AsPlayer( new Ws.Net.Mode.Tm.GetNewInfo { TmId = 1 } );
             Assert.Equal( ep, Work.Mode.Tm.Taikais.First().User.EpHiScores.Sum( e => e.Value ) );
