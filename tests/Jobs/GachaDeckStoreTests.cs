@@ -227,19 +227,23 @@ namespace Tests.Jobs
 
         // job 20 from the start: once home has read its gacha data (recovered data counts the first explanation as seen), the
         // footer's gacha button (the footer prefab is not in the commit) opens the gacha menu: a plate per gacha group (the
-        // single and ten-card draws of group 1 share one). A plate's draw buttons are prefab content (the types of
-        // GachaMenuPlateButtons._elms), so no draw is made.
+        // single and ten-card draws of group 1 share one); the plate's ten-card draw, confirmed, spends the 300 PB
+        // (mode.gacha.DoGacha), plays the draw and shows the cards on the result's many-card page; once they are shown (IsEnd),
+        // OK goes back to the menu
         [Fact]
         public void GachaMenuOpensFromTheFooter()
         {
             Play( NewAccountThroughTutorial );
             Play( ToHome.Concat( DataDeletedAndRecovered ).ToArray() );
             var lines = PlayLines( "frames 450", "call TitleBaseObj.OnStartButtonClicked", "frames 400", "call WebViewManager.CloseDialog",
-                "call MenuManager.onClickFooterButton Button_gacha", "frames 200", "screen" );
+                "call MenuManager.onClickFooterButton Button_gacha", "frames 200", "screen", "call GachaMenuPlateItemObj.OnClickMultiButton", "frames 60",
+                "call BasicMessageDialog.onButtonClicked 1", "run 600", "call GachaResultBaseObj.OnOkButtonClicked", "run 300" );
 
-            Assert.Equal( "scene: GachaMenu", lines.Last( l => l.StartsWith( "scene: " ) ) );
+            var scenes = lines.Where( l => l.StartsWith( "scene: " ) ).Select( l => l.Substring( 7 ) ).ToList();
+            AssertInOrder( scenes.Where( ( s, i ) => i == 0 || s != scenes[ i - 1 ] ).ToList(), "GachaMenu", "GachaPlay3d", "GachaResult", "GachaMenu" );
             var plates = lines.Where( l => l.Contains( "/_content/GachaMenuPlate_" ) ).Select( l => l.Split( '/' )[ 3 ] ).Distinct();
             Assert.Equal( new[] { "GachaMenuPlate_1", "GachaMenuPlate_2" }, plates );
+            Assert.EndsWith( "/_pbInfo/_freeNumText: x0", lines.Last( l => l.Contains( "/_pbInfo/_freeNumText: " ) ) );
         }
 
         // job 27 from the start: the store lists the server's products; a plate's purchase (age given, confirmed) ends unpaid and
