@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine.dll): the device and its settings (screen, system info, input,
 // quality and render settings, cache, profiler, social platform, Android bridge) as a desktop player without
-// a touch screen, a social platform or Java shows them.
+// a touch screen or a social platform shows them, its Java bridge that of a device with nothing to share to.
 using System;
 using UnityEngine.Rendering;
 using UnityEngine.SocialPlatforms;
@@ -72,27 +72,46 @@ namespace UnityEngine
 
 	/// <summary>
 	/// The mouse as the host program moves it: EventSystem.SimulateClick, given between frames, presses and releases
-	/// button 0 for the next frame, so GetMouseButtonDown(0) and GetMouseButtonUp(0) are true during that frame.
-	/// No keys, no touches.
+	/// button 0 for the next frame, so GetMouseButtonDown(0) and GetMouseButtonUp(0) are true during that frame;
+	/// EventSystem.SimulateDrag presses it for the frame after the press, moves it, and releases it for the frame after the
+	/// release. No keys, no touches.
 	/// </summary>
 	public sealed class Input
 	{
 		private static readonly Gyroscope s_Gyro = new Gyroscope();
-		private static int s_ClickFrame = -1;
+		private static int s_DownFrame = -1;
+		private static int s_UpFrame = -1;
+		private static Vector3 s_Position = Vector3.zero;
 
-		public static Vector3 mousePosition { get { return Vector3.zero; } }
+		public static Vector3 mousePosition { get { return s_Position; } }
 		public static int touchCount { get { return 0; } }
 		public static Touch[] touches { get { return new Touch[0]; } }
 		public static Gyroscope gyro { get { return s_Gyro; } }
 
 		internal static void Click()
 		{
-			s_ClickFrame = Time.frameCount + 1;
+			s_DownFrame = s_UpFrame = Time.frameCount + 1;
 		}
 
-		public static bool GetMouseButtonDown(int button) { return button == 0 && s_ClickFrame == Time.frameCount; }
+		internal static void Press(Vector2 position)
+		{
+			s_Position = position;
+			s_DownFrame = Time.frameCount + 1;
+		}
 
-		public static bool GetMouseButtonUp(int button) { return button == 0 && s_ClickFrame == Time.frameCount; }
+		internal static void Move(Vector2 position)
+		{
+			s_Position = position;
+		}
+
+		internal static void Release()
+		{
+			s_UpFrame = Time.frameCount + 1;
+		}
+
+		public static bool GetMouseButtonDown(int button) { return button == 0 && s_DownFrame == Time.frameCount; }
+
+		public static bool GetMouseButtonUp(int button) { return button == 0 && s_UpFrame == Time.frameCount; }
 
 		public static bool GetKeyUp(KeyCode key) { return false; }
 	}
@@ -191,20 +210,28 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// The Java bridge outside an Android player: objects are made but hold nothing, calls do nothing and return
-	/// the default value of their type (null for objects), as Unity's non-Android builds answer.
+	/// The Java bridge as on a device with nothing to share to: objects are made and hold nothing; a call, static call or
+	/// field that gives a Java object gives a blank object, any other its type's default value (null for a string); calls
+	/// that act (starting an activity such as the share chooser) do nothing.
 	/// </summary>
 	public class AndroidJavaObject : IDisposable
 	{
 		public AndroidJavaObject(string className, params object[] args) { }
 
 		public void Call(string methodName, params object[] args) { }
-		public T Call<T>(string methodName, params object[] args) { return default(T); }
-		public T CallStatic<T>(string methodName, params object[] args) { return default(T); }
-		public T GetStatic<T>(string fieldName) { return default(T); }
+		public T Call<T>(string methodName, params object[] args) { return Blank<T>(); }
+		public T CallStatic<T>(string methodName, params object[] args) { return Blank<T>(); }
+		public T GetStatic<T>(string fieldName) { return Blank<T>(); }
 		public void Set<T>(string fieldName, T val) { }
 
 		public void Dispose() { }
+
+		private static T Blank<T>()
+		{
+			if (typeof(T) == typeof(AndroidJavaClass))
+				return (T)(object)new AndroidJavaClass("java.lang.Object");
+			return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject("java.lang.Object") : default(T);
+		}
 	}
 
 	public class AndroidJavaClass : AndroidJavaObject

@@ -52,12 +52,14 @@ namespace Tests.Jobs
         public void RecoverDeletedDataFromTheTitle()
         {
             var lines = AfterDeletingData( "call TitleGameStartPopup.OnClickBtnRecoverData", "run 60", "call BasicMessageDialog.onButtonClicked 1", "run 200",
-                "call BasicMessageDialog.onButtonClicked 0", "run 60", "call TitleBulkDownloadPopup.OnClickBtnNoLoad", "run 300" );
+                "call BasicMessageDialog.onButtonClicked 0", "run 60", "call TitleBulkDownloadPopup.OnClickBtnNoLoad", "run 300",
+                "call WebViewManager.CloseDialog", "run 10" );
             var after = lines.SkipWhile( l => !l.EndsWith( "OnClickBtnRecoverData" ) ).ToList();
             Assert.Contains( after, l => l.EndsWith( "_title: データ復旧" ) );
             Assert.Contains( after, l => l.EndsWith( "_title: 復旧完了" ) );
             AssertInOrder( Scenes( after ), "Title", "MainHome" );
-            // recovery counts the first explanation as seen, so this home reads mode.home.GetHomeData and draws its badges
+            // recovery counts the first explanation as seen, so this home reads mode.home.GetHomeData, opens the day's news page
+            // (closed by its tap area's button) and draws its badges
             Assert.Contains( after, l => l.EndsWith( "MainHomeBaseObj(Clone)/_objBudgePresent: 1" ) );
         }
 
@@ -84,6 +86,28 @@ namespace Tests.Jobs
             AssertInOrder( Scenes( after ), "Title", "MainHome" );
         }
 
+        // jobs 31 and 3: the ID account linked on the linkage screen (the ID site's return link opens the app with its code:
+        // user.AuthGarvetraId), the data deleted, then taken over from the title by the ID code (user.MigrateByGarvetraId), home
+        [Fact]
+        public void TakeDataOverByTheLinkedIdCode()
+        {
+            const string link = "open jp.garvetra.wecc://konamiid?code=kawasaki";
+            Play( NewAccountThroughTutorial );
+            var linked = Steps( ToHome.Concat( new[] { "call WebViewManager.CloseDialog", "call MainHomeBaseObj.OnClickMenu", "run 30",
+                "call MainHomePopupObj.OnClickIdSetting", "run 200", "call DMTopBaseObj.OnMailButtonClicked", "run 30",
+                "call BasicMessageDialog.onButtonClicked 1", "run 20", link, "run 60" } ).ToArray() );
+            Assert.Contains( linked, l => l.EndsWith( "_title: 連携完了" ) );
+            var lines = Steps( new[] { "run 450", "call TitleBaseObj.OnStartButtonClicked", "run 400" }
+                .Concat( DataDeletedAndRecovered.TakeWhile( c => c != "call TitleGameStartPopup.OnClickBtnRecoverData" ) ).Concat( new[]
+            {
+                "call TitleGameStartPopup.OnClickBtnInheritData", "run 30", "call TitleMigratePopup.OnClickBtnGarvetraId", "run 5", link, "run 200",
+                "call BasicMessageDialog.onButtonClicked 0", "run 60", "call TitleBulkDownloadPopup.OnClickBtnNoLoad", "run 300",
+            } ).ToArray() );
+            var after = lines.SkipWhile( l => !l.EndsWith( "OnClickBtnGarvetraId" ) ).ToList();
+            Assert.Contains( after, l => l.EndsWith( "_title: 引き継ぎ完了" ) );
+            AssertInOrder( Scenes( after ), "Title", "MainHome" );
+        }
+
         // job 3: taking data over by Google on a device without Google sign-in (the stand-in's) fails before any request
         [Fact]
         public void TakeDataOverByGoogleWithoutSignInFails()
@@ -95,8 +119,8 @@ namespace Tests.Jobs
         }
 
         // job 4: the tutorial's intro windows one after another (NEXT shows 2 s after each), the tutorial match between the two NPC teams
-        // of the tutorial's match setting (its EP overlay tapped through) played to its totals, "TutorialMain" again for the team (its setup screen is prefab content, so
-        // the screen's own calls make it), then "BulkDownload" with the intro movie only (the download was put off), skip, home
+        // of the tutorial's match setting (its EP overlay tapped through) played to its totals, "TutorialMain" again for the team (its setup screen's steps: name,
+        // uniforms, emblem, confirmation, each by its OK button), then "BulkDownload" with the intro movie only (the download was put off), skip, home
         [Fact]
         public void TutorialThroughItsMatchToHome()
         {
@@ -113,12 +137,16 @@ namespace Tests.Jobs
                 "frames 1000", "screen", "call MatchSceneTotalObj.OnClickButtonOK", "frames 200", "call MatchSceneStatsObj.OnClickButtonOK", "frames 300",
             }, 8 ).SelectMany( x => x ) ).Concat( new[]
             {
-                "screen", "type _ipfTeamNameLong Kawasaki", "call TutorialMainBaseObj.checkNgWord", "frames 30", "call TutorialMainBaseObj.createUser",
-                "frames 100", "call TutorialMainBaseObj.getUser", "frames 300", "screen", "call BulkDownloadBaseObj.OnSkipButtonClicked", "frames 300", "screen",
+                "screen", "call TutorialMainBaseObj.OnClickNext", "frames 30", "type _ipfTeamNameLong Kawasaki", "call TutorialMainBaseObj.OnClickOkNext", "frames 30",
+                "call TutorialMainBaseObj.OnClickOkNext", "frames 30", "call TutorialMainBaseObj.OnClickOkNext", "frames 30", "screen",
+                "call TutorialMainBaseObj.OnClickOkNext", "frames 100", "screen", "call TutorialMainBaseObj.OnClickNext", "frames 300", "screen",
+                "call BulkDownloadBaseObj.OnSkipButtonClicked", "frames 300", "screen",
             } ).ToArray() );
             AssertInOrder( lines.Where( l => l.Contains( "_txtTutorial" ) ).Select( l => l.Substring( l.IndexOf( ": " ) + 2 ) ).Distinct().ToList(),
                 "ようこそ！まずはチームの監督として試合を見てみましょう。", "試合はカードで組んだチームで行います。", "それでは試合を始めましょう。", "試合開始！",
-                "次はあなたのチームを作りましょう。" );
+                "次はあなたのチームを作りましょう。", "チームが完成しました！" );
+            // the setup screen: the name (checked for NG words), the uniforms and the emblem (the defaults), the confirmation, then user.CreateUser
+            Assert.Contains( lines, l => l.EndsWith( "_txtConfirmTeamNameLong: Kawasaki" ) );
             // in the match the tutorial overlay pauses at the first EP an ally earns: the player, the gauge, then what EP is for, a tap each
             AssertInOrder( lines.Where( l => l.Contains( "MatchSceneTutorialObj(Clone)/_Ep/" ) ).Select( l => l.Substring( l.IndexOf( ": " ) + 2 ) ).Distinct().ToList(),
                 "この選手がEPを獲得しました。", "獲得したEPはこのゲージにたまります。", "EPをためて試合を盛り上げましょう。" );
