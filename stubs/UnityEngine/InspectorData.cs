@@ -18,6 +18,9 @@
 //   active state: the sibling key "<field>$active" (true or false) is whether the child object that a GameObject/Component
 //          field (or each element of an array or list of them) points to starts active, as the prefab saves it
 //          (e.g. {"_objSelectFlame$active": false} for a selection frame hidden until chosen). Blank children start active.
+//   names: the sibling key "<field>$name" names the child object that a GameObject/Component field points to, or an array of
+//          names, one per element of an array or list of them (null or "" keeps <field><index>), for code that finds or
+//          compares them by name (e.g. {"_pageList": [{}, {}], "_pageList$name": ["PageSingle", "PageMulti"]}).
 //   when   applied to each instance of that type that the stand-in fills (placeholder prefabs, their blank children,
 //          the components grown on them, scene controllers), before Awake; the filling rule then fills the empty slots
 //          (blank children for GameObject/Component elements, new instances for [Serializable] classes).
@@ -36,6 +39,7 @@ namespace UnityEngine
 	{
 		private const string TypeKeySuffix = "$type";
 		private const string ActiveKeySuffix = "$active";
+		private const string NameKeySuffix = "$name";
 
 		private static readonly Dictionary<Type, string> s_inspector = new Dictionary<Type, string>();
 
@@ -88,6 +92,11 @@ namespace UnityEngine
 				{
 					PlaceTypes(target, f, names, owner, chain);
 				}
+				object childNames;
+				if (values.TryGetValue(f.Name + NameKeySuffix, out childNames))
+				{
+					PlaceNames(target, f, childNames, owner, chain);
+				}
 				object active;
 				if (values.TryGetValue(f.Name + ActiveKeySuffix, out active) && active is bool)
 				{
@@ -134,6 +143,40 @@ namespace UnityEngine
 				{
 					slots[i] = NewTyped(element, list != null ? (i < list.Count ? list[i] as string : null) : names as string, f.Name + i, owner, chain);
 				}
+			}
+		}
+
+		// "<field>$name": フィールド (配列やリストなら各要素) の指す子を作って (あればそのまま)、その名にする
+		private static void PlaceNames(object target, FieldInfo f, object names, GameObject owner, List<Component> chain)
+		{
+			IList slots = f.GetValue(target) as IList;
+			IList list = names as IList;
+			Type element = slots == null ? f.FieldType : f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.GetGenericArguments()[0];
+			if (element != typeof(GameObject) && (!typeof(Component).IsAssignableFrom(element) || element.IsAbstract))
+			{
+				return;
+			}
+			for (int i = 0; i < (slots == null ? 1 : slots.Count); i++)
+			{
+				string name = slots == null ? names as string : list != null && i < list.Count ? list[i] as string : null;
+				if (string.IsNullOrEmpty(name))
+				{
+					continue;
+				}
+				object value = slots == null ? f.GetValue(target) : slots[i];
+				if (value == null)
+				{
+					value = element == typeof(GameObject) ? (object)NewChild(owner, name, null) : FillChild(owner, name, element, chain, f.IsDefined(typeof(UI.DefaultImageAttribute), false));
+					if (slots == null)
+					{
+						f.SetValue(target, value);
+					}
+					else
+					{
+						slots[i] = value;
+					}
+				}
+				(value as GameObject ?? ((Component)value).gameObject).name = name;
 			}
 		}
 
