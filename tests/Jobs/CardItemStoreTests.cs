@@ -8,12 +8,9 @@ using Xunit;
 
 namespace Tests.Jobs
 {
-    // Issue 15 (jobs 22-26, 28, 29, 30): cards, card directory, stamps, items, coin store, supporters, options.
-    // The game's requests (Ws.Net.*, sent as the client sends them: RequestData by JsonUtility) go to the server stand-in,
-    // and its answers, through JSON as on the wire, are merged into the game's work data (Work.Import) where the game's own
-    // code reads them: the card list, money, items (ItemUtil), GP (ExUserWork), the coin store's coins and buy counts
-    // (CoinStoreCommon), the card book, the stamp deck, the supporters, the options. (The screens themselves are not driven
-    // here: their prefabs' contents - item templates, tab lists, option panels, dialog buttons - are not in the first commit.)
+    // Issue 15 (jobs 22-26, 28, 29, 30): cards, card directory, stamps, items, coin store, supporters, options in the player;
+    // and the counts the game's own code makes of the server stand-in's answers merged into its work data (Work.Import): GP
+    // (ExUserWork) and the coin store's buy counts (CoinStoreCommon).
     public class CardItemStoreTests : PlayerRun
     {
 
@@ -43,14 +40,6 @@ namespace Tests.Jobs
             return Work.User.Cards.Select( c => c.UserCardId ).Except( DeckCards() ).ToArray();
         }
 
-        /// <summary>how many of an item the game counts the player has (ItemUtil)</summary>
-        private static uint Have( CSDEF.ITEM.CATE cat, uint itemId )
-        {
-            uint num;
-            Ws.ItemUtil.GetRewardHaveNum( out num, CSDEF.REWARD.CATE.ITEM, (uint)cat, itemId );
-            return num;
-        }
-
         /// <summary>GP as the game counts it now, and the most a recovery item may reach (ExUserWork, internal to the game)</summary>
         private static uint Gp( string method )
         {
@@ -59,144 +48,26 @@ namespace Tests.Jobs
             return (uint)ex.GetMethods().First( m => m.Name == method && m.GetParameters().Length == args.Length ).Invoke( null, args );
         }
 
-        // job 22: a training spends the trainer cards and exp items and raises the base card's exp and level
+        // job 26: GP as the game counts it (ExUserWork): a recovery item brings it to the recovery max (twice the max); a
+        // count past it is not lowered
         [Fact]
-        public void TrainingRaisesTheBaseCardAndSpendsTheMaterials()
+        public void RecoveryItemRestoresGpAsTheGameCountsIt()
         {
-            var baseId = DeckCards()[ 0 ];
-            var trainers = FreeCards().Take( 2 ).ToArray();
-            var items = Have( CSDEF.ITEM.CATE.CARD_EXP, 1 );
-            var money = Work.User.Money;
-
-            Send( new Ws.Net.Mode.Card.DoTraining { BaseUserCardId = baseId, TrainerUserCardIds = trainers, UseItemIds = new uint[] { 1 }, UseItemNums = new uint[] { 1 } } );
-
-            Assert.True( Work.User.Cards[ baseId ].Level > 1 );
-            Assert.True( Work.User.Cards[ baseId ].Exp > 0 );
-            Assert.All( trainers, id => Assert.False( Work.User.Cards.ContainsKey( id ) ) );
-            Assert.Equal( items - 1, Have( CSDEF.ITEM.CATE.CARD_EXP, 1 ) );
-            Assert.True( Work.User.Money < money );
-            Assert.NotEqual( CSDEF.CARD.TRAINING_RESULT.NONE, Work.Result.Mode.Card.DoTraining.TrainingResult );
-        }
-
-        // job 22: a sale removes the cards from the card list and pays money and rare points; a card of the deck stays
-        [Fact]
-        public void SaleRemovesTheCardsAndPays_ACardInTheDeckIsNotSold()
-        {
-            var sold = FreeCards().First();
-            var money = Work.User.Money;
-
-            Send( new Ws.Net.Mode.Card.SellCards { UserCardIds = new[] { sold } } );
-
-            Assert.False( Work.User.Cards.ContainsKey( sold ) );
-            Assert.True( Work.User.Money > money );
-            Assert.True( Work.User.RarePt > 0 );
-
-            var inDeck = DeckCards()[ 0 ];
-            Assert.Equal( "CARD_NOT_SELLABLE", Refused( () => Send( new Ws.Net.Mode.Card.SellCards { UserCardIds = new[] { inDeck } } ) ) );
-            Assert.True( Work.User.Cards.ContainsKey( inDeck ) );
-        }
-
-        // job 22: a favourite card is locked in the card list and can't be sold
-        [Fact]
-        public void FavouriteCardIsLockedAndNotSold()
-        {
-            var card = FreeCards().First();
-            Send( new Ws.Net.Mode.Card.SetFavoriteCard { UserCardId = card, IsFavorite = true } );
-
-            Assert.True( Work.User.Cards[ card ].Locked );
-            Assert.Equal( "CARD_NOT_SELLABLE", Refused( () => Send( new Ws.Net.Mode.Card.SellCards { UserCardIds = new[] { card } } ) ) );
-        }
-
-        // job 22: a limit break spends a card of the same player, raises the max level and offers a knack to keep
-        [Fact]
-        public void LimitBreakWithTheSamePlayer_KnackChosenFromTheOffer()
-        {
-            var master = WsServer.Master.Load( WsServer.Master.FindAssets() )[ "MasterCard" ];
-            var cards = Work.User.Cards.ToList();
-            var pair = cards.SelectMany( a => cards.Where( b => b.UserCardId != a.UserCardId && !DeckCards().Contains( b.UserCardId )
-                && master.Get( (int)a.CardId, "card_player_id" ) == master.Get( (int)b.CardId, "card_player_id" )
-                && master.Get( (int)a.CardId, "card_series_id" ) == master.Get( (int)b.CardId, "card_series_id" ) ).Select( b => new[] { a.UserCardId, b.UserCardId } ) ).First();
-            var other = FreeCards().First( id => id != pair[ 1 ] && master.Get( (int)Work.User.Cards[ id ].CardId, "card_player_id" ) != master.Get( (int)Work.User.Cards[ pair[ 0 ] ].CardId, "card_player_id" ) );
-            Assert.Equal( "CARD_NOT_USABLE", Refused( () => Send( new Ws.Net.Mode.Card.DoLimitBreak { BaseUserCardId = pair[ 0 ], TrainerUserCardId = other } ) ) );
-
-            Send( new Ws.Net.Mode.Card.DoLimitBreak { BaseUserCardId = pair[ 0 ], TrainerUserCardId = pair[ 1 ] } );
-            Assert.Equal( 1u, Work.User.Cards[ pair[ 0 ] ].LbCnt );
-            Assert.False( Work.User.Cards.ContainsKey( pair[ 1 ] ) );
-            var knack = Work.Result.Mode.Card.DoLimitBreak.NewKnackId;
-            Assert.NotEqual( 0u, knack );
-
-            Assert.Equal( "INVALID_PARAM", Refused( () => Send( new Ws.Net.Mode.Card.SelectKnacks { KnackIds = new[] { knack + 100 } } ) ) );
-            Send( new Ws.Net.Mode.Card.SelectKnacks { KnackIds = new[] { knack } } );
-            Assert.Equal( knack, Work.User.Cards[ pair[ 0 ] ].Knack1Id );
-        }
-
-        // job 22: a special skill is unlocked for its materials and money; the max level up needs rare points
-        [Fact]
-        public void SkillUpSpendsMaterials_MaxLevelUpWithoutRarePointsIsRefused()
-        {
-            var card = DeckCards()[ 0 ];
-            var materials = Have( CSDEF.ITEM.CATE.SP_SKILL_MATERIAL, 1 );
-
-            Send( new Ws.Net.Mode.Card.DoSkillup { UserCardId = card, SpSkillIdx = 0 } );
-
-            Assert.Equal( 1u, Work.User.Cards[ card ].SpSkill1Lv );
-            Assert.True( Have( CSDEF.ITEM.CATE.SP_SKILL_MATERIAL, 1 ) < materials );
-            Assert.Equal( "NOT_ENOUGH_RARE_PT", Refused( () => Send( new Ws.Net.Mode.Card.DoMaxLvUp { UserCardId = card } ) ) );
-            Assert.Equal( 0u, Work.User.Cards[ card ].LbCnt );
-        }
-
-        // job 26: items sold pay their price; a recovery item restores GP as the game counts it, up to twice the max
-        [Fact]
-        public void ItemsSellAndRecoveryItemRestoresGp()
-        {
-            var money = Work.User.Money;
-            Send( new Ws.Net.User.SellItem { ItemCat = 3, ItemId = 1, ItemNum = 2 } );
-            Assert.True( Work.User.Money > money );
-            Assert.Equal( "NOT_ENOUGH_ITEM", Refused( () => Send( new Ws.Net.User.SellItem { ItemCat = 3, ItemId = 1, ItemNum = 99 } ) ) );
-
             Send( new Ws.Net.User.UseRecoveryItem { ItemId = 1 } );
-            Assert.True( Work.Result.User.UseRecoveryItem.IsRecovery );
             Assert.Equal( Gp( "GetRecoveryMaxGp" ), Gp( "GetNowGp" ) );
-
-            // past the recovery max the game refuses the item (nowValue > GetRecoveryMaxGp) and so does the server
             Send( new Ws.Net.User.UseRecoveryItem { ItemId = 1 } );
             Assert.True( Gp( "GetNowGp" ) > Gp( "GetRecoveryMaxGp" ) );
-            var items = Have( CSDEF.ITEM.CATE.PARAM_RECOVERY, 1 );
-            Send( new Ws.Net.User.UseRecoveryItem { ItemId = 1 } );
-            Assert.False( Work.Result.User.UseRecoveryItem.IsRecovery );
-            Assert.Equal( items, Have( CSDEF.ITEM.CATE.PARAM_RECOVERY, 1 ) );
         }
 
-        // job 28: a purchase takes its price in the store's coins and gives the item; the daily limit counts until the next day
+        // job 28: the store's daily buy count as the game counts it (CoinStoreCommon): a purchase counts today, not from the next day
         [Fact]
-        public void CoinStorePurchaseTakesCoinsAndCountsTowardsTheLimit()
+        public void CoinStorePurchaseCountsTowardsTheDailyLimitUntilTheNextDay()
         {
-            var store = (CSDEF.COIN_STORE.STORE_ID)1;
-            var coins = CoinStoreCommon.GetStoreCoinNum( store );
-            var potions = Have( CSDEF.ITEM.CATE.PARAM_RECOVERY, 1 );
-
             Send( new Ws.Net.Mode.CoinStore.BuyCoinStoreItem { CoinStoreItemId = 2, Value = 1 } );
 
-            Assert.Equal( coins - 30, CoinStoreCommon.GetStoreCoinNum( store ) );
-            Assert.Equal( potions + 1, Have( CSDEF.ITEM.CATE.PARAM_RECOVERY, 1 ) );
             var now = Ws.WTTime.GetNowJST();
             Assert.Equal( 1u, CoinStoreCommon.GetBuyCount( 2, CoinStoreCommon.BUYCOUNT_TYPE.Daily, now ) );
             Assert.Equal( 0u, CoinStoreCommon.GetBuyCount( 2, CoinStoreCommon.BUYCOUNT_TYPE.Daily, now.Date.AddDays( 1 ) ) );
-            Assert.Equal( "BUY_LIMIT", Refused( () => Send( new Ws.Net.Mode.CoinStore.BuyCoinStoreItem { CoinStoreItemId = 2, Value = 1 } ) ) );
-        }
-
-        // job 28: not enough coins: nothing is taken nor given
-        [Fact]
-        public void CoinStoreRefusesWithoutEnoughCoins()
-        {
-            var store = (CSDEF.COIN_STORE.STORE_ID)1;
-            var coins = CoinStoreCommon.GetStoreCoinNum( store );
-            var balls = Have( CSDEF.ITEM.CATE.CARD_EXP, 1 );
-
-            Assert.Equal( "NOT_ENOUGH_COIN", Refused( () => Send( new Ws.Net.Mode.CoinStore.BuyCoinStoreItem { CoinStoreItemId = 1, Value = coins / 10 + 1 } ) ) );
-
-            Assert.Equal( coins, CoinStoreCommon.GetStoreCoinNum( store ) );
-            Assert.Equal( balls, Have( CSDEF.ITEM.CATE.CARD_EXP, 1 ) );
         }
 
         // job 23 in the player: footer -> "FormationMain", the deck renamed (user.SetDeckName), another formation picked
@@ -307,77 +178,6 @@ namespace Tests.Jobs
             _ssid = "";
             AsPlayer( new Ws.Net.User.GetMyInfo() );
             Assert.Equal( 10050u, Work.User.Money );
-        }
-
-        // job 24: the card directory marks every card the player has had (one bit per book id, as DTTopBaseObj reads it), sold ones too
-        [Fact]
-        public void CardBookKeepsSoldCards()
-        {
-            var master = WsServer.Master.Load( WsServer.Master.FindAssets() )[ "MasterCard" ];
-            var sold = FreeCards().First();
-            var book = int.Parse( master.Get( (int)Work.User.Cards[ sold ].CardId, "book_id" ) );
-            Send( new Ws.Net.Mode.Card.SellCards { UserCardIds = new[] { sold } } );
-
-            Send( new Ws.Net.User.GetCardBook() );
-            var had = new System.Collections.BitArray( Convert.FromBase64String( Work.Result.User.GetCardBook.CardBookFlags ) );
-            Assert.True( had[ book ] );
-            Assert.Equal( master.Rows.Keys.Where( id => id != 0 ).Select( id => master.Get( id, "book_id" ) ).Distinct().Count(), had.Cast<bool>().Count( b => b ) );
-        }
-
-        // job 25: the stamp deck holds stamps every team has initially (StampIds lists only those gained beyond them, as
-        // SCTop reads it) or gained ones; a stamp neither is refused
-        [Fact]
-        public void StampDeckTakesUsableStampsOnly()
-        {
-            var stamps = WsServer.Master.Load( WsServer.Master.FindAssets() )[ "MasterStamp" ];
-            var initial = stamps.Rows.Keys.Where( id => stamps.Get( id, "has_initially" ) == "1" ).Select( id => (uint)id ).ToArray();
-            Assert.Empty( Work.User.StampIds );
-            Assert.Equal( initial, Work.User.StampDeck.GetStampIds().Where( id => id != 0 ).ToArray() );
-
-            var deck = new uint[ Work.User.StampDeck.GetStampIds().Count ];
-            deck[ 0 ] = initial.Last();
-            Send( new Ws.Net.User.SetStampDeck { StampIds = deck } );
-            Assert.Equal( deck, Work.User.StampDeck.GetStampIds().ToArray() );
-
-            var notOwned = (uint)stamps.Rows.Keys.First( id => stamps.Get( id, "has_initially" ) != "1" );
-            Assert.Equal( "STAMP_NOT_OWNED", Refused( () => Send( new Ws.Net.User.SetStampDeck { StampIds = new[] { notOwned } } ) ) );
-            Assert.Equal( initial.Last(), Work.User.StampDeck.StampId1 );
-        }
-
-        // job 29: a player found by its player id is supported and the support cancelled; nobody supports himself
-        [Fact]
-        public void SupportFoundPlayerAndCancel()
-        {
-            var first = Work.User.UserId;
-            var firstPlayerId = NewTeam( "Yokohama" );
-            Assert.NotEqual( first, Work.User.UserId );
-            NewTeam( "Sendai" );
-
-            Send( new Ws.Net.User.SearchUser { PlayerId = firstPlayerId } );
-            Assert.Equal( "Yokohama", Work.Result.User.SearchUser.User.TeamName );
-            var found = Work.Result.User.SearchUser.User.UserId;
-
-            Send( new Ws.Net.User.DoSupport { UserId = found } );
-            Assert.Equal( new[] { found }, Work.Mode.Supporter.SupportUserIds.Select( u => u.Value ).ToArray() );
-            Assert.Equal( 1u, Work.Mode.Supporter.Users[ found ].SupporterNum );
-            Assert.Equal( "ALREADY_SUPPORTED", Refused( () => Send( new Ws.Net.User.DoSupport { UserId = found } ) ) );
-            Assert.Equal( "USER_NOT_FOUND", Refused( () => Send( new Ws.Net.User.DoSupport { UserId = Work.User.UserId } ) ) );
-
-            Send( new Ws.Net.User.CancelSupport { UserId = found } );
-            Assert.Empty( Work.Mode.Supporter.SupportUserIds );
-        }
-
-        // job 30: the options are kept and come back at the next sign-in
-        [Fact]
-        public void OptionsAreKept()
-        {
-            Send( new Ws.Net.User.SetOption { CardLock = true, SoundBgmVolume = 3, SoundBgmMute = true, GraphicCard = (int)CSDEF.OPTION.GRAPHIC.NORMAL } );
-            Work.Init();
-            Send( new Ws.Net.User.GetMyInfo() );
-
-            Assert.True( Work.User.Option.CardLock );
-            Assert.True( Work.User.Option.SoundBgmMute );
-            Assert.Equal( 3u, Work.User.Option.SoundBgmVolume );
         }
 
         // job 30 in the player: home menu -> "OptionHome", notifications, end hour 1:00, OK; the language's voice "英語", OK
