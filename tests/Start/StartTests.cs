@@ -4,8 +4,8 @@ using Xunit;
 namespace Tests.Start
 {
     // Issue 12 (jobs 1, 2): the program's start (stubs/UnityPlayer, run as the start script runs it) against the server
-    // stand-in (stubs/WsServer): a new player goes boot -> "Initial" -> "Title" -> new account -> "TutorialMain", and a
-    // player who has finished the tutorial goes "Title" -> "LoginBonusAgent" -> "MainHome".
+    // stand-in (stubs/WsServer): a new player goes boot -> "Initial" -> "Title" -> new account -> "TutorialMain" (a returning
+    // player's start: HomeJobsTests.LoginBonusOfTheDayThenHome).
     public class StartTests : Tests.Jobs.PlayerRun
     {
         private static readonly string[] NewAccount =
@@ -21,16 +21,6 @@ namespace Tests.Start
         public void NewPlayerGoesFromBootToTutorial()
         {
             AssertInOrder( Play( NewAccount ), "Initial", "Title", "TutorialMain" );
-        }
-
-        [Fact]
-        public void ReturningPlayerGoesFromTitleToHome()
-        {
-            Play( NewAccount.Concat( new[] { "call TutorialMainBaseObj.getUser", "run 300" } ).ToArray() );
-
-            var seen = Play( "run 450", "call TitleBaseObj.OnStartButtonClicked", "run 400", "call LoginBonusHomeBaseObj.onClickOk", "run 200" );
-
-            AssertInOrder( seen, "Title", "LoginBonusAgent", "MainHome" );
         }
     }
 }
