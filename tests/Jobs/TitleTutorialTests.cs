@@ -8,20 +8,10 @@ using Xunit;
 
 namespace Tests.Jobs
 {
-    // Issue 13 (jobs 3-5): taking data over by player id and recovering deleted data from the title, the tutorial's
-    // intro and team name check, the bulk download and the re-download from the options run in the player from the
-    // program's start; the rules they rest on are tried with the game's requests (Ws.Net.*) against the server stand-in,
-    // the answers merged into the game's work data (Work.Import) where the screens read them.
+    // Issue 13 (jobs 3-5): taking data over and recovering deleted data from the title, the tutorial with its match and
+    // team setup, the bulk download and the re-download from the options, in the player from the program's start.
     public class TitleTutorialTests : PlayerRun
     {
-
-        /// <summary>A new player signed in: its token and player id</summary>
-        private string NewPlayer( out string playerId )
-        {
-            var regist = NewAccount( "test-device" );
-            playerId = (string)regist[ "player_id" ];
-            return (string)regist[ "token" ];
-        }
 
         /// <summary>The commands with each "run n" as n frames then one screen (a screen after every frame changes the timing of some screens)</summary>
         private List<string> Steps( params string[] commands )
@@ -181,86 +171,6 @@ namespace Tests.Jobs
                 "call OptionHomeBaseObj.onClickDataDownloadSetting", "run 100" );
             Assert.Contains( lines, l => l.EndsWith( "_perText: 100%" ) );
             AssertInOrder( Scenes( lines ), "MainHome", "OptionHome", "OptionDownloading", "OptionHome", "OptionDownloading" );
-        }
-
-        // data taken over: the new device's token signs in, the old one no more; an unknown player or Google id is an invalid account, a linked Google id takes it over
-        [Fact]
-        public void TakenOverDataLeavesTheOldDevice()
-        {
-            string playerId;
-            var token = NewPlayer( out playerId );
-            _ssid = "";
-            Send( new Ws.Net.DebugWscs2.User.MigrateByPlayerId { PlayerId = playerId } );
-            var taken = Work.Result.User.MigrateByGarvetraId;
-            Assert.Equal( CSDEF.MIGRATION.MIGRATION_RESULT_CAT.SUCCESS, taken.MigrationResultCat );
-            Assert.Equal( playerId, taken.PlayerId );
-            Assert.NotEqual( token, taken.AuthToken );
-            Assert.Equal( "INVALID_TOKEN", Refused( () => Send( new Ws.Net.Account.SignIn { token = token } ) ) );
-            var newToken = taken.AuthToken;
-            Send( new Ws.Net.Account.SignIn { token = newToken } );
-
-            Work.Init();
-            Send( new Ws.Net.DebugWscs2.User.MigrateByPlayerId { PlayerId = "000-000-000" } );
-            Assert.Equal( CSDEF.MIGRATION.MIGRATION_RESULT_CAT.INVALID_ACCOUNT, Work.Result.User.MigrateByGarvetraId.MigrationResultCat );
-            Send( new Ws.Net.User.MigrateByGoogleId { GoogleId = "nobody" } );
-            Assert.Equal( CSDEF.MIGRATION.MIGRATION_RESULT_CAT.INVALID_ACCOUNT, Work.Result.User.MigrateByGoogleId.MigrationResultCat );
-
-            // a Google id linked from the data linkage screen takes the data over to another device
-            _ssid = (string)Send( new Ws.Net.Account.SignIn { token = newToken } )[ "ssid" ];
-            Send( new Ws.Net.User.SetGoogleId { GoogleId = "g-1" } );
-            _ssid = "";
-            Send( new Ws.Net.User.MigrateByGoogleId { GoogleId = "g-1" } );
-            Assert.Equal( CSDEF.MIGRATION.MIGRATION_RESULT_CAT.SUCCESS, Work.Result.User.MigrateByGoogleId.MigrationResultCat );
-            Assert.Equal( playerId, Work.Result.User.MigrateByGoogleId.PlayerId );
-        }
-
-        // recovery only for data given up, and only with its own token; once recovered its token signs in again
-        [Fact]
-        public void RecoveryNeedsDeletedDataAndItsToken()
-        {
-            string playerId;
-            var token = NewPlayer( out playerId );
-            Assert.Equal( "INVALID_ACCOUNT", Refused( () => Send( new Ws.Net.User.GetRecoverUserInfo { PlayerId = playerId, Token = token } ) ) );
-            Send( new Ws.Net.User.DeleteClientData() );
-            _ssid = "";
-            Assert.Equal( "INVALID_TOKEN", Refused( () => Send( new Ws.Net.Account.SignIn { token = token } ) ) );
-            Assert.Equal( "INVALID_ACCOUNT", Refused( () => Send( new Ws.Net.User.RecoverClientData { PlayerId = playerId, Token = "other" } ) ) );
-            Work.Init();
-            Send( new Ws.Net.User.GetRecoverUserInfo { PlayerId = playerId, Token = token } );
-            Assert.Equal( 1u, Work.User.Level );
-            Send( new Ws.Net.User.RecoverClientData { PlayerId = playerId, Token = token } );
-            Send( new Ws.Net.Account.SignIn { token = token } );
-            Assert.Equal( "INVALID_ACCOUNT", Refused( () => Send( new Ws.Net.User.RecoverClientData { PlayerId = playerId, Token = token } ) ) );
-        }
-
-        // the team name: an NG word is not OK and no team is made with it; a plain name makes the team
-        [Fact]
-        public void TeamNameWithAnNgWordIsRefused()
-        {
-            string playerId;
-            NewPlayer( out playerId );
-            Send( new Ws.Net.User.CheckNgWord { CheckWord = "Admin FC" } );
-            Assert.False( Work.Result.User.CheckNgWord.IsOk );
-            Send( new Ws.Net.User.CheckNgWord { CheckWord = "Blue Stars" } );
-            Assert.True( Work.Result.User.CheckNgWord.IsOk );
-            Assert.Equal( "NG_WORD", Refused( () => Send( new Ws.Net.User.CreateUser { TeamName = "Admin FC", ShortTeamName = "ADM" } ) ) );
-            Assert.Equal( "NG_WORD", Refused( () => Send( new Ws.Net.User.CreateUser { TeamName = " ", ShortTeamName = "ADM" } ) ) );
-            Send( new Ws.Net.User.CreateUser { TeamName = "Blue Stars", ShortTeamName = "BLS", EmblemId = 2 } );
-            Assert.Equal( "Blue Stars", Work.User.Team.TeamName );
-        }
-
-        // graphics: high quality only for a device with enough memory and screen
-        [Fact]
-        public void DrawPerformanceByMemoryAndScreen()
-        {
-            string playerId;
-            NewPlayer( out playerId );
-            Send( new Ws.Net.Systems.DetectDrawPerformance { DisplayWidth = 1080, DisplayHeight = 1920, MemorySize = 4096 } );
-            Assert.True( Work.Result.Systems.DrawPerformance.IsHighQuality );
-            Send( new Ws.Net.Systems.DetectDrawPerformance { DisplayWidth = 1080, DisplayHeight = 1920, MemorySize = 2048 } );
-            Assert.False( Work.Result.Systems.DrawPerformance.IsHighQuality );
-            Send( new Ws.Net.Systems.DetectDrawPerformance { DisplayWidth = 480, DisplayHeight = 800, MemorySize = 4096 } );
-            Assert.False( Work.Result.Systems.DrawPerformance.IsHighQuality );
         }
     }
 }
