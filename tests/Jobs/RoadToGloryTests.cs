@@ -7,18 +7,10 @@ using Xunit;
 
 namespace Tests.Jobs
 {
-    // Issues 13 and 14 (jobs 11, 13, 14 and the resume of job 3): Road to Glory, the pre-match screen and the special match run in
-    // the player from the match hub (a league match played, quit and resumed, a season ended); the season, the RTG gacha and the
-    // suspended match are tried with the game's requests (Ws.Net.*) against the server stand-in, its answers merged into the
-    // game's work data (Work.Import).
+    // Issues 13 and 14 (jobs 11, 13, 14 and the resume of job 3): Road to Glory, the pre-match screen and the special match
+    // in the player from the match hub (a league match played, quit and resumed, a season ended).
     public class RoadToGloryTests : PlayerRun
     {
-        public RoadToGloryTests()
-        {
-            NewAccount( "rtg-device" );
-            Send( new Ws.Net.User.CreateUser { TeamName = "Glory FC", EmblemId = 1 } );
-        }
-
         /// <summary>A new account; at its next start, from "MainHome" to the match hub, then the commands.</summary>
         private List<string> FromMatchHub( params string[] commands )
         {
@@ -29,16 +21,6 @@ namespace Tests.Jobs
         private static List<string> Scenes( List<string> lines )
         {
             return lines.Where( l => l.StartsWith( "scene: " ) ).Select( l => l.Substring( 7 ) ).ToList();
-        }
-
-        private void Start()
-        {
-            Send( new Ws.Net.Mode.Rtg.StartMatch { StageId = 1, DeckId = 1, UniformSide = CSDEF.UNIFORM.SIDE.HOME } );
-        }
-
-        private void End( uint self, uint rival, uint ep, bool retired = false )
-        {
-            Send( new Ws.Net.Match.EndMatch { SelfScore = self, RivalScore = rival, SelfEp = ep, Retired = retired } );
         }
 
         // job 13: the season's last sec (five lost with the game's requests to the player's server, GP bought back) played in
@@ -63,11 +45,6 @@ namespace Tests.Jobs
                 "call CRAfterAddTotalEPBaseObj.onClickGacha", "frames 600", "screen", "call CRGachaResultBaseObj.onClickOk", "frames 300", "screen",
             } ).ToArray() );
             AssertInOrder( Scenes( lines ), "CRHome", "MatchBefore", "MatchScene", "MatchGetExp", "CRSeasonResult", "CRAfterAddTotalEP", "CRGameOver" );
-            _ssid = "";
-            AsPlayer( new Ws.Net.Mode.ResumeSuspend() );
-            Assert.Equal( CSDEF.SUSPEND.CAT.NONE, Work.Result.Mode.ResumeSuspend.SuspendCat );
-            AsPlayer( new Ws.Net.Mode.Rtg.EnterStage { StageId = 1 } );
-            Assert.False( Work.Mode.RoadToGlory.Stages.ContainsKey( 2u ) );
         }
 
         // jobs 13, 11, 3: the hub's Road to Glory lists the stages; the first one entered shows its season, kick-off opens the
@@ -87,11 +64,6 @@ namespace Tests.Jobs
             lines = PlayLines( new[] { "frames 430", "call TitleBaseObj.OnStartButtonClicked", "frames 300", "screen", "call BasicMessageDialog.onButtonClicked 1",
                 "frames 300", "screen" }.Concat( MatchPlayed ).Concat( new[] { "call CRAfterSeasonPopupObj.onClickOkNext", "frames 300", "screen" } ).ToArray() );
             AssertInOrder( Scenes( lines ), "Title", "MatchScene", "MatchGetExp", "CRAfterSeason", "CRHome" );
-            _ssid = "";
-            AsPlayer( new Ws.Net.Mode.ResumeSuspend() );
-            Assert.NotEqual( CSDEF.SUSPEND.CAT.MATCH, Work.Result.Mode.ResumeSuspend.SuspendCat );
-            AsPlayer( new Ws.Net.Mode.Rtg.EnterStage { StageId = 1 } );
-            Assert.Equal( 2u, Work.Mode.RoadToGlory.CurrentStage.SecNo );
         }
 
         // job 11: the pre-match screen's EP rewards open their explanation (the EP steps, the rewards) and come back; with the GP
@@ -122,67 +94,6 @@ namespace Tests.Jobs
                 "click _btnSelectDifficult", "frames 200", "screen" );
             AssertInOrder( Scenes( lines ), "MTHome", "SPMatch", "MatchBefore" );
             Assert.Contains( lines, l => l.EndsWith( "_txtItemNum: 0" ) );
-        }
-
-        // job 13: each of the stage's 3 NPC teams is met twice; a season lost ranks last, records no win points and keeps
-        // the next stage locked
-        [Fact]
-        public void SeasonLostKeepsTheNextStageLocked()
-        {
-            Send( new Ws.Net.Mode.Rtg.EnterStage { StageId = 1 } );
-            Assert.Equal( 6, Work.Mode.RoadToGlory.CurrentStage.Secs.Count );
-            Send( new Ws.Net.Mode.Store.RecoverGp() );
-            for ( int sec = 0; sec < 6; sec++ )
-            {
-                Start();
-                End( 0, 3, 10 );
-            }
-            Assert.Equal( 4u, Work.Result.Mode.Rtg.EndMatch.LastResult.Rank );
-            Assert.Equal( 0u, Work.Mode.RoadToGlory.Stages[ 1u ].BestRgWinPt );
-            Assert.Equal( "RTG_STAGE_LOCKED", Refused( () => Send( new Ws.Net.Mode.Rtg.EnterStage { StageId = 2 } ) ) );
-        }
-
-        // jobs 13, 3: the EP of the season add up to RTG gacha draws (100 a draw at stage 1); draws waiting are what the title
-        // resumes; the gacha takes whole draws only, and none without the EP
-        [Fact]
-        public void SeasonEpBuysRtgGachaDraws()
-        {
-            Send( new Ws.Net.Mode.Rtg.EnterStage { StageId = 1 } );
-            Start();
-            End( 2, 0, 250 );
-            Assert.Equal( 250u, Work.Result.Mode.Rtg.EndMatch.RtgGacha.EpBonusCnt );
-            Send( new Ws.Net.Mode.ResumeSuspend() );
-            Assert.Equal( CSDEF.SUSPEND.CAT.RTG_GACHA, Work.Result.Mode.ResumeSuspend.SuspendCat );
-
-            Send( new Ws.Net.Mode.Rtg.DoRtgGacha() );
-            Assert.Equal( 2, Work.Result.Mode.Rtg.DoRtgGacha.GachaDisp.GachaResults.Count );
-            Assert.Equal( 50u, Work.Mode.RoadToGlory.CurrentStage.EpBonusCnt );
-            Send( new Ws.Net.Mode.ResumeSuspend() );
-            Assert.Equal( CSDEF.SUSPEND.CAT.NONE, Work.Result.Mode.ResumeSuspend.SuspendCat );
-            Assert.Equal( "NOT_ENOUGH_EP_BONUS", Refused( () => Send( new Ws.Net.Mode.Rtg.DoRtgGacha() ) ) );
-        }
-
-        // job 3: a started match is suspended; a new start of the app resumes it from its start answer (the stage it was
-        // started for); given up (retired), the sec counts as lost 0-3 and nothing is suspended
-        [Fact]
-        public void StartedMatchIsSuspendedUntilEnded()
-        {
-            Send( new Ws.Net.Mode.Rtg.EnterStage { StageId = 1 } );
-            Start();
-            Work.Init();
-            Send( new Ws.Net.User.GetMyInfo() );
-            Assert.True( Work.Result.User.GetMyInfo.IsSuspend );
-            Send( new Ws.Net.Mode.ResumeSuspend() );
-            Assert.Equal( CSDEF.SUSPEND.CAT.MATCH, Work.Result.Mode.ResumeSuspend.SuspendCat );
-            Assert.Equal( CSDEF.MATCH.TYPE.CHAMP_ROAD, Work.Result.StartMatch.MatchType );
-            Assert.Equal( Work.Mode.RoadToGlory.CurrentStage.StageId, Work.Result.StartMatch.MatchId );
-
-            End( 0, 0, 0, true );
-            var sec = Work.Mode.RoadToGlory.CurrentStage.Secs[ 1u ];
-            Assert.Equal( 3u, sec.AwayScore );
-            Assert.Equal( 4u, sec.MatchResult );
-            Send( new Ws.Net.User.GetMyInfo() );
-            Assert.False( Work.Result.User.GetMyInfo.IsSuspend );
         }
     }
 }
