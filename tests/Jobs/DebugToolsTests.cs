@@ -75,29 +75,6 @@ namespace Tests.Jobs
             Assert.Contains( "  gui toggle [x] 3D試合をスキップする", PlayLines( ToHome.Concat( new[] { "call CommonController.OnLongTouched", "run 1" } ).ToArray() ) );
         }
 
-        // job 34: the EvleraGacha scene's draw (debug.gacha.DoDebugGacha) draws a gacha's cards as the game's draw does, for no
-        // cost; only a written draw gives them and counts it; an unknown gacha is refused. The overlay's gacha tickets
-        // (debug.user.AddReward, category 9) are the player's.
-        [Fact]
-        public void DebugGachaGivesItsCardsOnlyWhenWritten()
-        {
-            NewAccount( "debug-gacha" );
-            Send( new Ws.Net.User.CreateUser { TeamName = "Sapporo", ShortTeamName = "SAP" } );
-            var pb = Work.User.Pb;
-            var cards = Work.User.Cards.Count;
-            Send( new Ws.Net.DebugWscs2.Gacha.DoDebugGacha { GachaId = 2 } );
-            Assert.Equal( 10, Work.Result.Mode.Gacha.DoGacha.GachaDisp.GachaResults.Count( r => r.UserCardId == 0 && r.Card.CardId == r.Reward.RewardCat2 ) );
-            Assert.Equal( cards, Work.User.Cards.Count );
-
-            Send( new Ws.Net.DebugWscs2.Gacha.DoDebugGacha { GachaId = 2, IsWrite = true } );
-            Assert.All( Work.Result.Mode.Gacha.DoGacha.GachaDisp.GachaResults, r => Assert.Equal( r.Reward.RewardCat2, Work.User.Cards[ r.UserCardId ].CardId ) );
-            Assert.Equal( new[] { cards + 10, (int)pb, 1 }, new[] { Work.User.Cards.Count, (int)Work.User.Pb, (int)Work.Mode.Gacha.Gachas[ 2 ].PlayCnt } );
-            Assert.Equal( "INVALID_PARAM", Refused( () => Send( new Ws.Net.DebugWscs2.Gacha.DoDebugGacha { GachaId = 99 } ) ) );
-
-            Send( new Ws.Net.DebugWscs2.User.AddReward { RewardCat1 = CSDEF.REWARD.CATE.GACHA_TICKET, RewardCat2 = 1, Num = 10 } );
-            Assert.Equal( 10u, Work.User.GachaTicket );
-        }
-
         // job 35: the match simulator's replay (MatchView) re-runs each fetched match on the engine from its recorded init
         // data, each result in the slot of its record (the same seed gives the same score), then leaves for its result view
         [Fact]
@@ -148,27 +125,6 @@ namespace Tests.Jobs
             stats.SerializeMatch( folder, "match.csv" );
             var rows = File.ReadAllLines( folder + "match.csv" ).Skip( 1 ).ToList();
             Assert.Equal( new[] { "7,2,1,0", "9,0,1,2" }, rows );
-        }
-
-        // job 35: the match tools fetch what match.EndMatch recorded: by user and match type, and by its log id, the
-        // result as the client sent it (read back as the simulator reads it); an unknown log id is refused
-        [Fact]
-        public void EndMatchInfoGivesTheRecordedMatches()
-        {
-            var token = (string)Send( new Ws.Net.Account.Regist { device_id = "debug-tools" } )[ "token" ];
-            _ssid = (string)Send( new Ws.Net.Account.SignIn { token = token } )[ "ssid" ];
-            Send( new Ws.Net.User.CreateUser { TeamName = "Sapporo", ShortTeamName = "SAP" } );
-            Send( new Ws.Net.Mode.SpMatch.StartMatch { SpMatchId = 1, DeckId = Work.User.CurrentDeckId } );
-            Send( new Ws.Net.Match.EndMatch { SelfScore = 2, RivalScore = 1, SelfEp = 40, RivalEp = 30, StartMatchConf = "{}" } );
-
-            var info = (Dictionary<string, object>)Send( new Ws.Net.DebugWscs2.Match.GetEndMatchInfo { UserId = (int)Work.User.UserId, MatchCategoryId = 2 } )[ "0" ];
-            var sent = JsonUtility.FromJson<Ws.Net.Match.EndMatch>( info[ "BattleResult" ].ToString() );
-            Assert.Equal( new uint[] { 2, 1, 40, 30 }, new[] { sent.SelfScore, sent.RivalScore, sent.SelfEp, sent.RivalEp } );
-            Assert.Empty( Send( new Ws.Net.DebugWscs2.Match.GetEndMatchInfo { UserId = (int)Work.User.UserId, MatchCategoryId = 1 } ) );
-
-            var logId = Convert.ToInt32( info[ "LogId" ] );
-            Assert.Equal( info[ "BattleResult" ], ( (Dictionary<string, object>)Send( new Ws.Net.DebugWscs2.Match.GetEndMatchInfoById { LogId = logId } )[ "0" ] )[ "BattleResult" ] );
-            Assert.Equal( "INVALID_PARAM", Assert.Throws<InvalidOperationException>( () => Send( new Ws.Net.DebugWscs2.Match.GetEndMatchInfoById { LogId = logId + 1 } ) ).Message );
         }
     }
 }

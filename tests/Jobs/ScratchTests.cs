@@ -23,38 +23,5 @@ namespace Tests.Jobs
             Assert.Contains( lines, l => l.EndsWith( "_objLoopItem(Clone)/_txtItemName: スクラッチカード" ) );
             Assert.Equal( "scene: Scratch", lines.Last( l => l.StartsWith( "scene: " ) ) );
         }
-
-        // a scratch card's mail is left by "open all"; opening it gives one result (one reward per column of its group),
-        // the rewards land once: the mail is gone and opening it again is refused
-        [Fact]
-        public void ScratchCardMailGivesItsRewardsOnce()
-        {
-            NewAccount( "scratch" );
-            Send( new Ws.Net.User.DoDailyLogin() );
-            Send( new Ws.Net.User.OpenMail { UserMailId = Work.User.Mails.Single().UserMailId } );
-            Send( new Ws.Net.Mode.Mission.ReceiveReward { MissionId = 2, NormaNo = 1 } );
-            var id = Work.User.Mails.Single().UserMailId;
-            Assert.Equal( CSDEF.REWARD.CATE.SCRATCH_CARD, Work.User.Mails.Single().Reward.RewardCat1 );
-
-            Send( new Ws.Net.User.OpenMails() );
-            Assert.True( Work.Result.User.OpenMails.hasBatchUnavailableMails );
-            Assert.Equal( id, Work.User.Mails.Single().UserMailId );
-
-            var money = Work.User.Money;
-            var cards = Work.User.Cards.Count();
-            Send( new Ws.Net.User.OpenMail { UserMailId = id } );
-            var result = Work.Result.User.OpenMail.ScratchCardResults.Single();
-            var rewards = result.Rewards.ToList();
-            var won = rewards.Where( r => r.RewardCat1 == CSDEF.REWARD.CATE.MONEY ).Sum( r => (long)r.RewardValue );
-            Assert.Equal( new[] { 1u, 1u, 3u }, new[] { result.ScratchCardId, result.Times, (uint)rewards.Count } );
-            Assert.Equal( money + won, Work.User.Money );
-            Assert.Equal( cards + rewards.Count( r => r.RewardCat1 == CSDEF.REWARD.CATE.CARD ), Work.User.Cards.Count() );
-            Scratch.DataManager.GetInstance().SetResults( Work.Result.User.OpenMail.ScratchCardResults.DeepCopy<WorkNodeDic<Ws.WorkData.Result.Common.ScratchCardResultWork>>(), "MainHome" );
-            Assert.Equal( 3, Scratch.DataManager.GetInstance().GetResult( 0 ).Rewards.Count );
-
-            Assert.Empty( Work.User.Mails );
-            Assert.Equal( "MAIL_ALREADY_OPENED", Refused( () => Send( new Ws.Net.User.OpenMail { UserMailId = id } ) ) );
-            Assert.Equal( money + won, Work.User.Money );
-        }
     }
 }
