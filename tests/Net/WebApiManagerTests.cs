@@ -105,10 +105,5 @@ namespace Tests.Net
                 listener.Close();
             }
         }
-        private static System.Collections.IEnumerator Then(System.Collections.IEnumerator routine, Action done)
-        {
-            yield return routine;
-            done();
-        }
     }
 }
