@@ -85,16 +85,6 @@ namespace Tests.Jobs
             return (Dictionary<string, object>)answer[ "result" ];
         }
 
-        /// <summary>A new account on the in-process server, signed in, the work data cleared first: the Regist answer (token, player_id).</summary>
-        protected Dictionary<string, object> NewAccount( string device )
-        {
-            Work.Init();
-            _ssid = "";
-            var regist = Send( new Ws.Net.Account.Regist { device_id = device } );
-            _ssid = (string)Send( new Ws.Net.Account.SignIn { token = (string)regist[ "token" ] } )[ "ssid" ];
-            return regist;
-        }
-
         /// <summary>One request of the player's own account (its token from the device data) to the player's server, as the client sends it.</summary>
         protected Dictionary<string, object> AsPlayer<T>( T request ) where T : RequestBase
         {
@@ -116,11 +106,6 @@ namespace Tests.Jobs
                 Work.Import( (Dictionary<string, object>)answer[ "gameState" ] );
                 return (Dictionary<string, object>)answer[ "result" ];
             }
-        }
-
-        protected static string Refused( Action send )
-        {
-            return Assert.Throws<InvalidOperationException>( send ).Message;
         }
 
         /// <summary>The scenes shown in one start of the app, in order.</summary>
