@@ -31,6 +31,8 @@ namespace Tests.Jobs
         {
             var server = new WsServer.Server( WsServer.Master.Load( WsServer.Master.FindAssets() ) );
             new Thread( () => WsServer.Program.Serve( _listener, server ) ) { IsBackground = true }.Start();
+            // the work data that a test's own requests (AsPlayer, Post) land in
+            Work.Init();
         }
 
         public void Dispose()
