@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine.dll): Animator, particles and audio clips.
 // No controller or clip asset exists, so nothing moves: the Animator keeps the parameters set on it and the
-// state last played on each layer; a particle system keeps whether it plays.
+// state last played on each layer; a particle system keeps whether it plays (for its duration, unless it loops).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -109,20 +109,27 @@ namespace UnityEngine
 
 	public class ParticleSystem : Component
 	{
+		// The main module's values as the inspector sets them (Unity's defaults: a looping system of 5 seconds).
+		[SerializeField] private bool looping = true;
+		[SerializeField] private float duration = 5f;
 		private bool m_Playing;
 		private bool m_Paused;
+		private float m_Played;
 
-		public bool isPlaying { get { return m_Playing; } }
+		// A system that does not loop stops at the end of its duration.
+		public bool isPlaying { get { return m_Playing && (looping || Time.time - m_Played < duration); } }
 
 		public void Play()
 		{
+			if (!m_Paused)
+				m_Played = Time.time;
 			m_Playing = true;
 			m_Paused = false;
 		}
 
 		public void Pause()
 		{
-			m_Paused = m_Playing;
+			m_Paused = isPlaying;
 			m_Playing = false;
 		}
 
@@ -133,7 +140,7 @@ namespace UnityEngine
 		}
 
 		// No particle is ever emitted, so a system is alive only while it plays or is paused.
-		public bool IsAlive() { return m_Playing || m_Paused; }
+		public bool IsAlive() { return isPlaying || m_Paused; }
 
 		// Nothing has been emitted to clear.
 		public void Clear() { }
