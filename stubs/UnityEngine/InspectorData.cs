@@ -15,6 +15,8 @@
 //          of an array or list, or an array of names, one per element (null or "" leaves that element to the filling).
 //          e.g. {"_views": [{}, {}], "_views$type": ["ViewA", "ViewB"]}. Both keys work inside a [Serializable] class's
 //          object too (e.g. {"_tabs": [{"panel$type": "PanelA"}]}).
+//   ScriptableObject assets that an array or list points at: each element written as an object holds the asset's values
+//          and becomes a new instance of the element type read from it (e.g. {"_configs": [{"Type": 1}]}).
 //   when   applied to each instance of that type that the stand-in fills (placeholder prefabs, their blank children,
 //          the components grown on them, scene controllers), before Awake; the filling rule then fills the empty slots
 //          (blank children for GameObject/Component elements, new instances for [Serializable] classes).
@@ -94,8 +96,13 @@ namespace UnityEngine
 				IList objects = present as IList;
 				if (items != null && objects != null)
 				{
+					Type element = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.GetGenericArguments()[0];
 					for (int i = 0; i < items.Count && i < objects.Count; i++)
 					{
+						if (objects[i] == null && items[i] is Dictionary<string, object> && typeof(ScriptableObject).IsAssignableFrom(element))
+						{
+							objects[i] = NewAsset(element, (Dictionary<string, object>)items[i], owner, chain);
+						}
 						ApplyTypes(objects[i], items[i] as Dictionary<string, object>, owner, chain);
 					}
 				}
@@ -126,6 +133,15 @@ namespace UnityEngine
 					slots[i] = NewTyped(element, list != null ? (i < list.Count ? list[i] as string : null) : names as string, f.Name + i, owner, chain);
 				}
 			}
+		}
+
+		// プレハブが指す ScriptableObject のアセット: その値を書いた JSON のオブジェクトから、フィールドの型の新しいインスタンス (アセットの空きは空のアセット)
+		private static ScriptableObject NewAsset(Type type, Dictionary<string, object> values, GameObject owner, List<Component> chain)
+		{
+			ScriptableObject asset = ScriptableObject.CreateInstance(type);
+			JsonUtility.Fill(asset, values, 0);
+			FillFields(asset, owner, chain, new List<Type> { type });
+			return asset;
 		}
 
 		// 名の型 (declared の派生) のコンポーネントを持つ空の子 (GameObject のフィールドならその子)

@@ -213,7 +213,7 @@ namespace UnityEngine
 			public string text;
 		}
 
-		private static void Fill(object target, object parsed, int depth)
+		internal static void Fill(object target, object parsed, int depth)
 		{
 			Dictionary<string, object> values = parsed as Dictionary<string, object>;
 			if (values == null)
