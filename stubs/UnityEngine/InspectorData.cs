@@ -15,6 +15,9 @@
 //          of an array or list, or an array of names, one per element (null or "" leaves that element to the filling).
 //          e.g. {"_views": [{}, {}], "_views$type": ["ViewA", "ViewB"]}. Both keys work inside a [Serializable] class's
 //          object too (e.g. {"_tabs": [{"panel$type": "PanelA"}]}).
+//   an element's own object: the key "$object" in a [Serializable] class element's object names the blank child that holds
+//          the element's GameObject/Component references as its children, for code that shows or hides an element through
+//          a reference's parent (e.g. {"_popups": [{"$object": "Popup0"}, {"$object": "Popup1"}]}).
 //   ScriptableObject assets that an array or list points at: each element written as an object holds the asset's values
 //          and becomes a new instance of the element type read from it (e.g. {"_configs": [{"Type": 1}]}).
 //   when   applied to each instance of that type that the stand-in fills (placeholder prefabs, their blank children,
@@ -34,6 +37,7 @@ namespace UnityEngine
 	public static partial class EngineLoop
 	{
 		private const string TypeKeySuffix = "$type";
+		private const string ObjectKey = "$object";
 
 		private static readonly Dictionary<Type, string> s_inspector = new Dictionary<Type, string>();
 
@@ -102,6 +106,12 @@ namespace UnityEngine
 						if (objects[i] == null && items[i] is Dictionary<string, object> && typeof(ScriptableObject).IsAssignableFrom(element))
 						{
 							objects[i] = NewAsset(element, (Dictionary<string, object>)items[i], owner, chain);
+						}
+						object own;
+						if (objects[i] != null && IsFilledClass(objects[i].GetType()) && items[i] is Dictionary<string, object> && ((Dictionary<string, object>)items[i]).TryGetValue(ObjectKey, out own) && own is string)
+						{
+							// 要素が自分のオブジェクトを持つ: その参照の空きは、その名の空の子の下の空の子
+							FillFields(objects[i], NewChild(owner, (string)own, null), chain, new List<Type> { objects[i].GetType() });
 						}
 						ApplyTypes(objects[i], items[i] as Dictionary<string, object>, owner, chain);
 					}
