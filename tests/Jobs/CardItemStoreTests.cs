@@ -229,10 +229,10 @@ namespace Tests.Jobs
             Assert.Equal( new uint[] { 3, 2, 1 }, Work.User.StampDeck.GetStampIds().Take( 3 ).ToArray() );
         }
 
-        // jobs 22 and 29 in the player, as far as the screens go without their prefabs' lists: the card list's sell mode
-        // counts the squad and the money; a training of the first card with one exp item (confirmed, mode.card.DoTraining,
-        // its result popup closed) spends the item and raises the card's level; the supporters screen shows the player's id
-        // and counts (user.GetSupportListCache)
+        // jobs 22 and 29 in the player: the card list's sell mode counts the squad and the money; a training of the first
+        // card with one exp item (confirmed, mode.card.DoTraining, its result popup closed) spends the item and raises the
+        // card's level; a card chosen shows in the info plate; its first skill unlocked (confirmed, mode.card.DoSkillup) shows
+        // the next step's cost; the supporters screen shows the player's id and counts (user.GetSupportListCache)
         [Fact]
         public void PlayerCardListSellModeAndSupporters()
         {
@@ -240,12 +240,19 @@ namespace Tests.Jobs
             var cards = PlayLines( ToHome.Concat( new[] { "call MenuManager.onClickFooterButton Button_card", "run 200",
                 "call CardListTopBaseObj.OnSellButtonClicked", "run 60", "call CardListTopBaseObj.OnTrainingButtonClickedFromCursor", "run 60",
                 "call ItemListItemObj.OnPlusButtonClicked", "call CardListTopBaseObj.OnTrainingExecButtonClicked", "run 30",
-                "call BasicMessageDialog.onButtonClicked 1", "run 300", "call UserCardDetailInfoPopup.OnClickClose", "run 100" } ).ToArray() );
+                "call BasicMessageDialog.onButtonClicked 1", "run 300", "call UserCardDetailInfoPopup.OnClickClose", "run 100",
+                "call CardListTopBaseObj.OnBackButtonClicked", "run 60", "call CardListItemObj.OnClicked", "run 30",
+                "call CardListTopBaseObj.OnSkillUpButtonClickedFromCursor", "run 60", "call SkillListItemObj.OnExecButtonClicked", "run 30",
+                "call BasicMessageDialog.onButtonClicked 1", "run 300", "call UserCardDetailInfoPopup.OnClickClose", "run 60", "call BasicMessageDialog.onButtonClicked 1", "run 30" } ).ToArray() );
             Assert.Contains( cards, l => l.EndsWith( "_cardViewHaveNumObj/_numText: 16/100" ) );
             Assert.Contains( cards, l => l.EndsWith( "_selectInfo/_coinPanel/_totalCoinText: 10000" ) );
             var trained = cards.SkipWhile( l => !l.EndsWith( "OnClickClose" ) ).ToList();
             Assert.Contains( trained, l => l.EndsWith( "_itemSelectItemPrefab(Clone)/_maxItemNumText: x4" ) );
             Assert.Contains( trained, l => l.Contains( "_cardInfo/_levelNum: " ) && !l.EndsWith( ": 1" ) );
+            var chosen = trained.SkipWhile( l => !l.EndsWith( "CardListItemObj.OnClicked" ) ).TakeWhile( l => !l.EndsWith( "OnSkillUpButtonClickedFromCursor" ) ).ToList();
+            Assert.Contains( chosen, l => l.Contains( "_cardInfo/_levelNum: 1" ) );
+            Assert.DoesNotContain( chosen, l => l.EndsWith( "_skillListItemPrefab(Clone)/_costPanel/_costCoinText: -200" ) );
+            Assert.Contains( trained.SkipWhile( l => !l.EndsWith( "SkillListItemObj.OnExecButtonClicked" ) ), l => l.EndsWith( "_skillListItemPrefab(Clone)/_costPanel/_costCoinText: -200" ) );
 
             var supporters = PlayLines( ToHome.Concat( new[] { "call MainHomeBaseObj.OnClickMenu", "run 30",
                 "call MainHomePopupObj.OnClickSupporter", "run 300" } ).ToArray() );
