@@ -18,6 +18,10 @@
 //   an element's own object: the key "$object" in a [Serializable] class element's object names the blank child that holds
 //          the element's GameObject/Component references as its children, for code that shows or hides an element through
 //          a reference's parent (e.g. {"_popups": [{"$object": "Popup0"}, {"$object": "Popup1"}]}).
+//   children found by name: the key "$children" lists blank children that the object holds, for code that finds them by
+//          name from anywhere (GameObject.Find("TextResult") in a scene whose content is not written).
+//   toggle groups: the sibling key "<field>$toggles" of a ToggleGroup field lists the names of the group's toggles (the
+//          prefab sets each toggle's group): blank children of the group's object, each a Toggle of the group, the first on.
 //   ScriptableObject assets that an array or list points at: each element written as an object holds the asset's values
 //          and becomes a new instance of the element type read from it (e.g. {"_configs": [{"Type": 1}]}).
 //   when   applied to each instance of that type that the stand-in fills (placeholder prefabs, their blank children,
@@ -38,6 +42,8 @@ namespace UnityEngine
 	{
 		private const string TypeKeySuffix = "$type";
 		private const string ObjectKey = "$object";
+		private const string ChildrenKey = "$children";
+		private const string TogglesKeySuffix = "$toggles";
 
 		private static readonly Dictionary<Type, string> s_inspector = new Dictionary<Type, string>();
 
@@ -70,6 +76,7 @@ namespace UnityEngine
 			}
 			JsonUtility.FromJsonOverwrite(json, target);
 			ApplyTypes(target, JsonUtility.Parse(json) as Dictionary<string, object>, owner, chain);
+			PlaceChildren(JsonUtility.Parse(json) as Dictionary<string, object>, owner);
 		}
 
 		// "<field>$type" の鍵: 名の型のコンポーネントを持つ空の子を置く。クラスの値の中も同じく
@@ -89,6 +96,10 @@ namespace UnityEngine
 				if (values.TryGetValue(f.Name + TypeKeySuffix, out names))
 				{
 					PlaceTypes(target, f, names, owner, chain);
+				}
+				if (values.TryGetValue(f.Name + TogglesKeySuffix, out names) && f.FieldType == typeof(UI.ToggleGroup))
+				{
+					PlaceToggles(target, f, names as IList, owner, chain);
 				}
 				object v;
 				if (!values.TryGetValue(f.Name, out v))
@@ -169,6 +180,32 @@ namespace UnityEngine
 			}
 			Component c = FillChild(owner, childName, t, chain, false);
 			return declared == typeof(GameObject) ? (object)c.gameObject : c;
+		}
+
+		// "$children": 名で探される、その名の空の子
+		private static void PlaceChildren(Dictionary<string, object> values, GameObject owner)
+		{
+			object names;
+			if (values != null && values.TryGetValue(ChildrenKey, out names) && names is IList)
+			{
+				foreach (object name in (IList)names)
+				{
+					NewChild(owner, (string)name, null);
+				}
+			}
+		}
+
+		// "<field>$toggles": グループの空のオブジェクトの下に、その名のトグルを置いてグループに入れる。始めは最初のものがオン
+		private static void PlaceToggles(object target, FieldInfo f, IList names, GameObject owner, List<Component> chain)
+		{
+			UI.ToggleGroup group = (UI.ToggleGroup)f.GetValue(target) ?? (UI.ToggleGroup)FillChild(owner, f.Name, typeof(UI.ToggleGroup), chain, false);
+			f.SetValue(target, group);
+			for (int i = names.Count - 1; i >= 0; i--)
+			{
+				UI.Toggle toggle = (UI.Toggle)FillChild(group.gameObject, (string)names[i], typeof(UI.Toggle), chain, false);
+				toggle.isOn = i == 0;
+				group.NotifyToggleOn(toggle);
+			}
 		}
 	}
 }
