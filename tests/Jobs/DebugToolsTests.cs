@@ -33,8 +33,30 @@ namespace Tests.Jobs
             }
         }
 
+        /// <summary>One start of the app with the SceneSelecter start chosen; every line the player printed.</summary>
+        private List<string> PlayLinesFromSceneSelecter( params string[] commands )
+        {
+            Environment.SetEnvironmentVariable( "WS_SCENE_SELECTER", "1" );
+            try
+            {
+                return PlayLines( new[] { "frames 400" }.Concat( commands ).ToArray() );
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable( "WS_SCENE_SELECTER", null );
+            }
+        }
+
+        /// <summary>A scene picked from the SceneSelecter's dropdown, then the commands (from a scene the footer's debug button goes back)</summary>
+        private static string[] Scene( string name, params string[] commands )
+        {
+            return new[] { "select SceneSelecter/dropdown " + name, "call SceneSelecterController.OnSceneSelect 0", "frames 100" }
+                .Concat( commands ).Concat( new[] { "screen", "call MenuManager.onClickFooterButton Button_debug", "frames 200" } ).ToArray();
+        }
+
         // job 34: the scene selector reaches the server choice (which, the run's setting naming the server, restarts
-        // against it), the Quariria hub and its SceneTest00, and the match tools' scenes
+        // against it), the Quariria hub and its SceneTest00, and the match tools' scenes; the Evlera and Vellarex test scenes
+        // run their buttons
         [Fact]
         public void SceneSelecterReachesTheDebugScenes()
         {
@@ -46,6 +68,24 @@ namespace Tests.Jobs
             AssertInOrder( scenes, "SceneSelecter", "DbgSysSelectServer", "Initial", "SceneSelecter", "Quariria", "SceneTest00" );
             scenes = PlayFromSceneSelecter( "select SceneSelecter/dropdown MatchRepeater", "call SceneSelecterController.OnSceneSelect 0", "run 60" );
             AssertInOrder( scenes, "SceneSelecter", "MatchRepeater" );
+
+            // the Evlera and Vellarex test scenes run their buttons (the web-API test signs the device's account in)
+            Play( NewAccountThroughTutorial );
+            var lines = PlayLinesFromSceneSelecter( new[] {
+                Scene( "EvleraMasterTest", "call EvleraMasterTestController.OnClickedLoad", "frames 10" ),
+                Scene( "EvleraWorkTest", "call EvleraWorkTestController.UpdateMoneyValue 1200", "frames 2" ),
+                Scene( "EvleraWebApiTest", "call EvleraWebApiTestController.OnClickedLoad", "frames 60" ),
+                Scene( "Evlera", "call EvleraController.OnClickLoad", "frames 60", "call EvleraController.OnClickEnable", "frames 10" ),
+                Scene( "Vellarex", "call VellarexSelectButtonListBaseObj.OnClickButtonImageCheck", "frames 60" ),
+                Scene( "EvleraGacha", "call EvleraGachaController.OnValueChangeCardNum 1", "type _ballIdsInputField 1001", "call EvleraGachaController.OnClickDoCustomGacha", "frames 300" ),
+            }.SelectMany( c => c ).ToArray() );
+            Assert.DoesNotContain( lines, l => l.StartsWith( "error:" ) );
+            Assert.Contains( lines, l => l.StartsWith( "  EvleraMasterTest/TextResult: " ) && l.Contains( "card name: Doi Taro" ) );
+            Assert.Contains( "  EvleraWorkTest/TextMoney: 1200", lines );
+            var ids = lines.Last( l => l.StartsWith( "  EvleraWebApiTest/TextResult: " ) ).Split( ':' ).Skip( 2 ).Select( t => t.Trim().Split( ' ' )[ 0 ] ).ToArray();
+            Assert.True( ids[ 0 ] == ids[ 1 ] && ids[ 0 ] != "0", string.Join( " ", ids ) );
+            Assert.Contains( lines, l => l.StartsWith( "  Vellarex/selectBase/imageCheck/textList4: Store_ico_006" ) );
+            AssertInOrder( lines.Where( l => l.StartsWith( "scene: " ) ).ToList(), "scene: Vellarex", "scene: GachaResult" );
         }
 
         // job 34: the debug settings overlay (the boot scene's DebugSetting, toggled by CommonController's long touch, drawn
