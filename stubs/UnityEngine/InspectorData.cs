@@ -24,6 +24,9 @@
 //          prefab sets each toggle's group): blank children of the group's object, each a Toggle of the group, the first on.
 //   ScriptableObject assets that an array or list points at: each element written as an object holds the asset's values
 //          and becomes a new instance of the element type read from it (e.g. {"_configs": [{"Type": 1}]}).
+//   active state: the sibling key "<field>$active" (true or false) is whether the child object that a GameObject/Component
+//          field (or each element of an array or list of them) points to starts active, as the prefab saves it
+//          (e.g. {"_objSelectFlame$active": false} for a selection frame hidden until chosen). Blank children start active.
 //   when   applied to each instance of that type that the stand-in fills (placeholder prefabs, their blank children,
 //          the components grown on them, scene controllers), before Awake; the filling rule then fills the empty slots
 //          (blank children for GameObject/Component elements, new instances for [Serializable] classes).
@@ -44,6 +47,7 @@ namespace UnityEngine
 		private const string ObjectKey = "$object";
 		private const string ChildrenKey = "$children";
 		private const string TogglesKeySuffix = "$toggles";
+		private const string ActiveKeySuffix = "$active";
 
 		private static readonly Dictionary<Type, string> s_inspector = new Dictionary<Type, string>();
 
@@ -100,6 +104,11 @@ namespace UnityEngine
 				if (values.TryGetValue(f.Name + TogglesKeySuffix, out names) && f.FieldType == typeof(UI.ToggleGroup))
 				{
 					PlaceToggles(target, f, names as IList, owner, chain);
+				}
+				object active;
+				if (values.TryGetValue(f.Name + ActiveKeySuffix, out active) && active is bool)
+				{
+					PlaceActive(target, f, (bool)active, owner, chain);
 				}
 				object v;
 				if (!values.TryGetValue(f.Name, out v))
@@ -163,6 +172,36 @@ namespace UnityEngine
 			JsonUtility.Fill(asset, values, 0);
 			FillFields(asset, owner, chain, new List<Type> { type });
 			return asset;
+		}
+
+		// "<field>$active": フィールド (配列やリストなら各要素) の指す子を作って、その始めのアクティブの状態にする
+		private static void PlaceActive(object target, FieldInfo f, bool active, GameObject owner, List<Component> chain)
+		{
+			IList slots = f.GetValue(target) as IList;
+			Type element = slots == null ? f.FieldType : f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.GetGenericArguments()[0];
+			if (element != typeof(GameObject) && (!typeof(Component).IsAssignableFrom(element) || element.IsAbstract))
+			{
+				return;
+			}
+			for (int i = 0; i < (slots == null ? 1 : slots.Count); i++)
+			{
+				object value = slots == null ? f.GetValue(target) : slots[i];
+				if (value == null)
+				{
+					string name = slots == null ? f.Name : f.Name + i;
+					value = element == typeof(GameObject) ? (object)NewChild(owner, name, null) : FillChild(owner, name, element, chain, f.IsDefined(typeof(UI.DefaultImageAttribute), false));
+					if (slots == null)
+					{
+						f.SetValue(target, value);
+					}
+					else
+					{
+						slots[i] = value;
+					}
+				}
+				GameObject go = value as GameObject ?? ((Component)value).gameObject;
+				go.SetActive(active);
+			}
 		}
 
 		// 名の型 (declared の派生) のコンポーネントを持つ空の子 (GameObject のフィールドならその子)
