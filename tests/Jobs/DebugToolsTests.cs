@@ -156,6 +156,47 @@ namespace Tests.Jobs
             Assert.False( view.gameObject.activeSelf );
         }
 
+        // job 35: the match tools from their scenes (the SceneSelecter from home's footer, the device signed in): a team's
+        // recorded match (match.EndMatch, its start conf as the client sends it) is fetched by the simulator (user id and match
+        // type typed), replayed on the engine and shown beside the server's result; the repeat simulator replays it by its log
+        // id twice and lists the differences; the repeater plays the two registered teams' matches and counts them in its CSV
+        [Fact]
+        public void MatchToolsRunFromTheirScenes()
+        {
+            Play( NewAccountThroughTutorial );
+            var token = (string)Post( new Ws.Net.Account.Regist { device_id = "match-tools" } )[ "token" ];
+            _ssid = (string)Post( new Ws.Net.Account.SignIn { token = token } )[ "ssid" ];
+            Post( new Ws.Net.User.CreateUser { TeamName = "Sapporo", ShortTeamName = "SAP" } );
+            Post( new Ws.Net.Mode.SpMatch.StartMatch { SpMatchId = 1, DeckId = Work.User.CurrentDeckId } );
+            var init = new S2MatchInterface.s2mInitData();
+            init.Init();
+            init.match.uRandSeed = 11;
+            var conf = JsonUtility.ToJson( new MatchDataManager.DebugMatchData { match = init.match, debug = init.debug, aAction = init.aAction, aCardPlayer = init.aCardPlayer, aFormation = init.aFormation, isUserHome = true } );
+            Post( new Ws.Net.Match.EndMatch { SelfScore = 2, RivalScore = 1, SelfEp = 40, RivalEp = 30, StartMatchConf = conf } );
+
+            var user = Work.User.UserId;
+            var logId = ( (Dictionary<string, object>)Post( new Ws.Net.DebugWscs2.Match.GetEndMatchInfo { UserId = (int)user, MatchCategoryId = 2 } )[ "0" ] )[ "LogId" ];
+            Func<string, string[], List<string>> tool = ( scene, commands ) => PlayLines( ToHome.Concat( new[] { "call MenuManager.onClickFooterButton Button_debug", "frames 200",
+                "select SceneSelecter/dropdown " + scene, "call SceneSelecterController.OnSceneSelect 0", "frames 100" } ).Concat( commands ).Concat( new[] { "screen" } ).ToArray() );
+
+            var lines = tool( "MatchSimulator", new[] { "type userIdInput " + user, "type matchSettingIdInput 2", "call match_simulator.SettingView.OnClickGameStart", "frames 60" } );
+            Assert.Contains( "  MatchSimulator/header: 試合結果", lines );
+            Assert.Contains( "  MatchSimulator/viewList2/logIdText: " + logId, lines );
+            Assert.Contains( lines, l => l.StartsWith( "  MatchSimulator/viewList2/scrollContents0/textPrefab(Clone): HOME(user)" ) );
+            Assert.Contains( lines, l => l.StartsWith( "  MatchSimulator/viewList2/scrollContents1/textPrefab(Clone): HOME(user)\\n{\\n    \"score\": 2," ) );
+
+            lines = tool( "MatchRepeatSimulator", new[] { "type logIdInput " + logId, "call match_repeat_simulator.SettingView.OnClickRegister", "frames 30",
+                "type matchCountInput 2", "call match_repeat_simulator.SettingView.OnClickMatch", "frames 30" } );
+            Assert.Contains( lines, l => l.StartsWith( "  MatchRepeatSimulator/viewList2/resultLabel: エラー 2件\\nLogId " + logId + " 1回目  記録 2-1 (0-0) EP 40-30  結果 " ) );
+
+            lines = tool( "MatchRepeater", new[] { "type mUserIDInput " + user, "call match_repeater.UserSettingView.OnClickRegister", "type mUserIDInput 1", "call match_repeater.UserSettingView.OnClickRegister",
+                "call MatchRepeaterController.OnClickGameStart", "frames 30000" } );
+            Assert.Contains( "  MatchRepeater/mHeaderLabel: Match", lines );
+            var counted = File.ReadAllLines( Directory.GetFiles( Data, "match.csv", SearchOption.AllDirectories ).Single() ).Skip( 1 ).Select( r => r.Split( ',' ) ).ToList();
+            Assert.Equal( new[] { "1", user.ToString() }, counted.Select( r => r[ 0 ] ).OrderBy( u => u ).ToArray() );
+            Assert.All( counted, r => Assert.True( r.Skip( 1 ).Sum( int.Parse ) >= 1 ) );
+        }
+
         private static S2MatchInterface.s2mResultData Result( ushort home, ushort away )
         {
             var result = new S2MatchInterface.s2mResultData { aTeamStats = new S2MatchInterface.s2mResultData.TeamStats[ 2 ] };
