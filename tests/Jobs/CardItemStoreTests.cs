@@ -273,6 +273,49 @@ namespace Tests.Jobs
             Assert.Contains( supporters, l => l.EndsWith( "_txtSupportNum: 0/10" ) );
         }
 
+        // job 24 in the player: a card sold (the player's own request), the menu's card directory -> "DTTop" (user.GetCardBook)
+        // still counts every card the team has had on its released-cards tab; a name searched, the owned-cards tab lists that card
+        [Fact]
+        public void PlayerCardDirectoryCountsSoldCardsAndSwitchesTabs()
+        {
+            Play( NewAccountThroughTutorial );
+            Work.Init();
+            _ssid = "";
+            AsPlayer( new Ws.Net.User.GetMyInfo() );
+            AsPlayer( new Ws.Net.Mode.Card.SellCards { UserCardIds = new[] { FreeCards().First() } } );
+            var lines = PlayLines( ToHome.Concat( new[] { "call MainHomeBaseObj.OnClickMenu", "frames 10", "call MainHomePopupObj.OnClickDirectory",
+                "frames 300", "screen", "type TXT_SEARCH AOKI", "call DTTopBaseObj.OnClickSerach", "frames 100", "call DTTopBaseObj.OnClickPossess",
+                "frames 100", "screen" } ).ToArray() );
+            Assert.Contains( "  DTTop/_root/DTTopBaseObj(Clone)/TXT_CARD_NUM: 16/16", lines );
+            Assert.Contains( "  DTTop/_root/DTTopBaseObj(Clone)/TXT_CARD_NUM: 1/1", lines.SkipWhile( l => !l.EndsWith( "OnClickPossess" ) ) );
+        }
+
+        // job 26 in the player: the menu's item list -> "ItemListTop" on the consumption tab; the GP drink used (confirmed,
+        // user.UseRecoveryItem): GP 5 -> 10, 4 left; the material tab; a bronze boot sold from its popup (confirmed,
+        // user.SellItem): 4 left, its 50 coins paid
+        [Fact]
+        public void PlayerItemListUsesARecoveryItemAndSellsAMaterial()
+        {
+            Play( NewAccountThroughTutorial );
+            var lines = PlayLines( ToHome.Concat( new[] { "call MainHomeBaseObj.OnClickMenu", "frames 10", "call MainHomePopupObj.OnClickItemList",
+                "frames 300", "screen", "call ItemListTopBaseObj.OnClickButton ItemLIstItemPanel_0001_PARAM_RECOVERY", "frames 30",
+                "call BasicMessageDialog.onButtonClicked 1", "frames 60", "call BasicMessageDialog.onButtonClicked 0", "frames 30",
+                "click tgl#2", "call ItemListTopBaseObj.OnTabMaterialClicked", "frames 10",
+                "call ItemListTopBaseObj.OnClickButton ItemLIstItemPanel_0001_SP_SKILL_MATERIAL", "frames 30",
+                "call ItemListSellPopupObj.OnSellButtonClicked", "frames 30", "call BasicMessageDialog.onButtonClicked 1", "frames 60",
+                "call BasicMessageDialog.onButtonClicked 0", "frames 30", "screen" } ).ToArray() );
+            Assert.Contains( "  ItemListTop/_root/_subTitle: 消費アイテムがありません", lines );
+            var after = lines.SkipWhile( l => !l.EndsWith( "OnSellButtonClicked" ) ).ToList();
+            Assert.Contains( "  ItemListTop/_root/_subTitle: 素材アイテムがありません", after );
+            Assert.Contains( "  ItemListTop/_root/bodyContent/ItemLIstItemPanel_0001_PARAM_RECOVERY/_numText: x4", after );
+            Assert.Contains( "  ItemListTop/_root/bodyContent/ItemLIstItemPanel_0001_SP_SKILL_MATERIAL/_numText: x4", after );
+            Assert.Contains( "  CvMenu/HeaderRoot(Clone)/_txtNowGc: 10", after );
+            Work.Init();
+            _ssid = "";
+            AsPlayer( new Ws.Net.User.GetMyInfo() );
+            Assert.Equal( 10050u, Work.User.Money );
+        }
+
         // job 24: the card directory marks every card the player has had (one bit per book id, as DTTopBaseObj reads it), sold ones too
         [Fact]
         public void CardBookKeepsSoldCards()
@@ -344,19 +387,25 @@ namespace Tests.Jobs
             Assert.Equal( 3u, Work.User.Option.SoundBgmVolume );
         }
 
-        // job 30 in the player: home menu -> "OptionHome", notifications, end hour 1:00, OK (user.SetOption); the next start shows it
+        // job 30 in the player: home menu -> "OptionHome", notifications, end hour 1:00, OK; the language's voice "英語", OK
+        // (user.SetOption each); the next start shows them
         [Fact]
         public void PlayerOptionNotificationHourIsSaved()
         {
             string[] toOption = { "call MainHomeBaseObj.OnClickMenu", "run 30", "call MainHomePopupObj.OnClickOption", "run 300" };
             Play( NewAccountThroughTutorial );
             var lines = PlayLines( ToHome.Concat( toOption ).Concat( new[] { "call OptionHomeBaseObj.onClickPushSetting", "run 30",
-                "click _objLoopTopEnd/_objLoopItem(Clone)", "call OptionNotificationBaseObj.onClickOk", "run 60" } ).ToArray() );
+                "click _objLoopTopEnd/_objLoopItem(Clone)", "call OptionNotificationBaseObj.onClickOk", "run 60",
+                "call OptionHomeBaseObj.onClickLanguageSetting", "run 30", "call OptionLanguageBaseObj.onClickVoice", "call OptionLanguageBaseObj.onClickSelectLanguageVoice 英語",
+                "call OptionLanguageBaseObj.onClickPopupOk", "call OptionLanguageBaseObj.onClickOk", "run 60" } ).ToArray() );
             Assert.Contains( "scene: OptionHome", lines );
             Assert.EndsWith( "_txtTimeEnd: 0:00", lines.First( l => l.Contains( "_txtTimeEnd" ) ) );
             Assert.EndsWith( "_txtTimeEnd: 1:00", lines.Last( l => l.Contains( "_txtTimeEnd" ) ) );
 
-            Assert.EndsWith( "_txtTimeEnd: 1:00", PlayLines( ToHome.Concat( toOption ).ToArray() ).First( l => l.Contains( "_txtTimeEnd" ) ) );
+            // and the language panel's voice (its rows listed from MasterSoundVoiceAnnouncer), saved by user.SetOption
+            var next = PlayLines( ToHome.Concat( toOption ).ToArray() );
+            Assert.EndsWith( "_txtTimeEnd: 1:00", next.First( l => l.Contains( "_txtTimeEnd" ) ) );
+            Assert.EndsWith( "_txtLanguageVoice: 英語", next.First( l => l.Contains( "_txtLanguageVoice" ) ) );
         }
 
         // job 29 in the player: "SupporterMain" finds a team of the player's server by its player id, supports it (its plate

@@ -75,12 +75,15 @@ namespace Tests.Jobs
             Assert.Contains( after, l => l.EndsWith( "_txtAllMailNum: 0" ) );
         }
 
-        // job 9: the mission button opens the missions of the day; the login mission, cleared by today's login, gives its reward
+        // job 9: the mission button opens the missions of the day (after the academy's first explanation); the login mission,
+        // cleared by today's login, gives its reward; the dialog closed, the normal tab's unfinished mission jumps to its scene
         [Fact]
         public void MissionScreenGivesTheLoginMissionsReward()
         {
-            var lines = FromHome( "call MainHomeBaseObj.OnClickMission", "run 200", "call MissionPanelItemObj.OnSuccessButtonClicked", "run 100" );
-            AssertInOrder( Scenes( lines ), "MainHome", "AcademyRegular" );
+            var lines = FromHome( "call MainHomeBaseObj.OnClickMission", "run 200", "call BasicMessageDialog.onButtonClicked 0", "run 100",
+                "call MissionPanelItemObj.OnSuccessButtonClicked", "run 100", "call ItemGetDialog.OnOkButtonClicked", "run 60",
+                "call AcademyRegularBaseObj.OnTabNormalClicked", "run 5", "click MissionItemPanel_0002_Normal", "run 100" );
+            AssertInOrder( Scenes( lines ), "MainHome", "AcademyRegular", "MTHome" );
             Assert.Contains( lines, l => l.EndsWith( "MissionItemPanel_0001_Daily/_missionText: ログインする" ) );
             Assert.DoesNotContain( lines, l => l.Contains( "MissionItemPanel_0001_Daily/_progressText" ) );
             Assert.Contains( lines.SkipWhile( l => !l.EndsWith( "OnSuccessButtonClicked" ) ), l => l.EndsWith( "ItemGetDialog(Clone)/_msgText: 500マネー" ) );
@@ -173,6 +176,22 @@ namespace Tests.Jobs
             Send( new Ws.Net.Mode.Mission.ReceiveReward { MissionId = 2, NormaNo = 1 } );
             Assert.Equal( 2u, Work.User.Mission.Missions[ 2 ].NormaNo );
             Assert.Equal( "MISSION_NOT_CLEARED", Refused( () => Send( new Ws.Net.Mode.Mission.ReceiveReward { MissionId = 2, NormaNo = 2 } ) ) );
+        }
+        // job 7: the day's news: a home that reads its data (here after recovery) opens the site's news list; a tap on the page's
+        // background (WebViewObject's ImageBgTapArea) closes it; a banner's tap opens its page, closed the same way
+        [Fact]
+        public void NewsPageOpensAndClosesAtHome()
+        {
+            Play( NewAccountThroughTutorial );
+            Play( ToHome.Concat( DataDeletedAndRecovered ).ToArray() );
+            var lines = PlayLines( "frames 450", "call TitleBaseObj.OnStartButtonClicked", "frames 400", "click ImageBgTapArea", "frames 10", "screen",
+                "click _objBannerItem(Clone)", "frames 10", "click ImageBgTapArea", "frames 10", "click ImageBgTapArea" );
+            var opened = lines.Where( l => l.StartsWith( "OpenURL: " ) ).Select( l => l.Substring( 0, l.IndexOf( '?' ) ) ).ToList();
+            Assert.Equal( 2, opened.Count );
+            Assert.EndsWith( "/site//news/index.php", opened[ 0 ] );
+            Assert.EndsWith( "/site//news/1", opened[ 1 ] );
+            Assert.Contains( lines.SkipWhile( l => !l.EndsWith( "click ImageBgTapArea" ) ), l => l.EndsWith( "MainHomeBaseObj(Clone)/_objBudgePresent: 1" ) );
+            Assert.StartsWith( "error: no active object ImageBgTapArea", lines.Last() );
         }
 
         // job 7: the home data holds the banners running now, not the ones whose time is over
