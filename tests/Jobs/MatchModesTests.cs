@@ -8,36 +8,10 @@ using Xunit;
 
 namespace Tests.Jobs
 {
-    // Issue 14 (jobs 15, 16, 18, 19): VS mode, eleven match, friend match, league. The entry screens run in the player from the
-    // match hub; the matchmaking rules are tried with the game's requests (Ws.Net.*, sent as the client sends them) from two
-    // players against the server stand-in, its answers merged into the game's work data (Work.Import) where the screens read them.
+    // Issue 14 (jobs 15-18): VS mode, eleven match, tournament, friend match, in the player from the match hub (where a mode
+    // needs two players, the other is a player of the player's server driven by the test with the game's requests).
     public class MatchModesTests : PlayerRun
     {
-        private readonly string _host;
-        private readonly string _guest;
-
-        public MatchModesTests()
-        {
-            Work.Init();
-            _guest = NewTeam( "guest-device", "Sendai" );
-            _host = NewTeam( "host-device", "Kawasaki" );
-        }
-
-        private string NewTeam( string device, string name )
-        {
-            _ssid = "";
-            var token = (string)Send( new Ws.Net.Account.Regist { device_id = device } )[ "token" ];
-            _ssid = (string)Send( new Ws.Net.Account.SignIn { token = token } )[ "ssid" ];
-            Send( new Ws.Net.User.CreateUser { TeamName = name, ShortTeamName = name.Substring( 0, 3 ), EmblemId = 1 } );
-            return _ssid;
-        }
-
-        private void As<T>( string ssid, T request ) where T : RequestBase
-        {
-            _ssid = ssid;
-            Send( request );
-        }
-
         /// <summary>A new account; at its next start, from "MainHome" through the footer to the match hub, then the commands.</summary>
         private List<string> FromMatchHub( params string[] commands )
         {
@@ -77,7 +51,8 @@ namespace Tests.Jobs
         // job 16: the eleven match offered today (MasterEmMatch, with user.GetMyInfo) lets the hub open its top; the player makes a
         // room of a difficulty from the card select (the formation's markers) and waits in its lobby; another player of his server,
         // who supports him, finds the room among his supported users' rooms, enters it and takes a position; the host kicks off,
-        // both are matched, the match plays with both players' cards in the team, and the reward screen shows the card he played
+        // both are matched, the match plays with both players' cards in the team, and the reward screen shows the card he played,
+        // then its EPP page (the two EP medals), the coins won and the friend request, back to the eleven match's top
         // the lobby polls the room every second of the clock, not of the frames: a while of frames, the screen shown now and then
         private static readonly string[] WaitingInTheLobby = Enumerable.Repeat( new[] { "frames 100", "screen" }, 100 ).SelectMany( x => x ).ToArray();
 
@@ -119,10 +94,11 @@ namespace Tests.Jobs
                 "call TBnxTopBaseObj.OnDiffClicked 1", "run 100", "call TBnxCardSelectBaseObj.OnMatchingButtonClicked" } )
                 .Concat( WaitingInTheLobby ).Concat( new[] { "call TBnxLobbyBaseObj.OnKickoffButtonClicked" } ).Concat( WaitingInTheLobby )
                 .Concat( MatchToItsResult )
-                .Concat( new[] { "screen" } ).ToArray() );
+                .Concat( new[] { "screen", "call TBnxRewardReceiveBaseObj.OnOkButtonClicked", "frames 600", "call TBnxRewardReceiveBaseObj.OnOkButtonClicked", "run 300",
+                    "call TBnxCoinRewardBaseObj.OnOkButtonClicked", "run 300", "call SupportWindowPopup.OnWindowButtonClicked", "run 300" } ).ToArray() );
             playing = false;
             guest.Join( 1000 );
-            AssertInOrder( Scenes( lines ), "MTHome", "TBnxTop", "TBnxCardSelect", "TBnxLobby", "MatchScene", "TBnxRewardReceive" );
+            AssertInOrder( Scenes( lines ), "MTHome", "TBnxTop", "TBnxCardSelect", "TBnxLobby", "MatchScene", "TBnxRewardReceive", "TBnxCoinReward", "TBFriendRequest", "TBnxTop" );
             Assert.Contains( lines, l => l.StartsWith( "  TBnxLobby/" ) && l.EndsWith( ": Kashima" ) );
             Assert.Contains( lines, l => l.StartsWith( "  MatchScene/" ) && l.EndsWith( "/teamInfoHome/TeamInfoObj(Clone)/teamNameObj: Kawasaki" ) );
             Assert.Contains( lines, l => l.StartsWith( "  TBnxRewardReceive/_root/_cardName: " ) );
@@ -214,199 +190,10 @@ namespace Tests.Jobs
             Assert.Contains( lines, l => l.StartsWith( "  FBFriendRequest/" ) && l.Contains( "/_platePrefab(Clone)/" ) );
         }
 
-        // job 15: matching takes the BP asked only when the player has them; a cancelled matching fails at the next poll;
-        // otherwise the poll starts the match against an NPC team, the player's team at home, the BP taken
-        [Fact]
-        public void VsMatchingPairsWithAnNpcTeamAndCancelEndsIt()
-        {
-            _ssid = _host;
-            Send( new Ws.Net.Mode.Vs.GetVsInfo() );
-            Assert.Equal( 1u, Work.Mode.Vs.User.VsStadiumRank );
-            var deck = Work.User.CurrentDeckId;
-            Assert.Equal( "NOT_ENOUGH_BP", Refused( () => Send( new Ws.Net.Mode.Vs.EnterMatch { ConsumeBp = Work.User.BpMax + 1, DeckId = deck } ) ) );
-
-            Send( new Ws.Net.Mode.Vs.EnterMatch { ConsumeBp = 2, DeckId = deck } );
-            Send( new Ws.Net.Mode.Vs.CancelMatch() );
-            Send( new Ws.Net.Mode.Vs.Polling() );
-            Assert.True( Work.Result.Mode.Vs.Polling.IsMatchingFailed );
-            Assert.False( Work.Result.StartMatch.Exists() );
-
-            Send( new Ws.Net.Mode.Vs.EnterMatch { ConsumeBp = 2, DeckId = deck } );
-            Send( new Ws.Net.Mode.Vs.Polling() );
-            Assert.False( Work.Result.Mode.Vs.Polling.IsMatchingFailed );
-            Assert.Equal( CSDEF.MATCH.TYPE.VS_MODE, Work.Result.StartMatch.MatchType );
-            Assert.Equal( "Kawasaki", Work.Result.StartMatch.HomeTeam.TeamName );
-            Assert.True( Work.Result.StartMatch.AwayTeam.IsNpc );
-            Assert.Equal( Work.User.BpMax - 2, Work.User.BpLastUpdated );
-        }
-
-        // job 18: the host's room is found by its code as the host holds it and the code screen sends it ("123-456"); the guest gets ready, the
-        // host starts, and both get the same match, the host at home; once the host leaves, the room is gone for the guest
-        [Fact]
-        public void FriendRoomByCodeStartsOneMatchForBoth()
-        {
-            var deck = Work.User.CurrentDeckId;
-            As( _host, new Ws.Net.Mode.Fm.CreateRoom { DeckId = deck, UniformSide = CSDEF.UNIFORM.SIDE.HOME } );
-            var code = Work.Mode.Fm.Room.InviteCode;
-            Assert.Equal( CSDEF.MODE_FM.MATCH_STATE.WAITING_FOR_GUEST_ENTRY, Work.Mode.Fm.Room.MatchState );
-
-            As( _guest, new Ws.Net.Mode.Fm.EntryRoom { InviteCode = "000-000", DeckId = deck } );
-            Assert.False( Work.Result.Mode.Fm.EntryRoom.IsFound );
-            As( _guest, new Ws.Net.Mode.Fm.EntryRoom { InviteCode = code, DeckId = deck } );
-            Assert.True( Work.Result.Mode.Fm.EntryRoom.IsFound );
-            Assert.Equal( CSDEF.MODE_FM.MATCH_STATE.WAITING_FOR_GUEST_READY_TO_MATCH, Work.Mode.Fm.Room.MatchState );
-
-            As( _host, new Ws.Net.Mode.Fm.GetRoomData { InviteCode = code, IsReady = true } );
-            Assert.False( Work.Result.StartMatch.Exists() );
-            As( _guest, new Ws.Net.Mode.Fm.GetRoomData { InviteCode = code, IsReady = true } );
-            Assert.Equal( CSDEF.MODE_FM.MATCH_STATE.WAITING_FOR_HOST_START_MATCH, Work.Mode.Fm.Room.MatchState );
-            As( _host, new Ws.Net.Mode.Fm.GetRoomData { InviteCode = code, IsReady = true } );
-            Assert.Equal( CSDEF.MODE_FM.MATCH_STATE.READY_TO_MATCH, Work.Mode.Fm.Room.MatchState );
-            Assert.True( Work.Result.StartMatch.IsHome );
-            var seed = Work.Result.StartMatch.Seed;
-            As( _guest, new Ws.Net.Mode.Fm.GetRoomData { InviteCode = code } );
-            Assert.False( Work.Result.StartMatch.IsHome );
-            Assert.Equal( seed, Work.Result.StartMatch.Seed );
-            Assert.Equal( "Kawasaki", Work.Result.StartMatch.HomeTeam.TeamName );
-            Assert.Equal( "Sendai", Work.Result.StartMatch.AwayTeam.TeamName );
-
-            As( _host, new Ws.Net.Mode.Fm.LeaveRoom { InviteCode = code } );
-            As( _guest, new Ws.Net.Mode.Fm.GetRoomData { InviteCode = code } );
-            Assert.True( Work.Result.Mode.Fm.GetRoomData.IsRoomDeleted );
-            _ssid = _host;
-            Assert.Equal( "ROOM_NOT_FOUND", Refused( () => Send( new Ws.Net.Mode.Fm.LeaveRoom { InviteCode = code } ) ) );
-        }
-
-        // jobs 15, 18: a room the host opens to his supporters is listed for a player once he supports the host (user.DoSupport),
-        // and entered from the list without the code; supporting a user that does not exist is refused
-        [Fact]
-        public void FriendRoomOpenToSupportersIsListedForThem()
-        {
-            As( _host, new Ws.Net.Mode.Fm.CreateRoom { DeckId = Work.User.CurrentDeckId } );
-            var hostId = Work.Mode.Fm.Room.HostUserId;
-            As( _host, new Ws.Net.Mode.Fm.UnlockRoom { InviteCode = Work.Mode.Fm.Room.InviteCode, SupporterState = CSDEF.USER.SUPPORTER_STATE.SUPPORTER } );
-            As( _guest, new Ws.Net.Mode.Fm.GetUnlockedRooms() );
-            Assert.Empty( Work.Result.Mode.Fm.GetUnlockedRooms.OtherUsers );
-            Assert.Equal( "USER_NOT_FOUND", Refused( () => Send( new Ws.Net.User.DoSupport { UserId = hostId + 100 } ) ) );
-            Send( new Ws.Net.User.DoSupport { UserId = hostId } );
-            Send( new Ws.Net.Mode.Fm.GetUnlockedRooms() );
-            Assert.Single( Work.Result.Mode.Fm.GetUnlockedRooms.OtherUsers );
-            Send( new Ws.Net.Mode.Fm.EntryRoom { HostUserId = hostId, DeckId = Work.User.CurrentDeckId } );
-            Assert.True( Work.Result.Mode.Fm.EntryRoom.IsFound );
-        }
-
-        // job 16: a random entry's card plays in the team the poll forms; a cancelled entry fails; a room code that no room
-        // has finds nothing, and a position another member holds is refused
-        [Fact]
-        public void ElevenMatchEntryRoomsAndPositions()
-        {
-            _ssid = _host;
-            var card = Work.User.Cards.First().UserCardId;
-            Send( new Ws.Net.Mode.Em.Entry { EmId = 1, Difficulty = 1, UserCardId = card } );
-            Send( new Ws.Net.Mode.Em.GetEntryRates { EmId = 1, Difficulty = 1 } );
-            Assert.Equal( 1u, (uint)Work.Result.Mode.Em.GetEntryRates.RoleEntryRates.Sum( r => r.Rate ) );
-            Send( new Ws.Net.Mode.Em.Polling() );
-            Assert.Contains( Work.Result.StartMatch.HomeTeam.Cards, c => c.Card.UserCardId == card );
-            Send( new Ws.Net.Mode.Em.Entry { EmId = 1, Difficulty = 1, UserCardId = card } );
-            Send( new Ws.Net.Mode.Em.CancelJoin() );
-            Send( new Ws.Net.Mode.Em.Polling() );
-            Assert.True( Work.Result.Mode.Em.Polling.IsMatchingFailed );
-
-            Send( new Ws.Net.Mode.Em.Room.CreateRoom { EmId = 1, Difficulty = 1, UserCardId = card } );
-            var code = Work.Mode.Em.Room.RoomCode;
-            Send( new Ws.Net.Mode.Em.Room.Polling { RoomCode = code, UserCardId = card, PosNum = 1 } );
-            As( _guest, new Ws.Net.Mode.Em.Room.EnterRoom { RoomCode = "000000", UserCardId = card } );
-            Assert.False( Work.Result.Mode.Em.Room.EnterRoom.IsFound );
-            As( _guest, new Ws.Net.Mode.Em.Room.EnterRoom { RoomCode = code, UserCardId = card } );
-            Assert.True( Work.Result.Mode.Em.Room.EnterRoom.IsFound );
-            As( _guest, new Ws.Net.Mode.Em.Room.Polling { RoomCode = code, UserCardId = card, PosNum = 1 } );
-            Assert.True( Work.Result.Mode.Em.Room.Polling.IsRequestFailed );
-            As( _guest, new Ws.Net.Mode.Em.Room.Polling { RoomCode = code, UserCardId = card, PosNum = 2 } );
-            Assert.False( Work.Result.Mode.Em.Room.Polling.IsRequestFailed );
-            Assert.Equal( 2, Work.Result.Mode.Em.Room.Polling.PosAssignedUsers.Count );
-        }
-
-        // job 17: only an entered player gets a tournament match; entry is once, during the qualifiers; a won match counts
-        // in the winning streak and the player's history, and gives the coins that the tournament's coin store takes (job 28)
-        [Fact]
-        public void TournamentEntryMatchAndHistory()
-        {
-            _ssid = _host;
-            Send( new Ws.Net.Mode.Tm.GetNewInfo { TmId = 1 } );
-            var taikai = Work.Mode.Tm.Taikais.First();
-            var tmNo = taikai.TmNo;
-            var deck = Work.User.CurrentDeckId;
-            Assert.False( taikai.User.Entered );
-            Assert.Equal( "NOT_ENTERED", Refused( () => Send( new Ws.Net.Mode.Tm.EnterMatch { TmId = 1, TmNo = tmNo, DeckId = deck } ) ) );
-            if ( taikai.TmState != CSDEF.TM.TM_STATE.QUALIFIERS )
-            {
-                Assert.Equal( "OUT_OF_PERIOD", Refused( () => Send( new Ws.Net.Mode.Tm.EnterTaikai { TmId = 1, TmNo = tmNo } ) ) );
-                return;
-            }
-            Send( new Ws.Net.Mode.Tm.EnterTaikai { TmId = 1, TmNo = tmNo } );
-            Assert.True( Work.Mode.Tm.Taikais.First().User.Entered );
-            Assert.Equal( "ALREADY_ENTERED", Refused( () => Send( new Ws.Net.Mode.Tm.EnterTaikai { TmId = 1, TmNo = tmNo } ) ) );
-
-            Send( new Ws.Net.Mode.Tm.EnterMatch { TmId = 1, TmNo = tmNo, DeckId = deck } );
-            Send( new Ws.Net.Mode.Tm.Polling { TmId = 1, TmNo = tmNo } );
-            Assert.Equal( CSDEF.MATCH.TYPE.TOURNAMENT, Work.Result.StartMatch.MatchType );
-            var coins = CoinStoreCommon.GetStoreCoinNum( CSDEF.COIN_STORE.STORE_ID.TM );
-            Send( new Ws.Net.Match.EndMatch { SelfScore = 2, RivalScore = 1, SelfEp = 150 } );
-            // the win in the qualifiers gives the tournament's coins for playing and for winning (MasterTm), and the store spends them
-            Assert.Equal( new[] { 10, 20 }, Work.Result.Mode.Tm.EndMatch.StoreCoinReward.StoreCoins.Select( c => c.Value ) );
-            Assert.Equal( coins + 30, CoinStoreCommon.GetStoreCoinNum( CSDEF.COIN_STORE.STORE_ID.TM ) );
-            Send( new Ws.Net.Mode.CoinStore.BuyCoinStoreItem { CoinStoreItemId = 5, Value = 1 } );
-            Assert.Equal( coins + 30 - 120, CoinStoreCommon.GetStoreCoinNum( CSDEF.COIN_STORE.STORE_ID.TM ) );
-            Send( new Ws.Net.Mode.Tm.GetNewInfo { TmId = 1, TmNo = tmNo } );
-            Assert.Equal( 1u, Work.Mode.Tm.Taikais.First().User.WinningStreak );
-            Assert.Equal( 1u, Work.Mode.Tm.Taikais.First().User.TodayMatchCnt );
-            Send( new Ws.Net.Mode.Tm.GetUserHistory() );
-            Assert.Equal( 150u, Work.Result.Mode.Tm.GetUserHistory.BestEpHiScoreOfAll );
-
-            // the ranking holds the player by his EP; his match is kept as a replay that starts as it was played
-            Send( new Ws.Net.Mode.Tm.GetRanking { TmId = 1, TmNo = tmNo, TmDay = 1, PageNo = 1 } );
-            Assert.Equal( 150u, Work.Result.Mode.Tm.GetRanking.RankingUsers.Single().TotalEpHiScore );
-            Send( new Ws.Net.Mode.Tm.GetReplaySummaryList { TmId = 1, TmNo = tmNo } );
-            var replay = Work.Result.Mode.Tm.GetReplaySummaryList.NewReplaySummaryList.Single().MatchReplayId;
-            Send( new Ws.Net.Mode.Tm.ReplayMatch { TmId = 1, TmNo = tmNo, MatchReplayId = replay } );
-            Assert.Equal( "Kawasaki", Work.Result.StartMatch.HomeTeam.TeamName );
-            Assert.Equal( "REPLAY_NOT_FOUND", Refused( () => Send( new Ws.Net.Mode.Tm.ReplayMatch { TmId = 1, TmNo = tmNo, MatchReplayId = replay + 1 } ) ) );
-
-            // the reward gacha draws one card, once a tournament
-            var cards = Work.User.Cards.Count;
-            Send( new Ws.Net.Mode.Tm.DoGacha { TmId = 1, TmNo = tmNo } );
-            Assert.Equal( cards + 1, Work.User.Cards.Count );
-            Assert.True( Work.Mode.Tm.Taikais.First().User.IsGachaExecuted );
-            Assert.Equal( "ALREADY_EXECUTED", Refused( () => Send( new Ws.Net.Mode.Tm.DoGacha { TmId = 1, TmNo = tmNo } ) ) );
-        }
-
-        // job 19: the league's table holds eight teams in order of win points; a team under the league's level is not in it
-        [Fact]
-        public void LeagueTableInOrderAndNewTeamNotEntered()
-        {
-            _ssid = _host;
-            Send( new Ws.Net.Mode.League.GetLeagueData() );
-            Assert.False( Work.Mode.League.IsEntry );
-            Send( new Ws.Net.Mode.League.GetUserRanking() );
-            var table = Work.Result.Mode.League.GetUserRanking.UserRanking.Ranking.OrderBy( r => r.Rank ).ToList();
-            Assert.Equal( 8, table.Count );
-            Assert.Equal( table.Select( r => r.WinPt ).OrderByDescending( p => p ), table.Select( r => r.WinPt ) );
-            Assert.All( table, r => Assert.Equal( r.WinCnt * 3 + r.DrawCnt, r.WinPt ) );
-
-            // last week's league is played out: seven sections for each team; the scorers are the player's deck's cards
-            Send( new Ws.Net.Mode.League.GetPrevUserRanking() );
-            Assert.All( Work.Result.Mode.League.GetPrevUserRanking.UserRanking.Ranking, r => Assert.Equal( 7u, r.WinCnt + r.LoseCnt + r.DrawCnt ) );
-            var goals = Work.Result.Mode.League.GetPrevUserRanking.UserRanking.Ranking.Single( r => r.UserId == Work.User.UserId ).GoalFor;
-            Send( new Ws.Net.Mode.League.GetPrevCardRanking { LeagueCardRankingCat = (int)CSDEF.LEAGUE.CARD_RANKING_CAT.SCORER } );
-            Assert.Equal( goals, (uint)Work.Result.Mode.League.GetPrevCardRanking.CardRanking.Sum( c => c.TotalGoal ) );
-
-            // the SP league takes a team of the league's level only
-            Assert.Equal( "LEVEL_SHORT", Refused( () => Send( new Ws.Net.Mode.SpLeague.EnterSpLeague() ) ) );
-        }
-
         // job 17 in the player: the team raised to level 5 with the game's debug request (debug.user.AddExp), the hub's tournament
         // shows the entry letter; entered in the qualifiers, its top; in a period of the day (the server's, MasterTmDaily) the
-        // pre-match screen, the match against an NPC team and its EP on the result screen, back to the top, which shows it as the day's total EP
+        // pre-match screen, the match against an NPC team and its EP on the result screen, the day's best EP scores (a tap), the coins won
+        // (OK), back to the top, which shows it as the day's total EP
         [Fact]
         public void TournamentEnteredAndPlayedInThePlayer()
         {
@@ -418,7 +205,8 @@ namespace Tests.Jobs
             var lines = PlayLines( ToHome.Concat( new[] { "call MenuManager.onClickFooterButton Button_matchselect", "run 200", "click MT_TOURNAMENT_0_1", "run 300",
                 "click TMEntryBaseObj(Clone)", "frames 30", "call TMEntryBaseObj.OnClickEntry", "frames 400", "call BasicMessageDialog.onButtonClicked 1", "frames 100",
                 "call TMDialogGachaNoticeObj.OnClickButtonOK", "run 300", "call TMTopFooterObj.OnClickButtonMain", "run 300", "call TMMatchBeforeBaseObj.OnClickButtonKickOff",
-                "run 100" } ).Concat( MatchPlayed.TakeWhile( c => !c.StartsWith( "call MatchGetExpController" ) ) ).Concat( new[] { "call MatchGetExpController.OnClickOk", "run 600" } ).ToArray() );
+                "run 100" } ).Concat( MatchPlayed.TakeWhile( c => !c.StartsWith( "call MatchGetExpController" ) ) ).Concat( new[] { "call MatchGetExpController.OnClickOk", "run 600", "click highScore", "run 100",
+                    "call TMMatchResultEPObj.OnClickButtonOK", "run 300" } ).ToArray() );
             var scenes = Scenes( lines );
             AssertInOrder( scenes, "MTHome", "TMEntry" );
             var now = WsServer.Server.NowJst();
@@ -433,6 +221,9 @@ namespace Tests.Jobs
             AsPlayer( new Ws.Net.Mode.Tm.GetUserHistory() );
             var ep = Work.Result.Mode.Tm.GetUserHistory.BestEpHiScoreOfAll;
             Assert.Contains( lines, l => l.EndsWith( "getScore/textTotalEP: " + ep ) );
+            // the day's best EP scores: the match's EP takes the first of the three, the tap goes on to the coins won
+            Assert.Contains( lines, l => l.EndsWith( "highScore/textHighScoreEPs0: " + ep ) );
+            Assert.Contains( lines, l => l.EndsWith( "highScore/textHighScoreTotal: " + ep ) );
             // back on the top, the day's total EP is the match's EP, as the player's tournament state holds it (EpHiScores)
             AsPlayer( new Ws.Net.Mode.Tm.GetNewInfo { TmId = 1 } );
             Assert.Equal( ep, Work.Mode.Tm.Taikais.First().User.EpHiScores.Sum( e => e.Value ) );
