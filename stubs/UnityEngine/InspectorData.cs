@@ -15,6 +15,15 @@
 //          of an array or list, or an array of names, one per element (null or "" leaves that element to the filling).
 //          e.g. {"_views": [{}, {}], "_views$type": ["ViewA", "ViewB"]}. Both keys work inside a [Serializable] class's
 //          object too (e.g. {"_tabs": [{"panel$type": "PanelA"}]}).
+//   an element's own object: the key "$object" in a [Serializable] class element's object names the blank child that holds
+//          the element's GameObject/Component references as its children, for code that shows or hides an element through
+//          a reference's parent (e.g. {"_popups": [{"$object": "Popup0"}, {"$object": "Popup1"}]}).
+//   children found by name: the key "$children" lists blank children that the object holds, for code that finds them by
+//          name from anywhere (GameObject.Find("TextResult") in a scene whose content is not written).
+//   toggle groups: the sibling key "<field>$toggles" of a ToggleGroup field lists the names of the group's toggles (the
+//          prefab sets each toggle's group): blank children of the group's object, each a Toggle of the group, the first on.
+//   ScriptableObject assets that an array or list points at: each element written as an object holds the asset's values
+//          and becomes a new instance of the element type read from it (e.g. {"_configs": [{"Type": 1}]}).
 //   active state: the sibling key "<field>$active" (true or false) is whether the child object that a GameObject/Component
 //          field (or each element of an array or list of them) points to starts active, as the prefab saves it
 //          (e.g. {"_objSelectFlame$active": false} for a selection frame hidden until chosen). Blank children start active.
@@ -38,6 +47,9 @@ namespace UnityEngine
 	public static partial class EngineLoop
 	{
 		private const string TypeKeySuffix = "$type";
+		private const string ObjectKey = "$object";
+		private const string ChildrenKey = "$children";
+		private const string TogglesKeySuffix = "$toggles";
 		private const string ActiveKeySuffix = "$active";
 		private const string NameKeySuffix = "$name";
 
@@ -72,6 +84,7 @@ namespace UnityEngine
 			}
 			JsonUtility.FromJsonOverwrite(json, target);
 			ApplyTypes(target, JsonUtility.Parse(json) as Dictionary<string, object>, owner, chain);
+			PlaceChildren(JsonUtility.Parse(json) as Dictionary<string, object>, owner);
 		}
 
 		// "<field>$type" の鍵: 名の型のコンポーネントを持つ空の子を置く。クラスの値の中も同じく
@@ -91,6 +104,10 @@ namespace UnityEngine
 				if (values.TryGetValue(f.Name + TypeKeySuffix, out names))
 				{
 					PlaceTypes(target, f, names, owner, chain);
+				}
+				if (values.TryGetValue(f.Name + TogglesKeySuffix, out names) && f.FieldType == typeof(UI.ToggleGroup))
+				{
+					PlaceToggles(target, f, names as IList, owner, chain);
 				}
 				object childNames;
 				if (values.TryGetValue(f.Name + NameKeySuffix, out childNames))
@@ -112,8 +129,19 @@ namespace UnityEngine
 				IList objects = present as IList;
 				if (items != null && objects != null)
 				{
+					Type element = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.GetGenericArguments()[0];
 					for (int i = 0; i < items.Count && i < objects.Count; i++)
 					{
+						if (objects[i] == null && items[i] is Dictionary<string, object> && typeof(ScriptableObject).IsAssignableFrom(element))
+						{
+							objects[i] = NewAsset(element, (Dictionary<string, object>)items[i], owner, chain);
+						}
+						object own;
+						if (objects[i] != null && IsFilledClass(objects[i].GetType()) && items[i] is Dictionary<string, object> && ((Dictionary<string, object>)items[i]).TryGetValue(ObjectKey, out own) && own is string)
+						{
+							// 要素が自分のオブジェクトを持つ: その参照の空きは、その名の空の子の下の空の子
+							FillFields(objects[i], NewChild(owner, (string)own, null), chain, new List<Type> { objects[i].GetType() });
+						}
 						ApplyTypes(objects[i], items[i] as Dictionary<string, object>, owner, chain);
 					}
 				}
@@ -144,6 +172,15 @@ namespace UnityEngine
 					slots[i] = NewTyped(element, list != null ? (i < list.Count ? list[i] as string : null) : names as string, f.Name + i, owner, chain);
 				}
 			}
+		}
+
+		// プレハブが指す ScriptableObject のアセット: その値を書いた JSON のオブジェクトから、フィールドの型の新しいインスタンス (アセットの空きは空のアセット)
+		private static ScriptableObject NewAsset(Type type, Dictionary<string, object> values, GameObject owner, List<Component> chain)
+		{
+			ScriptableObject asset = ScriptableObject.CreateInstance(type);
+			JsonUtility.Fill(asset, values, 0);
+			FillFields(asset, owner, chain, new List<Type> { type });
+			return asset;
 		}
 
 		// "<field>$name": フィールド (配列やリストなら各要素) の指す子を作って (あればそのまま)、その名にする
@@ -225,6 +262,32 @@ namespace UnityEngine
 			}
 			Component c = FillChild(owner, childName, t, chain, false);
 			return declared == typeof(GameObject) ? (object)c.gameObject : c;
+		}
+
+		// "$children": 名で探される、その名の空の子
+		private static void PlaceChildren(Dictionary<string, object> values, GameObject owner)
+		{
+			object names;
+			if (values != null && values.TryGetValue(ChildrenKey, out names) && names is IList)
+			{
+				foreach (object name in (IList)names)
+				{
+					NewChild(owner, (string)name, null);
+				}
+			}
+		}
+
+		// "<field>$toggles": グループの空のオブジェクトの下に、その名のトグルを置いてグループに入れる。始めは最初のものがオン
+		private static void PlaceToggles(object target, FieldInfo f, IList names, GameObject owner, List<Component> chain)
+		{
+			UI.ToggleGroup group = (UI.ToggleGroup)f.GetValue(target) ?? (UI.ToggleGroup)FillChild(owner, f.Name, typeof(UI.ToggleGroup), chain, false);
+			f.SetValue(target, group);
+			for (int i = names.Count - 1; i >= 0; i--)
+			{
+				UI.Toggle toggle = (UI.Toggle)FillChild(group.gameObject, (string)names[i], typeof(UI.Toggle), chain, false);
+				toggle.isOn = i == 0;
+				group.NotifyToggleOn(toggle);
+			}
 		}
 	}
 }

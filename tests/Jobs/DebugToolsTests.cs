@@ -33,10 +33,18 @@ namespace Tests.Jobs
             }
         }
 
+        /// <summary>A scene picked from the SceneSelecter's dropdown, then the commands (from a scene the footer's debug button goes back)</summary>
+        private static string[] Scene( string name, params string[] commands )
+        {
+            return new[] { "select SceneSelecter/dropdown " + name, "call SceneSelecterController.OnSceneSelect 0", "frames 100" }
+                .Concat( commands ).Concat( new[] { "screen", "call MenuManager.onClickFooterButton Button_debug", "frames 200" } ).ToArray();
+        }
+
         // job 34: the scene selector reaches the server choice (which, the run's setting naming the server, restarts
         // against it), the Quariria hub and its SceneTest00, and the match tools' scenes; job 35: the match viewer lists
         // the dump on the device (its original page: persistentDataPath/ai), reads the chosen one into the engine's init
-        // data and starts a match from it (the seed shows once playback has started)
+        // data and starts a match from it (the seed shows once playback has started); job 34: the Evlera and Vellarex test
+        // scenes run their buttons
         [Fact]
         public void SceneSelecterReachesTheDebugScenes()
         {
@@ -56,6 +64,24 @@ namespace Tests.Jobs
                 "call DumpContent.OnClickCheckBox", "call MatchViewerController.OnClickStartGame", "frames 600", "screen" );
             Assert.Contains( seen, l => l.EndsWith( "/mDumpRootList0/mContentPrefab(Clone)/mNameLabel: match-setting-7.ai" ) );
             Assert.EndsWith( "/mMatchView/mSeedText: 0", seen.Last( l => l.Contains( "/mSeedText: " ) ) );
+
+            // the Evlera and Vellarex test scenes run their buttons (the web-API test signs the device's account in)
+            Play( NewAccountThroughTutorial );
+            var lines = PlayFromSceneSelecter( new[] {
+                Scene( "EvleraMasterTest", "call EvleraMasterTestController.OnClickedLoad", "frames 10" ),
+                Scene( "EvleraWorkTest", "call EvleraWorkTestController.UpdateMoneyValue 1200", "frames 2" ),
+                Scene( "EvleraWebApiTest", "call EvleraWebApiTestController.OnClickedLoad", "frames 60" ),
+                Scene( "Evlera", "call EvleraController.OnClickLoad", "frames 60", "call EvleraController.OnClickEnable", "frames 10" ),
+                Scene( "Vellarex", "call VellarexSelectButtonListBaseObj.OnClickButtonImageCheck", "frames 60" ),
+                Scene( "EvleraGacha", "call EvleraGachaController.OnValueChangeCardNum 1", "type _ballIdsInputField 1001", "call EvleraGachaController.OnClickDoCustomGacha", "frames 300" ),
+            }.SelectMany( c => c ).ToArray() );
+            Assert.DoesNotContain( lines, l => l.StartsWith( "error:" ) );
+            Assert.Contains( lines, l => l.StartsWith( "  EvleraMasterTest/TextResult: " ) && l.Contains( "card name: Doi Taro" ) );
+            Assert.Contains( "  EvleraWorkTest/TextMoney: 1200", lines );
+            var ids = lines.Last( l => l.StartsWith( "  EvleraWebApiTest/TextResult: " ) ).Split( ':' ).Skip( 2 ).Select( t => t.Trim().Split( ' ' )[ 0 ] ).ToArray();
+            Assert.True( ids[ 0 ] == ids[ 1 ] && ids[ 0 ] != "0", string.Join( " ", ids ) );
+            Assert.Contains( lines, l => l.StartsWith( "  Vellarex/selectBase/imageCheck/textList4: Store_ico_006" ) );
+            AssertInOrder( scenes( lines ), "Vellarex", "GachaResult" );
         }
 
         // job 34: the debug settings overlay (the boot scene's DebugSetting, toggled by CommonController's long touch, drawn
@@ -101,6 +127,47 @@ namespace Tests.Jobs
             var scores = shared.clientResults.Select( c => c.result.aTeamStats.Select( t => t.uScore ).ToArray() ).ToList();
             Assert.Equal( scores[ 0 ], scores[ 2 ] );
             Assert.False( view.gameObject.activeSelf );
+        }
+
+        // job 35: the match tools from their scenes (the SceneSelecter from home's footer, the device signed in): a team's
+        // recorded match (match.EndMatch, its start conf as the client sends it) is fetched by the simulator (user id and match
+        // type typed), replayed on the engine and shown beside the server's result; the repeat simulator replays it by its log
+        // id twice and lists the differences; the repeater plays the two registered teams' matches and counts them in its CSV
+        [Fact]
+        public void MatchToolsRunFromTheirScenes()
+        {
+            Play( NewAccountThroughTutorial );
+            var token = (string)Post( new Ws.Net.Account.Regist { device_id = "match-tools" } )[ "token" ];
+            _ssid = (string)Post( new Ws.Net.Account.SignIn { token = token } )[ "ssid" ];
+            Post( new Ws.Net.User.CreateUser { TeamName = "Sapporo", ShortTeamName = "SAP" } );
+            Post( new Ws.Net.Mode.SpMatch.StartMatch { SpMatchId = 1, DeckId = Work.User.CurrentDeckId } );
+            var init = new S2MatchInterface.s2mInitData();
+            init.Init();
+            init.match.uRandSeed = 11;
+            var conf = JsonUtility.ToJson( new MatchDataManager.DebugMatchData { match = init.match, debug = init.debug, aAction = init.aAction, aCardPlayer = init.aCardPlayer, aFormation = init.aFormation, isUserHome = true } );
+            Post( new Ws.Net.Match.EndMatch { SelfScore = 2, RivalScore = 1, SelfEp = 40, RivalEp = 30, StartMatchConf = conf } );
+
+            var user = Work.User.UserId;
+            var logId = ( (Dictionary<string, object>)Post( new Ws.Net.DebugWscs2.Match.GetEndMatchInfo { UserId = (int)user, MatchCategoryId = 2 } )[ "0" ] )[ "LogId" ];
+            Func<string, string[], List<string>> tool = ( scene, commands ) => PlayLines( ToHome.Concat( new[] { "call MenuManager.onClickFooterButton Button_debug", "frames 200",
+                "select SceneSelecter/dropdown " + scene, "call SceneSelecterController.OnSceneSelect 0", "frames 100" } ).Concat( commands ).Concat( new[] { "screen" } ).ToArray() );
+
+            var lines = tool( "MatchSimulator", new[] { "type userIdInput " + user, "type matchSettingIdInput 2", "call match_simulator.SettingView.OnClickGameStart", "frames 60" } );
+            Assert.Contains( "  MatchSimulator/header: 試合結果", lines );
+            Assert.Contains( "  MatchSimulator/viewList2/logIdText: " + logId, lines );
+            Assert.Contains( lines, l => l.StartsWith( "  MatchSimulator/viewList2/scrollContents0/textPrefab(Clone): HOME(user)" ) );
+            Assert.Contains( lines, l => l.StartsWith( "  MatchSimulator/viewList2/scrollContents1/textPrefab(Clone): HOME(user)\\n{\\n    \"score\": 2," ) );
+
+            lines = tool( "MatchRepeatSimulator", new[] { "type logIdInput " + logId, "call match_repeat_simulator.SettingView.OnClickRegister", "frames 30",
+                "type matchCountInput 2", "call match_repeat_simulator.SettingView.OnClickMatch", "frames 30" } );
+            Assert.Contains( lines, l => l.StartsWith( "  MatchRepeatSimulator/viewList2/resultLabel: エラー 2件\\nLogId " + logId + " 1回目  記録 2-1 (0-0) EP 40-30  結果 " ) );
+
+            lines = tool( "MatchRepeater", new[] { "type mUserIDInput " + user, "call match_repeater.UserSettingView.OnClickRegister", "type mUserIDInput 1", "call match_repeater.UserSettingView.OnClickRegister",
+                "call MatchRepeaterController.OnClickGameStart", "frames 30000" } );
+            Assert.Contains( "  MatchRepeater/mHeaderLabel: Match", lines );
+            var counted = File.ReadAllLines( Directory.GetFiles( Data, "match.csv", SearchOption.AllDirectories ).Single() ).Skip( 1 ).Select( r => r.Split( ',' ) ).ToList();
+            Assert.Equal( new[] { "1", user.ToString() }, counted.Select( r => r[ 0 ] ).OrderBy( u => u ).ToArray() );
+            Assert.All( counted, r => Assert.True( r.Skip( 1 ).Sum( int.Parse ) >= 1 ) );
         }
 
         private static S2MatchInterface.s2mResultData Result( ushort home, ushort away )
