@@ -22,10 +22,11 @@
 //          name from anywhere (GameObject.Find("TextResult") in a scene whose content is not written).
 //   toggle groups: the sibling key "<field>$toggles" of a ToggleGroup field lists the names of the group's toggles (the
 //          prefab sets each toggle's group): blank children of the group's object, each a Toggle of the group, the first on.
-//   ScriptableObject assets that an array or list points at: each element written as an object holds the asset's values
-//          and becomes a new instance of the element type read from it (e.g. {"_configs": [{"Type": 1}]}).
+//   ScriptableObject assets that a field, array or list points at: the field or each element written as an object holds the
+//          asset's values and becomes a new instance of its type read from it (e.g. {"_configs": [{"Type": 1}]}, {"Config": {}}).
 //   active state: the sibling key "<field>$active" (true or false) is whether the child object that a GameObject/Component
-//          field (or each element of an array or list of them) points to starts active, as the prefab saves it
+//          field (or each element of an array or list of them) points to starts active, as the prefab saves it (an abstract
+//          field's object once its "$type" has placed it)
 //          (e.g. {"_objSelectFlame$active": false} for a selection frame hidden until chosen). Blank children start active.
 //   names: the sibling key "<field>$name" names the child object that a GameObject/Component field points to, or an array of
 //          names, one per element of an array or list of them (null or "" keeps <field><index>), for code that finds or
@@ -145,6 +146,10 @@ namespace UnityEngine
 						ApplyTypes(objects[i], items[i] as Dictionary<string, object>, owner, chain);
 					}
 				}
+				else if (present == null && v is Dictionary<string, object> && typeof(ScriptableObject).IsAssignableFrom(f.FieldType))
+				{
+					f.SetValue(target, NewAsset(f.FieldType, (Dictionary<string, object>)v, owner, chain));
+				}
 				else if (v is Dictionary<string, object> && !(present is Object))
 				{
 					ApplyTypes(present, (Dictionary<string, object>)v, owner, chain);
@@ -222,13 +227,17 @@ namespace UnityEngine
 		{
 			IList slots = f.GetValue(target) as IList;
 			Type element = slots == null ? f.FieldType : f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.GetGenericArguments()[0];
-			if (element != typeof(GameObject) && (!typeof(Component).IsAssignableFrom(element) || element.IsAbstract))
+			if (element != typeof(GameObject) && !typeof(Component).IsAssignableFrom(element))
 			{
 				return;
 			}
 			for (int i = 0; i < (slots == null ? 1 : slots.Count); i++)
 			{
 				object value = slots == null ? f.GetValue(target) : slots[i];
+				if (value == null && element.IsAbstract)
+				{
+					continue;
+				}
 				if (value == null)
 				{
 					string name = slots == null ? f.Name : f.Name + i;
