@@ -43,8 +43,8 @@ namespace Tests.Jobs
         // job 34: the scene selector reaches the server choice (which, the run's setting naming the server, restarts
         // against it), the Quariria hub and its SceneTest00, and the match tools' scenes; job 35: the match viewer lists
         // the dump on the device (its original page: persistentDataPath/ai), reads the chosen one into the engine's init
-        // data and starts a match from it (the seed shows once playback has started); job 34: the Evlera and Vellarex test
-        // scenes run their buttons
+        // data and starts a match from it (the seed shows once playback has started), the model viewer shows a chosen card's
+        // model and a uniform's; job 34: the Evlera and Vellarex test scenes run their buttons
         [Fact]
         public void SceneSelecterReachesTheDebugScenes()
         {
@@ -64,6 +64,19 @@ namespace Tests.Jobs
                 "call DumpContent.OnClickCheckBox", "call MatchViewerController.OnClickStartGame", "frames 600", "screen" );
             Assert.Contains( seen, l => l.EndsWith( "/mDumpRootList0/mContentPrefab(Clone)/mNameLabel: match-setting-7.ai" ) );
             Assert.EndsWith( "/mMatchView/mSeedText: 0", seen.Last( l => l.Contains( "/mSeedText: " ) ) );
+
+            // job 35: the model viewer's card viewer (the card typed, its model view: the card's appearance, the model made
+            // without a load error), back; its uniform viewer (the uniform's model, the other sky), back; its back restarts
+            seen = PlayFromSceneSelecter( "select SceneSelecter/dropdown ModelViewer", "call SceneSelecterController.OnSceneSelect 0", "frames 100",
+                "call ModelViewerController.OnClickCardViewer", "frames 60", "type mCardContent/mField 3", "call model_viewer.CardViewerController.OnClickView 2", "frames 200", "screen",
+                "call model_viewer.CardViewerController.OnClickBack", "screen", "call ModelViewerController.OnClickUniformViewer", "frames 300",
+                "call model_viewer.UniformViewerController.OnClickSkyChange", "frames 300", "call model_viewer.UniformViewerController.OnClickBack", "screen",
+                "call ModelViewerController.OnClickBack", "run 400" );
+            Assert.Contains( "  ModelViewer/mCardViewer/mViews2/mPESID: 3", seen );
+            var back = seen.IndexOf( "> call model_viewer.CardViewerController.OnClickBack" );
+            Assert.DoesNotContain( seen.Skip( back ).TakeWhile( l => !l.StartsWith( "> call ModelViewerController" ) ), l => l.Contains( "/mPESID: " ) );
+            Assert.DoesNotContain( seen.SkipWhile( l => !l.Contains( "OnSceneSelect" ) ), l => l.StartsWith( "error:" ) || l.Contains( "/mErrorTitle: " ) );
+            AssertInOrder( scenes( seen ), "ModelViewer", "ModelViewer", "SceneSelecter" );
 
             // the Evlera and Vellarex test scenes run their buttons (the web-API test signs the device's account in)
             Play( NewAccountThroughTutorial );
