@@ -135,10 +135,10 @@ namespace Tests.Jobs
         }
 
         /// <summary>the match from MatchBefore's start to its result: the engine's thread feeds the playback (on a busy machine the
-        /// match takes more frames), so the result is tapped until it is there</summary>
+        /// match takes more frames), so the result is shown and tapped until it is there</summary>
         protected static readonly string[] MatchToItsResult = new[] { "frames 18000" }.Concat( Enumerable.Repeat( new[]
         {
-            "frames 1000", "call MatchSceneTotalObj.OnClickButtonOK", "frames 200", "call MatchSceneStatsObj.OnClickButtonOK", "frames 300",
+            "frames 1000", "screen", "call MatchSceneTotalObj.OnClickButtonOK", "frames 200", "call MatchSceneStatsObj.OnClickButtonOK", "frames 300",
         }, 8 ).SelectMany( x => x ) ).ToArray();
 
         /// <summary>the player's whole match from MatchBefore's start: the match to its result, the EXP screen, the EP lottery</summary>
