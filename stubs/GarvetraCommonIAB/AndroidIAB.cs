@@ -91,8 +91,6 @@ namespace GarvetraCommonIAB
 		private const int UserCancelled = -1005;
 		private const int NotSetUp = -1008;
 
-		private static readonly List<Purchase> s_owned = new List<Purchase>();
-
 		public static bool canMakePayment()
 		{
 			return InAppBilling.IsSetUp;
@@ -127,16 +125,15 @@ namespace GarvetraCommonIAB
 			return true;
 		}
 
-		/// <summary>The purchases owned and not yet consumed.</summary>
+		/// <summary>The purchases owned and not yet consumed: none, as nothing is ever paid.</summary>
 		public static void getInventory(IabDelegate.OnGetInventoryFinished callback)
 		{
-			callback(new Result(0, "OK"), s_owned.ToList());
+			callback(new Result(0, "OK"), new List<Purchase>());
 		}
 
 		public static void consumeItem(Purchase purchase, IabDelegate.OnConsumeFinished callback)
 		{
-			bool owned = s_owned.Remove(purchase);
-			callback(owned ? new Result(0, "OK") : new Result(-8, "Item not owned"), purchase);
+			callback(new Result(-8, "Item not owned"), purchase);
 		}
 	}
 }
