@@ -196,7 +196,7 @@ namespace WsServer
 			Player.Match m = new Player.Match { MatchId = (uint)p.Matches.Count + 1, Type = 10, Seed = room.Seed };
 			var start = ans.State("Result", "StartMatch");
 			start["DeckId"] = p == room.Host ? room.HostDeckId : room.GuestDeckId;
-			start["MatchSettingId"] = 0;
+			start["MatchSettingId"] = ModeMatchSettingId;
 			start["IsHome"] = p == room.Host;
 			start["Seed"] = m.Seed;
 			start["EpRewardId"] = 0;

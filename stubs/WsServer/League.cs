@@ -5,6 +5,9 @@
 // card rankings give the goals of the player's team to the cards of his current deck (forwards first), as the section's
 // score tells; replays are the sections' matches (StartMatch of the two teams, seeded by the section). The SP league is the
 // same week's league, entered once by mode.spleague.EnterSpLeague. The league's ranks are rewarded from MasterReward group 401.
+// Replays play in the league's match setting (CSDEF.LEAGUE.MATCH_SETTING_ID, the SP league's too). Divisions are not modelled:
+// no shipped master data moves a team by its rank (no promotion or demotion rule), so the league and the SP league answer
+// division 10 (TRIAL, BEGGINER) whatever the previous league's rank (PrevRank).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -24,6 +27,8 @@ namespace WsServer
 		private const int LeagueMatchHour = 20;
 		/// <summary>the MasterReward group of the league's final ranks</summary>
 		private const uint LeagueRewardGroupId = 401;
+		/// <summary>CSDEF.LEAGUE.MATCH_SETTING_ID (and CSDEF.SP_LEAGUE's)</summary>
+		private const uint LeagueMatchSettingId = 11;
 
 		/// <summary>one team's record in the player's league</summary>
 		private sealed class LeagueRecord
@@ -267,7 +272,7 @@ namespace WsServer
 			start["MatchType"] = 20;
 			start["IsHome"] = true;
 			start["Seed"] = (uint)(p.UserId * 31 + leagueNo * 17 + (ulong)sec * 7) & int.MaxValue;
-			start["MatchSettingId"] = 0;
+			start["MatchSettingId"] = LeagueMatchSettingId;
 			start["HomeTeam"] = UserTeam(p, p.CurrentDeckId, 1);
 			start["AwayTeam"] = NpcTeam((uint)npcs[(rival - 1) % npcs.Count], 2);
 		}

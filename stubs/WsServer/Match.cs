@@ -98,6 +98,13 @@ namespace WsServer
 			p.AddPointState(ans.State("User"));
 		}
 
+		/// <summary>
+		/// the match setting of the VS, eleven, friend and tournament matches: no master row of those modes names one (of the modes'
+		/// masters only MasterRgStage has match_setting_id), so it is the server's first MasterMatchSetting row, as an SP match's;
+		/// nor do they name a user EXP or an EP reward group, so those matches give no EXP and no EP rewards
+		/// </summary>
+		private uint ModeMatchSettingId { get { return (uint)_master["MasterMatchSetting"].Rows.Keys.FirstOrDefault(); } }
+
 		private Dictionary<string, object> UserTeam(Player p, uint deckId, long uniformSide)
 		{
 			Dictionary<string, object> team = new Dictionary<string, object>(p.Team);

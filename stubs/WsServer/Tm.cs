@@ -220,7 +220,7 @@ namespace WsServer
 				return;
 			}
 			List<int> npcs = _master["MasterNpc"].Rows.Keys.ToList();
-			StartMatch(p, ans, 12, (uint)req.Long("TmNo"), p.TmEntry.Item1, p.TmEntry.Item2, (uint)npcs[(int)rec.Wins % npcs.Count], 0, 0, 0, 0);
+			StartMatch(p, ans, 12, (uint)req.Long("TmNo"), p.TmEntry.Item1, p.TmEntry.Item2, (uint)npcs[(int)rec.Wins % npcs.Count], ModeMatchSettingId, 0, 0, 0);
 			p.TmEntry = null;
 			p.TmStart = ans.State("Result", "StartMatch");
 			TakeBp(p, TmConsumeBp);

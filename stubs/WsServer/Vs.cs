@@ -125,7 +125,7 @@ namespace WsServer
 			p.VsEntry = null;
 			List<int> npcs = _master["MasterNpc"].Rows.Keys.ToList();
 			uint npcId = (uint)npcs[(int)(p.VsStadiumRank - 1) % npcs.Count];
-			StartMatch(p, ans, 14, p.VsStadiumRank, e.DeckId, e.UniformSide, npcId, 0, 0, 0, 0);
+			StartMatch(p, ans, 14, p.VsStadiumRank, e.DeckId, e.UniformSide, npcId, ModeMatchSettingId, 0, 0, 0);
 			// the player's bonus challenge, shown at the match's start
 			var vs = ans.State("Result", "StartMatch", "HomeTeam", "Mode", "Vs");
 			vs["ConsumeBp"] = e.ConsumeBp;
