@@ -4,10 +4,16 @@
 // of users they support), each taking the first free position of the day's formation for his card's role (or the first free
 // one); the room waits for the host (MatchState WAITING_FOR_READY_HOST) until he is ready with another member in the room
 // (SECOND_POLLING_OK), then each member's next poll of the matching (mode.em.Polling) starts the match, the free positions
-// filled the same way.
+// filled the same way. A random match's team is one match for all its entered players, as a room's: the first poll clears
+// their entries, and each other's next poll starts the same match.
 // The start answer (Result.StartMatch) is built with Match.cs's NPC team, the players' cards in their positions. The matches
 // offered are the rows of MasterEmMatch (EmId: the row id), open all day; a win clears the difficulty, and the end answer
 // suggests the other players of the team for a friend request.
+// The end answer's EPP page (EppReward) has what the match and the team give: the goal difference, the people in the eleven,
+// the total level and the average rarity (x100, a full bar at CSDEF.CARD.MAX_RARITY 5) of their cards; no shipped rule grades
+// these values or turns them into EPP (MasterEmMission's categories mean nothing to the code), so the grades, the total and
+// the card's EPP stay 0. The coin page (StoreCoinReward) is the eleven match's store (CSDEF.COIN_STORE.STORE_ID.EM, 3); no
+// shipped rule gives its coins, so none are won. No master row names an eleven match's user EXP (see Match.cs).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -23,6 +29,8 @@ namespace WsServer
 		public uint EmMatchEmId;
 		/// <summary>the player's own card in the eleven match being played</summary>
 		public ulong EmUserCardId;
+		/// <summary>the people in the eleven match being played (the player too) and their cards</summary>
+		public Dictionary<Player, ulong> EmCards = new Dictionary<Player, ulong>();
 		/// <summary>the random-matching entry (null: none)</summary>
 		public EmEntryData EmEntry;
 
@@ -38,6 +46,8 @@ namespace WsServer
 	{
 		private const int EmTeamSize = 11;
 		private const uint EmConsumeBp = 1;
+		/// <summary>CSDEF.COIN_STORE.STORE_ID.EM</summary>
+		private const uint EmStoreId = 3;
 
 		private sealed class EmRoom
 		{
@@ -100,8 +110,14 @@ namespace WsServer
 			{
 				p.EmCleared[group] = m.ModeId;
 			}
-			// the card the player played (no EPP rule is shipped: its EPP stays as it was)
-			ans.State("Result", "Mode", "Em", "EndMatch")["EppReward"] = new Dictionary<string, object> { { "UserCardId", p.EmUserCardId } };
+			// the card the player played and what the match and the team give (no EPP rule is shipped: its EPP stays as it was)
+			List<Player.Card> cards = p.EmCards.Where(c => c.Key.Cards.ContainsKey(c.Value)).Select(c => c.Key.Cards[c.Value]).ToList();
+			ans.State("Result", "Mode", "Em", "EndMatch")["EppReward"] = new Dictionary<string, object>
+			{
+				{ "UserCardId", p.EmUserCardId }, { "EppValueGoalDiff", (int)m.SelfScore - (int)m.RivalScore }, { "EppValueMemberNum", p.EmCards.Count },
+				{ "EppValueTotalCardLv", cards.Sum(c => (long)c.Level) }, { "EppValueAvgRarity", cards.Count == 0 ? 0 : cards.Sum(c => (long)Rarity(c.CardId) * 100) / cards.Count },
+			};
+			ans.State("Result", "Mode", "Em", "EndMatch")["StoreCoinReward"] = new Dictionary<string, object> { { "StoreId", EmStoreId }, { "StoreCoins", new Dictionary<string, object>() } };
 			ans.State("Result", "Mode", "Em", "EndMatch")["SupportSuggests"] = p.EmMates.Where(o => !p.Supporting.Contains(o.UserId))
 				.ToDictionary(o => o.UserId.ToString(), o => (object)OtherUserState(p, o));
 			EmState(p, ans);
@@ -161,8 +177,16 @@ namespace WsServer
 			List<Player> team = _byPlayerId.Values.Where(o => o.EmEntry != null && o.EmEntry.EmId == e.EmId && o.EmEntry.Difficulty == e.Difficulty).Take(EmTeamSize).ToList();
 			polling["CurrentUserNum"] = team.Count;
 			polling["IsMatchingFailed"] = false;
-			p.EmEntry = null;
-			EmStartMatch(p, ans, team.ToDictionary(o => o, o => o == p ? e.UserCardId : o.EmEntry.UserCardId), new Dictionary<Player, uint>(), e.Difficulty, (uint)_random.Next(1, int.MaxValue), e.EmId);
+			// the team's match, kept as a started room (no code to enter by) that the other members' polls find
+			room = new EmRoom { RoomCode = "random-" + p.UserId + "-" + p.Matches.Count, Host = p, EmId = e.EmId, Difficulty = e.Difficulty, Seed = (uint)_random.Next(1, int.MaxValue) };
+			foreach (Player o in team)
+			{
+				room.Cards[o] = o.EmEntry.UserCardId;
+				o.EmEntry = null;
+			}
+			_emRooms[room.RoomCode] = room;
+			room.Started.Add(p);
+			EmStartMatch(p, ans, room.Cards, room.PosNums, e.Difficulty, room.Seed, e.EmId);
 		}
 
 		[Command("mode.em.CancelJoin")]
@@ -196,10 +220,11 @@ namespace WsServer
 			Player.Match m = new Player.Match { MatchId = (uint)p.Matches.Count + 1, Type = 11, ModeId = difficulty, NpcId = awayNpc, Seed = seed };
 			p.EmUserCardId = cards[p];
 			p.EmMates = cards.Keys.Where(o => o != p).ToList();
+			p.EmCards = new Dictionary<Player, ulong>(cards);
 			p.EmMatchEmId = emId;
 			var start = ans.State("Result", "StartMatch");
 			start["NpcId"] = awayNpc;
-			start["MatchSettingId"] = 0;
+			start["MatchSettingId"] = ModeMatchSettingId;
 			start["IsHome"] = true;
 			start["Seed"] = seed;
 			start["EpRewardId"] = 0;

@@ -102,6 +102,8 @@ namespace Tests.Jobs
             Assert.Contains( lines, l => l.StartsWith( "  TBnxLobby/" ) && l.EndsWith( ": Kashima" ) );
             Assert.Contains( lines, l => l.StartsWith( "  MatchScene/" ) && l.EndsWith( "/teamInfoHome/TeamInfoObj(Clone)/teamNameObj: Kawasaki" ) );
             Assert.Contains( lines, l => l.StartsWith( "  TBnxRewardReceive/_root/_cardName: " ) );
+            // its EPP page: the two people in the eleven
+            Assert.Contains( lines, l => l.EndsWith( "/_eppMemberNumValueObj: 2/11" ) );
         }
 
         // job 18: a code typed on the code screen that no room has finds nothing: the player stays on the code screen
