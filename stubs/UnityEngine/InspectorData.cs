@@ -20,6 +20,8 @@
 //          a reference's parent (e.g. {"_popups": [{"$object": "Popup0"}, {"$object": "Popup1"}]}).
 //   children found by name: the key "$children" lists blank children that the object holds, for code that finds them by
 //          name from anywhere (GameObject.Find("TextResult") in a scene whose content is not written).
+//          The sibling key "<field>$children" lists the blank children of the object that a GameObject/Component field points
+//          to, for code that takes them by index (a row template's slots: {"_linePrefab$children": ["Item0", "Item1"]}).
 //   toggle groups: the sibling key "<field>$toggles" of a ToggleGroup field lists the names of the group's toggles (the
 //          prefab sets each toggle's group): blank children of the group's object, each a Toggle of the group, the first on.
 //   ScriptableObject assets that a field, array or list points at: the field or each element written as an object holds the
@@ -31,6 +33,8 @@
 //   names: the sibling key "<field>$name" names the child object that a GameObject/Component field points to, or an array of
 //          names, one per element of an array or list of them (null or "" keeps <field><index>), for code that finds or
 //          compares them by name (e.g. {"_pageList": [{}, {}], "_pageList$name": ["PageSingle", "PageMulti"]}).
+//          A name with slashes is a path: the names before the last are the objects (children of the owner, blank ones made
+//          where missing) that hold it (e.g. {"bodyRoot$name": "PageA", "bodyContent$name": "PageA/Content"}).
 //   when   applied to each instance of that type that the stand-in fills (placeholder prefabs, their blank children,
 //          the components grown on them, scene controllers), before Awake; the filling rule then fills the empty slots
 //          (blank children for GameObject/Component elements, new instances for [Serializable] classes).
@@ -114,6 +118,10 @@ namespace UnityEngine
 				if (values.TryGetValue(f.Name + NameKeySuffix, out childNames))
 				{
 					PlaceNames(target, f, childNames, owner, chain);
+				}
+				if (values.TryGetValue(f.Name + ChildrenKey, out childNames) && childNames is IList)
+				{
+					PlaceFieldChildren(target, f, (IList)childNames, owner, chain);
 				}
 				object active;
 				if (values.TryGetValue(f.Name + ActiveKeySuffix, out active) && active is bool)
@@ -205,10 +213,19 @@ namespace UnityEngine
 				{
 					continue;
 				}
+				// "Page/Content": 前の名は持ち主の子 (無ければ空の子) で、それの下に置く
+				GameObject holder = owner;
+				string[] path = name.Split('/');
+				for (int p = 0; p < path.Length - 1; p++)
+				{
+					Transform held = holder.m_transform.m_children.FirstOrDefault(c => c.m_gameObject.name == path[p]);
+					holder = held != null ? held.m_gameObject : NewChild(holder, path[p], null);
+				}
+				name = path[path.Length - 1];
 				object value = slots == null ? f.GetValue(target) : slots[i];
 				if (value == null)
 				{
-					value = element == typeof(GameObject) ? (object)NewChild(owner, name, null) : FillChild(owner, name, element, chain, f.IsDefined(typeof(UI.DefaultImageAttribute), false));
+					value = element == typeof(GameObject) ? (object)NewChild(holder, name, null) : FillChild(holder, name, element, chain, f.IsDefined(typeof(UI.DefaultImageAttribute), false));
 					if (slots == null)
 					{
 						f.SetValue(target, value);
@@ -218,7 +235,31 @@ namespace UnityEngine
 						slots[i] = value;
 					}
 				}
-				(value as GameObject ?? ((Component)value).gameObject).name = name;
+				GameObject go = value as GameObject ?? ((Component)value).gameObject;
+				go.name = name;
+				if (holder != owner && go.m_transform.m_parent != holder.m_transform)
+				{
+					go.m_transform.SetParent(holder.m_transform, false);
+				}
+			}
+		}
+
+		// "<field>$children": フィールドの指す子 (無ければ作る) の下の、その名の空の子 (番号で取られる行の中身など)
+		private static void PlaceFieldChildren(object target, FieldInfo f, IList names, GameObject owner, List<Component> chain)
+		{
+			if (f.FieldType != typeof(GameObject) && (!typeof(Component).IsAssignableFrom(f.FieldType) || f.FieldType.IsAbstract))
+			{
+				return;
+			}
+			object value = f.GetValue(target);
+			if (value == null)
+			{
+				value = f.FieldType == typeof(GameObject) ? (object)NewChild(owner, f.Name, null) : FillChild(owner, f.Name, f.FieldType, chain, f.IsDefined(typeof(UI.DefaultImageAttribute), false));
+				f.SetValue(target, value);
+			}
+			foreach (object name in names)
+			{
+				NewChild(value as GameObject ?? ((Component)value).gameObject, (string)name, null);
 			}
 		}
 

@@ -171,15 +171,15 @@ namespace Tests.Jobs
             var lines = PlayLines( ToHome.Concat( new[] { "call MainHomeBaseObj.OnClickMenu", "frames 10", "call MainHomePopupObj.OnClickItemList",
                 "frames 300", "screen", "call ItemListTopBaseObj.OnClickButton ItemLIstItemPanel_0001_PARAM_RECOVERY", "frames 30",
                 "call BasicMessageDialog.onButtonClicked 1", "frames 60", "call BasicMessageDialog.onButtonClicked 0", "frames 30",
-                "click tgl#2", "call ItemListTopBaseObj.OnTabMaterialClicked", "frames 10",
+                "click ToggleMaterial", "call ItemListTopBaseObj.OnTabMaterialClicked", "frames 10",
                 "call ItemListTopBaseObj.OnClickButton ItemLIstItemPanel_0001_SP_SKILL_MATERIAL", "frames 30",
                 "call ItemListSellPopupObj.OnSellButtonClicked", "frames 30", "call BasicMessageDialog.onButtonClicked 1", "frames 60",
                 "call BasicMessageDialog.onButtonClicked 0", "frames 30", "screen" } ).ToArray() );
             Assert.Contains( "  ItemListTop/_root/_subTitle: 消費アイテムがありません", lines );
             var after = lines.SkipWhile( l => !l.EndsWith( "OnSellButtonClicked" ) ).ToList();
             Assert.Contains( "  ItemListTop/_root/_subTitle: 素材アイテムがありません", after );
-            Assert.Contains( "  ItemListTop/_root/bodyContent/ItemLIstItemPanel_0001_PARAM_RECOVERY/_numText: x4", after );
-            Assert.Contains( "  ItemListTop/_root/bodyContent/ItemLIstItemPanel_0001_SP_SKILL_MATERIAL/_numText: x4", after );
+            Assert.DoesNotContain( after, l => l.Contains( "PARAM_RECOVERY" ) );
+            Assert.Contains( "  ItemListTop/_root/PageMaterial/Scroll View/Viewport/Content/ItemLIstItemPanel_0001_SP_SKILL_MATERIAL/_numText: x4", after );
             Assert.Contains( "  CvMenu/HeaderRoot(Clone)/_txtNowGc: 10", after );
             Work.Init();
             _ssid = "";
