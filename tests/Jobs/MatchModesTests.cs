@@ -193,7 +193,7 @@ namespace Tests.Jobs
         // job 17 in the player: the team raised to level 5 with the game's debug request (debug.user.AddExp), the hub's tournament
         // shows the entry letter; entered in the qualifiers, its top; in a period of the day (the server's, MasterTmDaily) the
         // pre-match screen, the match against an NPC team and its EP on the result screen, the day's best EP scores (a tap), the coins won
-        // (OK), back to the top, which shows it as the day's total EP
+        // (OK), back to the top, which shows it as the day's total EP; the reward gacha drawn, back on the rewards
         [Fact]
         public void TournamentEnteredAndPlayedInThePlayer()
         {
@@ -206,9 +206,17 @@ namespace Tests.Jobs
                 "click TMEntryBaseObj(Clone)", "frames 30", "call TMEntryBaseObj.OnClickEntry", "frames 400", "call BasicMessageDialog.onButtonClicked 1", "frames 100",
                 "call TMDialogGachaNoticeObj.OnClickButtonOK", "run 300", "call TMTopFooterObj.OnClickButtonMain", "run 300", "call TMMatchBeforeBaseObj.OnClickButtonKickOff",
                 "run 100" } ).Concat( MatchPlayed.TakeWhile( c => !c.StartsWith( "call MatchGetExpController" ) ) ).Concat( new[] { "call MatchGetExpController.OnClickOk", "run 600", "click highScore", "run 100",
-                    "call TMMatchResultEPObj.OnClickButtonOK", "run 300" } ).ToArray() );
+                    "call TMMatchResultEPObj.OnClickButtonOK", "run 300", "call TMTopHeaderObj.OnClickButtonReward", "run 300",
+                    "call TMRewardGachaObj.OnClickButtonGacha", "frames 60", "call BasicMessageDialog.onButtonClicked 1", "frames 600",
+                    "call GachaResultBaseObj.OnOkButtonClicked", "run 300" } ).ToArray() );
             var scenes = Scenes( lines );
             AssertInOrder( scenes, "MTHome", "TMEntry" );
+            if ( scenes.Contains( "TMTop" ) )
+            {
+                // entered: the reward gacha's draw, and back on the rewards their banners set up and the rank shown
+                AssertInOrder( scenes, "TMTop", "TMReward", "GachaResult", "TMReward" );
+                Assert.Contains( lines.SkipWhile( l => !l.EndsWith( "GachaResultBaseObj.OnOkButtonClicked" ) ), l => l.StartsWith( "  TMReward/" ) && l.EndsWith( "/textRank: ---" ) );
+            }
             var now = WsServer.Server.NowJst();
             if ( taikai.TmState != CSDEF.TM.TM_STATE.QUALIFIERS || now < taikai.PeriodStartDt || now >= taikai.PeriodEndDt )
             {
