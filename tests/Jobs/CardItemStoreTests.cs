@@ -145,7 +145,8 @@ namespace Tests.Jobs
         }
 
         // job 24 in the player: a card sold (the player's own request), the menu's card directory -> "DTTop" (user.GetCardBook)
-        // still counts every card the team has had on its released-cards tab; a name searched, the owned-cards tab lists that card
+        // still counts every card the team has had on its released-cards tab; a card's detail dialog (OK); a name searched, the
+        // owned-cards tab lists that card; sorted by rarity from the sort popup
         [Fact]
         public void PlayerCardDirectoryCountsSoldCardsAndSwitchesTabs()
         {
@@ -155,10 +156,14 @@ namespace Tests.Jobs
             AsPlayer( new Ws.Net.User.GetMyInfo() );
             AsPlayer( new Ws.Net.Mode.Card.SellCards { UserCardIds = new[] { FreeCards().First() } } );
             var lines = PlayLines( ToHome.Concat( new[] { "call MainHomeBaseObj.OnClickMenu", "frames 10", "call MainHomePopupObj.OnClickDirectory",
-                "frames 300", "screen", "type TXT_SEARCH AOKI", "call DTTopBaseObj.OnClickSerach", "frames 100", "call DTTopBaseObj.OnClickPossess",
+                "frames 300", "screen", "call DTTopElementObj.OnClick", "frames 100", "screen", "call DTDialogDetailObj.OnClickButtonOK", "frames 60",
+                "type TXT_SEARCH AOKI", "call DTTopBaseObj.OnClickSerach", "frames 100", "call DTTopBaseObj.OnClickPossess",
+                "frames 100", "screen", "call DTTopBaseObj.OnClickSortFilter", "frames 30", "click Item0", "call SortFilterPopup.OnOkButtonClicked",
                 "frames 100", "screen" } ).ToArray() );
             Assert.Contains( "  DTTop/_root/DTTopBaseObj(Clone)/TXT_CARD_NUM: 16/16", lines );
+            Assert.Contains( lines, l => l.StartsWith( "  CvOverlap/DTDialogDetailObj(Clone)/playerName: " ) );
             Assert.Contains( "  DTTop/_root/DTTopBaseObj(Clone)/TXT_CARD_NUM: 1/1", lines.SkipWhile( l => !l.EndsWith( "OnClickPossess" ) ) );
+            Assert.Contains( "  DTTop/_root/DTTopBaseObj(Clone)/TXT_DT__00002: レア度", lines.SkipWhile( l => !l.EndsWith( "OnOkButtonClicked" ) ) );
         }
 
         // job 26 in the player: the menu's item list -> "ItemListTop" on the consumption tab; the GP drink used (confirmed,
