@@ -145,7 +145,8 @@ namespace Tests.Jobs
         }
 
         // job 24 in the player: a card sold (the player's own request), the menu's card directory -> "DTTop" (user.GetCardBook)
-        // still counts every card the team has had on its released-cards tab; a name searched, the owned-cards tab lists that card
+        // still counts every card the team has had on its released-cards tab; a card's detail dialog (OK); a name searched, the
+        // owned-cards tab lists that card; sorted by rarity from the sort popup
         [Fact]
         public void PlayerCardDirectoryCountsSoldCardsAndSwitchesTabs()
         {
@@ -155,10 +156,14 @@ namespace Tests.Jobs
             AsPlayer( new Ws.Net.User.GetMyInfo() );
             AsPlayer( new Ws.Net.Mode.Card.SellCards { UserCardIds = new[] { FreeCards().First() } } );
             var lines = PlayLines( ToHome.Concat( new[] { "call MainHomeBaseObj.OnClickMenu", "frames 10", "call MainHomePopupObj.OnClickDirectory",
-                "frames 300", "screen", "type TXT_SEARCH AOKI", "call DTTopBaseObj.OnClickSerach", "frames 100", "call DTTopBaseObj.OnClickPossess",
+                "frames 300", "screen", "call DTTopElementObj.OnClick", "frames 100", "screen", "call DTDialogDetailObj.OnClickButtonOK", "frames 60",
+                "type TXT_SEARCH AOKI", "call DTTopBaseObj.OnClickSerach", "frames 100", "call DTTopBaseObj.OnClickPossess",
+                "frames 100", "screen", "call DTTopBaseObj.OnClickSortFilter", "frames 30", "click Item0", "call SortFilterPopup.OnOkButtonClicked",
                 "frames 100", "screen" } ).ToArray() );
             Assert.Contains( "  DTTop/_root/DTTopBaseObj(Clone)/TXT_CARD_NUM: 16/16", lines );
+            Assert.Contains( lines, l => l.StartsWith( "  CvOverlap/DTDialogDetailObj(Clone)/playerName: " ) );
             Assert.Contains( "  DTTop/_root/DTTopBaseObj(Clone)/TXT_CARD_NUM: 1/1", lines.SkipWhile( l => !l.EndsWith( "OnClickPossess" ) ) );
+            Assert.Contains( "  DTTop/_root/DTTopBaseObj(Clone)/TXT_DT__00002: レア度", lines.SkipWhile( l => !l.EndsWith( "OnOkButtonClicked" ) ) );
         }
 
         // job 26 in the player: the menu's item list -> "ItemListTop" on the consumption tab; the GP drink used (confirmed,
@@ -171,15 +176,15 @@ namespace Tests.Jobs
             var lines = PlayLines( ToHome.Concat( new[] { "call MainHomeBaseObj.OnClickMenu", "frames 10", "call MainHomePopupObj.OnClickItemList",
                 "frames 300", "screen", "call ItemListTopBaseObj.OnClickButton ItemLIstItemPanel_0001_PARAM_RECOVERY", "frames 30",
                 "call BasicMessageDialog.onButtonClicked 1", "frames 60", "call BasicMessageDialog.onButtonClicked 0", "frames 30",
-                "click tgl#2", "call ItemListTopBaseObj.OnTabMaterialClicked", "frames 10",
+                "click ToggleMaterial", "call ItemListTopBaseObj.OnTabMaterialClicked", "frames 10",
                 "call ItemListTopBaseObj.OnClickButton ItemLIstItemPanel_0001_SP_SKILL_MATERIAL", "frames 30",
                 "call ItemListSellPopupObj.OnSellButtonClicked", "frames 30", "call BasicMessageDialog.onButtonClicked 1", "frames 60",
                 "call BasicMessageDialog.onButtonClicked 0", "frames 30", "screen" } ).ToArray() );
             Assert.Contains( "  ItemListTop/_root/_subTitle: 消費アイテムがありません", lines );
             var after = lines.SkipWhile( l => !l.EndsWith( "OnSellButtonClicked" ) ).ToList();
             Assert.Contains( "  ItemListTop/_root/_subTitle: 素材アイテムがありません", after );
-            Assert.Contains( "  ItemListTop/_root/bodyContent/ItemLIstItemPanel_0001_PARAM_RECOVERY/_numText: x4", after );
-            Assert.Contains( "  ItemListTop/_root/bodyContent/ItemLIstItemPanel_0001_SP_SKILL_MATERIAL/_numText: x4", after );
+            Assert.DoesNotContain( after, l => l.Contains( "PARAM_RECOVERY" ) );
+            Assert.Contains( "  ItemListTop/_root/PageMaterial/Scroll View/Viewport/Content/ItemLIstItemPanel_0001_SP_SKILL_MATERIAL/_numText: x4", after );
             Assert.Contains( "  CvMenu/HeaderRoot(Clone)/_txtNowGc: 10", after );
             Work.Init();
             _ssid = "";
