@@ -41,11 +41,12 @@ namespace UnityEngine
 		public override bool Equals(object other)
 		{
 			Object o = other as Object;
-			if (o == null && other != null)
+			if ((object)o == null && other != null)
 			{
 				return false;
 			}
-			return this == o;
+			// Unity のように、同じオブジェクトどうしは破棄されていても等しい
+			return (object)o != null ? ReferenceEquals(this, o) : this == o;
 		}
 
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
