@@ -457,12 +457,11 @@ namespace UnityEngine
 			{
 				return;
 			}
-			// Unity のように、自分の子の下には置かない
+			// Unity のように、自分の子の下には置かない (何も言わずにそのまま)
 			for (Transform p = parent; (object)p != null; p = p.m_parent)
 			{
 				if ((object)p == (object)t)
 				{
-					Debug.LogError("SetParent: the new parent is a child of " + t.name);
 					return;
 				}
 			}
