@@ -175,9 +175,9 @@ namespace Tests.Jobs
                 "call ItemListTopBaseObj.OnClickButton ItemLIstItemPanel_0001_SP_SKILL_MATERIAL", "frames 30",
                 "call ItemListSellPopupObj.OnSellButtonClicked", "frames 30", "call BasicMessageDialog.onButtonClicked 1", "frames 60",
                 "call BasicMessageDialog.onButtonClicked 0", "frames 30", "screen" } ).ToArray() );
-            Assert.Contains( "  ItemListTop/_root/_subTitle: 消費アイテムがありません", lines );
+            Assert.Contains( "  ItemListTop/_root/_subTitle: 消費アイテム", lines );
             var after = lines.SkipWhile( l => !l.EndsWith( "OnSellButtonClicked" ) ).ToList();
-            Assert.Contains( "  ItemListTop/_root/_subTitle: 素材アイテムがありません", after );
+            Assert.Contains( "  ItemListTop/_root/_subTitle: 素材アイテム", after );
             Assert.Contains( "  ItemListTop/_root/bodyContent/ItemLIstItemPanel_0001_PARAM_RECOVERY/_numText: x4", after );
             Assert.Contains( "  ItemListTop/_root/bodyContent/ItemLIstItemPanel_0001_SP_SKILL_MATERIAL/_numText: x4", after );
             Assert.Contains( "  CvMenu/HeaderRoot(Clone)/_txtNowGc: 10", after );
