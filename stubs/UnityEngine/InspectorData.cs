@@ -31,6 +31,9 @@
 //   names: the sibling key "<field>$name" names the child object that a GameObject/Component field points to, or an array of
 //          names, one per element of an array or list of them (null or "" keeps <field><index>), for code that finds or
 //          compares them by name (e.g. {"_pageList": [{}, {}], "_pageList$name": ["PageSingle", "PageMulti"]}).
+//   one object, two fields: the sibling key "<field>$is" names another field, or a path of fields into the object it points
+//          to, whose object this GameObject/Component field points to too (e.g. {"TXT_SEARCH$is":
+//          "_searchInputField.m_TextComponent"}: the text that the code reads is the input field's text component).
 //   when   applied to each instance of that type that the stand-in fills (placeholder prefabs, their blank children,
 //          the components grown on them, scene controllers), before Awake; the filling rule then fills the empty slots
 //          (blank children for GameObject/Component elements, new instances for [Serializable] classes).
@@ -53,6 +56,7 @@ namespace UnityEngine
 		private const string TogglesKeySuffix = "$toggles";
 		private const string ActiveKeySuffix = "$active";
 		private const string NameKeySuffix = "$name";
+		private const string IsKeySuffix = "$is";
 
 		private static readonly Dictionary<Type, string> s_inspector = new Dictionary<Type, string>();
 
@@ -114,6 +118,11 @@ namespace UnityEngine
 				if (values.TryGetValue(f.Name + NameKeySuffix, out childNames))
 				{
 					PlaceNames(target, f, childNames, owner, chain);
+				}
+				object path;
+				if (values.TryGetValue(f.Name + IsKeySuffix, out path) && path is string)
+				{
+					PlaceSame(target, f, (string)path, owner, chain);
 				}
 				object active;
 				if (values.TryGetValue(f.Name + ActiveKeySuffix, out active) && active is bool)
@@ -254,6 +263,29 @@ namespace UnityEngine
 				GameObject go = value as GameObject ?? ((Component)value).gameObject;
 				go.SetActive(active);
 			}
+		}
+
+		// "<field>$is": フィールドは、別のフィールド (の指す物のフィールド...) の指すオブジェクトを指す。空きは埋め草と同じ空の子
+		private static void PlaceSame(object target, FieldInfo f, string path, GameObject owner, List<Component> chain)
+		{
+			object value = target;
+			foreach (string name in path.Split('.'))
+			{
+				FieldInfo g = value == null ? null : CopiedFields(value.GetType()).FirstOrDefault(x => x.Name == name);
+				if (g == null)
+				{
+					Debug.LogError("Inspector: no field " + path + " for " + f.Name);
+					return;
+				}
+				if (g.GetValue(value) == null && (g.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(g.FieldType) && !g.FieldType.IsAbstract))
+				{
+					GameObject parent = value as GameObject ?? (value as Component)?.gameObject ?? owner;
+					g.SetValue(value, g.FieldType == typeof(GameObject) ? (object)NewChild(parent, g.Name, null) : FillChild(parent, g.Name, g.FieldType, chain, g.IsDefined(typeof(UI.DefaultImageAttribute), false)));
+				}
+				value = g.GetValue(value);
+			}
+			GameObject go = value as GameObject ?? (value as Component)?.gameObject;
+			f.SetValue(target, go == null || f.FieldType == typeof(GameObject) ? (object)go : go.GetComponent(f.FieldType));
 		}
 
 		// 名の型 (declared の派生) のコンポーネントを持つ空の子 (GameObject のフィールドならその子)

@@ -346,10 +346,18 @@ namespace UnityEngine.UI
 		public class OnChangeEvent : UnityEvent<string> { }
 
 		private string m_Text = "";
+		[SerializeField] private Text m_TextComponent;
 
 		public SubmitEvent onEndEdit { get; set; } = new SubmitEvent();
 		public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
 		public Graphic placeholder { get; set; }
+
+		// the Text that shows the field's text (Unity's UpdateLabel writes the text into it)
+		public Text textComponent
+		{
+			get { return m_TextComponent; }
+			set { m_TextComponent = value; UpdateLabel(); }
+		}
 
 		public string text
 		{
@@ -360,8 +368,15 @@ namespace UnityEngine.UI
 				if (m_Text == value)
 					return;
 				m_Text = value;
+				UpdateLabel();
 				onValueChanged.Invoke(m_Text);
 			}
+		}
+
+		private void UpdateLabel()
+		{
+			if (m_TextComponent != null)
+				m_TextComponent.text = m_Text;
 		}
 
 		/// <summary>

@@ -145,7 +145,7 @@ namespace Tests.Jobs
         }
 
         // job 24 in the player: a card sold (the player's own request), the menu's card directory -> "DTTop" (user.GetCardBook)
-        // still counts every card the team has had on its released-cards tab; a name searched, the owned-cards tab lists that card
+        // still counts every card the team has had on its released-cards tab; a name typed into the search, the owned-cards tab lists that card
         [Fact]
         public void PlayerCardDirectoryCountsSoldCardsAndSwitchesTabs()
         {
@@ -155,7 +155,7 @@ namespace Tests.Jobs
             AsPlayer( new Ws.Net.User.GetMyInfo() );
             AsPlayer( new Ws.Net.Mode.Card.SellCards { UserCardIds = new[] { FreeCards().First() } } );
             var lines = PlayLines( ToHome.Concat( new[] { "call MainHomeBaseObj.OnClickMenu", "frames 10", "call MainHomePopupObj.OnClickDirectory",
-                "frames 300", "screen", "type TXT_SEARCH AOKI", "call DTTopBaseObj.OnClickSerach", "frames 100", "call DTTopBaseObj.OnClickPossess",
+                "frames 300", "screen", "type _searchInputField AOKI", "frames 100", "call DTTopBaseObj.OnClickPossess",
                 "frames 100", "screen" } ).ToArray() );
             Assert.Contains( "  DTTop/_root/DTTopBaseObj(Clone)/TXT_CARD_NUM: 16/16", lines );
             Assert.Contains( "  DTTop/_root/DTTopBaseObj(Clone)/TXT_CARD_NUM: 1/1", lines.SkipWhile( l => !l.EndsWith( "OnClickPossess" ) ) );
