@@ -5,10 +5,12 @@
 //                                            the n-th active object of that name, in the order they were made)
 //   call <Component>.<Method> [argument]     the method on the active component of that type (what a button
 //                                            wired in a prefab would call; private too: a listener the code wires to
-//                                            the prefab's buttons, e.g. BasicMessageDialog.onButtonClicked 1)
+//                                            the prefab's buttons, e.g. BasicMessageDialog.onButtonClicked 1);
+//                                            "<Component>#n.<Method>" on the n-th active one (numbered as for click)
 //                                            An explicit interface method is called by its short name; a method taking
 //                                            one object (e.g. the GameObject a touch came from) gets none when no
-//                                            argument is given; one taking a component gets that component of the
+//                                            argument is given (a string gets "", as an empty field hands over); one
+//                                            taking a component gets that component of the
 //                                            object named by the argument (name or path, "#n" as for click)
 //   drag <from> <to>                         a finger dragging the object <from> onto the object <to> (names or paths):
 //                                            pressed, held half a second (a long press lifts what it lifts), moved onto
@@ -230,20 +232,28 @@ namespace UnityPlayer
 			int dot = parts[0].LastIndexOf('.');
 			string typeName = parts[0].Substring(0, dot);
 			string methodName = parts[0].Substring(dot + 1);
+			// "<Component>#n": the n-th active one, numbered as click numbers objects (in the order they were made)
+			int hash = typeName.LastIndexOf('#');
+			int nth = 1;
+			if (hash > 0 && int.TryParse(typeName.Substring(hash + 1), NumberStyles.None, CultureInfo.InvariantCulture, out nth))
+			{
+				typeName = typeName.Substring(0, hash);
+			}
 			Type type = EngineLoop.GameAssembly.GetTypes().FirstOrDefault(t => (t.Name == typeName || t.FullName == typeName) && typeof(Component).IsAssignableFrom(t));
 			if (type == null)
 			{
 				throw new ArgumentException("no component type " + typeName);
 			}
-			MonoBehaviour target = UnityEngine.Object.FindObjectsOfType(type).OfType<MonoBehaviour>().FirstOrDefault(c => c.isActiveAndEnabled);
+			MonoBehaviour target = UnityEngine.Object.FindObjectsOfType(type).OfType<MonoBehaviour>().Where(c => c.isActiveAndEnabled).Skip(nth - 1).FirstOrDefault();
 			if (target == null)
 			{
-				throw new ArgumentException("no active " + typeName);
+				throw new ArgumentException("no active " + typeName + (nth > 1 ? " #" + nth : ""));
 			}
 			MethodInfo[] named = type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Where(m => m.Name == methodName || m.Name.EndsWith("." + methodName, StringComparison.Ordinal)).ToArray();
 			MethodInfo method = named.FirstOrDefault(m => m.GetParameters().Length == (parts.Length > 1 ? 1 : 0))
 				?? (parts.Length > 1 ? null : named.FirstOrDefault(m => m.GetParameters().Length == 1 && !m.GetParameters()[0].ParameterType.IsValueType));
-			object[] arguments = method != null && method.GetParameters().Length == 1 ? new object[1] : null;
+			// no argument: a string parameter gets "" (what an empty field hands over), another object none
+			object[] arguments = method != null && method.GetParameters().Length == 1 ? new object[] { method.GetParameters()[0].ParameterType == typeof(string) ? "" : null } : null;
 			if (method == null)
 			{
 				throw new ArgumentException("no method " + typeName + "." + methodName);
