@@ -148,18 +148,24 @@ namespace Tests.Jobs
             "call EPRewardLotteryBaseObj.OnSkipClicked", "frames 100", "call EPRewardLotteryBaseObj.OnOkButton", "frames 300", "screen",
         } ).ToArray();
 
-        /// <summary>A new account, through the tutorial, so that the next start is a returning player's.</summary>
-        protected static readonly string[] NewAccountThroughTutorial =
+        /// <summary>A new account, through the tutorial (the screen's own steps: its intro, the tutorial match, the team), so that the
+        /// next start is a returning player's.</summary>
+        protected static readonly string[] NewAccountThroughTutorial = new[]
         {
             "run 450",
             "call TitleBaseObj.OnStartButtonClicked", "run 30",
             "call TitleGameStartPopup.OnClickBtnNewData", "run 30",
             "call TitleTermsOfUsePopup.OnClickBtnNext", "run 150",
             "call TitleBulkDownloadPopup.OnClickBtnNoLoad", "run 300",
-            "type _ipfTeamNameLong Kawasaki", "call TutorialMainBaseObj.checkNgWord", "run 30",
-            "call TutorialMainBaseObj.createUser", "run 100",
-            "call TutorialMainBaseObj.getUser", "run 300",
-        };
+        }.Concat( Enumerable.Repeat( new[] { "call TutorialMainBaseObj.OnClickNext", "frames 70" }, 7 ).SelectMany( x => x ) ).Concat( new[]
+        {
+            "call TutorialMainBaseObj.OnClickNext", "frames 3000", "click _TextPlayer", "frames 30", "click _TextGauge", "frames 30", "click _TextGauge",
+            "frames 30000", "call MatchSceneTotalObj.OnClickButtonOK", "frames 200", "call MatchSceneStatsObj.OnClickButtonOK", "frames 1300",
+            "call TutorialMainBaseObj.OnClickNext", "frames 30", "type _ipfTeamNameLong Kawasaki", "call TutorialMainBaseObj.OnClickOkNext", "frames 30",
+            "call TutorialMainBaseObj.OnClickOkNext", "frames 30", "call TutorialMainBaseObj.OnClickOkNext", "frames 30",
+            "call TutorialMainBaseObj.OnClickOkNext", "frames 100",
+            "call TutorialMainBaseObj.OnClickNext", "run 300",
+        } ).ToArray();
 
         /// <summary>A returning player's start, to "MainHome".</summary>
         protected static readonly string[] ToHome =
