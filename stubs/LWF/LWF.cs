@@ -7,7 +7,10 @@
 // events fires, when _root plays to its end, every event a handler was added for, in that order.
 // A movie whose art is not in the first commit ships as a blank placeholder file holding only
 // "frames 1" (002_Ws/Assets/<bundle>/<name>_lwf.bytes): it loads as an empty movie of one frame, so
-// the game's LWFLoader, which gives up on missing data, hands it on to its callers.
+// the game's LWFLoader, which gives up on missing data, hands it on to its callers. Where the code adds
+// its handlers for the events that the data lists (ExtLWFDebug.AppendEventCallback), the placeholder
+// lists the one that ends the movie for the code (the limit break's "uniEnd"). Every clip that a movie
+// event handler names reports its load (load, postLoad) at the first frame run after the handler is added.
 using System;
 using System.Collections.Generic;
 using System.Linq;
