@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine (UnityEngine.dll): Application.
 // persistentDataPath: the folder named by the environment variable WS_DATA, else ./run-data (full path, made on first use);
 // temporaryCachePath: its "cache" subfolder; dataPath: the assets root (see Resources in Assets.cs).
-// The player runs on the host's Linux, with the network reachable and the system language Japanese.
+// The player stands for an Android device (the shipped bundle table, MasterBundleVer, and the device plug-in stand-ins
+// are Android's), with the network reachable and the system language Japanese.
 using System;
 using System.IO;
 
@@ -65,7 +66,7 @@ namespace UnityEngine
 		public static string dataPath { get { return Resources.AssetsRoot; } }
 		public static string version { get { return "1.0.0"; } }
 		public static string unityVersion { get { return "5.6.0f3"; } }
-		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
+		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 		public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
 		public static SystemLanguage systemLanguage { get { return SystemLanguage.Japanese; } }
 		public static int targetFrameRate { get; set; } = -1;

@@ -1,6 +1,6 @@
 // Stand-in for the native web-view plug-in (WebView component): a page "loads" at once (url-changed,
-// then progress 100) and nothing is shown; "javascript:" addresses run no script, so no page ever
-// sends the game a message.
+// then progress 100; "WebView: <url>" is logged) and nothing is shown; "javascript:" addresses run no
+// script, so no page ever sends the game a message.
 using System;
 using UnityEngine;
 
@@ -28,6 +28,7 @@ public class WebView : MonoBehaviour
 		{
 			return;
 		}
+		Debug.Log("WebView: " + url);
 		if (OnUrlChanged != null)
 		{
 			OnUrlChanged(url);
