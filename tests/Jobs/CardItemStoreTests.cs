@@ -115,7 +115,9 @@ namespace Tests.Jobs
         // jobs 22 and 29 in the player: the card list's sell mode counts the squad and the money; a training of the first
         // card with one exp item (confirmed, mode.card.DoTraining, its result popup closed) spends the item and raises the
         // card's level; a card chosen shows in the info plate; its first skill unlocked (confirmed, mode.card.DoSkillup) shows
-        // the next step's cost; the supporters screen shows the player's id and counts (user.GetSupportListCache)
+        // the next step's cost; the limit break of the 8th card with the one card it can take (mode.card.DoLimitBreak) plays its
+        // production (a blank placeholder movie) to the knack choice, the new knack chosen (mode.card.SelectKnacks: no knack
+        // choice left for the next start); the supporters screen shows the player's id and counts (user.GetSupportListCache)
         [Fact]
         public void PlayerCardListSellModeAndSupporters()
         {
@@ -126,7 +128,12 @@ namespace Tests.Jobs
                 "call BasicMessageDialog.onButtonClicked 1", "run 300", "call UserCardDetailInfoPopup.OnClickClose", "run 100",
                 "call CardListTopBaseObj.OnBackButtonClicked", "run 60", "call CardListItemObj.OnClicked", "run 30",
                 "call CardListTopBaseObj.OnSkillUpButtonClickedFromCursor", "run 60", "call SkillListItemObj.OnExecButtonClicked", "run 30",
-                "call BasicMessageDialog.onButtonClicked 1", "run 300", "call UserCardDetailInfoPopup.OnClickClose", "run 60", "call BasicMessageDialog.onButtonClicked 1", "run 30" } ).ToArray() );
+                "call BasicMessageDialog.onButtonClicked 1", "run 300", "call UserCardDetailInfoPopup.OnClickClose", "run 60", "call BasicMessageDialog.onButtonClicked 1", "run 30",
+                "call CardListTopBaseObj.OnBackButtonClicked", "frames 60", "call CardListItemObj#8.OnClicked", "frames 30",
+                "call CardListTopBaseObj.OnLimitBreakButtonClickedFromCursor", "frames 60", "call CardListItemObj.OnClicked", "frames 30",
+                "call CardListTopBaseObj.OnLimitBreakExecButtonClicked", "frames 30", "call BasicMessageDialog.onButtonClicked 1", "frames 300", "screen",
+                "click _senseListItemPrefab(Clone)", "frames 10", "call CardListTopBaseObj.OnSenseSelectDecideButtonClicked", "frames 30",
+                "call SenseConfirmPopup.OnClickOkButton", "frames 60", "call BasicMessageDialog.onButtonClicked 0", "frames 30" } ).ToArray() );
             Assert.Contains( cards, l => l.EndsWith( "_cardViewHaveNumObj/_numText: 16/100" ) );
             Assert.Contains( cards, l => l.EndsWith( "_selectInfo/_coinPanel/_totalCoinText: 10000" ) );
             var trained = cards.SkipWhile( l => !l.EndsWith( "OnClickClose" ) ).ToList();
@@ -136,6 +143,9 @@ namespace Tests.Jobs
             Assert.Contains( chosen, l => l.Contains( "_cardInfo/_levelNum: 1" ) );
             Assert.DoesNotContain( chosen, l => l.EndsWith( "_skillListItemPrefab(Clone)/_costPanel/_costCoinText: -200" ) );
             Assert.Contains( trained.SkipWhile( l => !l.EndsWith( "SkillListItemObj.OnExecButtonClicked" ) ), l => l.EndsWith( "_skillListItemPrefab(Clone)/_costPanel/_costCoinText: -200" ) );
+            var limitBroken = cards.SkipWhile( l => !l.EndsWith( "OnLimitBreakExecButtonClicked" ) ).ToList();
+            Assert.Contains( limitBroken, l => l.EndsWith( "_cardInfo/_maxLevelNum: 11" ) );
+            Assert.Contains( limitBroken, l => l.EndsWith( "_senseListFixItemPrefab(Clone)/_nameText: Captaincy" ) );
 
             var supporters = PlayLines( ToHome.Concat( new[] { "call MainHomeBaseObj.OnClickMenu", "run 30",
                 "call MainHomePopupObj.OnClickSupporter", "run 300" } ).ToArray() );

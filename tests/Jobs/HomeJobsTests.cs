@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Ws.Net;
@@ -24,13 +25,43 @@ namespace Tests.Jobs
             return PlayLines( ToHome.Concat( commands ).ToArray() );
         }
 
-        // job 6: the first login of the day shows the login bonus with the reward of login 1 (MasterReward), then home
-        [Fact]
-        public void LoginBonusOfTheDayThenHome()
+        // job 6: the first login of the day shows the login bonus with the reward of login 1 (MasterReward); a special login bonus
+        // running today (the shipped one, animated and moved to today in a copy of the assets) plays its movie (a blank placeholder)
+        // to one dialog per reward (OK each), then home
+        public class LoginBonus : PlayerRun
         {
-            var lines = FromHome();
-            AssertInOrder( Scenes( lines ), "Title", "LoginBonusAgent", "LoginBonusHome", "MainHome" );
-            Assert.Contains( lines, l => l.Contains( "_txtPopUpItemName: 1000" ) );
+            public LoginBonus() : base( SpecialBonusToday() )
+            {
+            }
+
+            private static string SpecialBonusToday()
+            {
+                var from = WsServer.Master.FindAssets();
+                var to = Path.Combine( Path.GetTempPath(), "ws-assets-" + Guid.NewGuid().ToString( "N" ) );
+                foreach ( var file in Directory.GetFiles( from, "*", SearchOption.AllDirectories ) )
+                {
+                    Directory.CreateDirectory( Path.GetDirectoryName( to + file.Substring( from.Length ) ) );
+                    File.Copy( file, to + file.Substring( from.Length ) );
+                }
+                var table = Path.Combine( to, "ws/masterdata/mastersploginbonus/MasterSpLoginBonus.json" );
+                var json = (Dictionary<string, object>)MiniJSON.Json.Deserialize( File.ReadAllText( table ) );
+                var row = (List<object>)( (Dictionary<string, object>)( (List<object>)json[ "data" ] )[ 0 ] )[ "l" ];
+                row[ 1 ] = WsServer.Server.DateText( WsServer.Server.NowJst().AddDays( -1 ) );
+                row[ 2 ] = WsServer.Server.DateText( WsServer.Server.NowJst().AddDays( 1 ) );
+                row[ 5 ] = "0";
+                File.WriteAllText( table, MiniJSON.Json.Serialize( json ) );
+                return to;
+            }
+
+            [Fact]
+            public void LoginBonusOfTheDayThenHome()
+            {
+                Play( NewAccountThroughTutorial );
+                var lines = PlayLines( ToHome.Concat( new[] { "call SpLoginBonusHomeBaseObj.onClickOk", "run 30", "call SpLoginBonusHomeBaseObj.onClickOk", "run 100" } ).ToArray() );
+                AssertInOrder( Scenes( lines ), "Title", "LoginBonusAgent", "LoginBonusHome", "SpLoginBonusHome", "MainHome" );
+                Assert.Contains( lines, l => l.Contains( "_txtPopUpItemName: 1000" ) );
+                Assert.Contains( lines, l => l.EndsWith( "SpLoginBonusHomeBaseObj(Clone)/_txtPopUpItemName: Training Cone ×1" ) );
+            }
         }
 
         // job 7: the menu's "back to title" (OK) goes to the title, the player kept
@@ -85,7 +116,7 @@ namespace Tests.Jobs
             Play( ToHome.Concat( DataDeletedAndRecovered ).ToArray() );
             var lines = PlayLines( "frames 450", "call TitleBaseObj.OnStartButtonClicked", "frames 400", "click ImageBgTapArea", "frames 10", "screen",
                 "click _objBannerItem(Clone)", "frames 10", "click ImageBgTapArea", "frames 10", "click ImageBgTapArea" );
-            var opened = lines.Where( l => l.StartsWith( "OpenURL: " ) ).Select( l => l.Substring( 0, l.IndexOf( '?' ) ) ).ToList();
+            var opened = lines.Where( l => l.StartsWith( "WebView: " ) ).Select( l => l.Substring( 0, l.IndexOf( '?' ) ) ).ToList();
             Assert.Equal( 2, opened.Count );
             Assert.EndsWith( "/site//news/index.php", opened[ 0 ] );
             Assert.EndsWith( "/site//news/1", opened[ 1 ] );

@@ -26,10 +26,17 @@ namespace Tests.Jobs
         protected string PlayerServerUrl { get { return _listener.Prefixes.First() + "api"; } }
         /// <summary>Called with each line the player prints, as it prints it (for a second player that answers the screen).</summary>
         protected Action<string> OnLine;
+        private readonly string _assets;
 
-        public PlayerRun()
+        public PlayerRun() : this( WsServer.Master.FindAssets() )
         {
-            var server = new WsServer.Server( WsServer.Master.Load( WsServer.Master.FindAssets() ) );
+        }
+
+        /// <summary>A device whose server and player read the given assets folder (WS_ASSETS), e.g. a copy with a table changed.</summary>
+        protected PlayerRun( string assets )
+        {
+            _assets = assets;
+            var server = new WsServer.Server( WsServer.Master.Load( assets ) );
             new Thread( () => WsServer.Program.Serve( _listener, server ) ) { IsBackground = true }.Start();
             // the work data that a test's own requests (AsPlayer, Post) land in
             Work.Init();
@@ -60,6 +67,7 @@ namespace Tests.Jobs
             };
             start.EnvironmentVariables[ "WS_WEBAPI_URL" ] = _listener.Prefixes.First() + "api";
             start.EnvironmentVariables[ "WS_DATA" ] = Data;
+            start.EnvironmentVariables[ "WS_ASSETS" ] = _assets;
             var lines = new List<string>();
             using ( var player = Process.Start( start ) )
             {
