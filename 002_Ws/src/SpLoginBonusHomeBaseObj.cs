@@ -162,7 +162,7 @@ public class SpLoginBonusHomeBaseObj : MonoBehaviour, IBackKeyMessage
                 reward.RewardCat2Id,
                 reward.RewardCat3Id);
 
-            _txtPopUpItemName.text = ItemUtil.GetRewardName(reward.RewardCat1Id, reward.RewardCat2Id, reward.RewardCat3Id, reward.RewardNum, reward.OptValue1);
+            _txtPopUpItemName.text = ItemUtil.GetRewardName(reward.RewardCat1Id, reward.RewardCat2Id, reward.RewardCat3Id, reward.OptValue1, reward.RewardNum);
 
             // MONEY rewards never get a count suffix, and a count of zero is left off as well.
             if (reward.RewardCat1Id != CSDEF.REWARD.CATE.MONEY)
