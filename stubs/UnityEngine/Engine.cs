@@ -112,14 +112,22 @@ namespace UnityEngine
 			CallAll("LateUpdate");
 			CallAll("OnGUI");
 			RunCoroutines(true);
-			foreach (KeyValuePair<Object, float> entry in s_destroyQueue.ToArray())
+			// what OnDestroy asks to destroy goes in the same pass, as Unity destroys everything due before the frame is drawn
+			for (KeyValuePair<Object, float>[] due = DueDestroys(); due.Length > 0; due = DueDestroys())
 			{
-				if (entry.Value <= Time.time)
+				foreach (KeyValuePair<Object, float> entry in due)
 				{
-					s_destroyQueue.Remove(entry);
 					DestroyNow(entry.Key);
 				}
 			}
+		}
+
+		// the objects due to be destroyed, taken from the queue
+		private static KeyValuePair<Object, float>[] DueDestroys()
+		{
+			KeyValuePair<Object, float>[] due = s_destroyQueue.Where(entry => entry.Value <= Time.time).ToArray();
+			s_destroyQueue.RemoveAll(entry => entry.Value <= Time.time);
+			return due;
 		}
 
 		private static void CallAll(string message)
