@@ -31,6 +31,9 @@
 //   names: the sibling key "<field>$name" names the child object that a GameObject/Component field points to, or an array of
 //          names, one per element of an array or list of them (null or "" keeps <field><index>), for code that finds or
 //          compares them by name (e.g. {"_pageList": [{}, {}], "_pageList$name": ["PageSingle", "PageMulti"]}).
+//   parents: the sibling key "<field>$parent" names another field of the same component (or [Serializable] class element)
+//          whose object holds, as the prefab nests them, the child object that this GameObject/Component field points to,
+//          for code that shows or hides a panel with what it holds (e.g. {"_objRows$parent": "_objPanel"}).
 //   when   applied to each instance of that type that the stand-in fills (placeholder prefabs, their blank children,
 //          the components grown on them, scene controllers), before Awake; the filling rule then fills the empty slots
 //          (blank children for GameObject/Component elements, new instances for [Serializable] classes).
@@ -53,6 +56,7 @@ namespace UnityEngine
 		private const string TogglesKeySuffix = "$toggles";
 		private const string ActiveKeySuffix = "$active";
 		private const string NameKeySuffix = "$name";
+		private const string ParentKeySuffix = "$parent";
 
 		private static readonly Dictionary<Type, string> s_inspector = new Dictionary<Type, string>();
 
@@ -155,6 +159,35 @@ namespace UnityEngine
 					ApplyTypes(present, (Dictionary<string, object>)v, owner, chain);
 				}
 			}
+			// "<field>$parent": フィールドの指す子を、同じ値の別のフィールドの指す子の下に置く (どちらも無ければ作る)
+			foreach (FieldInfo f in CopiedFields(target.GetType()))
+			{
+				object parentName;
+				FieldInfo parent = IsSerializedField(f) && values.TryGetValue(f.Name + ParentKeySuffix, out parentName) ? CopiedFields(target.GetType()).FirstOrDefault(p => p.Name == parentName as string) : null;
+				GameObject child = parent == null ? null : FieldObject(target, f, owner, chain);
+				GameObject holder = child == null ? null : FieldObject(target, parent, owner, chain);
+				if (holder != null)
+				{
+					SetParent(child.transform, holder.transform, false);
+				}
+			}
+		}
+
+		// 1 つの GameObject/コンポーネントのフィールドの指す子のオブジェクト (空なら、フィールドの名の空の子を作る)
+		private static GameObject FieldObject(object target, FieldInfo f, GameObject owner, List<Component> chain)
+		{
+			object value = f.GetValue(target);
+			if (value == null && f.FieldType == typeof(GameObject))
+			{
+				value = NewChild(owner, f.Name, null);
+				f.SetValue(target, value);
+			}
+			else if (value == null && typeof(Component).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract)
+			{
+				value = FillChild(owner, f.Name, f.FieldType, chain, f.IsDefined(typeof(UI.DefaultImageAttribute), false));
+				f.SetValue(target, value);
+			}
+			return value is Component ? ((Component)value).gameObject : value as GameObject;
 		}
 
 		private static void PlaceTypes(object target, FieldInfo f, object names, GameObject owner, List<Component> chain)
