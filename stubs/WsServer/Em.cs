@@ -38,6 +38,8 @@ namespace WsServer
 	{
 		private const int EmTeamSize = 11;
 		private const uint EmConsumeBp = 1;
+		/// <summary>the eleven match's coin store (CSDEF.COIN_STORE.STORE_ID.EM)</summary>
+		private const uint EmStoreId = 3;
 
 		private sealed class EmRoom
 		{
@@ -102,6 +104,8 @@ namespace WsServer
 			}
 			// the card the player played (no EPP rule is shipped: its EPP stays as it was)
 			ans.State("Result", "Mode", "Em", "EndMatch")["EppReward"] = new Dictionary<string, object> { { "UserCardId", p.EmUserCardId } };
+			// the coins of the eleven match's store (no coin rule is shipped: none won)
+			ans.State("Result", "Mode", "Em", "EndMatch", "StoreCoinReward")["StoreId"] = EmStoreId;
 			ans.State("Result", "Mode", "Em", "EndMatch")["SupportSuggests"] = p.EmMates.Where(o => !p.Supporting.Contains(o.UserId))
 				.ToDictionary(o => o.UserId.ToString(), o => (object)OtherUserState(p, o));
 			EmState(p, ans);
