@@ -127,7 +127,7 @@ namespace Tests.Jobs
                 "call CardListTopBaseObj.OnBackButtonClicked", "run 60", "call CardListItemObj.OnClicked", "run 30",
                 "call CardListTopBaseObj.OnSkillUpButtonClickedFromCursor", "run 60", "call SkillListItemObj.OnExecButtonClicked", "run 30",
                 "call BasicMessageDialog.onButtonClicked 1", "run 300", "call UserCardDetailInfoPopup.OnClickClose", "run 60", "call BasicMessageDialog.onButtonClicked 1", "run 30" } ).ToArray() );
-            Assert.Contains( cards, l => l.EndsWith( "_cardViewHaveNumObj/_numText: 16/100" ) );
+            Assert.Contains( cards, l => l.EndsWith( "_cardViewHaveNumObj/_numText: 17/100" ) );
             Assert.Contains( cards, l => l.EndsWith( "_selectInfo/_coinPanel/_totalCoinText: 10000" ) );
             var trained = cards.SkipWhile( l => !l.EndsWith( "OnClickClose" ) ).ToList();
             Assert.Contains( trained, l => l.EndsWith( "_itemSelectItemPrefab(Clone)/_maxItemNumText: x4" ) );
@@ -157,7 +157,7 @@ namespace Tests.Jobs
             var lines = PlayLines( ToHome.Concat( new[] { "call MainHomeBaseObj.OnClickMenu", "frames 10", "call MainHomePopupObj.OnClickDirectory",
                 "frames 300", "screen", "type TXT_SEARCH AOKI", "call DTTopBaseObj.OnClickSerach", "frames 100", "call DTTopBaseObj.OnClickPossess",
                 "frames 100", "screen" } ).ToArray() );
-            Assert.Contains( "  DTTop/_root/DTTopBaseObj(Clone)/TXT_CARD_NUM: 16/16", lines );
+            Assert.Contains( "  DTTop/_root/DTTopBaseObj(Clone)/TXT_CARD_NUM: 17/17", lines );
             Assert.Contains( "  DTTop/_root/DTTopBaseObj(Clone)/TXT_CARD_NUM: 1/1", lines.SkipWhile( l => !l.EndsWith( "OnClickPossess" ) ) );
         }
 
