@@ -188,14 +188,14 @@ namespace Tests.Jobs
         }
 
         // job 30 in the player: home menu -> "OptionHome", notifications, end hour 1:00, OK; the language's voice "英語", OK
-        // (user.SetOption each); the next start shows them
+        // (user.SetOption each); the next start shows them in their panels (each shown only while open)
         [Fact]
         public void PlayerOptionNotificationHourIsSaved()
         {
             string[] toOption = { "call MainHomeBaseObj.OnClickMenu", "run 30", "call MainHomePopupObj.OnClickOption", "run 300" };
             Play( NewAccountThroughTutorial );
             var lines = PlayLines( ToHome.Concat( toOption ).Concat( new[] { "call OptionHomeBaseObj.onClickPushSetting", "run 30",
-                "click _objLoopTopEnd/_objLoopItem(Clone)", "call OptionNotificationBaseObj.onClickOk", "run 60",
+                "click _objLoopTopEnd/_objLoopItem(Clone)", "screen", "call OptionNotificationBaseObj.onClickOk", "run 60",
                 "call OptionHomeBaseObj.onClickLanguageSetting", "run 30", "call OptionLanguageBaseObj.onClickVoice", "call OptionLanguageBaseObj.onClickSelectLanguageVoice 英語",
                 "call OptionLanguageBaseObj.onClickPopupOk", "call OptionLanguageBaseObj.onClickOk", "run 60" } ).ToArray() );
             Assert.Contains( "scene: OptionHome", lines );
@@ -203,7 +203,8 @@ namespace Tests.Jobs
             Assert.EndsWith( "_txtTimeEnd: 1:00", lines.Last( l => l.Contains( "_txtTimeEnd" ) ) );
 
             // and the language panel's voice (its rows listed from MasterSoundVoiceAnnouncer), saved by user.SetOption
-            var next = PlayLines( ToHome.Concat( toOption ).ToArray() );
+            var next = PlayLines( ToHome.Concat( toOption ).Concat( new[] { "call OptionHomeBaseObj.onClickPushSetting", "run 30",
+                "call OptionNotificationBaseObj.onClickCancel", "run 5", "call OptionHomeBaseObj.onClickLanguageSetting", "run 30" } ).ToArray() );
             Assert.EndsWith( "_txtTimeEnd: 1:00", next.First( l => l.Contains( "_txtTimeEnd" ) ) );
             Assert.EndsWith( "_txtLanguageVoice: 英語", next.First( l => l.Contains( "_txtLanguageVoice" ) ) );
         }
