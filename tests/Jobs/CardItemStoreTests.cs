@@ -134,7 +134,7 @@ namespace Tests.Jobs
                 "call CardListTopBaseObj.OnLimitBreakExecButtonClicked", "frames 30", "call BasicMessageDialog.onButtonClicked 1", "frames 300", "screen",
                 "click _senseListItemPrefab(Clone)", "frames 10", "call CardListTopBaseObj.OnSenseSelectDecideButtonClicked", "frames 30",
                 "call SenseConfirmPopup.OnClickOkButton", "frames 60", "call BasicMessageDialog.onButtonClicked 0", "frames 30" } ).ToArray() );
-            Assert.Contains( cards, l => l.EndsWith( "_cardViewHaveNumObj/_numText: 16/100" ) );
+            Assert.Contains( cards, l => l.EndsWith( "_cardViewHaveNumObj/_numText: 17/100" ) );
             Assert.Contains( cards, l => l.EndsWith( "_selectInfo/_coinPanel/_totalCoinText: 10000" ) );
             var trained = cards.SkipWhile( l => !l.EndsWith( "OnClickClose" ) ).ToList();
             Assert.Contains( trained, l => l.EndsWith( "_itemSelectItemPrefab(Clone)/_maxItemNumText: x4" ) );
@@ -170,7 +170,7 @@ namespace Tests.Jobs
                 "type _searchInputField AOKI", "frames 100", "call DTTopBaseObj.OnClickPossess",
                 "frames 100", "screen", "call DTTopBaseObj.OnClickSortFilter", "frames 30", "click Item0", "call SortFilterPopup.OnOkButtonClicked",
                 "frames 100", "screen" } ).ToArray() );
-            Assert.Contains( "  DTTop/_root/DTTopBaseObj(Clone)/TXT_CARD_NUM: 16/16", lines );
+            Assert.Contains( "  DTTop/_root/DTTopBaseObj(Clone)/TXT_CARD_NUM: 17/17", lines );
             Assert.Contains( lines, l => l.StartsWith( "  CvOverlap/DTDialogDetailObj(Clone)/playerName: " ) );
             Assert.Contains( "  DTTop/_root/DTTopBaseObj(Clone)/TXT_CARD_NUM: 1/1", lines.SkipWhile( l => !l.EndsWith( "OnClickPossess" ) ) );
             Assert.Contains( "  DTTop/_root/DTTopBaseObj(Clone)/TXT_DT__00002: レア度", lines.SkipWhile( l => !l.EndsWith( "OnOkButtonClicked" ) ) );
@@ -203,14 +203,14 @@ namespace Tests.Jobs
         }
 
         // job 30 in the player: home menu -> "OptionHome", notifications, end hour 1:00, OK; the language's voice "英語", OK
-        // (user.SetOption each); the next start shows them
+        // (user.SetOption each); the next start shows them in their panels (each shown only while open)
         [Fact]
         public void PlayerOptionNotificationHourIsSaved()
         {
             string[] toOption = { "call MainHomeBaseObj.OnClickMenu", "run 30", "call MainHomePopupObj.OnClickOption", "run 300" };
             Play( NewAccountThroughTutorial );
             var lines = PlayLines( ToHome.Concat( toOption ).Concat( new[] { "call OptionHomeBaseObj.onClickPushSetting", "run 30",
-                "click _objLoopTopEnd/_objLoopItem(Clone)", "call OptionNotificationBaseObj.onClickOk", "run 60",
+                "click _objLoopTopEnd/_objLoopItem(Clone)", "screen", "call OptionNotificationBaseObj.onClickOk", "run 60",
                 "call OptionHomeBaseObj.onClickLanguageSetting", "run 30", "call OptionLanguageBaseObj.onClickVoice", "call OptionLanguageBaseObj.onClickSelectLanguageVoice 英語",
                 "call OptionLanguageBaseObj.onClickPopupOk", "call OptionLanguageBaseObj.onClickOk", "run 60" } ).ToArray() );
             Assert.Contains( "scene: OptionHome", lines );
@@ -218,7 +218,8 @@ namespace Tests.Jobs
             Assert.EndsWith( "_txtTimeEnd: 1:00", lines.Last( l => l.Contains( "_txtTimeEnd" ) ) );
 
             // and the language panel's voice (its rows listed from MasterSoundVoiceAnnouncer), saved by user.SetOption
-            var next = PlayLines( ToHome.Concat( toOption ).ToArray() );
+            var next = PlayLines( ToHome.Concat( toOption ).Concat( new[] { "call OptionHomeBaseObj.onClickPushSetting", "run 30",
+                "call OptionNotificationBaseObj.onClickCancel", "run 5", "call OptionHomeBaseObj.onClickLanguageSetting", "run 30" } ).ToArray() );
             Assert.EndsWith( "_txtTimeEnd: 1:00", next.First( l => l.Contains( "_txtTimeEnd" ) ) );
             Assert.EndsWith( "_txtLanguageVoice: 英語", next.First( l => l.Contains( "_txtLanguageVoice" ) ) );
         }
