@@ -250,7 +250,8 @@ namespace WsServer
 			Master.Table costs = _master["MasterCardLimitBreakCost"];
 			int costId = costs.Rows.Keys.FirstOrDefault(id => costs.Get(id, "base_card_rarity_id") == Rarity(card.CardId).ToString()
 				&& costs.Get(id, "trainer_card_rarity_id") == Rarity(trainer.CardId).ToString());
-			uint cost = costId == 0 ? 0 : (uint)ULong(costs, costId, "limit_break_cost_" + (card.LbCnt + 1));
+			// the table holds hundreds, as the client's GetCost reads it
+			uint cost = costId == 0 ? 0 : (uint)ULong(costs, costId, "limit_break_cost_" + (card.LbCnt + 1)) * 100;
 			if (p.Money < cost)
 			{
 				throw new CommandError(400, "NOT_ENOUGH_MONEY");
