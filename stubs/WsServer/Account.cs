@@ -8,6 +8,9 @@ namespace WsServer
 		/// <summary>country the server reports (ServerUrl.Country); WS_COUNTRY sets it</summary>
 		private static readonly string Country = Environment.GetEnvironmentVariable("WS_COUNTRY") ?? "JP";
 
+		/// <summary>the last user id given: each account gets a new one, none used again after a deletion</summary>
+		private ulong _lastUserId;
+
 		/// <summary>the URLs of the services: all of them this server</summary>
 		[Command("account.GetServerURL", NoSession = true)]
 		private void GetServerURL(Request req, Answer ans)
@@ -18,7 +21,7 @@ namespace WsServer
 			ans.Result["socket"] = root + "socket";
 			ans.Result["asset"] = root + "asset/";
 			ans.Result["asset_cdn"] = root + "asset/";
-			ans.Result["site"] = root + "site/";
+			ans.Result["site"] = root + "site";
 			ans.Result["official"] = root + "official/";
 			ans.Result["country"] = Country;
 			ans.Result["ggl"] = root + "store/google";
@@ -33,7 +36,7 @@ namespace WsServer
 			p.DeviceId = req.Str("device_id");
 			p.Language = req.Long("disp_lang");
 			p.Token = NewKey();
-			p.UserId = (ulong)(_byPlayerId.Count + 1);
+			p.UserId = ++_lastUserId;
 			do
 			{
 				p.PlayerId = string.Format("{0:000}-{1:000}-{2:000}", _random.Next(1000), _random.Next(1000), _random.Next(1000));
