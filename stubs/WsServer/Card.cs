@@ -50,6 +50,9 @@ namespace WsServer
 		/// <summary>the limit break whose knacks wait to be chosen (SelectKnacks): base card, knacks offered</summary>
 		public ulong KnackCardId;
 		public List<uint> KnackChoices = new List<uint>();
+		/// <summary>that limit break's new knack and its material's knacks (none after a max level up)</summary>
+		public uint KnackNewId;
+		public uint[] KnackTrainerIds = new uint[3];
 		/// <summary>every card id the player has had (the card book)</summary>
 		public readonly HashSet<uint> CardsHad = new HashSet<uint>();
 
@@ -257,16 +260,12 @@ namespace WsServer
 			}
 			p.Money -= cost;
 			p.Cards.Remove(trainer.UserCardId);
-			var result = LimitBreak(p, card, Rarity(trainer.CardId), ans);
-			var trainerKnacks = ans.State("Result", "Mode", "Card", "DoLimitBreak", "TrainerCardKnackIds");
-			for (int i = 0; i < 3; i++)
-			{
-				trainerKnacks[i.ToString()] = new Dictionary<string, object> { { "Index", i }, { "Value", trainer.KnackIds[i] } };
-			}
+			LimitBreak(p, card, Rarity(trainer.CardId), ans);
+			p.KnackTrainerIds = (uint[])trainer.KnackIds.Clone();
+			KnackChoiceState(p, ans);
 			ans.State("User", "Cards")[trainer.UserCardId.ToString()] = Deleted();
 			ans.State("User")["Money"] = p.Money;
 			p.KnackChoices.AddRange(trainer.KnackIds.Where(k => k != 0));
-			result["BaseUserCardId"] = card.UserCardId;
 		}
 
 		/// <summary>the max level raised by one for rare points (CSDEF.CARD.LIMIT_BREAK_RARE_PT_COST)</summary>
@@ -439,18 +438,30 @@ namespace WsServer
 				}
 			}
 			p.KnackCardId = card.UserCardId;
+			p.KnackNewId = newKnack;
+			p.KnackTrainerIds = new uint[3];
 			p.KnackChoices = card.KnackIds.Where(k => k != 0).ToList();
 			if (newKnack != 0 && !p.KnackChoices.Contains(newKnack))
 			{
 				p.KnackChoices.Add(newKnack);
 			}
 			ans.State("User", "Cards")[card.UserCardId.ToString()] = card.State();
+			return KnackChoiceState(p, ans);
+		}
+
+		/// <summary>the limit break whose knacks wait to be chosen, as mode.card.DoLimitBreak answers it (mode.ResumeSuspend
+		/// answers it again, so that the card list resumes the choice): the base card, its knacks, the material's, the new one</summary>
+		private Dictionary<string, object> KnackChoiceState(Player p, Answer ans)
+		{
 			var result = ans.State("Result", "Mode", "Card", "DoLimitBreak");
-			result["NewKnackId"] = newKnack;
+			result["BaseUserCardId"] = p.KnackCardId;
+			result["NewKnackId"] = p.KnackNewId;
 			var baseKnacks = ans.State("Result", "Mode", "Card", "DoLimitBreak", "BaseCardKnackIds");
+			var trainerKnacks = ans.State("Result", "Mode", "Card", "DoLimitBreak", "TrainerCardKnackIds");
 			for (int i = 0; i < 3; i++)
 			{
-				baseKnacks[i.ToString()] = new Dictionary<string, object> { { "Index", i }, { "Value", card.KnackIds[i] } };
+				baseKnacks[i.ToString()] = new Dictionary<string, object> { { "Index", i }, { "Value", CardOf(p, p.KnackCardId).KnackIds[i] } };
+				trainerKnacks[i.ToString()] = new Dictionary<string, object> { { "Index", i }, { "Value", p.KnackTrainerIds[i] } };
 			}
 			return result;
 		}

@@ -12,8 +12,12 @@ namespace WsServer
 			{
 				state["ExpiryDt"] = DateText(req.Player.SuspendExpiry);
 			}
-			// what the title resumes from: the suspended match's start, or the RTG draws waiting
-			if (req.Player.SuspendCat == 1 && req.Player.CurrentMatch != null)
+			// what the title resumes from: the knack choice, the suspended match's start, or the RTG draws waiting
+			if (req.Player.KnackCardId != 0)
+			{
+				KnackChoiceState(req.Player, ans);
+			}
+			else if (req.Player.SuspendCat == 1 && req.Player.CurrentMatch != null)
 			{
 				ans.State("Result")["StartMatch"] = req.Player.CurrentMatch.Start;
 			}

@@ -15,7 +15,7 @@ namespace WsServer
 				}
 			}
 			p.Language = req.Long("LanguageText");
-			ans.State("User")["Option"] = new System.Collections.Generic.Dictionary<string, object>(p.Option);
+			ans.State("User")["Option"] = p.OptionState();
 		}
 	}
 }

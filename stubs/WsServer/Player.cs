@@ -57,11 +57,26 @@ namespace WsServer
 			user["BpMax"] = BpMax;
 			user["TutorialState"] = TutorialState;
 			user["Team"] = new Dictionary<string, object>(Team);
-			user["Option"] = new Dictionary<string, object>(Option);
+			user["Option"] = OptionState();
 			user["Mails"] = MailState();
 			AddInventoryState(user, master);
 			AddOwnedState(user, master);
 			return user;
+		}
+
+		/// <summary>The options as the client reads them (User.Option): those set, the text language, each push flag on unless set off</summary>
+		public Dictionary<string, object> OptionState()
+		{
+			Dictionary<string, object> option = new Dictionary<string, object>(Option);
+			option["LanguageText"] = Language;
+			foreach (string push in new[] { "PushGp", "PushBp", "PushMatch", "PushTm", "PushEvent", "PushLeague", "PushOther" })
+			{
+				if (!option.ContainsKey(push))
+				{
+					option[push] = true;
+				}
+			}
+			return option;
 		}
 
 		/// <summary>The mailbox; the mails in removed are deleted from the client's</summary>

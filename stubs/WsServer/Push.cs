@@ -8,7 +8,7 @@ namespace WsServer
 		private void SetPushNotificationSetting(Request req, Answer ans)
 		{
 			req.Player.Option["TmPushNotificationEnabled"] = req.Bool("Enabled");
-			ans.State("User")["Option"] = new System.Collections.Generic.Dictionary<string, object>(req.Player.Option);
+			ans.State("User")["Option"] = req.Player.OptionState();
 		}
 	}
 }

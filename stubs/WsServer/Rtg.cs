@@ -224,7 +224,8 @@ namespace WsServer
 				p.RtgBestWinPt[s.StageId] = Math.Max(p.RtgBestWinPt.TryGetValue(s.StageId, out winPt) ? winPt : 0, s.Teams[0].WinPt);
 				end["LastResult"] = new Dictionary<string, object> { { "StageId", s.StageId }, { "Rank", rank } };
 			}
-			if (s.EpBonusCnt >= RtgEpPerGacha(s))
+			// the draws wait from the season's result only (the client goes to them from CRSeasonResult)
+			if (s.Over && s.EpBonusCnt >= RtgEpPerGacha(s))
 			{
 				p.SuspendCat = 4;
 			}

@@ -20,7 +20,10 @@ namespace WsServer
 			{
 				throw new CommandError(500, "REWARD_NOT_GIVEN");
 			}
-			AddMail(p, 0, new Dictionary<string, object>
+			// the mail's reward row (its text): the MasterReward row that gives this scratch card
+			Master.Table rewards = _master["MasterReward"];
+			int rewardId = rewards.Rows.Keys.FirstOrDefault(r => rewards.Get(r, "reward_cat_1_id") == ScratchCardCat.ToString() && rewards.Get(r, "reward_cat_2_id") == id.ToString());
+			AddMail(p, (uint)rewardId, new Dictionary<string, object>
 			{
 				{ "RewardCat1", ScratchCardCat }, { "RewardCat2", id }, { "RewardCat3", 0u }, { "RewardValue", num },
 			}, ans);

@@ -3,7 +3,9 @@
 // the match starts on the first poll after the entry, as in Match.cs, and EndMatch moves the player's AP and stadium level
 // along the rows of MasterVsStadiumRankLv. The bonus challenge: the player's challenges follow the rows of MasterVsChallenge
 // in order, the next one after each VS match played; its AP is the stadium level's match_win_ap, one share for a bronze seal
-// (vs_seal_id 4) and one more for each seal above it.
+// (vs_seal_id 4) and one more for each seal above it. The rival's challenge is the row after the player's; at the end of the
+// match the player earns each challenge's AP that his side met in the match record the client sends (VsChallengeMet says
+// which categories the record holds; the others are never met).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -74,11 +76,35 @@ namespace WsServer
 			user["VsChallengeAp"] = VsChallengeAp(p, challenge);
 		}
 
-		/// <summary>the player's bonus challenge now: the MasterVsChallenge rows in order of id, one a match played</summary>
-		private int VsChallenge(Player p)
+		/// <summary>the player's bonus challenge now: the MasterVsChallenge rows in order of id, one a match played (next: the rival's, the row after)</summary>
+		private int VsChallenge(Player p, int next = 0)
 		{
 			List<int> ids = _master["MasterVsChallenge"].Rows.Keys.OrderBy(id => id).ToList();
-			return ids[(int)(p.VsChallengesPlayed % ids.Count)];
+			return ids[(int)((p.VsChallengesPlayed + next) % ids.Count)];
+		}
+
+		/// <summary>
+		/// whether the player's side met a challenge (vs_challenge_cat, norma_value) in the match record the client sent (EndMatch):
+		/// a win by norma goals or more, no goal against, at most norma goals against, norma shots (PlayerStats.uShoot), norma goals;
+		/// the record holds no scorers, cards, EP rate, skills or where goals came from, so those categories are not met
+		/// </summary>
+		private bool VsChallengeMet(int challenge, Player.Match m)
+		{
+			Master.Table t = _master["MasterVsChallenge"];
+			long norma = long.Parse(t.Get(challenge, "norma_value"));
+			var record = MiniJSON.Json.Deserialize(m.BattleResult ?? "") as Dictionary<string, object>;
+			var stats = record != null && record.ContainsKey("PlayerStats") ? record["PlayerStats"] as Dictionary<string, object> : null;
+			long shots = stats != null && stats.ContainsKey("uShoot") ? Convert.ToInt64(stats["uShoot"]) : 0;
+			// CSDEF.VS.CHALLENGE_CAT: GOAL_DIFF_WIN 1, NO_LOST_POINT 5, LOST_POINT_NUM 6, SHOOT_COUNT 8, SCORED_COUNT 11
+			switch (m.Retired ? "" : t.Get(challenge, "vs_challenge_cat"))
+			{
+				case "1": return Player.Won(m) && (long)m.SelfScore - m.RivalScore >= norma;
+				case "5": return m.RivalScore == 0;
+				case "6": return m.RivalScore <= norma;
+				case "8": return shots >= norma;
+				case "11": return m.SelfScore >= norma;
+			}
+			return false;
 		}
 
 		/// <summary>a challenge's AP at the player's stadium level: match_win_ap a share, (5 - vs_seal_id) shares</summary>
@@ -133,6 +159,10 @@ namespace WsServer
 			vs["VsStadiumLv"] = p.VsStadiumLv;
 			vs["VsChallengeId"] = VsChallenge(p);
 			vs["VsChallengeAp"] = VsChallengeAp(p, VsChallenge(p));
+			// the rival's bonus challenge, which the player may meet too
+			var rivalVs = ans.State("Result", "StartMatch", "AwayTeam", "Mode", "Vs");
+			rivalVs["VsChallengeId"] = VsChallenge(p, 1);
+			rivalVs["VsChallengeAp"] = VsChallengeAp(p, VsChallenge(p, 1));
 			TakeBp(p, e.ConsumeBp);
 			p.VsScarf -= e.ConsumeScarf;
 			p.VsMatchBp = e.ConsumeBp;
@@ -181,6 +211,7 @@ namespace WsServer
 			Master.Table t = _master["MasterVsStadiumRankLv"];
 			List<int> levels = VsLevels();
 			int at = levels.FindIndex(id => t.Get(id, "vs_stadium_rank") == p.VsStadiumRank.ToString() && t.Get(id, "vs_stadium_lv") == p.VsStadiumLv.ToString());
+			long bonus = VsBonusChallenge(p, m, ans);
 			p.VsChallengesPlayed++;
 			if (at < 0)
 			{
@@ -197,7 +228,7 @@ namespace WsServer
 			{
 				ap = -int.Parse(t.Get(levels[at], "match_lose_ap"));
 			}
-			long now = p.VsAp + ap;
+			long now = p.VsAp + ap + bonus;
 			while (now >= uint.Parse(t.Get(levels[at], "next_ap")) && at + 1 < levels.Count)
 			{
 				now -= uint.Parse(t.Get(levels[at], "next_ap"));
@@ -217,6 +248,28 @@ namespace WsServer
 			}
 			var aps = new Dictionary<string, object> { { "1", new Dictionary<string, object> { { "Index", 1 }, { "DispString", new Dictionary<string, object> { { "StrKey", "TXT_VM__00001" } } }, { "Value", ap } } } };
 			ans.State("Result", "Mode", "Vs", "EndMatch", "ApResult")["Aps"] = aps;
+		}
+
+		/// <summary>
+		/// Result.Mode.Vs.EndMatch.BonusChallenge: the player's and the rival's challenges of the match (shown at its start), each
+		/// judged on the player's side of the match record, with its AP; the AP of those met (scarves raise it as the win's)
+		/// </summary>
+		private long VsBonusChallenge(Player p, Player.Match m, Answer ans)
+		{
+			var result = ans.State("Result", "Mode", "Vs", "EndMatch", "BonusChallenge");
+			long bonus = 0;
+			foreach (string side in new[] { "Self", "Rival" })
+			{
+				int challenge = VsChallenge(p, side == "Self" ? 0 : 1);
+				uint ap = VsChallengeAp(p, challenge);
+				bool met = VsChallengeMet(challenge, m);
+				result[side + "ChallengeId"] = challenge;
+				result[side + "ChallengeFlag"] = met;
+				result[side + "ChallengeAp"] = ap;
+				result[side + "ChallengeScarfNum"] = p.VsMatchScarf;
+				bonus += met ? ap + (p.VsMatchScarf > 0 ? ap * VsScarfApBonusRate / 100 : 0) : 0;
+			}
+			return bonus;
 		}
 
 		/// <summary>supports another user (known to the server, not the player himself, not already supported, up to the level's max)</summary>
