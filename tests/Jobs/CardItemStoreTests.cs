@@ -187,8 +187,8 @@ namespace Tests.Jobs
             Assert.Equal( 10050u, Work.User.Money );
         }
 
-        // job 30 in the player: home menu -> "OptionHome", notifications, end hour 1:00, OK; the language's voice "英語", OK
-        // (user.SetOption each); the next start shows them
+        // jobs 30, 33 in the player: home menu -> "OptionHome", notifications, end hour 1:00, OK; the language panel cancelled, then
+        // its voice "英語", OK (user.SetOption each, the voice alone: no restart); the next start shows them and sets the reminders
         [Fact]
         public void PlayerOptionNotificationHourIsSaved()
         {
@@ -196,6 +196,7 @@ namespace Tests.Jobs
             Play( NewAccountThroughTutorial );
             var lines = PlayLines( ToHome.Concat( toOption ).Concat( new[] { "call OptionHomeBaseObj.onClickPushSetting", "run 30",
                 "click _objLoopTopEnd/_objLoopItem(Clone)", "call OptionNotificationBaseObj.onClickOk", "run 60",
+                "call OptionHomeBaseObj.onClickLanguageSetting", "run 30", "call OptionLanguageBaseObj.onClickCancel", "run 30",
                 "call OptionHomeBaseObj.onClickLanguageSetting", "run 30", "call OptionLanguageBaseObj.onClickVoice", "call OptionLanguageBaseObj.onClickSelectLanguageVoice 英語",
                 "call OptionLanguageBaseObj.onClickPopupOk", "call OptionLanguageBaseObj.onClickOk", "run 60" } ).ToArray() );
             Assert.Contains( "scene: OptionHome", lines );
@@ -206,6 +207,8 @@ namespace Tests.Jobs
             var next = PlayLines( ToHome.Concat( toOption ).ToArray() );
             Assert.EndsWith( "_txtTimeEnd: 1:00", next.First( l => l.Contains( "_txtTimeEnd" ) ) );
             Assert.EndsWith( "_txtLanguageVoice: 英語", next.First( l => l.Contains( "_txtLanguageVoice" ) ) );
+            // the push flags a new team's options hold (on): the GP reminder is set again at the start
+            Assert.Contains( "Gp通知リセット", next );
         }
 
         // job 29 in the player: "SupporterMain" finds a team of the player's server by its player id, supports it (its plate

@@ -87,8 +87,8 @@ namespace Tests.Jobs
                 "click _objBannerItem(Clone)", "frames 10", "click ImageBgTapArea", "frames 10", "click ImageBgTapArea" );
             var opened = lines.Where( l => l.StartsWith( "OpenURL: " ) ).Select( l => l.Substring( 0, l.IndexOf( '?' ) ) ).ToList();
             Assert.Equal( 2, opened.Count );
-            Assert.EndsWith( "/site//news/index.php", opened[ 0 ] );
-            Assert.EndsWith( "/site//news/1", opened[ 1 ] );
+            Assert.EndsWith( "/site/news/index.php", opened[ 0 ] );
+            Assert.EndsWith( "/site/news/1", opened[ 1 ] );
             Assert.Contains( lines.SkipWhile( l => !l.EndsWith( "click ImageBgTapArea" ) ), l => l.EndsWith( "MainHomeBaseObj(Clone)/_objBudgePresent: 1" ) );
             Assert.StartsWith( "error: no active object ImageBgTapArea", lines.Last() );
         }

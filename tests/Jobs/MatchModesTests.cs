@@ -37,9 +37,12 @@ namespace Tests.Jobs
                 .Concat( new[] { "screen", "call MatchGetExpController.OnClickOk", "frames 30", "screen", "frames 300", "screen" } ).ToArray() );
             AssertInOrder( Scenes( lines ), "MTHome", "VsModeTop", "MatchBefore", "MatchScene", "MatchGetExp", "VsModeResult", "VsModeTop" );
             Assert.Contains( lines, l => l.EndsWith( "/_txtWinApNum: +30" ) );
-            // the AP of the match (a loss takes AP, down to none)
+            // the bonus challenges judged at the end: the player's (MasterVsChallenge 1: 4 shares of 30 AP) and the rival's (2: 3 shares)
+            Assert.Contains( lines, l => l.EndsWith( "/_txtMyBonusChallengeAp: +120" ) );
+            Assert.Contains( lines, l => l.EndsWith( "/_txtRivalBonusChallengeAp: +90" ) );
+            // the AP of the match with those met (a loss takes AP, down to none; 100 AP make a level)
             var ap = int.Parse( lines.Last( l => l.Contains( "VsModeResultBaseObj(Clone)/_objectApResult/_txtTotalAp: " ) ).Split( ' ' ).Last() );
-            Assert.Equal( "  VsModeTop/_root/VsModeTopBaseObj(Clone)/_txtNowAp: " + Math.Max( 0, ap ), lines.Last( l => l.Contains( "/_txtNowAp: " ) ) );
+            Assert.Equal( "  VsModeTop/_root/VsModeTopBaseObj(Clone)/_txtNowAp: " + Math.Max( 0, ap ) % 100, lines.Last( l => l.Contains( "/_txtNowAp: " ) ) );
             // the bonus challenge's AP on the top: the player's VS state's, a new challenge after the match
             _ssid = "";
             AsPlayer( new Ws.Net.Mode.Vs.GetVsInfo() );

@@ -64,6 +64,11 @@ namespace Tests.Jobs
             lines = PlayLines( new[] { "frames 430", "call TitleBaseObj.OnStartButtonClicked", "frames 300", "screen", "call BasicMessageDialog.onButtonClicked 1",
                 "frames 300", "screen" }.Concat( MatchPlayed ).Concat( new[] { "call CRAfterSeasonPopupObj.onClickOkNext", "frames 300", "screen" } ).ToArray() );
             AssertInOrder( Scenes( lines ), "Title", "MatchScene", "MatchGetExp", "CRAfterSeason", "CRHome" );
+
+            // the match's EP (about 200, a draw takes 100) wait for the season's end: the next start goes home, not to a suspended RTG gacha
+            lines = PlayLines( "frames 450", "call TitleBaseObj.OnStartButtonClicked", "frames 400", "screen" );
+            Assert.DoesNotContain( lines, l => l.EndsWith( "_title: RTGガチャ" ) );
+            Assert.Equal( "MainHome", Scenes( lines ).Last() );
         }
 
         // job 11: the pre-match screen's EP rewards open their explanation (the EP steps, the rewards) and come back; with the GP

@@ -25,6 +25,8 @@ namespace Tests.Jobs
                 "call MainHomeBaseObj.OnClickPresent", "run 60", "call MailBoxMainBaseObj.OnClickGet 2", "run 30", "call BasicMessageDialog.onButtonClicked 1", "run 100",
                 "call ScratchBaseObj.OnClickOpenAll", "run 200", "click _TweenTapScreen", "run 30", "call BasicMessageDialog.onButtonClicked 1", "run 60" );
             Assert.Contains( lines, l => l.EndsWith( "_objLoopItem(Clone)/_txtItemName: スクラッチカード" ) );
+            // the mail's reward row (MasterReward 15, its mail text) is found
+            Assert.DoesNotContain( lines, l => l.Contains( "failed (name:MasterReward" ) );
             Assert.Contains( lines, l => l.Contains( "ScratchBaseObj(Clone)/_PanelItems0/_TextNum: " ) );
             var scratched = lines.SkipWhile( l => !l.EndsWith( "OnClickOpenAll" ) ).ToList();
             Assert.Contains( scratched, l => l.Contains( "BasicMessageDialog(Clone)/_message: " ) );

@@ -53,6 +53,32 @@ namespace Tests.Jobs
             Assert.Contains( after, l => l.EndsWith( "MainHomeBaseObj(Clone)/_objBudgePresent: 1" ) );
         }
 
+        // job 7: after the data was deleted, a new account made at the title gets a user id of its own (the title shows it once
+        // signed in, a frame each)
+        [Fact]
+        public void NewAccountAfterDeletedDataHasANewUserId()
+        {
+            AfterDeletingData( NewAccountThroughTutorial.SkipWhile( c => c != "call TitleGameStartPopup.OnClickBtnNewData" ).ToArray() );
+            var shown = PlayLines( "frames 450", "call TitleBaseObj.OnStartButtonClicked", "run 150" ).Last( l => l.Contains( "_textPlayerId: UserID:" ) );
+            Assert.EndsWith( "(2)", shown );
+        }
+
+        // job 3: a limit break (card 8 with card 12, the same player and series) left before its knacks are chosen: the next
+        // start's title asks to resume the choice, and its OK opens the card list in it (the knacks offered, the card's fixed one)
+        [Fact]
+        public void SuspendedKnackChoiceIsResumedInTheCardList()
+        {
+            Play( NewAccountThroughTutorial );
+            Steps( ToHome.Concat( new[] { "call MenuManager.onClickFooterButton Button_card", "run 200", "call CardListTopBaseObj.OnClickCard _cardViewItemPrefab_0007",
+                "run 30", "call CardListTopBaseObj.OnLimitBreakButtonClickedFromCursor", "run 60", "call CardListTopBaseObj.OnClickCard _cardViewItemPrefab_0011", "run 30",
+                "call CardListTopBaseObj.OnLimitBreakExecButtonClicked", "run 30", "call BasicMessageDialog.onButtonClicked 1", "run 600" } ).ToArray() );
+            var lines = Steps( "run 450", "call TitleBaseObj.OnStartButtonClicked", "run 300", "call BasicMessageDialog.onButtonClicked 1", "run 300" );
+            Assert.Contains( lines, l => l.EndsWith( "BasicMessageDialog(Clone)/_title: ナック選択" ) );
+            Assert.Equal( "CardListTop", Scenes( lines ).Last() );
+            Assert.Contains( lines, l => l.Contains( "/_senseListContent/_senseListItemPrefab(Clone)/_nameText: " ) );
+            Assert.Contains( lines, l => l.EndsWith( "/_senseListContent/_senseListFixItemPrefab(Clone)/_nameText: Super Sub" ) );
+        }
+
         // job 3: taking data over by player id (typed with or without hyphens): an unknown id fails, the player's own id brings it back
         [Fact]
         public void TakeDataOverByPlayerId()
