@@ -188,7 +188,7 @@ namespace Tests.Jobs
         }
 
         // jobs 30, 33 in the player: home menu -> "OptionHome", notifications, end hour 1:00, OK; the language panel cancelled, then
-        // its voice "英語", OK (user.SetOption each, the voice alone: no restart); the next start shows them and sets the reminders
+        // its voice "英語", OK (user.SetOption each, the voice alone: no restart); the next start shows them
         [Fact]
         public void PlayerOptionNotificationHourIsSaved()
         {
@@ -207,8 +207,6 @@ namespace Tests.Jobs
             var next = PlayLines( ToHome.Concat( toOption ).ToArray() );
             Assert.EndsWith( "_txtTimeEnd: 1:00", next.First( l => l.Contains( "_txtTimeEnd" ) ) );
             Assert.EndsWith( "_txtLanguageVoice: 英語", next.First( l => l.Contains( "_txtLanguageVoice" ) ) );
-            // the push flags a new team's options hold (on): the GP reminder is set again at the start
-            Assert.Contains( "Gp通知リセット", next );
         }
 
         // job 29 in the player: "SupporterMain" finds a team of the player's server by its player id, supports it (its plate

@@ -81,7 +81,7 @@ namespace Tests.Jobs
         }
 
         // job 33 from the start: the push manager registers with the push stand-in and sets the local reminders by the
-        // options (the GP and BP reminders are off until the options turn them on)
+        // options (a new team's push flags are on, so the GP and BP reminders are set again)
         [Fact]
         public void StartSetsTheLocalReminders()
         {
@@ -89,8 +89,8 @@ namespace Tests.Jobs
             var lines = PlayLines( ToHome );
 
             Assert.Contains( lines, l => l.StartsWith( "PushNotification: [0] in 5s: " ) );
-            Assert.Contains( "OptionでOffしたのでGP(ID: 1)通知が削除された", lines );
-            Assert.Contains( "OptionでOffしたのでBP(ID: 2通知が削除された", lines );
+            Assert.Contains( "Gp通知リセット", lines );
+            Assert.Contains( "Bp通知リセット", lines );
         }
 
         // jobs 31 and 32 from the start: the linkage screen reads the links and opens the ID site for the ID code; the user
