@@ -145,7 +145,7 @@ namespace Tests.Jobs
             Assert.Contains( trained.SkipWhile( l => !l.EndsWith( "SkillListItemObj.OnExecButtonClicked" ) ), l => l.EndsWith( "_skillListItemPrefab(Clone)/_costPanel/_costCoinText: -200" ) );
             var limitBroken = cards.SkipWhile( l => !l.EndsWith( "OnLimitBreakExecButtonClicked" ) ).ToList();
             Assert.Contains( limitBroken, l => l.EndsWith( "_cardInfo/_maxLevelNum: 11" ) );
-            Assert.Contains( limitBroken, l => l.EndsWith( "_senseListFixItemPrefab(Clone)/_nameText: Captaincy" ) );
+            Assert.Contains( limitBroken, l => l.EndsWith( "_senseListFixItemPrefab(Clone)/_nameText: Super Sub" ) );
 
             var supporters = PlayLines( ToHome.Concat( new[] { "call MainHomeBaseObj.OnClickMenu", "run 30",
                 "call MainHomePopupObj.OnClickSupporter", "run 300" } ).ToArray() );
@@ -202,8 +202,9 @@ namespace Tests.Jobs
             Assert.Equal( 10050u, Work.User.Money );
         }
 
-        // job 30 in the player: home menu -> "OptionHome", notifications, end hour 1:00, OK; the language's voice "英語", OK
-        // (user.SetOption each); the next start shows them in their panels (each shown only while open)
+        // jobs 30, 33 in the player: home menu -> "OptionHome", notifications, end hour 1:00, OK; the language panel cancelled, then
+        // its voice "英語", OK (user.SetOption each, the voice alone: no restart); the next start shows them in their panels (each
+        // shown only while open)
         [Fact]
         public void PlayerOptionNotificationHourIsSaved()
         {
@@ -211,6 +212,7 @@ namespace Tests.Jobs
             Play( NewAccountThroughTutorial );
             var lines = PlayLines( ToHome.Concat( toOption ).Concat( new[] { "call OptionHomeBaseObj.onClickPushSetting", "run 30",
                 "click _objLoopTopEnd/_objLoopItem(Clone)", "screen", "call OptionNotificationBaseObj.onClickOk", "run 60",
+                "call OptionHomeBaseObj.onClickLanguageSetting", "run 30", "call OptionLanguageBaseObj.onClickCancel", "run 30",
                 "call OptionHomeBaseObj.onClickLanguageSetting", "run 30", "call OptionLanguageBaseObj.onClickVoice", "call OptionLanguageBaseObj.onClickSelectLanguageVoice 英語",
                 "call OptionLanguageBaseObj.onClickPopupOk", "call OptionLanguageBaseObj.onClickOk", "run 60" } ).ToArray() );
             Assert.Contains( "scene: OptionHome", lines );
