@@ -264,19 +264,7 @@ namespace UnityEngine
 					holder = held != null ? held.m_gameObject : NewChild(holder, path[p], null);
 				}
 				name = path[path.Length - 1];
-				object value = slots == null ? f.GetValue(target) : slots[i];
-				if (value == null)
-				{
-					value = element == typeof(GameObject) ? (object)NewChild(holder, name, null) : FillChild(holder, name, element, chain, f.IsDefined(typeof(UI.DefaultImageAttribute), false));
-					if (slots == null)
-					{
-						f.SetValue(target, value);
-					}
-					else
-					{
-						slots[i] = value;
-					}
-				}
+				object value = SlotChild(target, f, slots, i, element, holder, name, chain);
 				GameObject go = value as GameObject ?? ((Component)value).gameObject;
 				go.name = name;
 				if (holder != owner && go.m_transform.m_parent != holder.m_transform)
@@ -289,19 +277,14 @@ namespace UnityEngine
 		// "<field>$children": フィールドの指す子 (無ければ作る) の下の、その名の空の子 (番号で取られる行の中身など)
 		private static void PlaceFieldChildren(object target, FieldInfo f, IList names, GameObject owner, List<Component> chain)
 		{
-			if (f.FieldType != typeof(GameObject) && (!typeof(Component).IsAssignableFrom(f.FieldType) || f.FieldType.IsAbstract))
+			GameObject holder = FieldObject(target, f, owner, chain);
+			if (holder == null)
 			{
 				return;
 			}
-			object value = f.GetValue(target);
-			if (value == null)
-			{
-				value = f.FieldType == typeof(GameObject) ? (object)NewChild(owner, f.Name, null) : FillChild(owner, f.Name, f.FieldType, chain, f.IsDefined(typeof(UI.DefaultImageAttribute), false));
-				f.SetValue(target, value);
-			}
 			foreach (object name in names)
 			{
-				NewChild(value as GameObject ?? ((Component)value).gameObject, (string)name, null);
+				NewChild(holder, (string)name, null);
 			}
 		}
 
@@ -321,22 +304,29 @@ namespace UnityEngine
 				{
 					continue;
 				}
-				if (value == null)
-				{
-					string name = slots == null ? f.Name : f.Name + i;
-					value = element == typeof(GameObject) ? (object)NewChild(owner, name, null) : FillChild(owner, name, element, chain, f.IsDefined(typeof(UI.DefaultImageAttribute), false));
-					if (slots == null)
-					{
-						f.SetValue(target, value);
-					}
-					else
-					{
-						slots[i] = value;
-					}
-				}
+				value = SlotChild(target, f, slots, i, element, owner, slots == null ? f.Name : f.Name + i, chain);
 				GameObject go = value as GameObject ?? ((Component)value).gameObject;
 				go.SetActive(active);
 			}
+		}
+
+		// フィールド (slots があればその i 番目) の指す子。空なら、その名の空の子を holder の下に作って入れる
+		private static object SlotChild(object target, FieldInfo f, IList slots, int i, Type element, GameObject holder, string name, List<Component> chain)
+		{
+			object value = slots == null ? f.GetValue(target) : slots[i];
+			if (value == null)
+			{
+				value = element == typeof(GameObject) ? (object)NewChild(holder, name, null) : FillChild(holder, name, element, chain, f.IsDefined(typeof(UI.DefaultImageAttribute), false));
+				if (slots == null)
+				{
+					f.SetValue(target, value);
+				}
+				else
+				{
+					slots[i] = value;
+				}
+			}
+			return value;
 		}
 
 		// "<field>$is": フィールドは、別のフィールド (の指す物のフィールド...) の指すオブジェクトを指す。空きは埋め草と同じ空の子

@@ -346,18 +346,12 @@ namespace UnityEngine.UI
 		public class OnChangeEvent : UnityEvent<string> { }
 
 		private string m_Text = "";
+		// the Text that shows the field's text (Unity's textComponent: UpdateLabel writes the text into it)
 		[SerializeField] private Text m_TextComponent;
 
 		public SubmitEvent onEndEdit { get; set; } = new SubmitEvent();
 		public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
 		public Graphic placeholder { get; set; }
-
-		// the Text that shows the field's text (Unity's UpdateLabel writes the text into it)
-		public Text textComponent
-		{
-			get { return m_TextComponent; }
-			set { m_TextComponent = value; UpdateLabel(); }
-		}
 
 		public string text
 		{
