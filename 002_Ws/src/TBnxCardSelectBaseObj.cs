@@ -164,7 +164,9 @@ public class TBnxCardSelectBaseObj : MonoBehaviour
 
         _formationId = emMatchWork.TodaysFormationId;
 
-        setupMarker(_formationId);
+        // The markers are made once; Setup runs again each time the screen appears.
+        if (_markDic.Count == 0)
+            setupMarker(_formationId);
 
         _costBp = emMatchWork.ConsumeBp;
         updateButtonText();
