@@ -3,7 +3,8 @@
 // the periods of a day those of MasterTmDaily. An entered player plays NPC teams of the master data (MasterNpc) as in VS
 // mode; TmFinalistWins wins in the qualifiers make him a finalist, and only finalists play the finals. Each match played is
 // kept as a replay; each day keeps the player's best EP scores (TmEpHiScoreCount of them), their sum his total EP for the
-// day; the ranking orders the entered players by their best day's total; the reward gacha draws once a tournament.
+// day; the ranking orders the entered players by their best day's total; the reward gacha draws once a tournament, at the
+// level (CSDEF.TM.GACHA_LEVEL) of the player's place: HERCULES once entered, a finalist in the ranking places of TmGachaRanks.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -53,6 +54,10 @@ namespace WsServer
 		private const uint TmStoreId = 5;
 		/// <summary>the EP scores kept a day (the client's TMDataManager.EP_SCORE_NUM_MAX)</summary>
 		private const int TmEpHiScoreCount = 3;
+		/// <summary>the reward gachas by level (CSDEF.TM.GACHA_LEVEL): their names, and the finalist's best and worst ranking
+		/// places of each (FinalRankRangeUpper, FinalRankRangeBottom); HERCULES, every entered player's, is no finals gacha (IsFinal)</summary>
+		private static readonly string[] TmGachaNames = { "", "HERCULES", "POSEIDON", "ARES", "ATHENA", "ZEUS" };
+		private static readonly uint[,] TmGachaRanks = { { 0, 0 }, { 0, 0 }, { 6, 10 }, { 4, 5 }, { 2, 3 }, { 1, 1 } };
 
 		/// <summary>EP scores as the client reads them (UintValueWork by index from 1); the places beyond them deleted</summary>
 		private static Dictionary<string, object> TmScores(List<uint> scores)
@@ -134,7 +139,8 @@ namespace WsServer
 			object push;
 			user["PushNotifictionOn"] = !p.Option.TryGetValue("TmPushNotificationEnabled", out push) || (bool)push;
 			user["IsGachaExecuted"] = rec != null && rec.GachaDone;
-			user["CurrentGachaLevel"] = TmGachaLevel(rec);
+			user["CurrentGachaLevel"] = TmGachaLevel(p, tmNo, rec);
+			user["Rank"] = rec != null ? TmRanking(tmNo).FindIndex(r => r.Key == p) + 1 : 0;
 			List<uint> scores;
 			user["EpHiScores"] = TmScores(rec != null && rec.EpHiScores.TryGetValue(now.Date, out scores) ? scores : new List<uint>());
 			user["BestEpHiScores"] = TmScores(rec != null ? rec.BestEpHiScores : new List<uint>());
@@ -156,14 +162,22 @@ namespace WsServer
 			var gachas = ans.State("Mode", "Tm", "Taikais", tmId.ToString(), "GachaInfos");
 			for (int level = 1; level <= 5; level++)
 			{
-				gachas[level.ToString()] = new Dictionary<string, object> { { "Level", level }, { "Name", "TM_GACHA_" + level }, { "Desc", "" } };
+				gachas[level.ToString()] = new Dictionary<string, object> { { "Level", level }, { "Name", TmGachaNames[level] }, { "Desc", "" }, { "IsFinal", level > 1 },
+					{ "FinalRankRangeUpper", TmGachaRanks[level, 0] }, { "FinalRankRangeBottom", TmGachaRanks[level, 1] } };
 			}
 		}
 
-		/// <summary>the reward gacha's level (CSDEF.TM.GACHA_LEVEL): one up for every TmFinalistWins wins, 0 before entry</summary>
-		private static uint TmGachaLevel(Player.TmRecord rec)
+		/// <summary>the reward gacha's level (CSDEF.TM.GACHA_LEVEL): 0 before entry, HERCULES once entered, for a finalist the highest
+		/// level whose ranking places (TmGachaRanks) hold his place in this week's ranking</summary>
+		private uint TmGachaLevel(Player p, uint tmNo, Player.TmRecord rec)
 		{
-			return rec == null ? 0 : Math.Min(5, 1 + rec.Wins / TmFinalistWins);
+			int rank = TmRanking(tmNo).FindIndex(r => r.Key == p) + 1;
+			uint level = rec == null ? 0u : 1u;
+			while (rec != null && rec.Wins >= TmFinalistWins && level < 5 && rank <= TmGachaRanks[level + 1, 1])
+			{
+				level++;
+			}
+			return level;
 		}
 
 		/// <summary>enters this week's tournament, during its qualifiers only, once</summary>
@@ -433,7 +447,7 @@ namespace WsServer
 			{
 				throw new CommandError(400, "CARD_BOX_FULL");
 			}
-			uint level = TmGachaLevel(rec);
+			uint level = TmGachaLevel(p, (uint)req.Long("TmNo"), rec);
 			List<int> pool = _master["MasterCard"].Rows.Keys.Where(id => id != 0 && Rarity((uint)id) <= level).ToList();
 			uint cardId = (uint)pool[_random.Next(pool.Count)];
 			bool isNew = !p.CardsHad.Contains(cardId);
