@@ -1,10 +1,13 @@
-// Stand-in for the game server: league and SP league (mode.league.*, mode.spleague.GetSpLeagueData).
+// Stand-in for the game server: league and SP league (mode.league.*, mode.spleague.GetSpLeagueData; user.GetMyInfo's answer
+// carries the SP league's state too, which the special entry screen reads).
 // A league is a week (from Monday 0:00 JST) of seven sections, one a day at 20:00, played by the server: the player's team
 // and seven NPC teams of the master data (MasterNpc) in a round robin; each match's score follows from the teams, the league
 // and the section, so every answer of the week tells the same results. The previous league is last week's, all played. The
 // card rankings give the goals of the player's team to the cards of his current deck (forwards first), as the section's
 // score tells; replays are the sections' matches (StartMatch of the two teams, seeded by the section). The SP league is the
-// same week's league, entered once by mode.spleague.EnterSpLeague. The league's ranks are rewarded from MasterReward group 401.
+// same week's league, entered once by mode.spleague.EnterSpLeague. A team not entered (the league: under the unlock level; the
+// SP league: not entered that week) is not in the standings and plays no section. The league's ranks are rewarded from
+// MasterReward group 401.
 // Replays play in the league's match setting (CSDEF.LEAGUE.MATCH_SETTING_ID, the SP league's too). Divisions are not modelled:
 // no shipped master data moves a team by its rank (no promotion or demotion rule), so the league and the SP league answer
 // division 10 (TRIAL, BEGGINER) whatever the previous league's rank (PrevRank).
@@ -70,15 +73,25 @@ namespace WsServer
 			return (uint)new Random((int)(p.UserId * 31 + leagueNo * 17 + (ulong)sec * 7 + (ulong)a * 3 + (ulong)b) & int.MaxValue).Next(0, 5);
 		}
 
-		/// <summary>the standings: win points, goal difference, goals</summary>
-		private List<LeagueRecord> LeagueStandings(Player p, uint leagueNo, int played)
+		/// <summary>whether the player's team is in the league (the SP league: entered that week; the league: at the unlock level)</summary>
+		private static bool LeagueEntered(Player p, uint leagueNo, bool sp)
 		{
-			List<LeagueRecord> records = Enumerable.Range(0, LeagueTeams).Select(i => new LeagueRecord { Index = i }).ToList();
+			return sp ? p.SpLeagues.Contains(leagueNo) : p.Level >= LeagueUnlockLevel;
+		}
+
+		/// <summary>the standings: win points, goal difference, goals; a team not entered is not in them (its rivals rest that section)</summary>
+		private List<LeagueRecord> LeagueStandings(Player p, uint leagueNo, int played, bool entry)
+		{
+			List<LeagueRecord> records = Enumerable.Range(0, LeagueTeams).Where(i => entry || i != 0).Select(i => new LeagueRecord { Index = i }).ToList();
 			for (int sec = 1; sec <= played; sec++)
 			{
 				foreach (LeagueRecord r in records)
 				{
 					int rival = LeagueRival(r.Index, sec);
+					if (!entry && rival == 0)
+					{
+						continue;
+					}
 					uint own = LeagueGoals(p, leagueNo, sec, r.Index, rival), other = LeagueGoals(p, leagueNo, sec, rival, r.Index);
 					r.GoalFor += own;
 					r.GoalAgainst += other;
@@ -108,14 +121,14 @@ namespace WsServer
 			DateTime now = NowJst();
 			uint leagueNo = LeagueNo(now);
 			int played = LeagueSecsPlayed(now);
-			bool entry = sp ? p.SpLeagues.Contains(leagueNo) : p.Level >= LeagueUnlockLevel;
-			List<LeagueRecord> standings = LeagueStandings(p, leagueNo, played);
-			LeagueRecord own = standings.First(r => r.Index == 0);
+			bool entry = LeagueEntered(p, leagueNo, sp);
+			List<LeagueRecord> standings = LeagueStandings(p, leagueNo, played, entry);
+			LeagueRecord own = standings.FirstOrDefault(r => r.Index == 0) ?? new LeagueRecord();
 			league[sp ? "SpLeagueState" : "LeagueState"] = played < LeagueTeams - 1 ? 3 : 5;
 			league["IsEntry"] = entry;
 			league["NextSecNo"] = played + 1;
 			league["Rank"] = entry ? standings.IndexOf(own) + 1 : 0;
-			league["PrevRank"] = entry ? LeagueStandings(p, leagueNo - 1, LeagueTeams - 1).FindIndex(r => r.Index == 0) + 1 : 0;
+			league["PrevRank"] = LeagueStandings(p, leagueNo - 1, LeagueTeams - 1, LeagueEntered(p, leagueNo - 1, sp)).FindIndex(r => r.Index == 0) + 1;
 			league["WinCnt"] = own.Win;
 			league["LoseCnt"] = own.Lose;
 			league["DrawCnt"] = own.Draw;
@@ -166,13 +179,14 @@ namespace WsServer
 			sp["MatchStartHours"] = new Dictionary<string, object> { { "1", new Dictionary<string, object> { { "Index", 1 }, { "Value", LeagueMatchHour } } } };
 		}
 
-		/// <summary>the standings of the player's league (that of leagueNo, played sections), in rank order</summary>
-		private void LeagueRankingState(Player p, Dictionary<string, object> ranking, uint leagueNo, int played)
+		/// <summary>the standings of the player's league (that of leagueNo, played sections), in rank order; rank 0 for a team not entered</summary>
+		private void LeagueRankingState(Player p, Dictionary<string, object> ranking, uint leagueNo, int played, bool sp)
 		{
-			List<LeagueRecord> standings = LeagueStandings(p, leagueNo, played);
-			LeagueRecord own = standings.First(r => r.Index == 0);
+			bool entry = LeagueEntered(p, leagueNo, sp);
+			List<LeagueRecord> standings = LeagueStandings(p, leagueNo, played, entry);
+			LeagueRecord own = standings.FirstOrDefault(r => r.Index == 0) ?? new LeagueRecord();
 			ranking["Rank"] = standings.IndexOf(own) + 1;
-			ranking["PrevRank"] = LeagueStandings(p, leagueNo - 1, LeagueTeams - 1).FindIndex(r => r.Index == 0) + 1;
+			ranking["PrevRank"] = LeagueStandings(p, leagueNo - 1, LeagueTeams - 1, LeagueEntered(p, leagueNo - 1, sp)).FindIndex(r => r.Index == 0) + 1;
 			ranking["WinCnt"] = own.Win;
 			ranking["LoseCnt"] = own.Lose;
 			ranking["DrawCnt"] = own.Draw;
@@ -192,18 +206,19 @@ namespace WsServer
 		[Command("mode.league.GetUserRanking")]
 		private void GetLeagueUserRanking(Request req, Answer ans)
 		{
-			LeagueRankingState(req.Player, ans.State("Result", "Mode", "League", "GetUserRanking", "UserRanking"), LeagueNo(NowJst()), LeagueSecsPlayed(NowJst()));
+			LeagueRankingState(req.Player, ans.State("Result", "Mode", "League", "GetUserRanking", "UserRanking"), LeagueNo(NowJst()), LeagueSecsPlayed(NowJst()), false);
 		}
 
 		[Command("mode.league.GetPrevUserRanking")]
 		private void GetLeaguePrevUserRanking(Request req, Answer ans)
 		{
-			LeagueRankingState(req.Player, ans.State("Result", "Mode", "League", "GetPrevUserRanking", "UserRanking"), LeagueNo(NowJst()) - 1, LeagueTeams - 1);
+			LeagueRankingState(req.Player, ans.State("Result", "Mode", "League", "GetPrevUserRanking", "UserRanking"), LeagueNo(NowJst()) - 1, LeagueTeams - 1, false);
 		}
 
 		/// <summary>
 		/// the cards of the player's current deck by goals (SCORER), assists (ASSIST) or both (MVP, with EP): each goal of a
-		/// section goes to a card of the deck drawn by the section (forwards, the last positions, first), the assist to the next
+		/// section goes to a card of the deck drawn by the section (forwards, the last positions, first), the assist to the next;
+		/// a team not entered has played no section
 		/// </summary>
 		private void LeagueCardRankingState(Player p, Dictionary<string, object> result, uint leagueNo, int played, long cat)
 		{
@@ -237,13 +252,13 @@ namespace WsServer
 		[Command("mode.league.GetCardRanking")]
 		private void GetLeagueCardRanking(Request req, Answer ans)
 		{
-			LeagueCardRankingState(req.Player, ans.State("Result", "Mode", "League", "GetCardRanking"), LeagueNo(NowJst()), LeagueSecsPlayed(NowJst()), req.Long("LeagueCardRankingCat"));
+			LeagueCardRankingState(req.Player, ans.State("Result", "Mode", "League", "GetCardRanking"), LeagueNo(NowJst()), LeagueEntered(req.Player, LeagueNo(NowJst()), false) ? LeagueSecsPlayed(NowJst()) : 0, req.Long("LeagueCardRankingCat"));
 		}
 
 		[Command("mode.league.GetPrevCardRanking")]
 		private void GetLeaguePrevCardRanking(Request req, Answer ans)
 		{
-			LeagueCardRankingState(req.Player, ans.State("Result", "Mode", "League", "GetPrevCardRanking"), LeagueNo(NowJst()) - 1, LeagueTeams - 1, req.Long("LeagueCardRankingCat"));
+			LeagueCardRankingState(req.Player, ans.State("Result", "Mode", "League", "GetPrevCardRanking"), LeagueNo(NowJst()) - 1, LeagueEntered(req.Player, LeagueNo(NowJst()) - 1, false) ? LeagueTeams - 1 : 0, req.Long("LeagueCardRankingCat"));
 		}
 
 		/// <summary>a league team's deck: the player's own (current deck) or an NPC team's (UserId 0 or unknown: the first rival)</summary>
@@ -308,13 +323,13 @@ namespace WsServer
 		[Command("mode.spleague.GetUserRanking")]
 		private void GetSpLeagueUserRanking(Request req, Answer ans)
 		{
-			LeagueRankingState(req.Player, ans.State("Result", "Mode", "SpLeague", "GetUserRanking", "UserRanking"), LeagueNo(NowJst()), LeagueSecsPlayed(NowJst()));
+			LeagueRankingState(req.Player, ans.State("Result", "Mode", "SpLeague", "GetUserRanking", "UserRanking"), LeagueNo(NowJst()), LeagueSecsPlayed(NowJst()), true);
 		}
 
 		[Command("mode.spleague.GetPrevUserRanking")]
 		private void GetSpLeaguePrevUserRanking(Request req, Answer ans)
 		{
-			LeagueRankingState(req.Player, ans.State("Result", "Mode", "SpLeague", "GetPrevUserRanking", "UserRanking"), LeagueNo(NowJst()) - 1, LeagueTeams - 1);
+			LeagueRankingState(req.Player, ans.State("Result", "Mode", "SpLeague", "GetPrevUserRanking", "UserRanking"), LeagueNo(NowJst()) - 1, LeagueTeams - 1, true);
 		}
 	}
 }

@@ -24,6 +24,7 @@ namespace WsServer
 			RtgState(p, ans);
 			TmState(p, ans);
 			EmState(p, ans);
+			GetSpLeagueData(req, ans);
 		}
 
 		/// <summary>the first login of the game day: counts it in the login bonus running now (MasterLoginBonus) and gives the day's rewards (LoginBonus.cs)</summary>
