@@ -278,7 +278,7 @@ public class FormationMainBaseObj : MonoBehaviour
 		StartCoroutine( resetTapButtons() );
 	}
 
-	// 選択中のデッキを空にして、サーバーのデッキで作り直す
+	// 選択中のデッキの控えを空にして（先発は残る）、サーバーのデッキで作り直す
 	private IEnumerator resetDeck()
 	{
 		uint deckId = FormationDataManager._nowSelectDeckId;

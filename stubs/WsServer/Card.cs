@@ -98,7 +98,7 @@ namespace WsServer
 		/// <summary>positions in a deck (DeckWork.Pos1..Pos18UserCardId)</summary>
 		private const int DeckSize = 18;
 
-		/// <summary>a new team's squad: one card of each card in MasterCard, the first 11 in deck 1 (GK, 4 DF, 3 MF, 3 FW as MasterFormation 1); its other decks empty</summary>
+		/// <summary>a new team's squad: one card of each card in MasterCard, the first 11 in each deck (GK, 4 DF, 3 MF, 3 FW as MasterFormation 1)</summary>
 		private void GiveSquad(Player p)
 		{
 			ulong[] deck = new ulong[DeckSize];
@@ -112,18 +112,17 @@ namespace WsServer
 					deck[pos++] = card.UserCardId;
 				}
 			}
-			p.Decks[1] = deck;
-			for (uint deckId = 2; deckId <= NormalDecks; deckId++)
+			for (uint deckId = 1; deckId <= NormalDecks; deckId++)
 			{
-				p.Decks[deckId] = new ulong[DeckSize];
+				p.Decks[deckId] = (ulong[])deck.Clone();
+				// captain and set-piece takers: the striker of MasterFormation 1 (position 10; the client reads these 1-based, 0: none)
+				Player.DeckSetting setting = p.DeckSettingOf(deckId);
+				for (int i = 0; i < setting.KickerPosIndex.Length; i++)
+				{
+					setting.KickerPosIndex[i] = 10;
+				}
 			}
 			p.CurrentDeckId = 1;
-			// captain and set-piece takers: the striker of MasterFormation 1 (position 10; the client reads these 1-based, 0: none)
-			Player.DeckSetting setting = p.DeckSettingOf(1);
-			for (int i = 0; i < setting.KickerPosIndex.Length; i++)
-			{
-				setting.KickerPosIndex[i] = 10;
-			}
 		}
 
 		[Command("mode.card.DoTraining")]

@@ -100,13 +100,16 @@ namespace WsServer
 			ans.State("User", "Decks")[deckId.ToString()] = p.DeckState(deckId);
 		}
 
-		/// <summary>empties the deck's positions</summary>
+		/// <summary>empties the deck's reserve positions; its starters stay (a deck keeps its eleven, as SetDeck asks)</summary>
 		[Command("user.ResetDeck")]
 		private void ResetDeck(Request req, Answer ans)
 		{
 			Player p = req.Player;
 			uint deckId = DeckOf(p, (uint)req.Long("DeckId"));
-			p.Decks[deckId] = new ulong[DeckSize];
+			for (int i = DeckStarters; i < DeckSize; i++)
+			{
+				p.Decks[deckId][i] = 0;
+			}
 			ans.State("User", "Decks")[deckId.ToString()] = p.DeckState(deckId);
 		}
 

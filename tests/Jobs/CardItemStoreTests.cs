@@ -73,7 +73,7 @@ namespace Tests.Jobs
         // job 23 in the player: footer -> "FormationMain", the deck renamed (user.SetDeckName), another formation picked
         // (MasterFormation 3), the auto formation saved (user.SetDeck, its set-piece takers kept among the starters), the
         // second deck chosen (user.SetCurrentDeckId) and its auto formation saved; the next start opens on the second deck,
-        // whose reset (user.ResetDeck) empties it, and the first deck shows the new name
+        // whose reset (user.ResetDeck) empties its reserves (its starters stay), and the first deck shows the new name
         [Fact]
         public void PlayerFormationRenamesAndSavesTheDeck()
         {
@@ -92,9 +92,11 @@ namespace Tests.Jobs
                 "call FormationMainBaseObj.OnClickDeck 1", "run 60" } ).ToArray() );
             var reset = lines.IndexOf( "> call FormationMainBaseObj.OnClickResetDeck" );
             Assert.EndsWith( "_txtDeckName: DECK 2", lines.First( l => l.Contains( "_txtDeckName" ) ) );
-            Assert.Contains( lines.Take( reset ), l => l.Contains( "/_objMainCard1/_txtTotalParam" ) );
+            Assert.Contains( lines.Take( reset ), l => l.Contains( "/_objSubCard1/_txtTotalParam" ) );
             var afterReset = lines.Take( lines.IndexOf( "> call FormationMainBaseObj.OnClickDeck 1" ) ).Skip( reset ).ToList();
-            Assert.DoesNotContain( afterReset.Skip( afterReset.LastIndexOf( "scene: FormationMain" ) ), l => l.Contains( "/_objMainCard1/_txtTotalParam" ) );
+            afterReset = afterReset.Skip( afterReset.LastIndexOf( "scene: FormationMain" ) ).ToList();
+            Assert.DoesNotContain( afterReset, l => l.Contains( "/_objSubCard1/_txtTotalParam" ) );
+            Assert.Contains( afterReset, l => l.Contains( "/_objMainCard1/_txtTotalParam" ) );
             Assert.EndsWith( "_txtDeckName: Reds", lines.Last( l => l.Contains( "_txtDeckName" ) ) );
         }
 
