@@ -37,7 +37,8 @@
 //          where missing) that hold it (e.g. {"bodyRoot$name": "PageA", "bodyContent$name": "PageA/Content"}).
 //   one object, two fields: the sibling key "<field>$is" names another field, or a path of fields into the object it points
 //          to, whose object this GameObject/Component field points to too (e.g. {"TXT_SEARCH$is":
-//          "_searchInputField.m_TextComponent"}: the text that the code reads is the input field's text component).
+//          "_searchInputField.m_TextComponent"}: the text that the code reads is the input field's text component); a number
+//          in the path is an element of the array or list before it (e.g. {"TXT_TYPE_A$is": "types.0"}).
 //   parents: the sibling key "<field>$parent" names another field of the same component (or [Serializable] class element)
 //          whose object holds, as the prefab nests them, the child object that this GameObject/Component field points to,
 //          for code that shows or hides a panel with what it holds (e.g. {"_objRows$parent": "_objPanel"}).
@@ -329,12 +330,24 @@ namespace UnityEngine
 			return value;
 		}
 
-		// "<field>$is": フィールドは、別のフィールド (の指す物のフィールド...) の指すオブジェクトを指す。空きは埋め草と同じ空の子
+		// "<field>$is": フィールドは、別のフィールド (の指す物のフィールド...、数は配列やリストの要素) の指すオブジェクトを指す。空きは埋め草と同じ空の子
 		private static void PlaceSame(object target, FieldInfo f, string path, GameObject owner, List<Component> chain)
 		{
 			object value = target;
+			object held = target;
+			FieldInfo list = null;
+			int index;
 			foreach (string name in path.Split('.'))
 			{
+				if (list != null && value is IList && int.TryParse(name, out index) && index >= 0 && index < ((IList)value).Count)
+				{
+					// "types.0": その要素 (空きは、その配列の埋め草と同じ <field><index> の空の子)
+					Type element = list.FieldType.IsArray ? list.FieldType.GetElementType() : list.FieldType.GetGenericArguments()[0];
+					GameObject parent = held as GameObject ?? (held as Component)?.gameObject ?? owner;
+					value = element == typeof(GameObject) || typeof(Component).IsAssignableFrom(element) && !element.IsAbstract ? SlotChild(held, list, (IList)value, index, element, parent, list.Name + index, chain) : ((IList)value)[index];
+					list = null;
+					continue;
+				}
 				FieldInfo g = value == null ? null : CopiedFields(value.GetType()).FirstOrDefault(x => x.Name == name);
 				if (g == null)
 				{
@@ -346,6 +359,8 @@ namespace UnityEngine
 					GameObject parent = value as GameObject ?? (value as Component)?.gameObject ?? owner;
 					g.SetValue(value, g.FieldType == typeof(GameObject) ? (object)NewChild(parent, g.Name, null) : FillChild(parent, g.Name, g.FieldType, chain, g.IsDefined(typeof(UI.DefaultImageAttribute), false)));
 				}
+				held = value;
+				list = g;
 				value = g.GetValue(value);
 			}
 			GameObject go = value as GameObject ?? (value as Component)?.gameObject;
