@@ -3,13 +3,16 @@
 // Movie data in its plainest form is text, one item a line ("#" starts a comment):
 //   frames <n>            length of the _root timeline (default 1)
 //   texture <file name>   instance <name>   label <name> <frame>   event <name> <frame>
+//   end <label> <event>   a child clip played from <label> (its timeline is not in the data) fires <event>, which
+//                         its timeline holds at its end, at the next frame run
 // Other data (e.g. real binary LWF) gives an empty movie of one frame. A movie whose data lists no
 // events fires, when _root plays to its end, every event a handler was added for, in that order.
 // A movie whose art is not in the first commit ships as a blank placeholder file holding only
 // "frames 1" (002_Ws/Assets/<bundle>/<name>_lwf.bytes): it loads as an empty movie of one frame, so
 // the game's LWFLoader, which gives up on missing data, hands it on to its callers. Where the code adds
 // its handlers for the events that the data lists (ExtLWFDebug.AppendEventCallback), the placeholder
-// lists the one that ends the movie for the code (the limit break's "uniEnd"). Every clip that a movie
+// lists the one that ends the movie for the code (the limit break's "uniEnd"); where it waits for a child clip's end, the
+// placeholder lists that clip's end (the eleven match's matching runners, "end run1_play player01End"). Every clip that a movie
 // event handler names reports its load (load, postLoad) at the first frame run after the handler is added.
 using System;
 using System.Collections.Generic;
@@ -43,6 +46,8 @@ namespace LWF
 		public readonly StringRef[] events;
 		public readonly StringRef[] instanceNames;
 		public readonly StringRef[] labels;
+		/// <summary>the events that end the child clips, by the label they are played from ("end" lines)</summary>
+		public readonly KeyValuePair<string, string>[] clipEnds;
 		public readonly int frames = 1;
 
 		public Data(byte[] bytes)
@@ -52,6 +57,7 @@ namespace LWF
 			var evs = new List<StringRef>();
 			var insts = new List<StringRef>();
 			var lbls = new List<StringRef>();
+			var ends = new List<KeyValuePair<string, string>>();
 			string text = Encoding.UTF8.GetString(bytes ?? new byte[0]);
 			foreach (string line in text.Split('\n'))
 			{
@@ -70,6 +76,7 @@ namespace LWF
 				{
 					case "frames": int.TryParse(w[1], out frames); continue;
 					case "texture": tex.Add(new TextureFile { filename = w[1] }); continue;
+					case "end": if (w.Length > 2) { ends.Add(new KeyValuePair<string, string>(w[1], w[2])); } continue;
 					case "event": evs.Add(entry); break;
 					case "instance": insts.Add(entry); break;
 					case "label": lbls.Add(entry); break;
@@ -83,6 +90,7 @@ namespace LWF
 			events = evs.ToArray();
 			instanceNames = insts.ToArray();
 			labels = lbls.ToArray();
+			clipEnds = ends.ToArray();
 		}
 	}
 
@@ -133,7 +141,7 @@ namespace LWF
 		}
 
 		public void GotoAndPlay(int frameNo) { gotoFrame(frameNo, true); }
-		public void GotoAndPlay(string label) { gotoFrame(m_lwf.FrameOfLabel(label, currentFrame), true); }
+		public void GotoAndPlay(string label) { gotoFrame(m_lwf.FrameOfLabel(label, currentFrame), true); m_lwf.ClipPlayed(this, label); }
 		public void GotoAndStop(int frameNo) { gotoFrame(frameNo, false); }
 		public void GotoAndStop(string label) { gotoFrame(m_lwf.FrameOfLabel(label, currentFrame), false); }
 
@@ -167,6 +175,7 @@ namespace LWF
 
 		private readonly List<KeyValuePair<string, EventHandler>> m_eventHandlers = new List<KeyValuePair<string, EventHandler>>();
 		private readonly List<MovieHandlers> m_movieHandlers = new List<MovieHandlers>();
+		private readonly List<string> m_clipEndsDue = new List<string>();
 		private bool m_loaded;
 		private bool m_frameEntered;
 		private float m_time;
@@ -220,6 +229,15 @@ namespace LWF
 			return movie;
 		}
 
+		/// <summary>a child clip played from a label: the event that ends it is due at the next frame run</summary>
+		internal void ClipPlayed(Movie movie, string label)
+		{
+			if (movie != rootMovie)
+			{
+				m_clipEndsDue.AddRange(data.clipEnds.Where(c => c.Key == label).Select(c => c.Value));
+			}
+		}
+
 		internal int FrameOfLabel(string label, int current)
 		{
 			Data.StringRef found = data.labels.FirstOrDefault(l => data.strings[l.stringId] == label);
@@ -249,6 +267,12 @@ namespace LWF
 			}
 			rootMovie.Dispatch("enterFrame");
 			rootMovie.Dispatch("update");
+			List<string> ends = m_clipEndsDue.ToList();
+			m_clipEndsDue.Clear();
+			foreach (string eventName in ends)
+			{
+				fire(eventName);
+			}
 			if (m_frameEntered == false)
 			{
 				m_frameEntered = true;
