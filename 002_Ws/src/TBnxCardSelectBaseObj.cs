@@ -634,6 +634,8 @@ public class TBnxCardSelectBaseObj : MonoBehaviour
 
             if (success) {
                 Ws.Log.Info(Ws.Log.Category.ElevenMatch, "ENTRY: EntryRoom success");
+                // A guest who entered by code has not chosen a difficulty: he plays the room's.
+                localWork.Difficulty = Ws.WorkData.Work.Mode.Em.Room.Difficulty;
                 SingletonMonoBehaviour<Ws.SceneManager>.Instance.RequestScene(Ws.SceneManager.Action.Ahead, "TBnxLobby");
             }else {
                 Ws.Log.Info(Ws.Log.Category.ElevenMatch, "ENTRY: EntryRoom failed");

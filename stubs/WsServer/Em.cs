@@ -4,11 +4,14 @@
 // of users they support), each taking the first free position of the day's formation for his card's role (or the first free
 // one); the room waits for the host (MatchState WAITING_FOR_READY_HOST) until he is ready with another member in the room
 // (SECOND_POLLING_OK), then each member's next poll of the matching (mode.em.Polling) starts the match, the free positions
-// filled the same way. A random match's team is one match for all its entered players, as a room's: the first poll clears
-// their entries, and each other's next poll starts the same match.
+// filled the same way. A random match's team is one match for all its entered players, as a room's: the entries that arrive
+// while the first entry waits join it, the poll that forms the team clears their entries, and each other's next poll starts
+// the same match.
 // The start answer (Result.StartMatch) is built with Match.cs's NPC team, the players' cards in their positions. The matches
-// offered are the rows of MasterEmMatch (EmId: the row id), open all day; a win clears the difficulty, and the end answer
-// suggests the other players of the team for a friend request.
+// offered are the rows of MasterEmMatch (EmId: the row id), open all day, each difficulty of a group against its rival
+// (NpcIds: MasterNpc's rows in turn, the first for difficulty 1); a room tells its difficulty to the members who enter it
+// (Mode.Em.Room.Difficulty); a win clears the difficulty, and the end answer suggests the other players of the team for a
+// friend request.
 // The end answer's EPP page (EppReward) has what the match and the team give: the goal difference, the people in the eleven,
 // the total level and the average rarity (x100, a full bar at CSDEF.CARD.MAX_RARITY 5) of their cards; no shipped rule grades
 // these values or turns them into EPP (MasterEmMission's categories mean nothing to the code), so the grades, the total and
@@ -39,6 +42,8 @@ namespace WsServer
 			public uint EmId;
 			public uint Difficulty;
 			public ulong UserCardId;
+			/// <summary>the entry has waited one poll for others</summary>
+			public bool Waited;
 		}
 	}
 
@@ -95,7 +100,7 @@ namespace WsServer
 				{
 					{ "EmId", g.First() }, { "EmMatchGroupId", group }, { "DispId", group }, { "ConsumeBp", EmConsumeBp }, { "TodaysFormationId", EmFormationId },
 					{ "ClearedDifficulty", cleared }, { "StartDt", DateText(today) }, { "EndDt", DateText(today.AddDays(1)) },
-					{ "NpcIds", _master["MasterNpc"].Rows.Keys.Take(2).Select((id, i) => new { id, i }).ToDictionary(x => (x.i + 1).ToString(), x => (object)new Dictionary<string, object> { { "Index", x.i + 1 }, { "Value", x.id } }) },
+					{ "NpcIds", g.Select(id => int.Parse(t.Get(id, "difficulty"))).ToDictionary(d => d.ToString(), d => (object)new Dictionary<string, object> { { "Index", d }, { "Value", EmRivalNpc((uint)d) } }) },
 				};
 			}
 		}
@@ -153,7 +158,7 @@ namespace WsServer
 			p.EmEntry = new Player.EmEntryData { EmId = (uint)req.Long("EmId"), Difficulty = (uint)req.Long("Difficulty"), UserCardId = card };
 		}
 
-		/// <summary>the team forms at the first poll: the entered players of the same match and NPC players for the rest</summary>
+		/// <summary>the entry waits one poll for others; the team forms at its next poll: the entered players of the same match and NPC players for the rest</summary>
 		[Command("mode.em.Polling")]
 		private void EmPolling(Request req, Answer ans)
 		{
@@ -177,6 +182,11 @@ namespace WsServer
 			List<Player> team = _byPlayerId.Values.Where(o => o.EmEntry != null && o.EmEntry.EmId == e.EmId && o.EmEntry.Difficulty == e.Difficulty).Take(EmTeamSize).ToList();
 			polling["CurrentUserNum"] = team.Count;
 			polling["IsMatchingFailed"] = false;
+			if (!e.Waited)
+			{
+				e.Waited = true;
+				return;
+			}
 			// the team's match, kept as a started room (no code to enter by) that the other members' polls find
 			room = new EmRoom { RoomCode = "random-" + p.UserId + "-" + p.Matches.Count, Host = p, EmId = e.EmId, Difficulty = e.Difficulty, Seed = (uint)_random.Next(1, int.MaxValue) };
 			foreach (Player o in team)
@@ -196,13 +206,12 @@ namespace WsServer
 		}
 
 		/// <summary>
-		/// Result.StartMatch of an eleven match: the NPC team of the difficulty at home, each player's card in his position
-		/// (or the first free one), against the next NPC team; the BP taken
+		/// Result.StartMatch of an eleven match: the NPC team after the difficulty's rival at home, each player's card in his
+		/// position (or the first free one), against the difficulty's rival; the BP taken
 		/// </summary>
 		private void EmStartMatch(Player p, Answer ans, Dictionary<Player, ulong> cards, Dictionary<Player, uint> posNums, uint difficulty, uint seed, uint emId)
 		{
-			List<int> npcs = _master["MasterNpc"].Rows.Keys.ToList();
-			uint homeNpc = (uint)npcs[(int)difficulty % npcs.Count], awayNpc = (uint)npcs[((int)difficulty + 1) % npcs.Count];
+			uint homeNpc = EmRivalNpc(difficulty + 1), awayNpc = EmRivalNpc(difficulty);
 			Dictionary<string, object> home = NpcTeam(homeNpc, 1);
 			Dictionary<string, object> homeCards = (Dictionary<string, object>)home["Cards"];
 			home["TeamName"] = p.Team.ContainsKey("TeamName") ? p.Team["TeamName"] : "";
@@ -237,10 +246,18 @@ namespace WsServer
 			p.AddPointState(ans.State("User"));
 		}
 
+		/// <summary>the rival NPC team of a difficulty: MasterNpc's rows in turn, the first for difficulty 1</summary>
+		private uint EmRivalNpc(uint difficulty)
+		{
+			List<int> npcs = _master["MasterNpc"].Rows.Keys.ToList();
+			return (uint)npcs[((int)difficulty + npcs.Count - 1) % npcs.Count];
+		}
+
 		private void EmRoomState(Answer ans, EmRoom room)
 		{
 			var r = ans.State("Mode", "Em", "Room");
 			r["HostUserId"] = room.Host.UserId;
+			r["Difficulty"] = room.Difficulty;
 			r["RoomCode"] = room.RoomCode;
 			r["MatchState"] = room.Seed == 0 ? 1 : 2;
 			var em = ans.State("Mode", "Em");

@@ -55,7 +55,9 @@ namespace Tests.Jobs
         // room of a difficulty from the card select (the formation's markers) and waits in its lobby; another player of his server,
         // who supports him, finds the room among his supported users' rooms, enters it and takes a position; the host kicks off,
         // both are matched, the match plays with both players' cards in the team, and the reward screen shows the card he played,
-        // then its EPP page (the two EP medals), the coins won and the friend request, back to the eleven match's top
+        // then its EPP page (the two EP medals), the coins won and the friend request, back to the eleven match's top; then a random
+        // match of the same difficulty, which the other player enters within the player's polling interval (half a second after
+        // him): the entry waits one poll for others, so both are in one team
         // the lobby polls the room every second of the clock, not of the frames: a while of frames, the screen shown now and then
         private static readonly string[] WaitingInTheLobby = Enumerable.Repeat( new[] { "frames 100", "screen" }, 100 ).SelectMany( x => x ).ToArray();
 
@@ -90,23 +92,43 @@ namespace Tests.Jobs
                     System.Threading.Thread.Sleep( 200 );
                 }
                 Post( new Ws.Net.Mode.Em.Polling() );
+                do
+                {
+                    System.Threading.Thread.Sleep( 100 );
+                    Post( new Ws.Net.Mode.Em.GetEntryRates { EmId = emId, Difficulty = 1 } );
+                }
+                while ( playing && Work.Result.Mode.Em.GetEntryRates.RoleEntryRates.Sum( r => r.Rate ) == 0 );
+                System.Threading.Thread.Sleep( 500 );
+                Post( new Ws.Net.Mode.Em.Entry { EmId = emId, Difficulty = 1, UserCardId = card } );
+                do
+                {
+                    Post( new Ws.Net.Mode.Em.Polling() );
+                    System.Threading.Thread.Sleep( 1000 );
+                }
+                while ( playing && !Work.Result.StartMatch.Exists() );
             } ) { IsBackground = true };
             guest.Start();
+            var rewards = new[] { "screen", "call TBnxRewardReceiveBaseObj.OnOkButtonClicked", "frames 600", "call TBnxRewardReceiveBaseObj.OnOkButtonClicked", "run 300",
+                "call TBnxCoinRewardBaseObj.OnOkButtonClicked", "run 300", "call SupportWindowPopup.OnWindowButtonClicked", "run 300" };
             var lines = PlayLines( ToHome.Concat( new[] { "call MenuManager.onClickFooterButton Button_matchselect", "run 200",
                 "call MTHomeBaseObj.OnClickEM", "run 100", "call TBnxTopBaseObj.OnFriendMatchClicked", "run 10", "call TBnxTopBaseObj.OnHostClicked", "run 10",
                 "call TBnxTopBaseObj.OnDiffClicked 1", "run 100", "call TBnxCardSelectBaseObj.OnMatchingButtonClicked" } )
                 .Concat( WaitingInTheLobby ).Concat( new[] { "call TBnxLobbyBaseObj.OnKickoffButtonClicked" } ).Concat( WaitingInTheLobby )
-                .Concat( MatchToItsResult )
-                .Concat( new[] { "screen", "call TBnxRewardReceiveBaseObj.OnOkButtonClicked", "frames 600", "call TBnxRewardReceiveBaseObj.OnOkButtonClicked", "run 300",
-                    "call TBnxCoinRewardBaseObj.OnOkButtonClicked", "run 300", "call SupportWindowPopup.OnWindowButtonClicked", "run 300" } ).ToArray() );
+                .Concat( MatchToItsResult ).Concat( rewards )
+                .Concat( new[] { "call TBnxTopBaseObj.OnRandomMatchClicked", "run 10", "call TBnxTopBaseObj.OnDiffClicked 1", "run 100",
+                    "call TBnxCardSelectBaseObj.OnMatchingButtonClicked" } ).Concat( WaitingInTheLobby )
+                .Concat( MatchToItsResult ).Concat( rewards ).ToArray() );
             playing = false;
             guest.Join( 1000 );
-            AssertInOrder( Scenes( lines ), "MTHome", "TBnxTop", "TBnxCardSelect", "TBnxLobby", "MatchScene", "TBnxRewardReceive", "TBnxCoinReward", "TBFriendRequest", "TBnxTop" );
+            AssertInOrder( Scenes( lines ), "MTHome", "TBnxTop", "TBnxCardSelect", "TBnxLobby", "MatchScene", "TBnxRewardReceive", "TBnxCoinReward", "TBFriendRequest", "TBnxTop",
+                "TBnxCardSelect", "MatchScene", "TBnxRewardReceive", "TBnxCoinReward", "TBFriendRequest", "TBnxTop" );
             Assert.Contains( lines, l => l.StartsWith( "  TBnxLobby/" ) && l.EndsWith( ": Kashima" ) );
             Assert.Contains( lines, l => l.StartsWith( "  MatchScene/" ) && l.EndsWith( "/teamInfoHome/TeamInfoObj(Clone)/teamNameObj: Kawasaki" ) );
             Assert.Contains( lines, l => l.StartsWith( "  TBnxRewardReceive/_root/_cardName: " ) );
             // its EPP page: the two people in the eleven
             Assert.Contains( lines, l => l.EndsWith( "/_eppMemberNumValueObj: 2/11" ) );
+            // the random match's too
+            Assert.Contains( lines.SkipWhile( l => !l.EndsWith( "TBnxTopBaseObj.OnRandomMatchClicked" ) ), l => l.EndsWith( "/_eppMemberNumValueObj: 2/11" ) );
         }
 
         // job 18: a code typed on the code screen that no room has finds nothing: the player stays on the code screen

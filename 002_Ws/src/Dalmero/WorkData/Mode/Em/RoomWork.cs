@@ -33,6 +33,8 @@ namespace Ws.WorkData.Mode.Em
 		public  string RoomCode { get { return GetStr( "RoomCode" ); } }
 		/// <summary> 試合状態 </summary>
 		public  CSDEF.EM.GROUP_MATCH_STATE MatchState { get { return GetEnum< CSDEF.EM.GROUP_MATCH_STATE >( "MatchState", CSDEF.EM.GROUP_MATCH_STATE.NONE ); } }
+		/// <summary> the room's difficulty (the host's choice), for the members who enter it by its code </summary>
+		public  CSDEF.EM.DIFFICULTY Difficulty { get { return GetEnum< CSDEF.EM.DIFFICULTY >( "Difficulty", CSDEF.EM.DIFFICULTY.NONE ); } }
 
 
     }
