@@ -845,7 +845,7 @@ namespace UnityEngine
 			}
 		}
 
-		private static object NewInstance(Type type)
+		internal static object NewInstance(Type type)
 		{
 			object obj = FormatterServices.GetUninitializedObject(type);
 			ConstructorInfo ctor = type.GetConstructor(AllInstance, null, Type.EmptyTypes, null);

@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine (UnityEngine.dll): JsonUtility by Unity's rules: the public and [SerializeField] fields of
 // [Serializable] classes and structs (and of MonoBehaviours/ScriptableObjects); enums as numbers; no properties,
 // dictionaries or nested arrays; a null string is written "", a null list [], a null nested class as its blank value;
-// engine objects are referenced as {"instanceID":n} and not read back. Keys missing from the JSON leave fields as they are.
+// engine objects are referenced as {"instanceID":n} and not read back. Keys missing from the JSON leave fields as they are;
+// a new nested object is made as Unity makes it (its parameterless constructor run if it has one, none needed).
 // An object that is an ISerializationCallbackReceiver gets OnAfterDeserialize once its fields are read.
 using System;
 using System.Collections;
@@ -295,7 +296,7 @@ namespace UnityEngine
 			{
 				return current;
 			}
-			object obj = current ?? Activator.CreateInstance(type, true);
+			object obj = current ?? EngineLoop.NewInstance(type);
 			Fill(obj, v, depth + 1);
 			return obj;
 		}
