@@ -137,7 +137,7 @@ public class SpLoginBonusHomeBaseObj : MonoBehaviour, IBackKeyMessage
     {
         yield return new WaitForSeconds(1f);
 
-        _txtPopUpHeader.text = TextResources.GetText(msSpLoginBonus.DispText);
+        _txtPopUpHeader.text = msSpLoginBonus.DispText;
 
         // Every reward in the bonus's group gets its own dialog, one at a time, in the order the
         // master data lists them.
