@@ -35,6 +35,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -72,10 +73,16 @@ namespace UnityPlayer
 					Console.WriteLine(e is TargetInvocationException && e.InnerException != null ? "error: " + e.InnerException : "error: " + e.Message);
 				}
 			}
-			// the app quits as a whole: a match engine thread still running must not keep the process alive
-			Environment.Exit(0);
+			// the app quits as a whole, as the OS ends it, whatever a match engine thread is doing: not Environment.Exit,
+			// whose stop of each other thread can deadlock in Mono with a thread just taking a contended lock (the match
+			// AI in AIMessageQueue), nor a return, which waits for that thread
+			Console.Out.Flush();
+			_exit(0);
 			return 0;
 		}
+
+		[DllImport("libc")]
+		private static extern void _exit(int status);
 
 		/// <summary>The boot scene: canvases first, so that the managers CommonController makes in its Awake find them</summary>
 		public static void Boot(Assembly game)
