@@ -161,6 +161,7 @@ public class OptionGameBaseObj : PopupBase,Ws.IBackKeyMessage {
         option.PushMatch = optionInfo.PushMatch;
         option.PushTm = optionInfo.PushTm;
         option.PushEvent = optionInfo.PushEvent;
+        option.PushLeague = optionInfo.PushLeague;
         option.PushOther = optionInfo.PushOther;
         option.PushTimeEnabled = optionInfo.PushTimeEnabled;
         option.PushTimeStart = optionInfo.PushTimeStart;

@@ -210,6 +210,7 @@ public class OptionLanguageBaseObj : PopupBase, IBackKeyMessage
         option.PushMatch = optionInfo.PushMatch;
         option.PushTm = optionInfo.PushTm;
         option.PushEvent = optionInfo.PushEvent;
+        option.PushLeague = optionInfo.PushLeague;
         option.PushOther = optionInfo.PushOther;
         option.PushTimeEnabled = optionInfo.PushTimeEnabled;
         option.PushTimeStart = optionInfo.PushTimeStart;

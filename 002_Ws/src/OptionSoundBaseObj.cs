@@ -248,6 +248,7 @@ public class OptionSoundBaseObj : PopupBase, Ws.IBackKeyMessage
 		option.PushMatch = optionInfo.PushMatch;
 		option.PushTm = optionInfo.PushTm;
 		option.PushEvent = optionInfo.PushEvent;
+		option.PushLeague = optionInfo.PushLeague;
 		option.PushOther = optionInfo.PushOther;
 		option.PushTimeEnabled = optionInfo.PushTimeEnabled;
 		option.PushTimeStart = optionInfo.PushTimeStart;

@@ -50,7 +50,7 @@ namespace WsServer
 		/// <summary>the limit break whose knacks wait to be chosen (SelectKnacks): base card, knacks offered</summary>
 		public ulong KnackCardId;
 		public List<uint> KnackChoices = new List<uint>();
-		/// <summary>that limit break's new knack and its material's knacks (none after a max level up)</summary>
+		/// <summary>that limit break's new knack and its material's knacks</summary>
 		public uint KnackNewId;
 		public uint[] KnackTrainerIds = new uint[3];
 		/// <summary>every card id the player has had (the card book)</summary>
@@ -283,7 +283,8 @@ namespace WsServer
 				throw new CommandError(400, "NOT_ENOUGH_RARE_PT");
 			}
 			p.RarePt -= MaxLvUpRarePt;
-			LimitBreak(p, card, Rarity(card.CardId), ans)["BaseUserCardId"] = card.UserCardId;
+			card.LbCnt++;
+			ans.State("User", "Cards")[card.UserCardId.ToString()] = card.State();
 			ans.State("User")["RarePt"] = p.RarePt;
 		}
 
@@ -413,14 +414,15 @@ namespace WsServer
 			}
 		}
 
-		/// <summary>one more limit break: a new knack drawn from the card's knack group by the material's rarity (MasterCardKnackProb)</summary>
+		/// <summary>one more limit break: a new knack drawn from the card's knack group by the material's rarity (MasterCardKnackProb),
+		/// among the knacks the card does not hold</summary>
 		private Dictionary<string, object> LimitBreak(Player p, Player.Card card, uint trainerRarity, Answer ans)
 		{
 			card.LbCnt++;
 			card.KnackAddCnt++;
 			Master.Table prob = _master["MasterCardKnackProb"];
 			string group = _master["MasterCard"].Get((int)card.CardId, "knack_prob_group_id");
-			var rows = prob.Rows.Keys.Where(id => prob.Get(id, "knack_prob_group_id") == group).ToList();
+			var rows = prob.Rows.Keys.Where(id => prob.Get(id, "knack_prob_group_id") == group && !card.KnackIds.Contains(uint.Parse(prob.Get(id, "knack_id")))).ToList();
 			ulong total = (ulong)rows.Sum(id => (long)ULong(prob, id, "rarity_" + trainerRarity + "_prob"));
 			uint newKnack = 0;
 			if (total > 0)

@@ -43,7 +43,7 @@ namespace WsServer
 		{
 			string name = req.Str("TeamName");
 			string shortName = req.Str("ShortTeamName");
-			if (!IsOkWord(name) || !IsOkWord(shortName))
+			if (!IsOkWord(name) || (shortName != "" && !IsOkWord(shortName)))
 			{
 				throw new CommandError(400, "NG_WORD");
 			}

@@ -59,7 +59,8 @@ namespace Tests.Jobs
             Assert.True( Gp( "GetNowGp" ) > Gp( "GetRecoveryMaxGp" ) );
         }
 
-        // job 28: the store's daily buy count as the game counts it (CoinStoreCommon): a purchase counts today, not from the next day
+        // job 28: the store's daily buy count as the game counts it (CoinStoreCommon): a purchase counts today, not from the next day;
+        // the VS store's coins as it counts them after an exchange
         [Fact]
         public void CoinStorePurchaseCountsTowardsTheDailyLimitUntilTheNextDay()
         {
@@ -68,6 +69,9 @@ namespace Tests.Jobs
             var now = Ws.WTTime.GetNowJST();
             Assert.Equal( 1u, CoinStoreCommon.GetBuyCount( 2, CoinStoreCommon.BUYCOUNT_TYPE.Daily, now ) );
             Assert.Equal( 0u, CoinStoreCommon.GetBuyCount( 2, CoinStoreCommon.BUYCOUNT_TYPE.Daily, now.Date.AddDays( 1 ) ) );
+            // the VS store's (6) first item, for the VS coins a new team has
+            Send( new Ws.Net.Mode.CoinStore.BuyCoinStoreItem { CoinStoreItemId = 6, Value = 1 } );
+            Assert.Equal( 80u, CoinStoreCommon.GetStoreCoinNum( CSDEF.COIN_STORE.STORE_ID.VS ) );
         }
 
         // job 23 in the player: footer -> "FormationMain", the deck renamed (user.SetDeckName), another formation picked
@@ -205,8 +209,8 @@ namespace Tests.Jobs
         }
 
         // jobs 30, 33 in the player: home menu -> "OptionHome", notifications, end hour 1:00, OK; the language panel cancelled, then
-        // its voice "英語", OK (user.SetOption each, the voice alone: no restart); the next start shows them in their panels (each
-        // shown only while open)
+        // its voice "英語", OK (user.SetOption each, the voice alone: no restart, the push flags kept); the next start shows them in
+        // their panels (each shown only while open)
         [Fact]
         public void PlayerOptionNotificationHourIsSaved()
         {
@@ -226,6 +230,11 @@ namespace Tests.Jobs
                 "call OptionNotificationBaseObj.onClickCancel", "run 5", "call OptionHomeBaseObj.onClickLanguageSetting", "run 30" } ).ToArray() );
             Assert.EndsWith( "_txtTimeEnd: 1:00", next.First( l => l.Contains( "_txtTimeEnd" ) ) );
             Assert.EndsWith( "_txtLanguageVoice: 英語", next.First( l => l.Contains( "_txtLanguageVoice" ) ) );
+            // the language's save (user.SetOption) kept the league notices on
+            Work.Init();
+            _ssid = "";
+            AsPlayer( new Ws.Net.User.GetMyInfo() );
+            Assert.True( Work.User.Option.PushLeague );
         }
 
         // job 29 in the player: "SupporterMain" finds a team of the player's server by its player id, supports it (its plate
