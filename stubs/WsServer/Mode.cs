@@ -25,6 +25,11 @@ namespace WsServer
 			{
 				RtgGachaState(req.Player, ans);
 			}
+			// a suspended VS match: its result shows the VS state from before its end
+			if (Suspended(req.Player) == 1 && req.Player.CurrentMatch != null && req.Player.CurrentMatch.Type == 14)
+			{
+				VsState(req.Player, ans);
+			}
 		}
 
 		/// <summary>the play left unfinished (CSDEF.SUSPEND.CAT): knacks to choose after a limit break, else what a mode set</summary>

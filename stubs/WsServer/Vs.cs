@@ -1,11 +1,12 @@
 // Stand-in for the game server: VS mode (mode.vs.*) and supporting another user (user.DoSupport).
 // Matchmaking pairs the player with an NPC team of the master data (MasterNpc) chosen by the player's stadium rank;
-// the match starts on the first poll after the entry, as in Match.cs, and EndMatch moves the player's AP and stadium level
+// the search answers "still matching" for VsMatchingSec of polls after the entry (longer than the matching dialog keeps
+// its cancel locked), then the match starts at the next poll, as in Match.cs, and EndMatch moves the player's AP and stadium level
 // along the rows of MasterVsStadiumRankLv. The bonus challenge: the player's challenges follow the rows of MasterVsChallenge
 // in order, the next one after each VS match played; its AP is the stadium level's match_win_ap, one share for a bronze seal
 // (vs_seal_id 4) and one more for each seal above it. The rival's challenge is the row after the player's; at the end of the
 // match the player earns each challenge's AP that his side met in the match record the client sends (VsChallengeMet says
-// which categories the record holds; the others are never met).
+// which categories the record holds; the others are never met). The result suggests the other players of the server to support.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -36,6 +37,8 @@ namespace WsServer
 			public long UniformSide;
 			public uint ConsumeBp;
 			public uint ConsumeScarf;
+			/// <summary>the polls answered "still matching"</summary>
+			public uint Polls;
 		}
 	}
 
@@ -43,6 +46,9 @@ namespace WsServer
 	{
 		private const uint VsMaxConsumeScarf = 3;
 		private const uint VsScarfApBonusRate = 50;
+		private const uint VsPollingIntervalSec = 1;
+		/// <summary>how long the search goes on before it pairs: past the 3 s that the matching dialog keeps its cancel locked</summary>
+		private const uint VsMatchingSec = 5;
 
 		/// <summary>the VS term: a week from Monday 0:00 JST, entries until Sunday 0:00</summary>
 		private static DateTime VsTermStart(DateTime now)
@@ -53,10 +59,15 @@ namespace WsServer
 		[Command("mode.vs.GetVsInfo")]
 		private void GetVsInfo(Request req, Answer ans)
 		{
-			Player p = req.Player;
+			VsState(req.Player, ans);
+		}
+
+		/// <summary>Mode.Vs: the term and the player's stadium, AP and bonus challenge (also sent with a suspended VS match's start)</summary>
+		private void VsState(Player p, Answer ans)
+		{
 			DateTime start = VsTermStart(NowJst());
 			var vs = ans.State("Mode", "Vs");
-			vs["PollingIntervalSec"] = 1;
+			vs["PollingIntervalSec"] = VsPollingIntervalSec;
 			vs["ScarfApBonusRate"] = VsScarfApBonusRate;
 			vs["MaxConsumeScarf"] = VsMaxConsumeScarf;
 			vs["MatchEntryEndDt"] = DateText(start.AddDays(6));
@@ -136,7 +147,7 @@ namespace WsServer
 			p.VsEntry = new Player.VsEntryData { DeckId = deckId, UniformSide = req.Long("UniformSide"), ConsumeBp = bp, ConsumeScarf = scarf };
 		}
 
-		/// <summary>pairs the entry with an NPC rival of the player's rank; without an entry the matching has failed</summary>
+		/// <summary>pairs the entry with an NPC rival of the player's rank once it has searched VsMatchingSec; without an entry the matching has failed</summary>
 		[Command("mode.vs.Polling")]
 		private void VsPolling(Request req, Answer ans)
 		{
@@ -146,6 +157,11 @@ namespace WsServer
 			if (e == null)
 			{
 				polling["IsMatchingFailed"] = true;
+				return;
+			}
+			polling["IsMatchingFailed"] = false;
+			if (++e.Polls * VsPollingIntervalSec < VsMatchingSec)
+			{
 				return;
 			}
 			p.VsEntry = null;
@@ -169,7 +185,6 @@ namespace WsServer
 			p.VsMatchScarf = e.ConsumeScarf;
 			polling["RivalUserId"] = 0;
 			polling["MatchRoomId"] = "vs-" + p.UserId + "-" + p.CurrentMatch.MatchId;
-			polling["IsMatchingFailed"] = false;
 			p.AddPointState(ans.State("User"));
 		}
 
@@ -213,6 +228,9 @@ namespace WsServer
 			int at = levels.FindIndex(id => t.Get(id, "vs_stadium_rank") == p.VsStadiumRank.ToString() && t.Get(id, "vs_stadium_lv") == p.VsStadiumLv.ToString());
 			long bonus = VsBonusChallenge(p, m, ans);
 			p.VsChallengesPlayed++;
+			// the other players of the server with a team, not yet supported, to support
+			ans.State("Result", "Mode", "Vs", "EndMatch")["SupportSuggests"] = _byPlayerId.Values.Where(o => o != p && o.Team.Count > 0 && !p.Supporting.Contains(o.UserId))
+				.ToDictionary(o => o.UserId.ToString(), o => (object)OtherUserState(p, o));
 			if (at < 0)
 			{
 				return;

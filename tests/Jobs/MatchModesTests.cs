@@ -25,17 +25,27 @@ namespace Tests.Jobs
         }
 
         // job 15: the hub's VS button opens the VS mode's top, showing the AP of the player's stadium level (MasterVsStadiumRankLv);
-        // kick-off, the pre-match start: the matching dialog (mode.vs.EnterMatch, Polling) finds an NPC rival, the match plays
-        // to its end, and the VS result shows the AP won before going back to the top, where the AP now stands, and the next
-        // bonus challenge's AP
+        // kick-off, the pre-match start: the matching dialog (mode.vs.EnterMatch, Polling) still searches after its 3 s cancel lock,
+        // so it is cancelled (mode.vs.CancelMatch, the BP kept) and back on the top; started again, it finds an NPC rival, the match
+        // plays to its end, and the VS result shows the AP won, offers another team of the server to support (supported: that
+        // team's supporters list the player) and goes back to the top, where the AP now stands, and the next bonus challenge's AP
         [Fact]
         public void VsModeFromTheMatchHubThroughAMatchToItsResult()
         {
+            _ssid = (string)Post( new Ws.Net.Account.SignIn { token = (string)Post( new Ws.Net.Account.Regist { device_id = "other" } )[ "token" ] } )[ "ssid" ];
+            Post( new Ws.Net.User.CreateUser { TeamName = "Yokohama", ShortTeamName = "Yok", EmblemId = 1 } );
+            var other = _ssid;
             var lines = FromMatchHub( new[] { "click MT_VS_MODE_0_0", "run 100", "call VsModeTopBaseObj.onClickKickOff", "frames 200", "screen",
+                "call MatchBeforeBaseObj.OnClickStart", "frames 120", "call TMDialogMatchingObj.OnClickCancel", "frames 60",
+                "call MatchBeforeBaseObj.OnClickPageBack", "frames 150", "screen", "call VsModeTopBaseObj.onClickKickOff", "frames 200", "screen",
                 "call MatchBeforeBaseObj.OnClickStart", "frames 300", "screen" }
                 .Concat( MatchToItsResult )
-                .Concat( new[] { "screen", "call MatchGetExpController.OnClickOk", "frames 30", "screen", "frames 300", "screen" } ).ToArray() );
-            AssertInOrder( Scenes( lines ), "MTHome", "VsModeTop", "MatchBefore", "MatchScene", "MatchGetExp", "VsModeResult", "VsModeTop" );
+                .Concat( new[] { "screen", "call MatchGetExpController.OnClickOk", "frames 30", "screen", "frames 300", "screen",
+                    "call SupportWindowUserPlate.OnPlateButtonClicked", "frames 60", "call BasicMessageDialog.onButtonClicked 1", "frames 60",
+                    "call BasicMessageDialog.onButtonClicked 0", "frames 100", "call SupportWindowPopup.OnWindowButtonClicked", "frames 300", "screen" } ).ToArray() );
+            AssertInOrder( Scenes( lines ), "MTHome", "VsModeTop", "MatchBefore", "VsModeTop", "MatchBefore", "MatchScene", "MatchGetExp", "VsModeResult", "VsModeTop" );
+            Assert.EndsWith( "_txtAllBpNum: 5", lines.SkipWhile( l => !l.EndsWith( "OnClickPageBack" ) ).First( l => l.Contains( "_txtAllBpNum: " ) ) );
+            Assert.Contains( lines, l => l.Contains( "/SupportWindowPopup(Clone)/" ) && l.EndsWith( "/_userName: Yokohama" ) );
             Assert.Contains( lines, l => l.EndsWith( "/_txtWinApNum: +30" ) );
             // the bonus challenges judged at the end: the player's (MasterVsChallenge 1: 4 shares of 30 AP) and the rival's (2: 3 shares)
             Assert.Contains( lines, l => l.EndsWith( "/_txtMyBonusChallengeAp: +120" ) );
@@ -49,6 +59,11 @@ namespace Tests.Jobs
             var bonus = lines.Where( l => l.StartsWith( "  VsModeTop/" ) && l.Contains( "/_txtBonusAp: " ) ).ToList();
             Assert.EndsWith( "/_txtBonusAp: +" + Work.Mode.Vs.User.VsChallengeAp, bonus.Last() );
             Assert.NotEqual( bonus.First(), bonus.Last() );
+            AsPlayer( new Ws.Net.User.GetMyInfo() );
+            var me = Work.User.UserId;
+            _ssid = other;
+            Post( new Ws.Net.User.GetSupportListCache() );
+            Assert.Equal( me, Work.Mode.Supporter.SupporterUserIds.Single().Value );
         }
 
         // job 16: the eleven match offered today (MasterEmMatch, with user.GetMyInfo) lets the hub open its top; the player makes a
