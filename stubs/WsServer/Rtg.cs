@@ -3,7 +3,8 @@
 // them); each sec the player meets the next NPC, and the other NPCs meet each other, their score from their attack
 // and defence points. The season's table gives the rank; a rank at or above the next stage's unlock_rank_prev_stage
 // opens it. The EP the player's team earns add up to RTG gacha draws (ep_bonus_per_gacha each, mode.rtg.DoRtgGacha),
-// drawn from the stage's rg_gacha_reward_prob_group_id rows of MasterRewardProb.
+// drawn from the stage's rg_gacha_reward_prob_group_id rows of MasterRewardProb. A season over, its draws done, leaves no
+// stage current (its table still sent), so the league list shows and a new season is entered.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -108,9 +109,10 @@ namespace WsServer
 					{ "WinCnt", t.WinCnt }, { "LoseCnt", t.LoseCnt }, { "DrawCnt", t.DrawCnt }, { "GoalDiff", t.GoalDiff }, { "WinPt", t.WinPt },
 				};
 			}
+			// a season over, its draws done, is no stage current; its table stays readable (replacing the last season's)
 			rtg["CurrentStage"] = new Dictionary<string, object>
 			{
-				{ "StageId", s.StageId }, { "SecNo", s.SecNo }, { "EpBonusCnt", s.EpBonusCnt }, { "Secs", secs }, { "Teams", teams },
+				{ "_isOverWrite", 1 }, { "StageId", s.Over && s.EpBonusCnt < RtgEpPerGacha(s) ? 0 : s.StageId }, { "SecNo", s.SecNo }, { "EpBonusCnt", s.EpBonusCnt }, { "Secs", secs }, { "Teams", teams },
 			};
 		}
 
@@ -210,7 +212,7 @@ namespace WsServer
 			}
 			s.SecNo++;
 			s.EpBonusCnt += m.Retired ? 0 : m.SelfEp;
-			var end = RtgGachaState(p, ans);
+			RtgGachaState(p, ans);
 			if (s.Over)
 			{
 				uint rank = (uint)RtgTable(s).FindIndex(t => t.NpcId == 0) + 1;
@@ -222,7 +224,6 @@ namespace WsServer
 				}
 				p.RtgBestRank[s.StageId] = p.RtgBestRank.TryGetValue(s.StageId, out best) ? Math.Min(best, rank) : rank;
 				p.RtgBestWinPt[s.StageId] = Math.Max(p.RtgBestWinPt.TryGetValue(s.StageId, out winPt) ? winPt : 0, s.Teams[0].WinPt);
-				end["LastResult"] = new Dictionary<string, object> { { "StageId", s.StageId }, { "Rank", rank } };
 			}
 			// the draws wait from the season's result only (the client goes to them from CRSeasonResult)
 			if (s.Over && s.EpBonusCnt >= RtgEpPerGacha(s))
@@ -237,12 +238,18 @@ namespace WsServer
 			return uint.Parse(_master["MasterRgStage"].Get((int)s.StageId, "ep_bonus_per_gacha"));
 		}
 
-		/// <summary>Result.Mode.Rtg.EndMatch.RtgGacha: the EP of the season not yet drawn and the EP a draw takes</summary>
-		private Dictionary<string, object> RtgGachaState(Player p, Answer ans)
+		/// <summary>
+		/// Result.Mode.Rtg.EndMatch: RtgGacha, the EP of the season not yet drawn and the EP a draw takes; once the season is
+		/// over, LastResult, its stage and the player's rank (at its end and at the draws resumed from the title)
+		/// </summary>
+		private void RtgGachaState(Player p, Answer ans)
 		{
 			var end = ans.State("Result", "Mode", "Rtg", "EndMatch");
 			end["RtgGacha"] = new Dictionary<string, object> { { "EpBonusCnt", p.Rtg.EpBonusCnt }, { "EpBonusPerGacha", RtgEpPerGacha(p.Rtg) } };
-			return end;
+			if (p.Rtg.Over)
+			{
+				end["LastResult"] = new Dictionary<string, object> { { "StageId", p.Rtg.StageId }, { "Rank", RtgTable(p.Rtg).FindIndex(t => t.NpcId == 0) + 1 } };
+			}
 		}
 
 		/// <summary>

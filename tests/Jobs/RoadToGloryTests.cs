@@ -24,8 +24,9 @@ namespace Tests.Jobs
         }
 
         // job 13: the season's last sec (five lost with the game's requests to the player's server, GP bought back) played in
-        // the player from the stage's home; the season ends in its result, the EP total (the match's EP draw the RTG gacha, when
-        // they reach a draw) and, the rank short of the next stage's, the game over
+        // the player from the stage's home; the season ends in its result and the EP total (the match's EP draw the RTG gacha),
+        // where the app is quit. The next start resumes the draws and, the rank short of the next stage's, the game over; then
+        // the league list (no stage current) and a new season entered, its first match played
         [Fact]
         public void LastSecPlayedInThePlayerEndsTheSeason()
         {
@@ -42,9 +43,15 @@ namespace Tests.Jobs
                 "screen", "call CRHomeBaseObj.onClickKickOff", "frames 300", "screen", "call MatchBeforeBaseObj.OnClickStart", "frames 100", "screen" } ).Concat( MatchPlayed ).Concat( new[]
             {
                 "frames 300", "screen", "call CRSeasonResultBaseObj.onClickOk", "frames 300", "screen",
-                "call CRAfterAddTotalEPBaseObj.onClickGacha", "frames 600", "screen", "call CRGachaResultBaseObj.onClickOk", "frames 300", "screen",
             } ).ToArray() );
-            AssertInOrder( Scenes( lines ), "CRHome", "MatchBefore", "MatchScene", "MatchGetExp", "CRSeasonResult", "CRAfterAddTotalEP", "CRGameOver" );
+            AssertInOrder( Scenes( lines ), "CRHome", "MatchBefore", "MatchScene", "MatchGetExp", "CRSeasonResult", "CRAfterAddTotalEP" );
+
+            lines = PlayLines( "frames 450", "call TitleBaseObj.OnStartButtonClicked", "frames 400", "call BasicMessageDialog.onButtonClicked 1", "frames 300",
+                "screen", "call CRAfterAddTotalEPBaseObj.onClickGacha", "frames 600", "screen", "call CRGachaResultBaseObj.onClickOk", "frames 300", "screen",
+                "call CRGameOverBaseObj.onClickOk", "frames 300", "screen", "click _objSelectButton", "frames 30", "call BasicMessageDialog.onButtonClicked 1",
+                "frames 300", "call CRSelectLeaguePopupObj.onClickLeaveReward", "frames 300", "screen", "call CRHomeBaseObj.onClickKickOff", "frames 300",
+                "call MatchBeforeBaseObj.OnClickStart", "frames 1500", "screen" );
+            AssertInOrder( Scenes( lines ), "CRAfterAddTotalEP", "CRGachaResult", "CRGameOver", "CRSelectLeague", "CRHome", "MatchScene" );
         }
 
         // jobs 13, 11, 3: the hub's Road to Glory lists the stages; the first one entered shows its season, kick-off opens the
