@@ -1,10 +1,13 @@
 // Stand-in for the game server: tournament (mode.tm.*; SetPushNotificationSetting is in Push.cs). The tournaments are the rows
 // of MasterTm (TmId, TmNo: the newest row of a TmId is held this week): qualifiers Monday to Friday, finals on the weekend,
 // the periods of a day those of MasterTmDaily. An entered player plays NPC teams of the master data (MasterNpc) as in VS
-// mode; TmFinalistWins wins in the qualifiers make him a finalist, and only finalists play the finals. Each match played is
-// kept as a replay; each day keeps the player's best EP scores (TmEpHiScoreCount of them), their sum his total EP for the
-// day; the ranking orders the entered players by their best day's total; the reward gacha draws once a tournament, at the
-// level (CSDEF.TM.GACHA_LEVEL) of the player's place: HERCULES once entered, a finalist in the ranking places of TmGachaRanks.
+// mode. Each match played is kept as a replay; each day keeps the player's best EP scores (TmEpHiScoreCount of them), their
+// sum his total EP for the day; the ranking orders the entered players by their best day's total; a player placed with an EP
+// score within the day's qualifiers_border_rank (MasterTmDaily; in the finals the last qualifier day's) is a finalist, and
+// only finalists play the finals. The reward rows of MasterTm's groups (daily total EP, finals ranking, supporters) are given
+// at the end of a day or of the finals, which the stand-in does not model. The reward gacha draws once a tournament, at the
+// level (CSDEF.TM.GACHA_LEVEL) of the player's place: HERCULES once entered, in the finals a finalist in the ranking places
+// of TmGachaRanks.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -47,7 +50,6 @@ namespace WsServer
 
 	public sealed partial class Server
 	{
-		private const uint TmFinalistWins = 3;
 		private const uint TmConsumeBp = 1;
 		private const int TmQualifiersDays = 5;
 		/// <summary>the tournament's coin store (CSDEF.COIN_STORE.STORE_ID.TM)</summary>
@@ -135,7 +137,7 @@ namespace WsServer
 			user["ConsumeBp"] = TmConsumeBp;
 			user["TodayMatchCnt"] = rec != null && rec.MatchesByDay.TryGetValue(now.Date, out today) ? today : 0;
 			user["WinningStreak"] = rec != null ? rec.WinningStreak : 0;
-			user["IsFinalist"] = rec != null && rec.Wins >= TmFinalistWins;
+			user["IsFinalist"] = TmFinalist(p, tmNo, rec);
 			object push;
 			user["PushNotifictionOn"] = !p.Option.TryGetValue("TmPushNotificationEnabled", out push) || (bool)push;
 			user["IsGachaExecuted"] = rec != null && rec.GachaDone;
@@ -167,13 +169,29 @@ namespace WsServer
 			}
 		}
 
-		/// <summary>the reward gacha's level (CSDEF.TM.GACHA_LEVEL): 0 before entry, HERCULES once entered, for a finalist the highest
-		/// level whose ranking places (TmGachaRanks) hold his place in this week's ranking</summary>
+		/// <summary>the qualifying border rank of a day of the tournament (MasterTmDaily; 0: none)</summary>
+		private int TmBorderRank(long tmId, uint tmNo, long day)
+		{
+			Master.Table daily = _master["MasterTmDaily"];
+			int dayRow = daily.Rows.Keys.FirstOrDefault(id => daily.Get(id, "tm_id") == tmId.ToString() && daily.Get(id, "tm_no") == tmNo.ToString() && daily.Get(id, "day") == day.ToString());
+			return dayRow == 0 ? 0 : int.Parse(daily.Get(dayRow, "qualifiers_border_rank"));
+		}
+
+		/// <summary>a finalist: placed, with an EP score, in the ranking within the day's border rank (in the finals, and for a
+		/// past week, the last qualifier day's)</summary>
+		private bool TmFinalist(Player p, uint tmNo, Player.TmRecord rec)
+		{
+			int rank = rec == null || !rec.EpHiScores.Values.Any(s => s.Count > 0) ? 0 : TmRanking(tmNo, rec.Start).FindIndex(r => r.Key == p) + 1;
+			return rank > 0 && rank <= TmBorderRank(rec.TmId, tmNo, Math.Min(TmQualifiersDays, (int)(NowJst() - rec.Start).TotalDays + 1));
+		}
+
+		/// <summary>the reward gacha's level (CSDEF.TM.GACHA_LEVEL): 0 before entry, HERCULES once entered, in the finals for a
+		/// finalist the highest level whose ranking places (TmGachaRanks) hold his place in this week's ranking</summary>
 		private uint TmGachaLevel(Player p, uint tmNo, Player.TmRecord rec)
 		{
 			int rank = TmRanking(tmNo).FindIndex(r => r.Key == p) + 1;
 			uint level = rec == null ? 0u : 1u;
-			while (rec != null && rec.Wins >= TmFinalistWins && level < 5 && rank <= TmGachaRanks[level + 1, 1])
+			while (TmFinals(NowJst()) && TmFinalist(p, tmNo, rec) && level < 5 && rank <= TmGachaRanks[level + 1, 1])
 			{
 				level++;
 			}
@@ -208,7 +226,7 @@ namespace WsServer
 			{
 				throw new CommandError(400, "NOT_ENTERED");
 			}
-			if (TmFinals(NowJst()) && rec.Wins < TmFinalistWins)
+			if (TmFinals(NowJst()) && !TmFinalist(p, (uint)req.Long("TmNo"), rec))
 			{
 				throw new CommandError(400, "NOT_FINALIST");
 			}
@@ -256,7 +274,7 @@ namespace WsServer
 		/// <summary>the tournament part of EndMatch: the win counts and the winning streak, the EP adds up (the result screen's EP);
 		/// the store coins of the tournament's MasterTm row (CSDEF.COIN_STORE.STORE_ID.TM, the lines and texts of the client's reward
 		/// list, TMDataManager.GetReward*): for the match played and for a win, in the qualifiers or the finals, and for reaching the
-		/// finals on the win that makes the player a finalist</summary>
+		/// finals on the match that places the player within the border</summary>
 		private void TmEndMatch(Player p, Player.Match m, Answer ans)
 		{
 			Player.TmRecord rec;
@@ -264,7 +282,7 @@ namespace WsServer
 			{
 				return;
 			}
-			bool won = Player.Won(m);
+			bool won = Player.Won(m), wasFinalist = TmFinalist(p, m.ModeId, rec);
 			rec.Wins += won ? 1u : 0;
 			rec.WinningStreak = won ? rec.WinningStreak + 1 : 0;
 			List<uint> scores;
@@ -289,7 +307,7 @@ namespace WsServer
 			{
 				lines.Add(Tuple.Create("TXT_TM__00080", stage + "_match_win_coins"));
 			}
-			if (won && stage == "qualifiers" && rec.Wins == TmFinalistWins)
+			if (stage == "qualifiers" && !wasFinalist && TmFinalist(p, m.ModeId, rec))
 			{
 				lines.Add(Tuple.Create("TXT_TM__00045", "reach_finals_coins"));
 			}
@@ -321,7 +339,7 @@ namespace WsServer
 				histories[(++n).ToString()] = new Dictionary<string, object>
 				{
 					{ "Index", n }, { "TmId", r.Value.TmId }, { "TmNo", r.Key }, { "QualifiersStartDt", DateText(start) }, { "FinalsEndDt", DateText(start.AddDays(7)) },
-					{ "IsFinalist", r.Value.Wins >= TmFinalistWins }, { "BestRank", 0 }, { "BestTotalEpHiScore", r.Value.TotalEp },
+					{ "IsFinalist", TmFinalist(p, r.Key, r.Value) }, { "BestRank", 0 }, { "BestTotalEpHiScore", r.Value.TotalEp },
 				};
 			}
 			var history = ans.State("Result", "Mode", "Tm", "GetUserHistory");
@@ -352,7 +370,12 @@ namespace WsServer
 		/// <summary>this week's entered players of the tournament by total EP, best first</summary>
 		private List<KeyValuePair<Player, Player.TmRecord>> TmRanking(uint tmNo)
 		{
-			DateTime start = VsTermStart(NowJst());
+			return TmRanking(tmNo, VsTermStart(NowJst()));
+		}
+
+		/// <summary>the entered players of the tournament held from start by total EP, best first</summary>
+		private List<KeyValuePair<Player, Player.TmRecord>> TmRanking(uint tmNo, DateTime start)
+		{
 			return _byPlayerId.Values.Where(o => o.TmRecords.ContainsKey(tmNo) && o.TmRecords[tmNo].Start == start)
 				.Select(o => new KeyValuePair<Player, Player.TmRecord>(o, o.TmRecords[tmNo])).OrderByDescending(r => r.Value.TotalEp).ThenBy(r => r.Key.UserId).ToList();
 		}
@@ -377,9 +400,7 @@ namespace WsServer
 			{
 				users[(i + 1).ToString()] = row(i);
 			}
-			Master.Table daily = _master["MasterTmDaily"];
-			int dayRow = daily.Rows.Keys.FirstOrDefault(id => daily.Get(id, "tm_id") == req.Long("TmId").ToString() && daily.Get(id, "tm_no") == tmNo.ToString() && daily.Get(id, "day") == req.Long("TmDay").ToString());
-			int border = dayRow == 0 ? 0 : int.Parse(daily.Get(dayRow, "qualifiers_border_rank"));
+			int border = TmBorderRank(req.Long("TmId"), tmNo, req.Long("TmDay"));
 			if (border > 0 && border <= ranking.Count)
 			{
 				result["BorderUser"] = row(border - 1);

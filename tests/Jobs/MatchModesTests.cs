@@ -240,9 +240,12 @@ namespace Tests.Jobs
             AssertInOrder( scenes, "MTHome", "TMEntry" );
             if ( scenes.Contains( "TMTop" ) )
             {
-                // entered: the reward gacha's draw, and back on the rewards their banners set up and the rank shown
+                // entered: the reward gacha's draw, and back on the rewards their banners set up, the supporter rewards' notice
+                // (MasterTm's follower reward group) and the rank shown: a finalist's, once a match placed him within the day's border
                 AssertInOrder( scenes, "TMTop", "TMReward", "GachaResult", "TMReward" );
-                Assert.Contains( lines.SkipWhile( l => !l.EndsWith( "GachaResultBaseObj.OnOkButtonClicked" ) ), l => l.StartsWith( "  TMReward/" ) && l.EndsWith( "/textRank: ---" ) );
+                Assert.Contains( lines, l => l.EndsWith( "gift/textNotice: サポーター報酬は10位までのチームが対象です（100pt以上）。" ) );
+                Assert.Contains( lines.SkipWhile( l => !l.EndsWith( "GachaResultBaseObj.OnOkButtonClicked" ) ), l => l.StartsWith( "  TMReward/" )
+                    && l.EndsWith( scenes.Contains( "TMMatchResult" ) ? "/textRank: 1" : "/textRank: ---" ) );
             }
             var now = WsServer.Server.NowJst();
             if ( taikai.TmState != CSDEF.TM.TM_STATE.QUALIFIERS || now < taikai.PeriodStartDt || now >= taikai.PeriodEndDt )
