@@ -164,9 +164,7 @@ public class TBnxCardSelectBaseObj : MonoBehaviour
 
         _formationId = emMatchWork.TodaysFormationId;
 
-        // The markers are made once; Setup runs again each time the screen appears.
-        if (_markDic.Count == 0)
-            setupMarker(_formationId);
+        setupMarker(_formationId);
 
         _costBp = emMatchWork.ConsumeBp;
         updateButtonText();

@@ -67,9 +67,7 @@ public class TBnxCardSelectController : MonoBehaviour, ISceneInfo.BackKey
 
     private void OnAppearSceneStart()
     {
-        // The kept screen shown again (back from the card list) is set up again, so the card
-        // chosen there (CardListCommon.SelectUserCardId) is shown and entered.
-        _base.Setup();
+
     }
 
     private void OnAppearSceneEnd()

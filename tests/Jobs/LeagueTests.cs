@@ -34,6 +34,13 @@ namespace Tests.Jobs
             Assert.Contains( main, l => l.Contains( "LeagueMainBaseObj(Clone)/_txtRank: " ) && !l.EndsWith( ": 0位" ) );
             Assert.Contains( "  LeaguePlayerRanking/_root/LeaguePlayerRankingBaseObj(Clone)/_txtTitle: 得点ランキング", lines );
             Assert.DoesNotContain( lines, l => l.StartsWith( "error:" ) );
+
+            // the next start opens "LeagueMain" before signing in: its loading request is refused as a device's whose session a
+            // sign-in on another device replaced (INVALID_SESSION); the dialog's Reset ends the loading wait: back to "Title"
+            var refused = PlayLines( "frames 400", "select SceneSelecter/dropdown LeagueMain", "call SceneSelecterController.OnSceneSelect 0",
+                "frames 200", "screen", "call BasicMessageDialog.onButtonClicked 0", "frames 300", "screen" );
+            Assert.Contains( "  CvOverlap/BasicMessageDialog(Clone)/_message: 接続が切れました。\\nタイトルに戻ります。", refused );
+            Assert.Equal( "scene: Title", refused.Last( l => l.StartsWith( "scene: " ) ) );
         }
     }
 }

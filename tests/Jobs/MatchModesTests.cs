@@ -27,15 +27,19 @@ namespace Tests.Jobs
         // job 15: the hub's VS button opens the VS mode's top, showing the AP of the player's stadium level (MasterVsStadiumRankLv);
         // kick-off, the pre-match start: the matching dialog (mode.vs.EnterMatch, Polling) finds an NPC rival, the match plays
         // to its end, and the VS result shows the AP won before going back to the top, where the AP now stands, and the next
-        // bonus challenge's AP
+        // bonus challenge's AP; the top's back opens home (the match kept nothing beneath it); before the match, its back returns to
+        // the hub, whose VS plate opens the top again.
         [Fact]
         public void VsModeFromTheMatchHubThroughAMatchToItsResult()
         {
-            var lines = FromMatchHub( new[] { "click MT_VS_MODE_0_0", "run 100", "call VsModeTopBaseObj.onClickKickOff", "frames 200", "screen",
+            var lines = FromMatchHub( new[] { "click MT_VS_MODE_0_0", "run 100", "call VsModeTopBaseObj.OnClickBack", "run 200",
+                "click MT_VS_MODE_0_0", "run 100", "call VsModeTopBaseObj.onClickKickOff", "frames 200", "screen",
                 "call MatchBeforeBaseObj.OnClickStart", "frames 300", "screen" }
                 .Concat( MatchToItsResult )
-                .Concat( new[] { "screen", "call MatchGetExpController.OnClickOk", "frames 30", "screen", "frames 300", "screen" } ).ToArray() );
-            AssertInOrder( Scenes( lines ), "MTHome", "VsModeTop", "MatchBefore", "MatchScene", "MatchGetExp", "VsModeResult", "VsModeTop" );
+                .Concat( new[] { "screen", "call MatchGetExpController.OnClickOk", "frames 30", "screen", "frames 300", "screen",
+                    "call VsModeTopBaseObj.OnClickBack", "frames 300", "screen" } ).ToArray() );
+            AssertInOrder( Scenes( lines ), "MTHome", "VsModeTop", "MTHome", "VsModeTop", "MatchBefore", "MatchScene", "MatchGetExp", "VsModeResult",
+                "VsModeTop", "MainHome" );
             Assert.Contains( lines, l => l.EndsWith( "/_txtWinApNum: +30" ) );
             // the bonus challenges judged at the end: the player's (MasterVsChallenge 1: 4 shares of 30 AP) and the rival's (2: 3 shares)
             Assert.Contains( lines, l => l.EndsWith( "/_txtMyBonusChallengeAp: +120" ) );

@@ -11,7 +11,8 @@ namespace Ws
 	/// <summary>
 	/// シーン管理.
 	/// 画面(メインシーン)とその上に開くサブシーンをスタックで管理する.
-	/// 前の画面は読み込んだまま非表示にしておき、戻った時に再表示する.
+	/// 別の画面に進んで隠れた画面(とその上のサブシーン)は破棄し、戻った時に段のオプションで読み込み直す.
+	/// サブシーンだけを開く段では下の画面は読み込んだまま残り、サブシーンを閉じると再表示する.
 	/// 各シーンのルートにあるコントローラへ OnAppearSceneStart/End, OnDisappearSceneStart/End を名前で送る.
 	/// </summary>
 	public class SceneManager : SingletonMonoBehaviour<SceneManager>
@@ -121,6 +122,11 @@ namespace Ws
 		/// 遷移の要求中または遷移中.
 		/// </summary>
 		public bool IsBusy { get { return _running || _request != null; } }
+
+		/// <summary>
+		/// Reset が要求されている(読み込み中の画面を待たずに抜ける).
+		/// </summary>
+		bool isResetRequested { get { return _request != null && _request.action == Action.Reset; } }
 
 		void Awake()
 		{
@@ -314,7 +320,7 @@ namespace Ws
 				{
 					foreach( UScene scene in visibleScenes() )
 					{
-						yield return disappear( scene, req.isAnimation, false );
+						yield return disappear( scene, req.isAnimation, true );
 					}
 				}
 				else if( top != null && top.subPath != null )
@@ -325,17 +331,28 @@ namespace Ws
 				break;
 
 			case Action.Back:
-				if( top == null )
+				if( top != null )
 				{
-					break;
+					yield return close( top, req.isAnimation );
+					_stack.Remove( top );
 				}
-				yield return close( top, req.isAnimation );
-				_stack.Remove( top );
-				if( _stack.Count > 0 )
+				if( _stack.Count == 0 )
+				{
+					// 戻る先が無ければホームを開く.
+					req.mainPath = "MainHome";
+					yield return open( req );
+				}
+				else
 				{
 					if( req.options != null )
 					{
 						_stack[ _stack.Count - 1 ].options = req.options;
+					}
+					// 破棄した画面を、一番近いメインシーンの段から読み込み直す.
+					int index = _stack.FindLastIndex( e => e.mainPath != null );
+					for( int i = System.Math.Max( index, 0 ); i < _stack.Count; ++i )
+					{
+						yield return load( _stack[ i ], req.isAnimation );
 					}
 					List<UScene> scenes = visibleScenes();
 					scenes.Reverse();
@@ -385,26 +402,34 @@ namespace Ws
 				entry.options = req.options;
 			}
 			_stack.Add( entry );
-			if( req.mainPath != null )
+			yield return load( entry, req.isAnimation );
+		}
+
+		/// <summary>
+		/// 段のシーンのうち読み込まれていないものを読み込んで表示する.
+		/// </summary>
+		IEnumerator load( Entry entry, bool isAnimation )
+		{
+			List<UScene> loaded = new List<UScene>();
+			if( entry.mainPath != null && !entry.mainScene.isLoaded )
 			{
-				yield return USceneManager.LoadSceneAsync( req.mainPath, LoadSceneMode.Additive );
+				yield return USceneManager.LoadSceneAsync( entry.mainPath, LoadSceneMode.Additive );
 				entry.mainScene = USceneManager.GetSceneAt( USceneManager.sceneCount - 1 );
+				loaded.Add( entry.mainScene );
 			}
-			if( req.subPath != null )
+			if( entry.subPath != null && !entry.subScene.isLoaded )
 			{
-				yield return USceneManager.LoadSceneAsync( req.subPath, LoadSceneMode.Additive );
+				yield return USceneManager.LoadSceneAsync( entry.subPath, LoadSceneMode.Additive );
 				entry.subScene = USceneManager.GetSceneAt( USceneManager.sceneCount - 1 );
+				loaded.Add( entry.subScene );
 			}
 			// Awake/Start を走らせる.
 			yield return null;
-			foreach( UScene scene in new UScene[] { entry.mainScene, entry.subScene } )
+			foreach( UScene scene in loaded )
 			{
-				if( scene.isLoaded )
+				foreach( GameObject root in scene.GetRootGameObjects() )
 				{
-					foreach( GameObject root in scene.GetRootGameObjects() )
-					{
-						yield return appear( root, req.isAnimation, true );
-					}
+					yield return appear( root, isAnimation, true );
 				}
 			}
 		}
@@ -428,7 +453,11 @@ namespace Ws
 			TransitionLeader leader = root.GetComponent<TransitionLeader>();
 			if( leader != null )
 			{
-				yield return new WaitUntil( () => leader.IsStarted && !leader.IsLoading );
+				yield return new WaitUntil( () => leader.IsStarted && !leader.IsLoading || isResetRequested );
+				if( isResetRequested )
+				{
+					yield break;
+				}
 				if( isFirst )
 				{
 					leader.InitAppear();
