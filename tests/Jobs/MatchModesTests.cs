@@ -28,22 +28,27 @@ namespace Tests.Jobs
         // kick-off, the pre-match start: the matching dialog (mode.vs.EnterMatch, Polling) still searches after its 3 s cancel lock,
         // so it is cancelled (mode.vs.CancelMatch, the BP kept) and back on the top; started again, it finds an NPC rival, the match
         // plays to its end, and the VS result shows the AP won, offers another team of the server to support (supported: that
-        // team's supporters list the player) and goes back to the top, where the AP now stands, and the next bonus challenge's AP
+        // team's supporters list the player) and goes back to the top, where the AP now stands, and the next bonus challenge's AP;
+        // the top's back opens home (the match kept nothing beneath it); before the match, its back returns to the hub, whose VS
+        // plate opens the top again.
         [Fact]
         public void VsModeFromTheMatchHubThroughAMatchToItsResult()
         {
             _ssid = (string)Post( new Ws.Net.Account.SignIn { token = (string)Post( new Ws.Net.Account.Regist { device_id = "other" } )[ "token" ] } )[ "ssid" ];
             Post( new Ws.Net.User.CreateUser { TeamName = "Yokohama", ShortTeamName = "Yok", EmblemId = 1 } );
             var other = _ssid;
-            var lines = FromMatchHub( new[] { "click MT_VS_MODE_0_0", "run 100", "call VsModeTopBaseObj.onClickKickOff", "frames 200", "screen",
+            var lines = FromMatchHub( new[] { "click MT_VS_MODE_0_0", "run 100", "call VsModeTopBaseObj.OnClickBack", "run 200",
+                "click MT_VS_MODE_0_0", "run 100", "call VsModeTopBaseObj.onClickKickOff", "frames 200", "screen",
                 "call MatchBeforeBaseObj.OnClickStart", "frames 120", "call TMDialogMatchingObj.OnClickCancel", "frames 60",
                 "call MatchBeforeBaseObj.OnClickPageBack", "frames 150", "screen", "call VsModeTopBaseObj.onClickKickOff", "frames 200", "screen",
                 "call MatchBeforeBaseObj.OnClickStart", "frames 300", "screen" }
                 .Concat( MatchToItsResult )
                 .Concat( new[] { "screen", "call MatchGetExpController.OnClickOk", "frames 30", "screen", "frames 300", "screen",
                     "call SupportWindowUserPlate.OnPlateButtonClicked", "frames 60", "call BasicMessageDialog.onButtonClicked 1", "frames 60",
-                    "call BasicMessageDialog.onButtonClicked 0", "frames 100", "call SupportWindowPopup.OnWindowButtonClicked", "frames 300", "screen" } ).ToArray() );
-            AssertInOrder( Scenes( lines ), "MTHome", "VsModeTop", "MatchBefore", "VsModeTop", "MatchBefore", "MatchScene", "MatchGetExp", "VsModeResult", "VsModeTop" );
+                    "call BasicMessageDialog.onButtonClicked 0", "frames 100", "call SupportWindowPopup.OnWindowButtonClicked", "frames 300", "screen",
+                    "call VsModeTopBaseObj.OnClickBack", "frames 300", "screen" } ).ToArray() );
+            AssertInOrder( Scenes( lines ), "MTHome", "VsModeTop", "MTHome", "VsModeTop", "MatchBefore", "VsModeTop", "MatchBefore", "MatchScene",
+                "MatchGetExp", "VsModeResult", "VsModeTop", "MainHome" );
             Assert.EndsWith( "_txtAllBpNum: 5", lines.SkipWhile( l => !l.EndsWith( "OnClickPageBack" ) ).First( l => l.Contains( "_txtAllBpNum: " ) ) );
             Assert.Contains( lines, l => l.Contains( "/SupportWindowPopup(Clone)/" ) && l.EndsWith( "/_userName: Yokohama" ) );
             Assert.Contains( lines, l => l.EndsWith( "/_txtWinApNum: +30" ) );
