@@ -126,6 +126,7 @@ namespace Tests.Jobs
             Play( NewAccountThroughTutorial );
             var cards = PlayLines( ToHome.Concat( new[] { "call MenuManager.onClickFooterButton Button_card", "run 200",
                 "call CardListTopBaseObj.OnSellButtonClicked", "run 60", "call CardListTopBaseObj.OnTrainingButtonClickedFromCursor", "run 60",
+                "click ToggleItem", "call CardListTopBaseObj.OnTrainingModeChnageButtonClicked", "run 30",
                 "call ItemListItemObj.OnPlusButtonClicked", "call CardListTopBaseObj.OnTrainingExecButtonClicked", "run 30",
                 "call BasicMessageDialog.onButtonClicked 1", "run 300", "call UserCardDetailInfoPopup.OnClickClose", "run 100",
                 "call CardListTopBaseObj.OnBackButtonClicked", "run 60", "call CardListItemObj.OnClicked", "run 30",
@@ -158,7 +159,8 @@ namespace Tests.Jobs
 
         // job 24 in the player: a card sold (the player's own request), the menu's card directory -> "DTTop" (user.GetCardBook)
         // still counts every card the team has had on its released-cards tab; a card's detail dialog (OK); a name typed into the
-        // search, the owned-cards tab lists that card; sorted by rarity from the sort popup
+        // search, the owned-cards tab lists that card; sorted by rarity from the sort popup; its filter page's rarity 2 lists
+        // the three cards of that rarity
         [Fact]
         public void PlayerCardDirectoryCountsSoldCardsAndSwitchesTabs()
         {
@@ -171,11 +173,13 @@ namespace Tests.Jobs
                 "frames 300", "screen", "call DTTopElementObj.OnClick", "frames 100", "screen", "call DTDialogDetailObj.OnClickButtonOK", "frames 60",
                 "type _searchInputField AOKI", "frames 100", "call DTTopBaseObj.OnClickPossess",
                 "frames 100", "screen", "call DTTopBaseObj.OnClickSortFilter", "frames 30", "click Item0", "call SortFilterPopup.OnOkButtonClicked",
-                "frames 100", "screen" } ).ToArray() );
+                "frames 100", "screen", "call DTTopBaseObj.OnClickClear", "frames 100", "call DTTopBaseObj.OnClickSortFilter", "frames 30",
+                "call SortFilterPopup.OnFilterPageActivate true", "frames 5", "click Rarity2", "call SortFilterPopup.OnOkButtonClicked", "frames 100", "screen" } ).ToArray() );
             Assert.Contains( "  DTTop/_root/DTTopBaseObj(Clone)/TXT_CARD_NUM: 17/17", lines );
             Assert.Contains( lines, l => l.StartsWith( "  CvOverlap/DTDialogDetailObj(Clone)/playerName: " ) );
             Assert.Contains( "  DTTop/_root/DTTopBaseObj(Clone)/TXT_CARD_NUM: 1/1", lines.SkipWhile( l => !l.EndsWith( "OnClickPossess" ) ) );
             Assert.Contains( "  DTTop/_root/DTTopBaseObj(Clone)/TXT_DT__00002: レア度", lines.SkipWhile( l => !l.EndsWith( "OnOkButtonClicked" ) ) );
+            Assert.Equal( "  DTTop/_root/DTTopBaseObj(Clone)/TXT_CARD_NUM: 3/3", lines.Last( l => l.Contains( "TXT_CARD_NUM" ) ) );
         }
 
         // job 26 in the player: the menu's item list -> "ItemListTop" on the consumption tab; the GP drink used (confirmed,

@@ -24,7 +24,8 @@ namespace Tests.Jobs
         // footer's gacha button (the footer prefab is not in the commit) opens the gacha menu: a plate per gacha group (the
         // single and ten-card draws of group 1 share one); the plate's ten-card draw, confirmed, spends the 300 PB
         // (mode.gacha.DoGacha), plays the draw and shows the cards on the result's many-card page; once they are shown (IsEnd),
-        // OK goes back to the menu
+        // OK goes back to the menu; the paid-PB draw, with none paid, asks "PB不足" (キャンセル / ストアへ), whose second
+        // button opens the PB store
         [Fact]
         public void GachaMenuOpensFromTheFooter()
         {
@@ -32,13 +33,15 @@ namespace Tests.Jobs
             Play( ToHome.Concat( DataDeletedAndRecovered ).ToArray() );
             var lines = PlayLines( "frames 450", "call TitleBaseObj.OnStartButtonClicked", "frames 400", "call WebViewManager.CloseDialog",
                 "call MenuManager.onClickFooterButton Button_gacha", "frames 200", "screen", "call GachaMenuPlateItemObj.OnClickMultiButton", "frames 60",
-                "call BasicMessageDialog.onButtonClicked 1", "run 600", "call GachaResultBaseObj.OnOkButtonClicked", "run 300" );
+                "click _buttons1", "run 600", "call GachaResultBaseObj.OnOkButtonClicked", "run 300",
+                "call GachaMenuPlateItemObj#2.OnClickSingleButton", "frames 60", "screen", "click _buttons1", "run 200" );
 
             var scenes = lines.Where( l => l.StartsWith( "scene: " ) ).Select( l => l.Substring( 7 ) ).ToList();
-            AssertInOrder( scenes.Where( ( s, i ) => i == 0 || s != scenes[ i - 1 ] ).ToList(), "GachaMenu", "GachaPlay3d", "GachaResult", "GachaMenu" );
+            AssertInOrder( scenes.Where( ( s, i ) => i == 0 || s != scenes[ i - 1 ] ).ToList(), "GachaMenu", "GachaPlay3d", "GachaResult", "GachaMenu", "PBStoreTop" );
             var plates = lines.Where( l => l.Contains( "/_content/GachaMenuPlate_" ) ).Select( l => l.Split( '/' )[ 3 ] ).Distinct();
             Assert.Equal( new[] { "GachaMenuPlate_1", "GachaMenuPlate_2" }, plates );
             Assert.EndsWith( "/_pbInfo/_freeNumText: x0", lines.Last( l => l.Contains( "/_pbInfo/_freeNumText: " ) ) );
+            Assert.Contains( lines, l => l.EndsWith( "BasicMessageDialog(Clone)/_buttons1: ストアへ" ) );
         }
 
         // job 27 from the start: the store lists the server's products; a plate's purchase (age given, confirmed) ends unpaid and

@@ -27,7 +27,8 @@ namespace Tests.Jobs
 
         // job 6: the first login of the day shows the login bonus with the reward of login 1 (MasterReward); a special login bonus
         // running today (the shipped one, animated and moved to today in a copy of the assets) plays its movie (a blank placeholder)
-        // to one dialog per reward (OK each), then home
+        // to one dialog per reward (OK each), then home; of its three mails, one opened alone shows the single text, then
+        // "receive all" shows the bulk text alone
         public class LoginBonus : PlayerRun
         {
             public LoginBonus() : base( SpecialBonusToday() )
@@ -57,10 +58,16 @@ namespace Tests.Jobs
             public void LoginBonusOfTheDayThenHome()
             {
                 Play( NewAccountThroughTutorial );
-                var lines = PlayLines( ToHome.Concat( new[] { "call SpLoginBonusHomeBaseObj.onClickOk", "run 30", "call SpLoginBonusHomeBaseObj.onClickOk", "run 100" } ).ToArray() );
+                var lines = PlayLines( ToHome.Concat( new[] { "call SpLoginBonusHomeBaseObj.onClickOk", "run 30", "call SpLoginBonusHomeBaseObj.onClickOk", "run 100",
+                    "call WebViewManager.CloseDialog", "call MainHomeBaseObj.OnClickPresent", "run 60", "call MailBoxMainBaseObj.OnClickGet 1", "run 60",
+                    "call MailBoxMainBaseObj.OnClickCloseMessage", "run 30", "call MailBoxMainBaseObj.OnClickBulkGet", "run 30", "click _buttons1", "frames 60", "screen" } ).ToArray() );
                 AssertInOrder( Scenes( lines ), "Title", "LoginBonusAgent", "LoginBonusHome", "SpLoginBonusHome", "MainHome" );
                 Assert.Contains( lines, l => l.Contains( "_txtPopUpItemName: 1000" ) );
                 Assert.Contains( lines, l => l.EndsWith( "SpLoginBonusHomeBaseObj(Clone)/_txtPopUpItemName: Training Cone ×1" ) );
+                Assert.Contains( lines, l => l.EndsWith( "/_txtGetItemSingle: マネーx5000" ) );
+                var bulk = lines.Skip( lines.LastIndexOf( "scene: MainHome" ) ).ToList();
+                Assert.Contains( bulk, l => l.EndsWith( "/_txtGetItemBulk: Training Conex1\\nマネーx1000" ) );
+                Assert.DoesNotContain( bulk, l => l.Contains( "_txtGetItemSingle" ) );
             }
         }
 
