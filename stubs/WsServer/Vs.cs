@@ -1,6 +1,6 @@
 // Stand-in for the game server: VS mode (mode.vs.*) and supporting another user (user.DoSupport).
 // Matchmaking pairs the player with an NPC team of the master data (MasterNpc) chosen by the player's stadium rank;
-// the search answers "still matching" for VsMatchingSec of polls after the entry (longer than the matching dialog keeps
+// the search answers "still matching" for VsMatchingSec seconds of polls after the entry (longer than the matching dialog keeps
 // its cancel locked), then the match starts at the next poll, as in Match.cs, and EndMatch moves the player's AP and stadium level
 // along the rows of MasterVsStadiumRankLv. The bonus challenge: the player's challenges follow the rows of MasterVsChallenge
 // in order, the next one after each VS match played; its AP is the stadium level's match_win_ap, one share for a bronze seal
