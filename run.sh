@@ -23,6 +23,7 @@ if [ $# -eq 0 ]; then
 	mono stubs/UnityPlayer/$BIN/UnityPlayer.exe
 else
 	for script in "$@"; do
-		mono stubs/UnityPlayer/$BIN/UnityPlayer.exe "$script"
+		# the title's quit question ends the game's own process (killed: status 137); the next script still starts
+		mono stubs/UnityPlayer/$BIN/UnityPlayer.exe "$script" || [ $? -eq 137 ]
 	done
 fi
