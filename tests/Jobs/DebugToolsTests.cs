@@ -86,6 +86,8 @@ namespace Tests.Jobs
                 Scene( "EvleraWebApiTest", "call EvleraWebApiTestController.OnClickedLoad", "frames 60" ),
                 Scene( "Evlera", "call EvleraController.OnClickLoad", "frames 60", "call EvleraController.OnClickEnable", "frames 10" ),
                 Scene( "Vellarex", "call VellarexSelectButtonListBaseObj.OnClickButtonImageCheck", "frames 60" ),
+                Scene( "Vellarex", new[] { "call VellarexSelectButtonListBaseObj.OnClickButtonScratch", "frames 100" }.Concat( Enumerable.Repeat( new[] {
+                    "call ScratchBaseObj.OnClickOpenAll", "frames 200", "click _TweenTapScreen", "frames 30", "screen", "call BasicMessageDialog.onButtonClicked 1", "frames 200" }, 2 ).SelectMany( c => c ) ).ToArray() ),
                 Scene( "EvleraGacha", "call EvleraGachaController.OnValueChangeCardNum 1", "type _ballIdsInputField 1001", "call EvleraGachaController.OnClickDoCustomGacha", "frames 300" ),
             }.SelectMany( c => c ).ToArray() );
             Assert.DoesNotContain( lines, l => l.StartsWith( "error:" ) );
@@ -94,6 +96,11 @@ namespace Tests.Jobs
             var ids = lines.Last( l => l.StartsWith( "  EvleraWebApiTest/TextResult: " ) ).Split( ':' ).Skip( 2 ).Select( t => t.Trim().Split( ' ' )[ 0 ] ).ToArray();
             Assert.True( ids[ 0 ] == ids[ 1 ] && ids[ 0 ] != "0", string.Join( " ", ids ) );
             Assert.Contains( lines, l => l.StartsWith( "  Vellarex/selectBase/imageCheck/textList4: Store_ico_006" ) );
+            // Vellarex's scratch preview plays the master scratch card's results, then returns to "Vellarex"
+            var scratch = lines.SkipWhile( l => l != "> call VellarexSelectButtonListBaseObj.OnClickButtonScratch" ).TakeWhile( l => !l.StartsWith( "> select" ) ).ToList();
+            Assert.Equal( new[] { "4000マネー\\nGP Drink x1\\n", "5000マネー\\nDoi Tarox2\\n" }, scratch.Where( l => l.Contains( "/_message: " ) ).Select( l => l.Substring( l.IndexOf( "/_message: " ) + 11 ) ) );
+            Assert.Equal( "scene: Vellarex", scratch.Last( l => l.StartsWith( "scene: " ) ) );
+            Assert.DoesNotContain( scratch.Skip( scratch.LastIndexOf( "> call BasicMessageDialog.onButtonClicked 1" ) ), l => l.Contains( "ScratchBaseObj(Clone)" ) );
             AssertInOrder( scenes( lines ), "Vellarex", "GachaResult" );
         }
 

@@ -188,8 +188,33 @@ namespace Scratch
 			return result;
         }
 
+		//デバッグ用 マスターのスクラッチカードごとに、報酬グループの行を3枠ずつ1回分の結果にする
 		public void SetDebugResults()
         {
+            _Results.Clear();
+
+            foreach(MasterScratchCard masterScratch in MasterData.ScratchCard)
+            {
+                var rewardProbs = MasterData.RewardProb.Where(r => r.RewardProbGroupId == masterScratch.RewardProbGroupId).ToList();
+
+                for(int i = 0; i < rewardProbs.Count; i += 3)
+                {
+                    var result = new ScratchResult()
+                    {
+                        Id = (uint)masterScratch.Id,
+                        Times = (uint)(i / 3 + 1)
+                    };
+
+                    foreach(MasterRewardProb rewardProb in rewardProbs.Skip(i).Take(3))
+                    {
+                        result.Rewards.Add( new Reward(){ Cat1 = (REWARD.CATE)rewardProb.RewardCat1Id, Cat2 = rewardProb.RewardCat2Id, Cat3 = rewardProb.RewardCat3Id, Value = rewardProb.RewardNum } );
+                    }
+
+                    _Results.Add(result);
+                }
+            }
+
+			_CallbackScene = "Vellarex";
         }
 
 		#region シングルトン変数
