@@ -42,6 +42,10 @@
 //   parents: the sibling key "<field>$parent" names another field of the same component (or [Serializable] class element)
 //          whose object holds, as the prefab nests them, the child object that this GameObject/Component field points to,
 //          for code that shows or hides a panel with what it holds (e.g. {"_objRows$parent": "_objPanel"}).
+//   the pointed component's values: the sibling key "<field>$values" holds, as an object, inspector values of the component
+//          that the field points to (a Component field's, or the one that "<field>$type" put on a GameObject field's object),
+//          read over its type's own file, for templates whose prefabs set that type's fields apart (e.g.
+//          {"elementLarge$type": "TMRewardElementItemObj", "elementLarge$values": {"type": 1}}).
 //   when   applied to each instance of that type that the stand-in fills (placeholder prefabs, their blank children,
 //          the components grown on them, scene controllers), before Awake; the filling rule then fills the empty slots
 //          (blank children for GameObject/Component elements, new instances for [Serializable] classes).
@@ -66,6 +70,7 @@ namespace UnityEngine
 		private const string NameKeySuffix = "$name";
 		private const string IsKeySuffix = "$is";
 		private const string ParentKeySuffix = "$parent";
+		private const string ValuesKeySuffix = "$values";
 
 		private static readonly Dictionary<Type, string> s_inspector = new Dictionary<Type, string>();
 
@@ -118,6 +123,11 @@ namespace UnityEngine
 				if (values.TryGetValue(f.Name + TypeKeySuffix, out names))
 				{
 					PlaceTypes(target, f, names, owner, chain);
+				}
+				object fieldValues;
+				if (values.TryGetValue(f.Name + ValuesKeySuffix, out fieldValues) && fieldValues is Dictionary<string, object>)
+				{
+					PlaceValues(target, f, (Dictionary<string, object>)fieldValues, names as string, owner, chain);
 				}
 				if (values.TryGetValue(f.Name + TogglesKeySuffix, out names) && f.FieldType == typeof(UI.ToggleGroup))
 				{
@@ -206,6 +216,20 @@ namespace UnityEngine
 				f.SetValue(target, value);
 			}
 			return value is Component ? ((Component)value).gameObject : value as GameObject;
+		}
+
+		// "<field>$values": フィールドの指すコンポーネント (GameObject のフィールドなら "$type" の置いたもの) に、その値を書く
+		private static void PlaceValues(object target, FieldInfo f, Dictionary<string, object> fieldValues, string typeName, GameObject owner, List<Component> chain)
+		{
+			GameObject go = FieldObject(target, f, owner, chain);
+			Type t = typeName != null ? FindGameType(typeName, typeof(Component)) : f.FieldType;
+			Component c = go == null || t == null || !typeof(Component).IsAssignableFrom(t) ? null : go.GetComponent(t);
+			if (c == null)
+			{
+				Debug.LogError("Inspector: no component for " + f.Name + ValuesKeySuffix);
+				return;
+			}
+			JsonUtility.Fill(c, fieldValues, 0);
 		}
 
 		private static void PlaceTypes(object target, FieldInfo f, object names, GameObject owner, List<Component> chain)

@@ -131,6 +131,9 @@ namespace WsServer
 			taikai["QualifiersSchedule"] = TmRange(start, start.AddDays(TmQualifiersDays));
 			taikai["FinalsSchedule"] = TmRange(start.AddDays(TmQualifiersDays), start.AddDays(7));
 			taikai["AllSchedule"] = TmRange(start, start.AddDays(7));
+			// the EP rewards (the best day's total EP): MasterTm's daily total EP reward group
+			Master.Table tms = _master["MasterTm"];
+			taikai["BestEpHiScoreRewardGroupId"] = tms.Rows.Keys.Where(id => tms.Get(id, "tm_id") == tmId.ToString() && tms.Get(id, "tm_no") == tmNo.ToString()).Select(id => uint.Parse(tms.Get(id, "daily_total_ep_hi_scores_reward_group_id"))).FirstOrDefault();
 			var user = ans.State("Mode", "Tm", "Taikais", tmId.ToString(), "User");
 			uint today;
 			user["Entered"] = rec != null;

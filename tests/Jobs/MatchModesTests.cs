@@ -266,6 +266,11 @@ namespace Tests.Jobs
                 Assert.Contains( lines, l => l.EndsWith( "gift/textNotice: サポーター報酬は10位までのチームが対象です（100pt以上）。" ) );
                 Assert.Contains( lines.SkipWhile( l => !l.EndsWith( "GachaResultBaseObj.OnOkButtonClicked" ) ), l => l.StartsWith( "  TMReward/" )
                     && l.EndsWith( scenes.Contains( "TMMatchResult" ) ? "/textRank: 1" : "/textRank: ---" ) );
+                // the reward cells of each template's type: the finals ranking, supporter and EP rewards named, the match coins titled
+                Assert.All( new[] { "ranking/contentMain/elementMain(Clone)/content/elementSmall(Clone)/textName: 10000マネー",
+                    "gift/contentMain/elementMain(Clone)/content/elementSmall(Clone)/textName: 3000マネー", "match/contentMain/elementMain(Clone)/textName: 10",
+                    "match/contentMain/elementMain(Clone)/textTitle: 試合参加", "match/contentMain/elementMain(Clone)/textTitle: 勝利", "ep/contentMain/elementMain(Clone)/textName: 1000マネー" },
+                    cell => Assert.Contains( lines, l => l.EndsWith( cell ) ) );
             }
             var now = WsServer.Server.NowJst();
             if ( taikai.TmState != CSDEF.TM.TM_STATE.QUALIFIERS || now < taikai.PeriodStartDt || now >= taikai.PeriodEndDt )
