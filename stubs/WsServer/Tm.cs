@@ -364,7 +364,7 @@ namespace WsServer
 
 		private static Dictionary<string, object> TmOtherUser(Player o)
 		{
-			return new Dictionary<string, object> { { "UserId", o.UserId }, { "Level", o.Level }, { "Team", new Dictionary<string, object>(o.Team) } };
+			return new Dictionary<string, object> { { "UserId", o.UserId }, { "UserLevel", o.Level }, { "TeamName", o.Team.ContainsKey("TeamName") ? o.Team["TeamName"] : "" }, { "EmblemId", o.Team.ContainsKey("EmblemId") ? o.Team["EmblemId"] : 0 } };
 		}
 
 		/// <summary>this week's entered players of the tournament by total EP, best first</summary>
@@ -417,7 +417,7 @@ namespace WsServer
 			{
 				{ "MatchReplayId", r.Id }, { "MatchDt", DateText(r.Dt) },
 				{ "HomeUser", new Dictionary<string, object> { { "TeamTotalParam", home.ContainsKey("TotalParam") ? home["TotalParam"] : 0 }, { "TmRank", rank }, { "TotalEp", r.Match.SelfEp }, { "User", TmOtherUser(r.Player) } } },
-				{ "AwayUser", new Dictionary<string, object> { { "TeamTotalParam", away.ContainsKey("TotalParam") ? away["TotalParam"] : 0 }, { "TmRank", 0 }, { "TotalEp", 0 }, { "User", new Dictionary<string, object> { { "UserId", 0 }, { "Team", new Dictionary<string, object> { { "TeamName", away.ContainsKey("TeamName") ? away["TeamName"] : "" } } } } } } },
+				{ "AwayUser", new Dictionary<string, object> { { "TeamTotalParam", away.ContainsKey("TotalParam") ? away["TotalParam"] : 0 }, { "TmRank", 0 }, { "TotalEp", 0 }, { "User", new Dictionary<string, object> { { "UserId", 0 }, { "TeamName", away.ContainsKey("TeamName") ? away["TeamName"] : "" }, { "EmblemId", away.ContainsKey("EmblemId") ? away["EmblemId"] : 0 } } } } },
 			};
 		}
 

@@ -240,11 +240,21 @@ namespace Tests.Jobs
         // job 17 in the player: the team raised to level 5 with the game's debug request (debug.user.AddExp), the hub's tournament
         // shows the entry letter; entered in the qualifiers, its top; in a period of the day (the server's, MasterTmDaily) the
         // pre-match screen, the match against an NPC team and its EP on the result screen, the day's best EP scores (a tap), the coins won
-        // (OK), back to the top, which shows it as the day's total EP; the reward gacha drawn, back on the rewards
+        // (OK), back to the top, which shows it as the day's total EP; another player of the server has played a match too: the
+        // menu's replay dialog lists both replays, closed it plays nothing, a replay chosen plays and the top is back; the reward
+        // gacha drawn, back on the rewards
         [Fact]
         public void TournamentEnteredAndPlayedInThePlayer()
         {
             Play( NewAccountThroughTutorial );
+            _ssid = (string)Post( new Ws.Net.Account.SignIn { token = (string)Post( new Ws.Net.Account.Regist { device_id = "other" } )[ "token" ] } )[ "ssid" ];
+            Post( new Ws.Net.User.CreateUser { TeamName = "Yokohama", ShortTeamName = "Yok", EmblemId = 1 } );
+            Post( new Ws.Net.Mode.Tm.GetNewInfo { TmId = 1 } );
+            var tmNo = Work.Mode.Tm.Taikais.First().TmNo;
+            Post( new Ws.Net.Mode.Tm.EnterTaikai { TmId = 1, TmNo = tmNo } );
+            Post( new Ws.Net.Mode.Tm.EnterMatch { TmId = 1, TmNo = tmNo, DeckId = 1 } );
+            Post( new Ws.Net.Mode.Tm.Polling { TmId = 1, TmNo = tmNo } );
+            Post( new Ws.Net.Match.EndMatch { SelfScore = 2, RivalScore = 1, SelfEp = 123 } );
             _ssid = "";
             AsPlayer( new Ws.Net.DebugWscs2.User.AddExp { AddValue = 100000 } );
             AsPlayer( new Ws.Net.Mode.Tm.GetNewInfo { TmId = 1 } );
@@ -253,7 +263,10 @@ namespace Tests.Jobs
                 "click TMEntryBaseObj(Clone)", "frames 30", "call TMEntryBaseObj.OnClickEntry", "frames 400", "call BasicMessageDialog.onButtonClicked 1", "frames 100",
                 "call TMDialogGachaNoticeObj.OnClickButtonOK", "run 300", "call TMTopFooterObj.OnClickButtonMain", "run 300", "call TMMatchBeforeBaseObj.OnClickButtonKickOff",
                 "run 100" } ).Concat( MatchPlayed.TakeWhile( c => !c.StartsWith( "call MatchGetExpController" ) ) ).Concat( new[] { "call MatchGetExpController.OnClickOk", "run 600", "click highScore", "run 100",
-                    "call TMMatchResultEPObj.OnClickButtonOK", "run 300", "call TMTopHeaderObj.OnClickButtonReward", "run 300",
+                    "call TMMatchResultEPObj.OnClickButtonOK", "run 300", "call TMTopFooterObj.OnClickButtonMenu", "frames 60",
+                    "call TMTopBodyButtonGroupObj.OnClickButtonWatch", "run 100", "call TMDialogWatchObj.OnClickClose", "run 60",
+                    "call TMTopBodyButtonGroupObj.OnClickButtonWatch", "frames 100", "click buttonPlay", "run 100" } ).Concat( MatchToItsResult ).Concat( new[] {
+                    "run 100", "call TMTopHeaderObj.OnClickButtonReward", "run 300",
                     "call TMRewardGachaObj.OnClickButtonGacha", "frames 60", "call BasicMessageDialog.onButtonClicked 1", "frames 600",
                     "call GachaResultBaseObj.OnOkButtonClicked", "run 300" } ).ToArray() );
             var scenes = Scenes( lines );
@@ -266,6 +279,13 @@ namespace Tests.Jobs
                 Assert.Contains( lines, l => l.EndsWith( "gift/textNotice: サポーター報酬は10位までのチームが対象です（100pt以上）。" ) );
                 Assert.Contains( lines.SkipWhile( l => !l.EndsWith( "GachaResultBaseObj.OnOkButtonClicked" ) ), l => l.StartsWith( "  TMReward/" )
                     && l.EndsWith( scenes.Contains( "TMMatchResult" ) ? "/textRank: 1" : "/textRank: ---" ) );
+                // the replay dialog lists the other player's replay (and the player's, once played): closed, nothing plays; chosen, it plays
+                var watch = lines.SkipWhile( l => !l.EndsWith( "OnClickButtonWatch" ) ).ToList();
+                Assert.Contains( watch, l => l.Contains( "TMDialogWatchObj(Clone)/contentLatest/element(Clone)/textHomeName: Yokohama" ) );
+                Assert.Contains( watch, l => l.Contains( "TMDialogWatchObj(Clone)/contentTop/element(Clone)/textHomeEP: 123" ) );
+                Assert.True( !scenes.Contains( "TMMatchResult" ) || watch.Any( l => l.Contains( "TMDialogWatchObj(Clone)/contentTop/element(Clone)/textHomeName: Kawasaki" ) ) );
+                Assert.DoesNotContain( "MatchScene", Scenes( watch.TakeWhile( l => !l.EndsWith( "click buttonPlay" ) ).ToList() ) );
+                AssertInOrder( Scenes( watch ), "TMTop", "MatchScene", "TMTop", "TMReward" );
             }
             var now = WsServer.Server.NowJst();
             if ( taikai.TmState != CSDEF.TM.TM_STATE.QUALIFIERS || now < taikai.PeriodStartDt || now >= taikai.PeriodEndDt )
