@@ -62,6 +62,7 @@ namespace WsServer
 				_bySession.Remove(p.Session);
 			}
 			p.Session = NewKey();
+			p.LastSignIn = NowJst();
 			_bySession[p.Session] = p;
 			p.Language = req.Long("LanguageText");
 			ans.Result["ssid"] = p.Session;

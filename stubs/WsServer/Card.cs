@@ -415,14 +415,15 @@ namespace WsServer
 		}
 
 		/// <summary>one more limit break: a new knack drawn from the card's knack group by the material's rarity (MasterCardKnackProb),
-		/// among the knacks the card does not hold</summary>
+		/// among the knacks the card does not hold (its own one nor those in its slots)</summary>
 		private Dictionary<string, object> LimitBreak(Player p, Player.Card card, uint trainerRarity, Answer ans)
 		{
 			card.LbCnt++;
 			card.KnackAddCnt++;
 			Master.Table prob = _master["MasterCardKnackProb"];
 			string group = _master["MasterCard"].Get((int)card.CardId, "knack_prob_group_id");
-			var rows = prob.Rows.Keys.Where(id => prob.Get(id, "knack_prob_group_id") == group && !card.KnackIds.Contains(uint.Parse(prob.Get(id, "knack_id")))).ToList();
+			string own = _master["MasterCard"].Get((int)card.CardId, "knack_id");
+			var rows = prob.Rows.Keys.Where(id => prob.Get(id, "knack_prob_group_id") == group && prob.Get(id, "knack_id") != own && !card.KnackIds.Contains(uint.Parse(prob.Get(id, "knack_id")))).ToList();
 			ulong total = (ulong)rows.Sum(id => (long)ULong(prob, id, "rarity_" + trainerRarity + "_prob"));
 			uint newKnack = 0;
 			if (total > 0)

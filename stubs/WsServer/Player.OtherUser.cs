@@ -36,9 +36,10 @@ namespace WsServer
 			user["UserLevel"] = o.Level;
 			user["SupporterNum"] = _byPlayerId.Values.Count(s => s.Supporting.Contains(o.UserId));
 			user["SupporterState"] = (viewer.Supporting.Contains(o.UserId) ? 1 : 0) | (o.Supporting.Contains(viewer.UserId) ? 2 : 0);
-			if (o.LastDailyLogin != DateTime.MinValue)
+			DateTime last = o.LastSignIn > o.LastDailyLogin ? o.LastSignIn : o.LastDailyLogin;
+			if (last != DateTime.MinValue)
 			{
-				user["LastLoginDt"] = DateText(o.LastDailyLogin);
+				user["LastLoginDt"] = DateText(last);
 			}
 			Player.Card main = o.MainCard();
 			if (main != null)

@@ -17,6 +17,7 @@ namespace WsServer
 		public uint DownloadMethod;
 		public uint TutorialState;
 		public DateTime LastDailyLogin = DateTime.MinValue;
+		public DateTime LastSignIn = DateTime.MinValue;
 		public uint LoginCnt;
 		public uint LoginBonusId;
 		public uint Level = 1;

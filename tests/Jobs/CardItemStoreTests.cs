@@ -153,6 +153,14 @@ namespace Tests.Jobs
             var limitBroken = cards.SkipWhile( l => !l.EndsWith( "OnLimitBreakExecButtonClicked" ) ).ToList();
             Assert.Contains( limitBroken, l => l.EndsWith( "_cardInfo/_maxLevelNum: 11" ) );
             Assert.Contains( limitBroken, l => l.EndsWith( "_senseListFixItemPrefab(Clone)/_nameText: Super Sub" ) );
+            // limit breaks of a card with its own knack (card 12: knack 1, 60% of a rarity-1 draw) never draw that one
+            Send( new Ws.Net.DebugWscs2.User.AddMoney { AddValue = 10000 } );
+            var copies = Enumerable.Range( 0, 8 ).Select( i => { Send( new Ws.Net.DebugWscs2.User.AddCard { CardId = 12 } ); return FreeCards().Max(); } ).ToArray();
+            foreach ( var trainer in copies.Skip( 1 ) )
+            {
+                Send( new Ws.Net.Mode.Card.DoLimitBreak { BaseUserCardId = copies[ 0 ], TrainerUserCardId = trainer } );
+                Assert.NotEqual( 1u, Work.Result.Mode.Card.DoLimitBreak.NewKnackId );
+            }
 
             var supporters = PlayLines( ToHome.Concat( new[] { "call MainHomeBaseObj.OnClickMenu", "run 30",
                 "call MainHomePopupObj.OnClickSupporter", "run 300" } ).ToArray() );

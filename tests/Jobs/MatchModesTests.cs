@@ -51,6 +51,7 @@ namespace Tests.Jobs
                 "MatchGetExp", "VsModeResult", "VsModeTop", "MainHome" );
             Assert.EndsWith( "_txtAllBpNum: 5", lines.SkipWhile( l => !l.EndsWith( "OnClickPageBack" ) ).First( l => l.Contains( "_txtAllBpNum: " ) ) );
             Assert.Contains( lines, l => l.Contains( "/SupportWindowPopup(Clone)/" ) && l.EndsWith( "/_userName: Yokohama" ) );
+            Assert.Contains( lines, l => l.Contains( "/SupportWindowPopup(Clone)/" ) && l.Contains( "/_lastLoginValue: " ) && l.EndsWith( "分前" ) );
             Assert.Contains( lines, l => l.EndsWith( "/_txtWinApNum: +30" ) );
             // the bonus challenges judged at the end: the player's (MasterVsChallenge 1: 4 shares of 30 AP) and the rival's (2: 3 shares)
             Assert.Contains( lines, l => l.EndsWith( "/_txtMyBonusChallengeAp: +120" ) );
