@@ -693,7 +693,7 @@ namespace UnityEngine
 				}
 				else if (custom != null)
 				{
-					if (!custom.keepWaiting)
+					if (!KeepWaiting(co, custom))
 					{
 						continue;
 					}
@@ -712,6 +712,21 @@ namespace UnityEngine
 					other.m_waiters.Add(co);
 				}
 				return;
+			}
+		}
+
+		// a wait's condition that throws is logged and ends that coroutine only, as in Unity (it has ended: Step goes no further)
+		private static bool KeepWaiting(Coroutine co, CustomYieldInstruction wait)
+		{
+			try
+			{
+				return wait.keepWaiting;
+			}
+			catch (Exception e)
+			{
+				Debug.LogException(e);
+				Finish(co);
+				return false;
 			}
 		}
 
@@ -750,7 +765,7 @@ namespace UnityEngine
 				}
 				else if (w is CustomYieldInstruction)
 				{
-					ready = !((CustomYieldInstruction)w).keepWaiting;
+					ready = !KeepWaiting(co, (CustomYieldInstruction)w);
 				}
 				else if (w is AsyncOperation)
 				{

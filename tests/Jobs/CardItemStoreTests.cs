@@ -214,11 +214,12 @@ namespace Tests.Jobs
 
         // jobs 30, 33 in the player: home menu -> "OptionHome", notifications, end hour 1:00, OK; the language panel cancelled, then
         // its voice "英語", OK (user.SetOption each, the voice alone: no restart, the push flags kept); the next start shows them in
-        // their panels (each shown only while open)
+        // their panels (each shown only while open); home's menu starts closed, its button opens it, and the back to the menu
+        // returns to home with it open
         [Fact]
         public void PlayerOptionNotificationHourIsSaved()
         {
-            string[] toOption = { "call MainHomeBaseObj.OnClickMenu", "run 30", "call MainHomePopupObj.OnClickOption", "run 300" };
+            string[] toOption = { "click _objPopupMainMenu", "call MainHomeBaseObj.OnClickMenu", "run 30", "call MainHomePopupObj.OnClickOption", "run 300" };
             Play( NewAccountThroughTutorial );
             var lines = PlayLines( ToHome.Concat( toOption ).Concat( new[] { "call OptionHomeBaseObj.onClickPushSetting", "run 30",
                 "click _objLoopTopEnd/_objLoopItem(Clone)", "screen", "call OptionNotificationBaseObj.onClickOk", "run 60",
@@ -231,7 +232,10 @@ namespace Tests.Jobs
 
             // and the language panel's voice (its rows listed from MasterSoundVoiceAnnouncer), saved by user.SetOption
             var next = PlayLines( ToHome.Concat( toOption ).Concat( new[] { "call OptionHomeBaseObj.onClickPushSetting", "run 30",
-                "call OptionNotificationBaseObj.onClickCancel", "run 5", "call OptionHomeBaseObj.onClickLanguageSetting", "run 30" } ).ToArray() );
+                "call OptionNotificationBaseObj.onClickCancel", "run 5", "call OptionHomeBaseObj.onClickLanguageSetting", "run 30",
+                "call OptionHomeBaseObj.onClickBackToMenu", "frames 100", "click _objPopupMainMenu" } ).ToArray() );
+            Assert.Equal( new[] { "error: no active object _objPopupMainMenu", "nothing took the click on _objPopupMainMenu" },
+                next.Where( l => !l.StartsWith( ">" ) && l.EndsWith( " _objPopupMainMenu" ) ) );
             Assert.EndsWith( "_txtTimeEnd: 1:00", next.First( l => l.Contains( "_txtTimeEnd" ) ) );
             Assert.EndsWith( "_txtLanguageVoice: 英語", next.First( l => l.Contains( "_txtLanguageVoice" ) ) );
             // the language's save (user.SetOption) kept the league notices on

@@ -41,6 +41,24 @@ namespace Tests.Jobs
             lines = PlayLines( "run 450", "call TitleBaseObj.OnStartButtonClicked", "run 500", "call SRDialogAndroid.OnClickClose" );
             Assert.Contains( lines, l => l.StartsWith( "Review info:" ) && l.EndsWith( ",2,2" ) );
             Assert.Contains( "error: no active SRDialogAndroid", lines );
+
+            // Vellarex's review page, its dialog open, then a scene request: the request drops the dialog that the prompt's wait
+            // reads, whose failure is logged (standard error) and ends that wait only, not the frame loop; the scene changes
+            Environment.SetEnvironmentVariable( "WS_SCENE_SELECTER", "1" );
+            try
+            {
+                lines = PlayLines( "run 400", "select SceneSelecter/dropdown Vellarex", "call SceneSelecterController.OnSceneSelect 0", "run 60",
+                    "call VellarexSelectButtonListBaseObj.OnClickButtonReview", "run 10", "call VellarexReviewBaseObj.OnClickResetALL",
+                    "call VellarexReviewBaseObj.OnClickAddCnt", "call VellarexReviewBaseObj.OnClickAddCnt", "call VellarexReviewBaseObj.OnClickShow",
+                    "run 30", "click SRDialogAndroidObj(Clone)", "call VellarexSelectBaseObj.ChangeMode TUTORIAL_MATCH", "run 60" );
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable( "WS_SCENE_SELECTER", null );
+            }
+            Assert.Contains( "nothing took the click on SRDialogAndroidObj(Clone)", lines );
+            Assert.DoesNotContain( lines, l => l.StartsWith( "error:" ) );
+            Assert.Equal( "scene: MatchScene", lines.Last( l => l.StartsWith( "scene: " ) ) );
         }
     }
 }
