@@ -137,11 +137,13 @@ namespace Tests.Jobs
                 .Concat( MatchToItsResult ).Concat( rewards )
                 .Concat( new[] { "call TBnxTopBaseObj.OnRandomMatchClicked", "run 10", "call TBnxTopBaseObj.OnDiffClicked 1", "run 100",
                     "call TBnxCardSelectBaseObj.OnMatchingButtonClicked" } ).Concat( WaitingInTheLobby )
-                .Concat( MatchToItsResult ).Concat( rewards ).ToArray() );
+                .Concat( MatchToItsResult ).Concat( rewards )
+                .Concat( new[] { "call TBnxTopBaseObj.OnBackButtonClicked", "run 200", "call MTHomeBaseObj.OnClickBack", "run 200" } ).ToArray() );
             playing = false;
             guest.Join( 1000 );
+            // the top is the one beneath the matches: its back goes to the hub, and the hub's home
             AssertInOrder( Scenes( lines ), "MTHome", "TBnxTop", "TBnxCardSelect", "TBnxLobby", "MatchScene", "TBnxRewardReceive", "TBnxCoinReward", "TBFriendRequest", "TBnxTop",
-                "TBnxCardSelect", "MatchScene", "TBnxRewardReceive", "TBnxCoinReward", "TBFriendRequest", "TBnxTop" );
+                "TBnxCardSelect", "MatchScene", "TBnxRewardReceive", "TBnxCoinReward", "TBFriendRequest", "TBnxTop", "MTHome", "MainHome" );
             Assert.Contains( lines, l => l.StartsWith( "  TBnxLobby/" ) && l.EndsWith( ": Kashima" ) );
             Assert.Contains( lines, l => l.StartsWith( "  MatchScene/" ) && l.EndsWith( "/teamInfoHome/TeamInfoObj(Clone)/teamNameObj: Kawasaki" ) );
             Assert.Contains( lines, l => l.StartsWith( "  TBnxRewardReceive/_root/_cardName: " ) );
@@ -191,15 +193,18 @@ namespace Tests.Jobs
             var digits = code.Replace( "-", "" ).Select( d => "call FBInputCodeBaseObj.OnClickButton" + d );
             var lines = PlayLines( ToHome.Concat( new[] { "call MenuManager.onClickFooterButton Button_matchselect", "run 200",
                 "call MTHomeBaseObj.OnClickFM", "run 100", "call FBHomeBaseObj.OnClickButtonEntry", "run 100" } ).Concat( digits ).Concat( new[] {
-                "run 5", "call FBInputCodeBaseObj.OnClickButtonEntry", "run 200", "call FBMatchBeforeGuestBaseObj.OnClickButtonPrepare", "run 300" } ).ToArray() );
+                "run 5", "call FBInputCodeBaseObj.OnClickButtonEntry", "run 200", "call FBMatchBeforeGuestBaseObj.OnClickButtonPrepare", "run 300" } )
+                .Concat( MatchToItsResult ).Concat( FriendMatchResultToFBHome )
+                .Concat( new[] { "call FBHomeBaseObj.OnClickButtonBack", "frames 200", "screen" } ).ToArray() );
             playing = false;
             host.Join();
-            AssertInOrder( Scenes( lines ), "FBHome", "FBInputCode", "FBMatchBefore", "MatchScene" );
+            AssertInOrder( Scenes( lines ), "FBHome", "FBInputCode", "FBMatchBefore", "MatchScene", "FBMatchResult", "FBHome", "MTHome" );
             Assert.Contains( code, lines );
         }
 
         // job 18, the host in the player: his room's code is shown; another player of his server (the test) enters it by that code
         // and gets ready; the host starts, the match plays to its result (mode.fm's result screen) and on to the friend request
+        // and "FBHome"; a second room and match in a row, and from its "FBHome" (the one beneath the matches) back to the hub
         [Fact]
         public void FriendMatchHostInThePlayerPlaysTheGuestThatEntersByTheCode()
         {
@@ -208,34 +213,47 @@ namespace Tests.Jobs
             _ssid = (string)Post( new Ws.Net.Account.SignIn { token = (string)Post( new Ws.Net.Account.Regist { device_id = "guest" } )[ "token" ] } )[ "ssid" ];
             Post( new Ws.Net.User.CreateUser { TeamName = "Kashima", ShortTeamName = "Kas", EmblemId = 1 } );
             var digits = new char[ 6 ];
-            var guest = new System.Threading.Thread( () =>
-            {
-                Post( new Ws.Net.Mode.Fm.EntryRoom { InviteCode = new string( digits ).Insert( 3, "-" ), DeckId = Work.User.CurrentDeckId } );
-                while ( Work.Result.Mode.Fm.EntryRoom.IsFound && Work.Mode.Fm.Room.MatchState != CSDEF.MODE_FM.MATCH_STATE.READY_TO_MATCH )
-                {
-                    Post( new Ws.Net.Mode.Fm.GetRoomData { InviteCode = new string( digits ).Insert( 3, "-" ), IsReady = true } );
-                    System.Threading.Thread.Sleep( 100 );
-                }
-            } ) { IsBackground = true };
+            var invited = false;
+            var guest = new System.Threading.Thread( () => { } );
             OnLine = l =>
             {
+                invited |= l.EndsWith( "FBHomeBaseObj.OnClickButtonInvite" );
                 var m = System.Text.RegularExpressions.Regex.Match( l, "/Code([1-6]): ([0-9])$" );
                 if ( m.Success )
                 {
                     digits[ int.Parse( m.Groups[ 1 ].Value ) - 1 ] = m.Groups[ 2 ].Value[ 0 ];
-                    if ( m.Groups[ 1 ].Value == "6" && !guest.IsAlive ) { guest.Start(); }
+                    if ( m.Groups[ 1 ].Value == "6" && invited )
+                    {
+                        invited = false;
+                        var code = new string( digits ).Insert( 3, "-" );
+                        guest = new System.Threading.Thread( () =>
+                        {
+                            Post( new Ws.Net.Mode.Fm.EntryRoom { InviteCode = code, DeckId = Work.User.CurrentDeckId } );
+                            while ( Work.Result.Mode.Fm.EntryRoom.IsFound && Work.Mode.Fm.Room.MatchState != CSDEF.MODE_FM.MATCH_STATE.READY_TO_MATCH )
+                            {
+                                Post( new Ws.Net.Mode.Fm.GetRoomData { InviteCode = code, IsReady = true } );
+                                System.Threading.Thread.Sleep( 100 );
+                            }
+                        } ) { IsBackground = true };
+                        guest.Start();
+                    }
                 }
             };
-            var lines = PlayLines( ToHome.Concat( new[] { "call MenuManager.onClickFooterButton Button_matchselect", "frames 200",
-                "call MTHomeBaseObj.OnClickFM", "frames 150", "call FBHomeBaseObj.OnClickButtonInvite", "frames 300", "screen" } )
+            var match = new[] { "call FBHomeBaseObj.OnClickButtonInvite", "frames 300", "screen" }
                 .Concat( Enumerable.Repeat( new[] { "frames 100", "call FBMatchBeforeHostBaseObj.OnClickStartMatch" }, 10 ).SelectMany( x => x ) )
-                .Concat( new[] { "frames 300", "screen" } )
-                .Concat( MatchToItsResult )
-                .Concat( new[] { "screen", "call MatchGetExpController.OnClickOk", "frames 300", "screen", "call FBMatchResultBaseObj.OnClickButtonOK", "frames 300", "screen" } ).ToArray() );
+                .Concat( new[] { "frames 300", "screen" } ).Concat( MatchToItsResult ).Concat( FriendMatchResultToFBHome );
+            var lines = PlayLines( ToHome.Concat( new[] { "call MenuManager.onClickFooterButton Button_matchselect", "frames 200",
+                "call MTHomeBaseObj.OnClickFM", "frames 150" } ).Concat( match ).Concat( match )
+                .Concat( new[] { "call FBHomeBaseObj.OnClickButtonBack", "frames 200", "screen" } ).ToArray() );
             guest.Join( 1000 );
-            AssertInOrder( Scenes( lines ), "FBMatchBefore", "MatchScene", "MatchGetExp", "FBMatchResult", "FBFriendRequest" );
+            AssertInOrder( Scenes( lines ), "FBMatchBefore", "MatchScene", "MatchGetExp", "FBMatchResult", "FBFriendRequest", "FBHome",
+                "FBMatchBefore", "MatchScene", "FBMatchResult", "FBHome", "MTHome" );
             Assert.Contains( lines, l => l.StartsWith( "  FBFriendRequest/" ) && l.Contains( "/_platePrefab(Clone)/" ) );
         }
+
+        /// <summary>a friend match's end: the EXP screen, the result, the friend request (where the result offers it) to "FBHome"</summary>
+        private static readonly string[] FriendMatchResultToFBHome = { "screen", "call MatchGetExpController.OnClickOk", "frames 300", "screen",
+            "call FBMatchResultBaseObj.OnClickButtonOK", "frames 300", "screen", "call SupportWindowPopup.OnWindowButtonClicked", "frames 300", "screen" };
 
         // job 17 in the player: the team raised to level 5 with the game's debug request (debug.user.AddExp), the hub's tournament
         // shows the entry letter; entered in the qualifiers, its top; in a period of the day (the server's, MasterTmDaily) the
@@ -251,18 +269,23 @@ namespace Tests.Jobs
             var taikai = Work.Mode.Tm.Taikais.First();
             var lines = PlayLines( ToHome.Concat( new[] { "call MenuManager.onClickFooterButton Button_matchselect", "run 200", "click MT_TOURNAMENT_0_1", "run 300",
                 "click TMEntryBaseObj(Clone)", "frames 30", "call TMEntryBaseObj.OnClickEntry", "frames 400", "call BasicMessageDialog.onButtonClicked 1", "frames 100",
-                "call TMDialogGachaNoticeObj.OnClickButtonOK", "run 300", "call TMTopFooterObj.OnClickButtonMain", "run 300", "call TMMatchBeforeBaseObj.OnClickButtonKickOff",
+                "call TMDialogGachaNoticeObj.OnClickButtonOK", "run 300", "call TMTopFooterObj.OnClickButtonBack", "run 300",
+                "call MenuManager.onClickFooterButton Button_matchselect", "run 200", "click MT_TOURNAMENT_0_1", "run 300",
+                "call TMTopFooterObj.OnClickButtonMain", "run 300", "call TMMatchBeforeBaseObj.OnClickButtonKickOff",
                 "run 100" } ).Concat( MatchPlayed.TakeWhile( c => !c.StartsWith( "call MatchGetExpController" ) ) ).Concat( new[] { "call MatchGetExpController.OnClickOk", "run 600", "click highScore", "run 100",
                     "call TMMatchResultEPObj.OnClickButtonOK", "run 300", "call TMTopHeaderObj.OnClickButtonReward", "run 300",
                     "call TMRewardGachaObj.OnClickButtonGacha", "frames 60", "call BasicMessageDialog.onButtonClicked 1", "frames 600",
-                    "call GachaResultBaseObj.OnOkButtonClicked", "run 300" } ).ToArray() );
+                    "call GachaResultBaseObj.OnOkButtonClicked", "run 300", "call TMRewardBaseObj.OnClickButtonBack", "run 300",
+                    "call TMTopFooterObj.OnClickButtonBack", "run 300" } ).ToArray() );
             var scenes = Scenes( lines );
             AssertInOrder( scenes, "MTHome", "TMEntry" );
             if ( scenes.Contains( "TMTop" ) )
             {
                 // entered: the reward gacha's draw, and back on the rewards their banners set up, the supporter rewards' notice
                 // (MasterTm's follower reward group) and the rank shown: a finalist's, once a match placed him within the day's border
-                AssertInOrder( scenes, "TMTop", "TMReward", "GachaResult", "TMReward" );
+                // their back: the top beneath them (after a match too), whose back goes to the hub (the entry's top stands alone:
+                // its back goes home, and the hub opens the top again)
+                AssertInOrder( scenes, "TMTop", "TMReward", "GachaResult", "TMReward", "TMTop", "MTHome" );
                 Assert.Contains( lines, l => l.EndsWith( "gift/textNotice: サポーター報酬は10位までのチームが対象です（100pt以上）。" ) );
                 Assert.Contains( lines.SkipWhile( l => !l.EndsWith( "GachaResultBaseObj.OnOkButtonClicked" ) ), l => l.StartsWith( "  TMReward/" )
                     && l.EndsWith( scenes.Contains( "TMMatchResult" ) ? "/textRank: 1" : "/textRank: ---" ) );
@@ -274,7 +297,7 @@ namespace Tests.Jobs
                 Assert.DoesNotContain( "MatchBefore", scenes );
                 return;
             }
-            AssertInOrder( scenes, "TMEntry", "TMTop", "MatchBefore", "MatchScene", "MatchGetExp", "TMMatchResult", "TMTop" );
+            AssertInOrder( scenes, "TMEntry", "TMTop", "MatchBefore", "MatchScene", "MatchGetExp", "TMMatchResult", "TMTop", "TMReward", "TMTop", "MTHome" );
             _ssid = "";
             AsPlayer( new Ws.Net.Mode.Tm.GetUserHistory() );
             var ep = Work.Result.Mode.Tm.GetUserHistory.BestEpHiScoreOfAll;

@@ -54,17 +54,20 @@ namespace Tests.Jobs
             AssertInOrder( Scenes( lines ), "CRAfterAddTotalEP", "CRGachaResult", "CRGameOver", "CRSelectLeague", "CRHome", "MatchScene" );
         }
 
-        // jobs 13, 11, 3: the hub's Road to Glory lists the stages; the first one entered shows its season, kick-off opens the
-        // pre-match screen (the player's team, the sec's NPC team) and its start the match, which the app quits midway. At the
-        // next start the title finds the match suspended; its setting resumes it (resume_on), so "OK" in the title's dialog plays
-        // it again from its start to its end, the sec's rank (CRAfterSeason) and back to the stage's home
+        // jobs 13, 11, 3: the hub's Road to Glory lists the stages (back: the hub, whose back goes home); the first one entered
+        // shows its season, kick-off opens the pre-match screen (the player's team, the sec's NPC team) and its start the
+        // match, which the app quits midway. At the next start the title finds the match suspended; its setting resumes it
+        // (resume_on), so "OK" in the title's dialog plays it again from its start to its end, the sec's rank (CRAfterSeason)
+        // and back to the stage's home
         [Fact]
         public void MatchQuitMidwayIsResumedAtTheNextStart()
         {
-            var lines = FromMatchHub( "click MT_CHAMP_ROAD_0_0", "frames 200", "screen", "click _objSelectButton", "frames 30",
+            var lines = FromMatchHub( "click MT_CHAMP_ROAD_0_0", "frames 200", "screen", "call CRSelectLeagueBaseObj.onClickBackScene", "frames 200", "screen",
+                "call MTHomeBaseObj.OnClickBack", "frames 200", "screen", "call MenuManager.onClickFooterButton Button_matchselect", "frames 200",
+                "click MT_CHAMP_ROAD_0_0", "frames 200", "screen", "click _objSelectButton", "frames 30",
                 "call BasicMessageDialog.onButtonClicked 1", "frames 300", "call CRSelectLeaguePopupObj.onClickLeaveReward", "frames 300", "screen",
                 "call CRHomeBaseObj.onClickKickOff", "frames 300", "screen", "call MatchBeforeBaseObj.OnClickStart", "frames 1500", "screen" );
-            AssertInOrder( Scenes( lines ), "MTHome", "CRSelectLeague", "CRHome", "MatchBefore", "MatchScene" );
+            AssertInOrder( Scenes( lines ), "MTHome", "CRSelectLeague", "MTHome", "MainHome", "CRSelectLeague", "CRHome", "MatchBefore", "MatchScene" );
             Assert.Contains( lines, l => l.EndsWith( "_txtMatchNum: 6" ) );
             Assert.Contains( lines, l => l.EndsWith( "teamInfoHome/TeamInfoObj(Clone)/teamNameObj: Kawasaki" ) );
 

@@ -25,7 +25,7 @@ namespace Ws
 			None,
 			Ahead,		// 進む(スタックに積む)
 			Back,		// 戻る(スタックから降ろす)
-			Follow,		// 置き換える(スタックの深さは変わらない)
+			Follow,		// 置き換える(下の段に同じ画面があれば、そこまで戻る)
 			Reset,		// スタックを空にして開く
 		}
 
@@ -371,6 +371,18 @@ namespace Ws
 				break;
 
 			case Action.Follow:
+				// 下の段に同じ画面があれば、その上の段を閉じて戻る時と同じく読み込み直す.
+				int same = _stack.FindLastIndex( e => e != top && e.mainPath != null && e.mainPath == req.mainPath );
+				if( same >= 0 )
+				{
+					while( _stack.Count > same + 2 )
+					{
+						yield return close( top, req.isAnimation );
+						_stack.Remove( top );
+						top = _stack[ _stack.Count - 1 ];
+					}
+					goto case Action.Back;
+				}
 				if( top != null )
 				{
 					yield return close( top, req.isAnimation );
