@@ -278,7 +278,8 @@ namespace MatchScene
 		{
 			if (MatchDataManager.replayId > 0)
 			{
-				return new MatchDataManager.SceneInfo { Action = SceneManager.Action.Reset, Name = "TMTop" };
+				// リプレイは見ていた大会トップ (スタックの下の段) へ戻る
+				return new MatchDataManager.SceneInfo { Action = SceneManager.Action.Follow, Name = "TMTop" };
 			}
 			switch (MatchDataManager.matchType)
 			{
