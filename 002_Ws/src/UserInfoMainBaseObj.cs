@@ -164,6 +164,7 @@ public class UserInfoMainBaseObj : MonoBehaviour
 	public void OnClickBack()
 	{
 		USnd.AudioManager.Play( SoundManager.SE_CANCEL );
+		MainHomeBaseObj.IsShowMenuDefault = true;
 		SceneManager.Instance.RequestScene( SceneManager.Action.Back );
 	}
 }

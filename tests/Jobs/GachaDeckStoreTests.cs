@@ -97,7 +97,7 @@ namespace Tests.Jobs
         }
 
         // jobs 31 and 32 from the start: the linkage screen reads the links and opens the ID site for the ID code; the user
-        // info screen reads the stats and sets the country
+        // info screen reads the stats and sets the country, and its back returns to home's menu
         [Fact]
         public void LinkageAndUserInfoScreensReadTheServer()
         {
@@ -107,9 +107,12 @@ namespace Tests.Jobs
             Assert.Contains( linkage, l => l.StartsWith( "OpenURL: " ) );
 
             var info = PlayLines( ToHome.Concat( new[] { "call LoginBonusHomeBaseObj.onClickOk", "frames 300", "call MainHomeBaseObj.OnClickMenu", "frames 30",
-                "call MainHomePopupObj.OnClickUserInfo", "frames 200", "call UserInfoMainBaseObj.OnClickCountry", "frames 60", "screen" } ).ToArray() );
+                "call MainHomePopupObj.OnClickUserInfo", "frames 200", "call UserInfoMainBaseObj.OnClickCountry", "frames 60", "screen",
+                "call UserInfoMainBaseObj.OnClickBack", "frames 100", "click _objPopupMainMenu" } ).ToArray() );
             Assert.Contains( info, l => l.Contains( "_txtStats: " ) && l.Contains( "CARD_BOOK_CNT : " ) );
             Assert.Contains( info, l => l.EndsWith( "/_txtCountry: Japan" ) );
+            // its back returns to home with the menu open
+            Assert.DoesNotContain( "error: no active object _objPopupMainMenu", info );
         }
     }
 }
