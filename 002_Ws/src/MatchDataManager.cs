@@ -695,8 +695,8 @@ public static class MatchDataManager
 		if (isStart)
 		{
 			startInfo.SetMatchInGameWork();
-			// 試合シーンへ. 試合の下には試合前画面を残さない (試合の後の画面は Follow か Reset で進む)
-			SceneManager.Instance.RequestScene(SceneManager.Action.Reset, "MatchScene", null, false);
+			// 試合シーンへ. 試合前画面の代わりに開き、その下 (モードのトップ、ハブ) は残す
+			SceneManager.Instance.RequestScene(SceneManager.Action.Follow, "MatchScene", null, false);
 		}
 		callback(isStart);
 	}
@@ -900,7 +900,8 @@ public static class MatchDataManager
 		case CSDEF.MATCH.TYPE.CHAMP_ROAD:
 			return new SceneInfo { Action = SceneManager.Action.Follow, Name = "CRAfterSeason" };
 		case CSDEF.MATCH.TYPE.SPECIAL_MATCH:
-			return new SceneInfo { Action = SceneManager.Action.Reset, Name = "SPMatch" };
+			// プレゼントマッチはハブから、他はスペシャルマッチの一覧から始まる
+			return new SceneInfo { Action = SceneManager.Action.Follow, Name = MasterData.SpMatchGroup[MasterData.SpMatch[matchId].SpMatchGroupId].SpMatchCat == CSDEF.SP_MATCH.CAT.PRESENT ? "MTHome" : "SPMatch" };
 		case CSDEF.MATCH.TYPE.VS_MODE:
 			return new SceneInfo { Action = SceneManager.Action.Follow, Name = "VsModeResult" };
 		case CSDEF.MATCH.TYPE.TOURNAMENT:
