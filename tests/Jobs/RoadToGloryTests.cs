@@ -100,14 +100,18 @@ namespace Tests.Jobs
             Assert.Contains( "  CvMenu/HeaderRoot(Clone)/_txtNowGc: 0", lines );
         }
 
-        // job 14: a locked skill group is opened with the unlock item; its difficulties are listed and one opens the pre-match screen
+        // job 14: a locked skill group is opened with the unlock item; its difficulties are listed and one opens the pre-match screen;
+        // the match played returns to the list it was started from (its difficulties, issue 46), whose backs reach the hub and home
         [Fact]
         public void SkillGroupUnlockedLeadsToThePreMatchScreen()
         {
-            var lines = FromMatchHub( "click MT_SPECIAL_MATCH_2_20000", "frames 200", "screen", "click _btnSkillMatch", "frames 30",
+            var lines = FromMatchHub( new[] { "click MT_SPECIAL_MATCH_2_20000", "frames 200", "screen", "click _btnSkillMatch", "frames 30",
                 "call BasicMessageDialog.onButtonClicked 1", "frames 200", "click _btnSkillMatch", "frames 200", "screen",
-                "click _btnSelectDifficult", "frames 200", "screen" );
-            AssertInOrder( Scenes( lines ), "MTHome", "SPMatch", "MatchBefore" );
+                "click _btnSelectDifficult", "frames 200", "screen", "call MatchBeforeBaseObj.OnClickStart", "frames 300" }.Concat( MatchPlayed ).Concat( new[] {
+                "call SPMatchBaseObj.OnClickBack", "frames 30", "call SPMatchBaseObj.OnClickBack", "frames 200", "screen",
+                "call MTHomeBaseObj.OnClickBack", "frames 200", "screen" } ).ToArray() );
+            AssertInOrder( Scenes( lines ), "MTHome", "SPMatch", "MatchBefore", "MatchScene", "EPRewardLottery", "SPMatch", "MTHome", "MainHome" );
+            Assert.Contains( lines.SkipWhile( l => l != "scene: EPRewardLottery" ), l => l.EndsWith( "_objLoopItemSecond(Clone)/_txtGcCost: 3" ) );
             Assert.Contains( lines, l => l.EndsWith( "_txtItemNum: 0" ) );
         }
     }
