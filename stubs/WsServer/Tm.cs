@@ -365,9 +365,9 @@ namespace WsServer
 
 		private const int TmRankingPageSize = 20;
 
-		private static Dictionary<string, object> TmOtherUser(Player o)
+		private Dictionary<string, object> TmOtherUser(Player viewer, Player o)
 		{
-			return new Dictionary<string, object> { { "UserId", o.UserId }, { "UserLevel", o.Level }, { "TeamName", o.Team.ContainsKey("TeamName") ? o.Team["TeamName"] : "" }, { "EmblemId", o.Team.ContainsKey("EmblemId") ? o.Team["EmblemId"] : 0 } };
+			return OtherUserState(viewer, o);
 		}
 
 		/// <summary>this week's entered players of the tournament by total EP, best first</summary>
@@ -393,7 +393,7 @@ namespace WsServer
 			int page = Math.Min(Math.Max(1, (int)req.Long("PageNo")), pages);
 			Func<int, Dictionary<string, object>> row = i => new Dictionary<string, object>
 			{
-				{ "Index", i + 1 }, { "TmRank", i + 1 }, { "TotalEpHiScore", ranking[i].Value.TotalEp }, { "User", TmOtherUser(ranking[i].Key) },
+				{ "Index", i + 1 }, { "TmRank", i + 1 }, { "TotalEpHiScore", ranking[i].Value.TotalEp }, { "User", TmOtherUser(req.Player, ranking[i].Key) },
 			};
 			var result = ans.State("Result", "Mode", "Tm", "GetRanking");
 			result["MaxPageNo"] = pages;
@@ -410,7 +410,7 @@ namespace WsServer
 			}
 		}
 
-		private Dictionary<string, object> TmReplaySummary(TmReplay r)
+		private Dictionary<string, object> TmReplaySummary(Player viewer, TmReplay r)
 		{
 			List<KeyValuePair<Player, Player.TmRecord>> ranking = TmRanking(r.TmNo);
 			int rank = ranking.FindIndex(x => x.Key == r.Player) + 1;
@@ -419,7 +419,7 @@ namespace WsServer
 			return new Dictionary<string, object>
 			{
 				{ "MatchReplayId", r.Id }, { "MatchDt", DateText(r.Dt) },
-				{ "HomeUser", new Dictionary<string, object> { { "TeamTotalParam", home.ContainsKey("TotalParam") ? home["TotalParam"] : 0 }, { "TmRank", rank }, { "TotalEp", r.Match.SelfEp }, { "User", TmOtherUser(r.Player) } } },
+				{ "HomeUser", new Dictionary<string, object> { { "TeamTotalParam", home.ContainsKey("TotalParam") ? home["TotalParam"] : 0 }, { "TmRank", rank }, { "TotalEp", r.Match.SelfEp }, { "User", TmOtherUser(viewer, r.Player) } } },
 				{ "AwayUser", new Dictionary<string, object> { { "TeamTotalParam", away.ContainsKey("TotalParam") ? away["TotalParam"] : 0 }, { "TmRank", 0 }, { "TotalEp", 0 }, { "User", new Dictionary<string, object> { { "UserId", 0 }, { "TeamName", away.ContainsKey("TeamName") ? away["TeamName"] : "" }, { "EmblemId", away.ContainsKey("EmblemId") ? away["EmblemId"] : 0 } } } } },
 			};
 		}
@@ -431,13 +431,13 @@ namespace WsServer
 			uint tmNo = (uint)req.Long("TmNo");
 			List<TmReplay> replays = _tmReplays.Where(r => r.TmNo == tmNo && r.Start != null).ToList();
 			var result = ans.State("Result", "Mode", "Tm", "GetReplaySummaryList");
-			result["NewReplaySummaryList"] = replays.OrderByDescending(r => r.Id).Take(10).Select((r, i) => new { r, i }).ToDictionary(x => (x.i + 1).ToString(), x => (object)TmReplaySummary(x.r));
-			result["BestEpReplaySummaryList"] = replays.OrderByDescending(r => r.Match.SelfEp).ThenBy(r => r.Id).Take(10).Select((r, i) => new { r, i }).ToDictionary(x => (x.i + 1).ToString(), x => (object)TmReplaySummary(x.r));
+			result["NewReplaySummaryList"] = replays.OrderByDescending(r => r.Id).Take(10).Select((r, i) => new { r, i }).ToDictionary(x => (x.i + 1).ToString(), x => (object)TmReplaySummary(req.Player, x.r));
+			result["BestEpReplaySummaryList"] = replays.OrderByDescending(r => r.Match.SelfEp).ThenBy(r => r.Id).Take(10).Select((r, i) => new { r, i }).ToDictionary(x => (x.i + 1).ToString(), x => (object)TmReplaySummary(req.Player, x.r));
 			KeyValuePair<Player, Player.TmRecord> top = TmRanking(tmNo).FirstOrDefault();
 			TmReplay best = replays.Where(r => r.Player == top.Key).OrderByDescending(r => r.Match.SelfEp).FirstOrDefault();
 			if (best != null)
 			{
-				result["TopUserReplay"] = TmReplaySummary(best);
+				result["TopUserReplay"] = TmReplaySummary(req.Player, best);
 			}
 		}
 

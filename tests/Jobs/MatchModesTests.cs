@@ -315,6 +315,8 @@ namespace Tests.Jobs
                 Assert.True( !scenes.Contains( "TMMatchResult" ) || watch.Any( l => l.Contains( "TMDialogWatchObj(Clone)/contentTop/element(Clone)/textHomeName: Kawasaki" ) ) );
                 Assert.DoesNotContain( "MatchScene", Scenes( watch.TakeWhile( l => !l.EndsWith( "click buttonPlay" ) ).ToList() ) );
                 AssertInOrder( Scenes( watch ), "TMTop", "MatchScene", "TMTop", "TMReward" );
+                // after it the top's support offer shows when the other player last signed in (the supporters' lists' user)
+                Assert.Contains( watch, l => l.Contains( "/SupportWindowPopup(Clone)/" ) && l.Contains( "/_lastLoginValue: " ) && l.EndsWith( "分前" ) );
             }
             var now = WsServer.Server.NowJst();
             if ( taikai.TmState != CSDEF.TM.TM_STATE.QUALIFIERS || now < taikai.PeriodStartDt || now >= taikai.PeriodEndDt )
