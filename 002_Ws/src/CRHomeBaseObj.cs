@@ -680,7 +680,7 @@ public class CRHomeBaseObj: MonoBehaviour {
 		}
 		// SE鳴らす
 		USnd.AudioManager.Play(SoundManager.SE_CANCEL);
-		SingletonMonoBehaviour<SceneManager>.Instance.RequestScene( SceneManager.Action.Follow, "MTHome" );
+		SingletonMonoBehaviour<SceneManager>.Instance.RequestScene( SceneManager.Action.Reset, "MTHome" );
 	}
 
 

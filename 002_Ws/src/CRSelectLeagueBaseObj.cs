@@ -656,7 +656,7 @@ public class CRSelectLeagueBaseObj : MonoBehaviour
     public void onClickBackScene()
     {
         AudioManager.Play(SoundManager.SE_CANCEL, -1f);
-        SingletonMonoBehaviour<Ws.SceneManager>.Instance.RequestScene(Ws.SceneManager.Action.Follow, "MTHome");
+        SingletonMonoBehaviour<Ws.SceneManager>.Instance.RequestScene(Ws.SceneManager.Action.Reset, "MTHome");
     }
 
 

@@ -695,8 +695,8 @@ public static class MatchDataManager
 		if (isStart)
 		{
 			startInfo.SetMatchInGameWork();
-			// 試合シーンへ. 試合の下には試合前画面を残さない (試合の後の画面は Follow か Reset で進む)
-			SceneManager.Instance.RequestScene(SceneManager.Action.Reset, "MatchScene", null, false);
+			// 試合シーンへ. 試合前画面の段を置き換え、その下 (モードのトップとハブ) は残す (試合の後の画面は Follow でモードのトップへ戻る)
+			SceneManager.Instance.RequestScene(SceneManager.Action.Follow, "MatchScene", null, false);
 		}
 		callback(isStart);
 	}

@@ -29,8 +29,8 @@ namespace Tests.Jobs
         // so it is cancelled (mode.vs.CancelMatch, the BP kept) and back on the top; started again, it finds an NPC rival, the match
         // plays to its end, and the VS result shows the AP won, offers another team of the server to support (supported: that
         // team's supporters list the player) and goes back to the top, where the AP now stands, and the next bonus challenge's AP;
-        // the top's back opens home (the match kept nothing beneath it); before the match, its back returns to the hub, whose VS
-        // plate opens the top again.
+        // the top's back returns to the hub (the match took the pre-match screen's place), whose back opens home; before the match,
+        // its back returns to the hub, whose VS plate opens the top again.
         [Fact]
         public void VsModeFromTheMatchHubThroughAMatchToItsResult()
         {
@@ -46,9 +46,9 @@ namespace Tests.Jobs
                 .Concat( new[] { "screen", "call MatchGetExpController.OnClickOk", "frames 30", "screen", "frames 300", "screen",
                     "call SupportWindowUserPlate.OnPlateButtonClicked", "frames 60", "call BasicMessageDialog.onButtonClicked 1", "frames 60",
                     "call BasicMessageDialog.onButtonClicked 0", "frames 100", "call SupportWindowPopup.OnWindowButtonClicked", "frames 300", "screen",
-                    "call VsModeTopBaseObj.OnClickBack", "frames 300", "screen" } ).ToArray() );
+                    "call VsModeTopBaseObj.OnClickBack", "frames 300", "screen", "call MTHomeBaseObj.OnClickBack", "frames 200", "screen" } ).ToArray() );
             AssertInOrder( Scenes( lines ), "MTHome", "VsModeTop", "MTHome", "VsModeTop", "MatchBefore", "VsModeTop", "MatchBefore", "MatchScene",
-                "MatchGetExp", "VsModeResult", "VsModeTop", "MainHome" );
+                "MatchGetExp", "VsModeResult", "VsModeTop", "MTHome", "MainHome" );
             Assert.EndsWith( "_txtAllBpNum: 5", lines.SkipWhile( l => !l.EndsWith( "OnClickPageBack" ) ).First( l => l.Contains( "_txtAllBpNum: " ) ) );
             Assert.Contains( lines, l => l.Contains( "/SupportWindowPopup(Clone)/" ) && l.EndsWith( "/_userName: Yokohama" ) );
             Assert.Contains( lines, l => l.Contains( "/SupportWindowPopup(Clone)/" ) && l.Contains( "/_lastLoginValue: " ) && l.EndsWith( "分前" ) );

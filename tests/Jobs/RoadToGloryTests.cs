@@ -26,7 +26,7 @@ namespace Tests.Jobs
         // job 13: the season's last sec (five lost with the game's requests to the player's server, GP bought back) played in
         // the player from the stage's home; the season ends in its result and the EP total (the match's EP draw the RTG gacha),
         // where the app is quit. The next start resumes the draws and, the rank short of the next stage's, the game over; then
-        // the league list (no stage current) and a new season entered, its first match played
+        // the league list (no stage current), whose back goes to the hub and home, and a new season entered, its first match played
         [Fact]
         public void LastSecPlayedInThePlayerEndsTheSeason()
         {
@@ -48,17 +48,68 @@ namespace Tests.Jobs
 
             lines = PlayLines( "frames 450", "call TitleBaseObj.OnStartButtonClicked", "frames 400", "call BasicMessageDialog.onButtonClicked 1", "frames 300",
                 "screen", "call CRAfterAddTotalEPBaseObj.onClickGacha", "frames 600", "screen", "call CRGachaResultBaseObj.onClickOk", "frames 300", "screen",
-                "call CRGameOverBaseObj.onClickOk", "frames 300", "screen", "click _objSelectButton", "frames 30", "call BasicMessageDialog.onButtonClicked 1",
+                "call CRGameOverBaseObj.onClickOk", "frames 300", "screen", "call CRSelectLeagueBaseObj.onClickBackScene", "frames 200", "screen",
+                "call MTHomeBaseObj.OnClickBack", "frames 200", "screen", "call MenuManager.onClickFooterButton Button_matchselect", "frames 200",
+                "click MT_CHAMP_ROAD_0_0", "frames 200", "screen", "click _objSelectButton", "frames 30", "call BasicMessageDialog.onButtonClicked 1",
                 "frames 300", "call CRSelectLeaguePopupObj.onClickLeaveReward", "frames 300", "screen", "call CRHomeBaseObj.onClickKickOff", "frames 300",
                 "call MatchBeforeBaseObj.OnClickStart", "frames 1500", "screen" );
-            AssertInOrder( Scenes( lines ), "CRAfterAddTotalEP", "CRGachaResult", "CRGameOver", "CRSelectLeague", "CRHome", "MatchScene" );
+            AssertInOrder( Scenes( lines ), "CRAfterAddTotalEP", "CRGachaResult", "CRGameOver", "CRSelectLeague", "MTHome", "MainHome", "CRSelectLeague", "CRHome", "MatchScene" );
+        }
+
+        // job 13: the match takes the pre-match screen's place, so the mode's screens and the hub stand beneath it. A champion
+        // (five secs won, the last played in the player) draws and finds the next league open in the list; it is entered, and
+        // the new league's home goes back to the hub and home. In that league a mid-season sec goes back to the stage's home,
+        // its backs to the hub and home; the last sec ends the season (no league after it) in the league list, whose backs reach home
+        [Fact]
+        public void ChampionEntersTheNextLeagueWhoseSeasonEndsInTheLeagueList()
+        {
+            Play( NewAccountThroughTutorial );
+            _ssid = "";
+            AsPlayer( new Ws.Net.Mode.Rtg.EnterStage { StageId = 1 } );
+            SecsAsPlayer( 1, 5, 3, 0 );
+            var lines = PlayLines( ToHome.Concat( KickOff ).Concat( MatchPlayed ).Concat( new[] { "frames 300", "call CRSeasonResultBaseObj.onClickOk", "frames 300",
+                "call CRAfterAddTotalEPBaseObj.onClickGacha", "frames 600", "screen", "call CRGachaResultBaseObj.onClickOk", "frames 300", "screen", "click _objSelectButton",
+                "frames 30", "call BasicMessageDialog.onButtonClicked 1", "frames 300", "call CRSelectLeaguePopupObj.onClickLeaveReward", "frames 300", "screen" } )
+                .Concat( Backs( "CRHome" ) ).ToArray() );
+            AssertInOrder( Scenes( lines ), "MatchScene", "CRGachaResult", "CRSelectLeague", "CRHome", "MTHome", "MainHome" );
+            Assert.Contains( "  CRHome/_root/CRHomeBaseObj(Clone)/_objTextMatchNum: 全4節", lines );
+
+            SecsAsPlayer( 2, 2, 0, 3 );
+            lines = PlayLines( ToHome.Concat( KickOff ).Concat( MatchPlayed ).Concat( new[] { "frames 300", "call CRAfterSeasonPopupObj.onClickOkNext", "frames 300",
+                "screen" } ).Concat( Backs( "CRHome" ) ).Concat( KickOff ).Concat( MatchPlayed ).Concat( new[] { "frames 300", "call CRSeasonResultBaseObj.onClickOk",
+                "frames 300", "call CRAfterAddTotalEPBaseObj.onClickGacha", "frames 600", "screen", "call CRGachaResultBaseObj.onClickOk", "frames 300", "screen" } )
+                .Concat( Backs( "CRSelectLeague" ) ).ToArray() );
+            AssertInOrder( Scenes( lines ), "EPRewardLottery", "CRHome", "MTHome", "MainHome", "MatchScene", "CRSeasonResult", "CRGachaResult", "CRSelectLeague",
+                "MTHome", "MainHome" );
+        }
+
+        /// <summary>secs of the stage's season played with the player's account, each with the GP bought back</summary>
+        private void SecsAsPlayer( uint stageId, int count, uint selfScore, uint rivalScore )
+        {
+            _ssid = "";
+            for ( int sec = 0; sec < count; sec++ )
+            {
+                AsPlayer( new Ws.Net.Mode.Store.RecoverGp() );
+                AsPlayer( new Ws.Net.Mode.Rtg.StartMatch { StageId = stageId, DeckId = 1, UniformSide = CSDEF.UNIFORM.SIDE.HOME } );
+                AsPlayer( new Ws.Net.Match.EndMatch { SelfScore = selfScore, RivalScore = rivalScore, SelfEp = 0 } );
+            }
+            AsPlayer( new Ws.Net.Mode.Store.RecoverGp() );
+        }
+
+        private static readonly string[] KickOff = { "call MenuManager.onClickFooterButton Button_matchselect", "frames 200", "click MT_CHAMP_ROAD_0_0", "frames 200",
+            "call CRHomeBaseObj.onClickKickOff", "frames 300", "call MatchBeforeBaseObj.OnClickStart", "frames 100", "screen" };
+
+        /// <summary>the screen's back to the hub, the hub's back home</summary>
+        private static string[] Backs( string screen )
+        {
+            return new[] { "call " + screen + "BaseObj.onClickBackScene", "frames 200", "screen", "call MTHomeBaseObj.OnClickBack", "frames 200", "screen" };
         }
 
         // jobs 13, 11, 3: the hub's Road to Glory lists the stages (back: the hub, whose back goes home); the first one entered
         // shows its season, kick-off opens the pre-match screen (the player's team, the sec's NPC team) and its start the
         // match, which the app quits midway. At the next start the title finds the match suspended; its setting resumes it
         // (resume_on), so "OK" in the title's dialog plays it again from its start to its end, the sec's rank (CRAfterSeason)
-        // and back to the stage's home
+        // and back to the stage's home, whose back opens the hub (the resumed match stood alone), whose back goes home
         [Fact]
         public void MatchQuitMidwayIsResumedAtTheNextStart()
         {
@@ -72,8 +123,9 @@ namespace Tests.Jobs
             Assert.Contains( lines, l => l.EndsWith( "teamInfoHome/TeamInfoObj(Clone)/teamNameObj: Kawasaki" ) );
 
             lines = PlayLines( new[] { "frames 430", "call TitleBaseObj.OnStartButtonClicked", "frames 300", "screen", "call BasicMessageDialog.onButtonClicked 1",
-                "frames 300", "screen" }.Concat( MatchPlayed ).Concat( new[] { "call CRAfterSeasonPopupObj.onClickOkNext", "frames 300", "screen" } ).ToArray() );
-            AssertInOrder( Scenes( lines ), "Title", "MatchScene", "MatchGetExp", "CRAfterSeason", "CRHome" );
+                "frames 300", "screen" }.Concat( MatchPlayed ).Concat( new[] { "call CRAfterSeasonPopupObj.onClickOkNext", "frames 300", "screen",
+                "call CRHomeBaseObj.onClickBackScene", "frames 200", "screen", "call MTHomeBaseObj.OnClickBack", "frames 200", "screen" } ).ToArray() );
+            AssertInOrder( Scenes( lines ), "Title", "MatchScene", "MatchGetExp", "CRAfterSeason", "CRHome", "MTHome", "MainHome" );
 
             // the match's EP (about 200, a draw takes 100) wait for the season's end: the next start goes home, not to a suspended RTG gacha
             lines = PlayLines( "frames 450", "call TitleBaseObj.OnStartButtonClicked", "frames 400", "screen" );
