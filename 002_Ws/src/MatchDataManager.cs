@@ -695,7 +695,7 @@ public static class MatchDataManager
 		if (isStart)
 		{
 			startInfo.SetMatchInGameWork();
-			// 試合シーンへ. 試合前画面の代わりに開き、その下 (モードのトップ、ハブ) は残す
+			// 試合シーンへ. 試合前画面の段を置き換え、その下 (モードのトップとハブ) は残す (試合の後の画面は Follow でモードのトップへ戻る)
 			SceneManager.Instance.RequestScene(SceneManager.Action.Follow, "MatchScene", null, false);
 		}
 		callback(isStart);
