@@ -1,7 +1,8 @@
 // Stand-in for the game server: tournament (mode.tm.*; SetPushNotificationSetting is in Push.cs). The tournaments are the rows
 // of MasterTm (TmId, TmNo: the newest row of a TmId is held this week): qualifiers Monday to Friday, finals on the weekend,
-// the periods of a day those of MasterTmDaily. An entered player plays NPC teams of the master data (MasterNpc) as in VS
-// mode. Each match played is kept as a replay; each day keeps the player's best EP scores (TmEpHiScoreCount of them), their
+// the periods of a day those of MasterTmDaily. An entered player plays another one entered this week (his current deck),
+// chosen by his wins as an NPC team (MasterNpc) is while no other has entered. Each match played is kept as a replay with
+// its rival (his rank and total EP as ranked); each day keeps the player's best EP scores (TmEpHiScoreCount of them), their
 // sum his total EP for the day; the ranking orders the entered players by their best day's total; a player placed with an EP
 // score within the day's qualifiers_border_rank (MasterTmDaily; in the finals the last qualifier day's) is a finalist, and
 // only finalists play the finals. The reward rows of MasterTm's groups (daily total EP, finals ranking, supporters) are given
@@ -22,6 +23,8 @@ namespace WsServer
 		public Dictionary<string, object> TmStart;
 		/// <summary>the deck and uniform of the matching asked for (null: not matching)</summary>
 		public Tuple<uint, long> TmEntry;
+		/// <summary>the rival of the tournament match being played (null: an NPC team)</summary>
+		public Player TmRival;
 
 		public sealed class TmRecord
 		{
@@ -242,7 +245,8 @@ namespace WsServer
 			p.TmEntry = Tuple.Create(deckId, req.Long("UniformSide"));
 		}
 
-		/// <summary>the match asked for starts against an NPC team that follows the player's wins; without one the matching has failed</summary>
+		/// <summary>the match asked for starts against another entered player, else an NPC team, that follows the player's wins; without
+		/// one the matching has failed</summary>
 		[Command("mode.tm.Polling")]
 		private void TmPolling(Request req, Answer ans)
 		{
@@ -255,15 +259,23 @@ namespace WsServer
 				return;
 			}
 			List<int> npcs = _master["MasterNpc"].Rows.Keys.ToList();
+			List<Player> rivals = TmRanking((uint)req.Long("TmNo")).Select(r => r.Key).Where(o => o != p).OrderBy(o => o.UserId).ToList();
 			StartMatch(p, ans, 12, (uint)req.Long("TmNo"), p.TmEntry.Item1, p.TmEntry.Item2, (uint)npcs[(int)rec.Wins % npcs.Count], ModeMatchSettingId, 0, 0, 0);
-			p.TmEntry = null;
 			p.TmStart = ans.State("Result", "StartMatch");
+			p.TmRival = rivals.Count > 0 ? rivals[(int)rec.Wins % rivals.Count] : null;
+			if (p.TmRival != null)
+			{
+				// the rival's team as the friend match builds its away team
+				p.TmStart["NpcId"] = 0;
+				p.TmStart["AwayTeam"] = UserTeam(p.TmRival, p.TmRival.CurrentDeckId, p.TmEntry.Item2 == 2 ? 1 : 2);
+			}
+			p.TmEntry = null;
 			TakeBp(p, TmConsumeBp);
 			uint today;
 			rec.MatchesByDay.TryGetValue(NowJst().Date, out today);
 			rec.MatchesByDay[NowJst().Date] = today + 1;
 			polling["IsMatchingFailed"] = false;
-			polling["RivalUserId"] = 0;
+			polling["RivalUserId"] = p.TmRival != null ? p.TmRival.UserId : 0;
 			polling["MatchRoomId"] = "tm-" + p.UserId + "-" + p.CurrentMatch.MatchId;
 			p.AddPointState(ans.State("User"));
 		}
@@ -325,7 +337,7 @@ namespace WsServer
 				p.StoreCoins[TmStoreId] = (p.StoreCoins.ContainsKey(TmStoreId) ? p.StoreCoins[TmStoreId] : 0) + value;
 			}
 			p.AddStoreCoinState(ans.State("User"));
-			_tmReplays.Add(new TmReplay { Id = (ulong)_tmReplays.Count + 1, TmNo = m.ModeId, Player = p, Start = p.TmStart, Match = m, Dt = NowJst() });
+			_tmReplays.Add(new TmReplay { Id = (ulong)_tmReplays.Count + 1, TmNo = m.ModeId, Player = p, Rival = p.TmRival, Start = p.TmStart, Match = m, Dt = NowJst() });
 			TmTaikaiState(p, ans, rec.TmId);
 		}
 
@@ -356,6 +368,8 @@ namespace WsServer
 			public ulong Id;
 			public uint TmNo;
 			public Player Player;
+			/// <summary>the entered player played (null: an NPC team)</summary>
+			public Player Rival;
 			public Dictionary<string, object> Start;
 			public Player.Match Match;
 			public DateTime Dt;
@@ -420,7 +434,8 @@ namespace WsServer
 			{
 				{ "MatchReplayId", r.Id }, { "MatchDt", DateText(r.Dt) },
 				{ "HomeUser", new Dictionary<string, object> { { "TeamTotalParam", home.ContainsKey("TotalParam") ? home["TotalParam"] : 0 }, { "TmRank", rank }, { "TotalEp", r.Match.SelfEp }, { "User", TmOtherUser(r.Player) } } },
-				{ "AwayUser", new Dictionary<string, object> { { "TeamTotalParam", away.ContainsKey("TotalParam") ? away["TotalParam"] : 0 }, { "TmRank", 0 }, { "TotalEp", 0 }, { "User", new Dictionary<string, object> { { "UserId", 0 }, { "TeamName", away.ContainsKey("TeamName") ? away["TeamName"] : "" }, { "EmblemId", away.ContainsKey("EmblemId") ? away["EmblemId"] : 0 } } } } },
+				{ "AwayUser", new Dictionary<string, object> { { "TeamTotalParam", away.ContainsKey("TotalParam") ? away["TotalParam"] : 0 }, { "TmRank", ranking.FindIndex(x => x.Key == r.Rival) + 1 }, { "TotalEp", r.Rival != null ? r.Rival.TmRecords[r.TmNo].TotalEp : 0 },
+					{ "User", r.Rival != null ? TmOtherUser(r.Rival) : new Dictionary<string, object> { { "UserId", 0 }, { "TeamName", away.ContainsKey("TeamName") ? away["TeamName"] : "" }, { "EmblemId", away.ContainsKey("EmblemId") ? away["EmblemId"] : 0 } } } } },
 			};
 		}
 
