@@ -258,10 +258,10 @@ namespace Tests.Jobs
 
         // job 17 in the player: the team raised to level 5 with the game's debug request (debug.user.AddExp), the hub's tournament
         // shows the entry letter; entered in the qualifiers, its top; in a period of the day (the server's, MasterTmDaily) the
-        // pre-match screen, the match against an NPC team and its EP on the result screen, the day's best EP scores (a tap), the coins won
-        // (OK), back to the top, which shows it as the day's total EP; another player of the server has played a match too: the
-        // menu's replay dialog lists both replays, closed it plays nothing, a replay chosen plays and the top is back; the reward
-        // gacha drawn, back on the rewards
+        // pre-match screen, the match against the team of another player entered (who, alone, played an NPC team) and its EP on the
+        // result screen, the day's best EP scores (a tap), the coins won (OK), back to the top, which shows it as the day's total EP:
+        // the menu's replay dialog lists both replays, closed it plays nothing, a replay chosen plays and the top is back, offering
+        // the rival for support; the reward gacha drawn, back on the rewards
         [Fact]
         public void TournamentEnteredAndPlayedInThePlayer()
         {
@@ -273,7 +273,9 @@ namespace Tests.Jobs
             Post( new Ws.Net.Mode.Tm.EnterTaikai { TmId = 1, TmNo = tmNo } );
             Post( new Ws.Net.Mode.Tm.EnterMatch { TmId = 1, TmNo = tmNo, DeckId = 1 } );
             Post( new Ws.Net.Mode.Tm.Polling { TmId = 1, TmNo = tmNo } );
+            var alone = Work.Result.StartMatch.AwayTeam.IsNpc;
             Post( new Ws.Net.Match.EndMatch { SelfScore = 2, RivalScore = 1, SelfEp = 123 } );
+            var other = _ssid;
             _ssid = "";
             AsPlayer( new Ws.Net.DebugWscs2.User.AddExp { AddValue = 100000 } );
             AsPlayer( new Ws.Net.Mode.Tm.GetNewInfo { TmId = 1 } );
@@ -287,7 +289,9 @@ namespace Tests.Jobs
                     "call TMMatchResultEPObj.OnClickButtonOK", "run 300", "call TMTopFooterObj.OnClickButtonMenu", "frames 60",
                     "call TMTopBodyButtonGroupObj.OnClickButtonWatch", "run 100", "call TMDialogWatchObj.OnClickClose", "run 60",
                     "call TMTopBodyButtonGroupObj.OnClickButtonWatch", "frames 100", "click buttonPlay", "run 100" } ).Concat( MatchToItsResult ).Concat( new[] {
-                    "run 100", "call TMTopHeaderObj.OnClickButtonReward", "run 300",
+                    "run 100", "call SupportWindowUserPlate.OnPlateButtonClicked", "run 60", "call BasicMessageDialog.onButtonClicked 1", "run 60",
+                    "call BasicMessageDialog.onButtonClicked 0", "run 100", "call SupportWindowPopup.OnWindowButtonClicked", "run 100",
+                    "call TMTopHeaderObj.OnClickButtonReward", "run 300",
                     "call TMRewardGachaObj.OnClickButtonGacha", "frames 60", "call BasicMessageDialog.onButtonClicked 1", "frames 600",
                     "call GachaResultBaseObj.OnOkButtonClicked", "run 300", "call TMRewardBaseObj.OnClickButtonBack", "run 300",
                     "call TMTopFooterObj.OnClickButtonBack", "run 300" } ).ToArray() );
@@ -335,6 +339,18 @@ namespace Tests.Jobs
             AsPlayer( new Ws.Net.Mode.Tm.GetNewInfo { TmId = 1 } );
             Assert.Equal( ep, Work.Mode.Tm.Taikais.First().User.EpHiScores.Sum( e => e.Value ) );
             Assert.EndsWith( "/textEPValue: " + ep, lines.Last( l => l.StartsWith( "  TMTop/" ) && l.Contains( "/textEPValue: " ) ) );
+            // alone in the tournament, the other player played an NPC team; entered, his team is the player's rival, and the replay
+            // lists him away with his rank and total EP (123); the offer after it lists him, supported: his supporters list the player
+            Assert.True( alone );
+            Assert.Contains( lines, l => l.EndsWith( "/teamInfoAway/TeamInfoObj(Clone)/teamNameObj: Yokohama" ) );
+            Assert.Contains( lines, l => l.EndsWith( "/element(Clone)/textAwayRank: " + ( ep >= 123 ? 2 : 1 ) + "位" ) );
+            Assert.Contains( lines, l => l.EndsWith( "/element(Clone)/textAwayEP: 123" ) );
+            Assert.Contains( lines, l => l.Contains( "/SupportWindowPopup(Clone)/" ) && l.EndsWith( "/_userName: Yokohama" ) );
+            Assert.Contains( lines, l => l.EndsWith( "/_message: サポート登録が完了しました。" ) );
+            var me = Work.User.UserId;
+            _ssid = other;
+            Post( new Ws.Net.User.GetSupportListCache() );
+            Assert.Equal( me, Work.Mode.Supporter.SupporterUserIds.Single().Value );
         }
     }
 }
