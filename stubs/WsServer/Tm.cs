@@ -379,11 +379,6 @@ namespace WsServer
 
 		private const int TmRankingPageSize = 20;
 
-		private Dictionary<string, object> TmOtherUser(Player viewer, Player o)
-		{
-			return OtherUserState(viewer, o);
-		}
-
 		/// <summary>this week's entered players of the tournament by total EP, best first</summary>
 		private List<KeyValuePair<Player, Player.TmRecord>> TmRanking(uint tmNo)
 		{
@@ -407,7 +402,7 @@ namespace WsServer
 			int page = Math.Min(Math.Max(1, (int)req.Long("PageNo")), pages);
 			Func<int, Dictionary<string, object>> row = i => new Dictionary<string, object>
 			{
-				{ "Index", i + 1 }, { "TmRank", i + 1 }, { "TotalEpHiScore", ranking[i].Value.TotalEp }, { "User", TmOtherUser(req.Player, ranking[i].Key) },
+				{ "Index", i + 1 }, { "TmRank", i + 1 }, { "TotalEpHiScore", ranking[i].Value.TotalEp }, { "User", OtherUserState(req.Player, ranking[i].Key) },
 			};
 			var result = ans.State("Result", "Mode", "Tm", "GetRanking");
 			result["MaxPageNo"] = pages;
@@ -433,9 +428,9 @@ namespace WsServer
 			return new Dictionary<string, object>
 			{
 				{ "MatchReplayId", r.Id }, { "MatchDt", DateText(r.Dt) },
-				{ "HomeUser", new Dictionary<string, object> { { "TeamTotalParam", home.ContainsKey("TotalParam") ? home["TotalParam"] : 0 }, { "TmRank", rank }, { "TotalEp", r.Match.SelfEp }, { "User", TmOtherUser(viewer, r.Player) } } },
+				{ "HomeUser", new Dictionary<string, object> { { "TeamTotalParam", home.ContainsKey("TotalParam") ? home["TotalParam"] : 0 }, { "TmRank", rank }, { "TotalEp", r.Match.SelfEp }, { "User", OtherUserState(viewer, r.Player) } } },
 				{ "AwayUser", new Dictionary<string, object> { { "TeamTotalParam", away.ContainsKey("TotalParam") ? away["TotalParam"] : 0 }, { "TmRank", ranking.FindIndex(x => x.Key == r.Rival) + 1 }, { "TotalEp", r.Rival != null ? r.Rival.TmRecords[r.TmNo].TotalEp : 0 },
-					{ "User", r.Rival != null ? TmOtherUser(viewer, r.Rival) : new Dictionary<string, object> { { "UserId", 0 }, { "TeamName", away.ContainsKey("TeamName") ? away["TeamName"] : "" }, { "EmblemId", away.ContainsKey("EmblemId") ? away["EmblemId"] : 0 } } } } },
+					{ "User", r.Rival != null ? OtherUserState(viewer, r.Rival) : new Dictionary<string, object> { { "UserId", 0 }, { "TeamName", away.ContainsKey("TeamName") ? away["TeamName"] : "" }, { "EmblemId", away.ContainsKey("EmblemId") ? away["EmblemId"] : 0 } } } } },
 			};
 		}
 

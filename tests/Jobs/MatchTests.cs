@@ -13,7 +13,7 @@ namespace Tests.Jobs
     {
         // job 12, from the start in the player: the hub's present match, MatchBefore's start, the match scene (the engine run and
         // the playback of both halves, the result sent with match.EndMatch, totals, stats), the EXP screen with its level up,
-        // the EP lottery, back to the hub it was started from (issue 46), whose back goes home; then a second match in the same
+        // the EP lottery, back to the hub it was started from, whose back goes home; then a second match in the same
         // start (VS) plays to its result
         [Fact]
         public void PresentMatchPlaysFromItsStartToTheExpAndEpScreens()

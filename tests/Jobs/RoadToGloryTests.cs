@@ -153,7 +153,7 @@ namespace Tests.Jobs
         }
 
         // job 14: a locked skill group is opened with the unlock item; its difficulties are listed and one opens the pre-match screen;
-        // the match played returns to the list it was started from (its difficulties, issue 46), whose backs reach the hub and home
+        // the match played returns to the list it was started from (its difficulties), whose backs reach the hub and home
         [Fact]
         public void SkillGroupUnlockedLeadsToThePreMatchScreen()
         {
