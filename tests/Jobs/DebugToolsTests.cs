@@ -104,6 +104,22 @@ namespace Tests.Jobs
             AssertInOrder( scenes( lines ), "Vellarex", "GachaResult" );
         }
 
+        // job 34: Vellarex's tutorial match, played by a team that has finished the tutorial (its help windows tapped, its
+        // totals), returns to "Vellarex"; the next start goes home, not into the tutorial's team setup again
+        [Fact]
+        public void VellarexTutorialMatchReturnsToVellarex()
+        {
+            Play( NewAccountThroughTutorial );
+            var lines = PlayLines( ToHome.Concat( new[] { "call MenuManager.onClickFooterButton Button_debug", "frames 200", "select SceneSelecter/dropdown Vellarex",
+                "call SceneSelecterController.OnSceneSelect 0", "frames 100", "call VellarexSelectButtonListBaseObj.OnClickButtonTutorialMatch", "frames 3000",
+                "click _TextPlayer", "frames 30", "click _TextGauge", "frames 30", "click _TextGauge" } ).Concat( MatchToItsResult ).Concat( new[] { "screen" } ).ToArray() );
+            Assert.Contains( "scene: MatchScene", lines );
+            Assert.Equal( "scene: Vellarex", lines.Last( l => l.StartsWith( "scene: " ) ) );
+            var next = Play( ToHome );
+            Assert.DoesNotContain( "TutorialMain", next );
+            Assert.Equal( "MainHome", next.Last() );
+        }
+
         // job 34: the debug settings overlay (the boot scene's DebugSetting, toggled by CommonController's long touch, drawn
         // by OnGUI): its buttons send debug.user.* (the GP spent shows in the header; the exp items from id 16 are granted), a
         // toggle flips, closing hides it and saves the settings (ConfigManager), which the next start shows again

@@ -284,6 +284,11 @@ namespace MatchScene
 			switch (MatchDataManager.matchType)
 			{
 			case CSDEF.MATCH.TYPE.TUTORIAL:
+				if (LocalSaveData.LoadTutorialProgress() == CSDEF.TUTORIAL.PROGRESS.END)
+				{
+					// チュートリアルを終えたチーム (デバッグ画面から) は試合を開いた画面へ戻る
+					return new MatchDataManager.SceneInfo { Action = SceneManager.Action.Back };
+				}
 				// 試合を見終えた: チュートリアルはチーム作成から (進行 MATCH)
 				LocalSaveData.SaveTutorialProgress(CSDEF.TUTORIAL.PROGRESS.MATCH);
 				return new MatchDataManager.SceneInfo { Action = SceneManager.Action.Reset, Name = "TutorialMain" };
