@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Ws;
 using Ws.Net;
@@ -223,6 +224,8 @@ public static class MatchDataManager
 					costValue = stage.ConsumeGp;
 					matchSettingId = stage.MatchSettingId;
 					matchName = stage.StageName;
+					var current = CRDataManager.EventFlag ? Work.Mode.RoadToGlory.CurrentStageEvent : Work.Mode.RoadToGlory.CurrentStage;
+					npcId = MasterData.RgNpc[current.Secs.First(s => s.SecNo == current.SecNo).NpcId].NpcDeckId;
 				}
 				break;
 			case CSDEF.MATCH.TYPE.SPECIAL_MATCH:

@@ -59,7 +59,8 @@ namespace Tests.Jobs
         // job 13: the match takes the pre-match screen's place, so the mode's screens and the hub stand beneath it. A champion
         // (five secs won, the last played in the player) draws and finds the next league open in the list; it is entered, and
         // the new league's home goes back to the hub and home. In that league a mid-season sec goes back to the stage's home,
-        // its backs to the hub and home; the last sec ends the season (no league after it) in the league list, whose backs reach home
+        // its backs to the hub and home; the last sec ends the season (no league after it) in the league list, whose backs reach home.
+        // Each kick-off's pre-match screen names as the away team the sec's rival that the stage's home names
         [Fact]
         public void ChampionEntersTheNextLeagueWhoseSeasonEndsInTheLeagueList()
         {
@@ -73,6 +74,7 @@ namespace Tests.Jobs
                 .Concat( Backs( "CRHome" ) ).ToArray() );
             AssertInOrder( Scenes( lines ), "MatchScene", "CRGachaResult", "CRSelectLeague", "CRHome", "MTHome", "MainHome" );
             Assert.Contains( "  CRHome/_root/CRHomeBaseObj(Clone)/_objTextMatchNum: 全4節", lines );
+            AssertAwayIsTheRival( lines );
 
             SecsAsPlayer( 2, 2, 0, 3 );
             lines = PlayLines( ToHome.Concat( KickOff ).Concat( MatchPlayed ).Concat( new[] { "frames 300", "call CRAfterSeasonPopupObj.onClickOkNext", "frames 300",
@@ -81,6 +83,14 @@ namespace Tests.Jobs
                 .Concat( Backs( "CRSelectLeague" ) ).ToArray() );
             AssertInOrder( Scenes( lines ), "EPRewardLottery", "CRHome", "MTHome", "MainHome", "MatchScene", "CRSeasonResult", "CRGachaResult", "CRSelectLeague",
                 "MTHome", "MainHome" );
+            AssertAwayIsTheRival( lines );
+        }
+
+        /// <summary>the first kick-off's sec: the rival the stage's home names is the pre-match screen's away team</summary>
+        private static void AssertAwayIsTheRival( List<string> lines )
+        {
+            System.Func<string, string> first = part => lines.First( l => l.Contains( part ) ).Split( ':' )[ 1 ];
+            Assert.Equal( first( "_objLoopItem(Clone)/_txtRivalTeamName:" ), first( "MatchBeforeBaseObj(Clone)/matchInfo/MatchInfoObj(Clone)/teamInfoAway/TeamInfoObj(Clone)/teamNameObj:" ) );
         }
 
         /// <summary>secs of the stage's season played with the player's account, each with the GP bought back</summary>
@@ -97,7 +107,7 @@ namespace Tests.Jobs
         }
 
         private static readonly string[] KickOff = { "call MenuManager.onClickFooterButton Button_matchselect", "frames 200", "click MT_CHAMP_ROAD_0_0", "frames 200",
-            "call CRHomeBaseObj.onClickKickOff", "frames 300", "call MatchBeforeBaseObj.OnClickStart", "frames 100", "screen" };
+            "screen", "call CRHomeBaseObj.onClickKickOff", "frames 300", "screen", "call MatchBeforeBaseObj.OnClickStart", "frames 100", "screen" };
 
         /// <summary>the screen's back to the hub, the hub's back home</summary>
         private static string[] Backs( string screen )
@@ -120,6 +130,7 @@ namespace Tests.Jobs
                 "call CRHomeBaseObj.onClickKickOff", "frames 300", "screen", "call MatchBeforeBaseObj.OnClickStart", "frames 1500", "screen" );
             AssertInOrder( Scenes( lines ), "MTHome", "CRSelectLeague", "MTHome", "MainHome", "CRSelectLeague", "CRHome", "MatchBefore", "MatchScene" );
             Assert.Contains( lines, l => l.EndsWith( "_txtMatchNum: 6" ) );
+            Assert.Contains( lines, l => l.Contains( "_txtEnemyPower: 相手チーム総合力 " ) && !l.EndsWith( " 0" ) );
             Assert.Contains( lines, l => l.EndsWith( "teamInfoHome/TeamInfoObj(Clone)/teamNameObj: Kawasaki" ) );
 
             lines = PlayLines( new[] { "frames 430", "call TitleBaseObj.OnStartButtonClicked", "frames 300", "screen", "call BasicMessageDialog.onButtonClicked 1",
