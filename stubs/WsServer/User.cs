@@ -24,6 +24,7 @@ namespace WsServer
 			RtgState(p, ans);
 			TmState(p, ans);
 			EmState(p, ans);
+			SupporterState(p, ans);
 			GetSpLeagueData(req, ans);
 		}
 

@@ -321,6 +321,13 @@ namespace Tests.Jobs
                 AssertInOrder( Scenes( watch ), "TMTop", "MatchScene", "TMTop", "TMReward" );
                 // after it the top's support offer shows when the other player last signed in (the supporters' lists' user)
                 Assert.Contains( watch, l => l.Contains( "/SupportWindowPopup(Clone)/" ) && l.Contains( "/_lastLoginValue: " ) && l.EndsWith( "分前" ) );
+                // supported then, he is left out of the offer after the same replay in a later start (user.GetMyInfo's supporters)
+                Assert.Contains( watch, l => l.EndsWith( "/_message: サポート登録が完了しました。" ) );
+                var again = PlayLines( ToHome.Concat( new[] { "call MenuManager.onClickFooterButton Button_matchselect", "run 200", "click MT_TOURNAMENT_0_1", "run 300",
+                    "call TMTopFooterObj.OnClickButtonMenu", "frames 60", "call TMTopBodyButtonGroupObj.OnClickButtonWatch", "frames 100", "click buttonPlay", "run 100" } )
+                    .Concat( MatchToItsResult ).Concat( new[] { "run 100" } ).ToArray() );
+                AssertInOrder( Scenes( again ), "TMTop", "MatchScene", "TMTop" );
+                Assert.DoesNotContain( again, l => l.Contains( "/SupportWindowPopup(Clone)/" ) && l.EndsWith( "/_userName: Yokohama" ) );
             }
             var now = WsServer.Server.NowJst();
             if ( taikai.TmState != CSDEF.TM.TM_STATE.QUALIFIERS || now < taikai.PeriodStartDt || now >= taikai.PeriodEndDt )
