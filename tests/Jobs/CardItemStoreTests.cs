@@ -254,7 +254,7 @@ namespace Tests.Jobs
         }
 
         // job 29 in the player: "SupporterMain" finds a team of the player's server by its player id, supports it (its plate
-        // shows it, 1/10) and cancels the support from the plate (0/10)
+        // shows it, 1/10) and cancels the support from the plate (0/10); each tab's plate taps after switching tabs
         [Fact]
         public void SupporterMainSearchesSupportsAndCancels()
         {
@@ -263,13 +263,23 @@ namespace Tests.Jobs
             _ssid = (string)Post( new Ws.Net.Account.SignIn { token = (string)account[ "token" ] } )[ "ssid" ];
             Post( new Ws.Net.User.CreateUser { TeamName = "Yokohama", ShortTeamName = "Yok" } );
             Play( NewAccountThroughTutorial );
+            // a third team supports the player: its plate stands in the supporters' tab, hidden while the supported tab shows
+            _ssid = "";
+            AsPlayer( new Ws.Net.User.GetMyInfo() );
+            var me = Work.User.UserId;
+            _ssid = (string)Post( new Ws.Net.Account.SignIn { token = (string)Post( new Ws.Net.Account.Regist { device_id = "Kamakura" } )[ "token" ] } )[ "ssid" ];
+            Post( new Ws.Net.User.CreateUser { TeamName = "Kamakura", ShortTeamName = "Kam" } );
+            Post( new Ws.Net.User.DoSupport { UserId = me } );
             var lines = PlayLines( ToHome.Concat( new[] { "call MainHomeBaseObj.OnClickMenu", "run 30", "call MainHomePopupObj.OnClickSupporter", "run 300",
                 "type _ifSearchId " + account[ "player_id" ], "call SupporterMainBaseObj.OnClickSearch", "run 60", "call BasicMessageDialog.onButtonClicked 1", "run 60",
-                "call BasicMessageDialog.onButtonClicked 0", "run 100", "call SupportWindowUserPlate.OnPlateButtonClicked", "run 60",
+                "call BasicMessageDialog.onButtonClicked 0", "run 100", "call SupporterMainBaseObj.OnClickSupporterOff", "run 30",
+                "call SupportWindowUserPlate.OnPlateButtonClicked", "run 60", "call BasicMessageDialog.onButtonClicked 0", "run 60",
+                "call SupporterMainBaseObj.OnClickSupportOff", "run 30", "call SupportWindowUserPlate.OnPlateButtonClicked", "run 60",
                 "call BasicMessageDialog.onButtonClicked 1", "run 60", "call BasicMessageDialog.onButtonClicked 0", "run 100" } ).ToArray() );
             var supported = lines.SkipWhile( l => !l.EndsWith( "OnClickSearch" ) ).TakeWhile( l => !l.EndsWith( "OnPlateButtonClicked" ) ).ToList();
             Assert.Contains( supported, l => l.Contains( "/_objLoopTopSupport/" ) && l.EndsWith( "/_userName: Yokohama" ) );
             Assert.Contains( supported, l => l.EndsWith( "_txtSupportNum: 1/10" ) );
+            Assert.Contains( lines, l => l.EndsWith( "BasicMessageDialog(Clone)/_message: Kamakura" ) );
             Assert.EndsWith( "_txtSupportNum: 0/10", lines.Last( l => l.Contains( "_txtSupportNum: " ) ) );
         }
     }
