@@ -118,19 +118,31 @@ namespace WsServer
 			uint day = (uint)(now - start).TotalDays + 1;
 			taikai["TmId"] = tmId;
 			taikai["TmNo"] = tmNo;
-			taikai["Day"] = day;
 			// the period: of the day's MasterTmDaily start hours, an hour long, the one on or the next (the client reads the next
-			// between periods); after the day's last, that last
+			// between periods); after the day's last, the next day's first (before the finals' first day, TmState BEFORE_FINALS);
+			// after the week's last, that last, the finals ended (FINALS_RESULT_CONFIRMATION)
 			Master.Table daily = _master["MasterTmDaily"];
-			int row = daily.Rows.Keys.FirstOrDefault(id => daily.Get(id, "tm_id") == tmId.ToString() && daily.Get(id, "tm_no") == tmNo.ToString() && daily.Get(id, "day") == day.ToString());
-			List<int> hours = row == 0 ? new List<int>() : Enumerable.Range(1, 8).Select(n => int.Parse(daily.Get(row, "period_no_" + n + "_start_hour"))).Where(h => h > 0).ToList();
-			int period = Math.Min(hours.Count, hours.Count(h => h + 1 <= now.Hour) + 1);
-			DateTime periodStart = now.Date.AddHours(period > 0 ? hours[period - 1] : 0);
+			Func<uint, List<int>> hoursOf = d =>
+			{
+				int row = daily.Rows.Keys.FirstOrDefault(id => daily.Get(id, "tm_id") == tmId.ToString() && daily.Get(id, "tm_no") == tmNo.ToString() && daily.Get(id, "day") == d.ToString());
+				return row == 0 ? new List<int>() : Enumerable.Range(1, 8).Select(n => int.Parse(daily.Get(row, "period_no_" + n + "_start_hour"))).Where(h => h > 0).ToList();
+			};
+			List<int> hours = hoursOf(day);
+			int period = hours.Count(h => h + 1 <= now.Hour) + 1;
+			bool ended = period > hours.Count && hoursOf(day + 1).Count == 0;
+			if (period > hours.Count && !ended)
+			{
+				hours = hoursOf(++day);
+				period = 1;
+			}
+			period = Math.Min(hours.Count, period);
+			DateTime periodStart = start.AddDays(day - 1).AddHours(period > 0 ? hours[period - 1] : 0);
+			taikai["Day"] = day;
 			taikai["Period"] = period;
 			taikai["PeriodStartDt"] = DateText(periodStart);
 			taikai["PeriodEndDt"] = DateText(periodStart.AddMinutes(60));
 			taikai["PeriodMinutes"] = 60;
-			taikai["TmState"] = TmFinals(now) ? 5 : 2;
+			taikai["TmState"] = ended ? 7 : day > TmQualifiersDays ? (TmFinals(now) ? 5 : 4) : 2;
 			taikai["QualifiersSchedule"] = TmRange(start, start.AddDays(TmQualifiersDays));
 			taikai["FinalsSchedule"] = TmRange(start.AddDays(TmQualifiersDays), start.AddDays(7));
 			taikai["AllSchedule"] = TmRange(start, start.AddDays(7));

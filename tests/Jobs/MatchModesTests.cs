@@ -256,6 +256,27 @@ namespace Tests.Jobs
         private static readonly string[] FriendMatchResultToFBHome = { "screen", "call MatchGetExpController.OnClickOk", "frames 300", "screen",
             "call FBMatchResultBaseObj.OnClickButtonOK", "frames 300", "screen", "call SupportWindowPopup.OnWindowButtonClicked", "frames 300", "screen" };
 
+        // job 17: the tournament's period as the server answers it and the clock's schedule agree as the top's polling compares
+        // them (TMApiManager.StartUpdateWork: TMDataManager's PREV, NOW and NEXT), at the time of the run: an idle top asks nothing
+        [Fact]
+        public void TournamentPeriodAgreesWithTheClock()
+        {
+            EngineLoop.Reset();
+            new GameObject( "MasterData" ).AddComponent<Ws.MasterData>();
+            Ws.MasterData.Init();
+            Ws.MasterData.Manager.StartCoroutine( Ws.MasterData.Manager.Load() );
+            for ( var i = 0; i < 3000 && !Ws.MasterData.TmDaily.IsLoaded(); i++ )
+            {
+                EngineLoop.Frame();
+            }
+            _ssid = (string)Send( new Ws.Net.Account.SignIn { token = (string)Send( new Ws.Net.Account.Regist { device_id = "tm" } )[ "token" ] } )[ "ssid" ];
+            Send( new Ws.Net.Mode.Tm.GetNewInfo { TmId = 1 } );
+            TMDataManager.SetId( 1 );
+            var server = TMDataManager.GetScheduleRecentServer();
+            var clock = TMDataManager.GetScheduleRecentClient();
+            Assert.All( clock.Keys, k => Assert.True( TMDataManager.IsSameSchedule( server[ k ], clock[ k ] ), k + " in " + TMDataManager.GetStateServer() ) );
+        }
+
         // job 17 in the player: the team raised to level 5 with the game's debug request (debug.user.AddExp), the hub's tournament
         // shows the entry letter; entered in the qualifiers, its top; in a period of the day (the server's, MasterTmDaily) the
         // pre-match screen, the match against the team of another player entered (who, alone, played an NPC team) and its EP on the
