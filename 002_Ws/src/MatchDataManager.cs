@@ -225,7 +225,7 @@ public static class MatchDataManager
 					matchSettingId = stage.MatchSettingId;
 					matchName = stage.StageName;
 					var current = CRDataManager.EventFlag ? Work.Mode.RoadToGlory.CurrentStageEvent : Work.Mode.RoadToGlory.CurrentStage;
-					npcId = MasterData.RgNpc[current.Secs.First(s => s.SecNo == current.SecNo).NpcId].NpcDeckId;
+					npcId = current.Secs.Where(s => s.SecNo == current.SecNo).Select(s => MasterData.RgNpc[s.NpcId].NpcDeckId).FirstOrDefault();
 				}
 				break;
 			case CSDEF.MATCH.TYPE.SPECIAL_MATCH:

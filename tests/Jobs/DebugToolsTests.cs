@@ -122,7 +122,8 @@ namespace Tests.Jobs
 
         // job 34: the debug settings overlay (the boot scene's DebugSetting, toggled by CommonController's long touch, drawn
         // by OnGUI): its buttons send debug.user.* (the GP spent shows in the header; the exp items from id 16 are granted), a
-        // toggle flips, closing hides it and saves the settings (ConfigManager), which the next start shows again
+        // toggle flips, closing hides it and saves the settings (ConfigManager), which the next start shows again; there its
+        // "RtG勝利", the team never having entered Road to Glory, opens the pre-match, whose start the server refuses (home)
         [Fact]
         public void DebugOverlaySendsDebugCommands()
         {
@@ -134,7 +135,11 @@ namespace Tests.Jobs
             Assert.Contains( "  CvMenu/HeaderRoot(Clone)/_txtNowGc: 0", lines.Skip( opened ) );
             Assert.Contains( "[経験値アイテム] 総数:2", lines );
             Assert.DoesNotContain( lines.Skip( lines.FindLastIndex( l => l.StartsWith( "scene: " ) ) ), l => l.StartsWith( "  gui " ) );
-            Assert.Contains( "  gui toggle [x] 3D試合をスキップする", PlayLines( ToHome.Concat( new[] { "call CommonController.OnLongTouched", "run 1" } ).ToArray() ) );
+            lines = PlayLines( ToHome.Concat( new[] { "call CommonController.OnLongTouched", "run 1", "gui RtG勝利", "run 300",
+                "call MatchBeforeBaseObj.OnClickStart", "run 200", "call BasicMessageDialog.onButtonClicked 0", "run 300" } ).ToArray() );
+            Assert.Contains( "  gui toggle [x] 3D試合をスキップする", lines );
+            Assert.Contains( lines, l => l.EndsWith( "BasicMessageDialog(Clone)/_message: この操作はできません。\\nホームに戻ります。" ) );
+            Assert.Equal( "scene: MainHome", lines.Last( l => l.StartsWith( "scene: " ) ) );
         }
 
         // job 35: the match simulator's replay (MatchView) re-runs each fetched match on the engine from its recorded init
