@@ -73,15 +73,39 @@ public class FormationMainBaseObj : MonoBehaviour
 		}
 		FormationDataManager._localCardDataAll = LocalCardData.LocalCardData.getLocalCardData( cardInfo.dataType, cardInfo.deckIdNpc );
 
+		_objFormationSelect.SetActive( false );
+		_objRoleSelect.SetActive( false );
+		_objReserveSelect.SetActive( false );
+		// 編集できない側（相手）は試合前画面のチームのまま: ユーザーのデッキは読まない
+		if( MatchFormationManager.IsMatch() && !MatchFormationManager.canEdit )
+		{
+			showTeam();
+			return;
+		}
 		foreach( DeckWork deck in Work.User.Decks )
 		{
 			loadDeck( deck );
 		}
-
-		_objFormationSelect.SetActive( false );
-		_objRoleSelect.SetActive( false );
-		_objReserveSelect.SetActive( false );
 		showDeck();
+	}
+
+	// 試合前画面のそのチームの名前・フォーメーション・カード（位置の順、カードの無い枠は空）
+	private void showTeam()
+	{
+		MatchDataManager.StartInfo.TeamInfo team = MatchDataManager.startInfo.teamInfo[(int)MatchFormationManager.side];
+		uint formationId = MatchFormationManager.GetNowSelectedFormationId();
+		var views = new List<GameObject>( _formationInfo.getMainCardObjects() );
+		views.AddRange( _deckInfo._objSubCards );
+		_deckInfo._txtDeckName.text = team.teamName;
+		_deckInfo._ipDeckName.text = team.teamName;
+		_deckInfo._txtFormationName.text = MasterData.Formation[formationId].FormationName;
+		foreach( MatchDataManager.MatchCard card in team.matchCardList )
+		{
+			var category = card.posIndex < (int)CSDEF.FORMATION.POSITION_NO.MAX ? Constants.Card.CATEGORY.MAIN : Constants.Card.CATEGORY.SUB;
+			FormationDataManager.setCardDataEnemy( category, views[(int)card.posIndex], card.userCardId, (int)card.posIndex + 1, formationId );
+			StartCoroutine( loadCardImage( views[(int)card.posIndex].GetComponent<FormationMainCardInfo>(), card.userCardId ) );
+		}
+		checkSaveButton();
 	}
 
 	// デッキの編成中データをユーザーデータから作る
@@ -486,7 +510,7 @@ public class FormationMainBaseObj : MonoBehaviour
 		{
 			yield return StartCoroutine( saveDeck() );
 		}
-		if( MatchFormationManager.IsMatch() )
+		if( MatchFormationManager.IsMatch() && MatchFormationManager.canEdit )
 		{
 			MatchFormationManager.SetDeckId( FormationDataManager._nowSelectDeckId );
 		}
