@@ -257,7 +257,8 @@ namespace Tests.Jobs
             "call FBMatchResultBaseObj.OnClickButtonOK", "frames 300", "screen", "call SupportWindowPopup.OnWindowButtonClicked", "frames 300", "screen" };
 
         // job 17: the tournament's period as the server answers it and the clock's schedule agree as the top's polling compares
-        // them (TMApiManager.StartUpdateWork: TMDataManager's PREV, NOW and NEXT), at the time of the run: an idle top asks nothing
+        // them (TMApiManager.StartUpdateWork: TMDataManager's PREV, NOW and NEXT), at the time of the run: an idle top asks nothing;
+        // on the eve of a day the top counts down to that day's start, its first period as the server answers it (and the reminder push)
         [Fact]
         public void TournamentPeriodAgreesWithTheClock()
         {
@@ -270,11 +271,16 @@ namespace Tests.Jobs
                 EngineLoop.Frame();
             }
             _ssid = (string)Send( new Ws.Net.Account.SignIn { token = (string)Send( new Ws.Net.Account.Regist { device_id = "tm" } )[ "token" ] } )[ "ssid" ];
+            Send( new Ws.Net.Systems.SyncTime() );
             Send( new Ws.Net.Mode.Tm.GetNewInfo { TmId = 1 } );
             TMDataManager.SetId( 1 );
             var server = TMDataManager.GetScheduleRecentServer();
             var clock = TMDataManager.GetScheduleRecentClient();
             Assert.All( clock.Keys, k => Assert.True( TMDataManager.IsSameSchedule( server[ k ], clock[ k ] ), k + " in " + TMDataManager.GetStateServer() ) );
+            var state = TMDataManager.GetStateServer();
+            // after a day's last period the top counts down to the day's start (TMTopBodyScheduleObj.SetRestTime): the first period
+            Assert.True( state != TMDataManager.STATE.QUALIFIERS_DAY_INTERVAL_TO_QUALIFIERS_EVE && state != TMDataManager.STATE.QUALIFIERS_DAY_INTERVAL_TO_FINALS_EVE
+                || TMDataManager.GetDateDayStart( TMDataManager.work.Day ) == TMDataManager.work.PeriodStartDt, state.ToString() );
         }
 
         // job 17 in the player: the team raised to level 5 with the game's debug request (debug.user.AddExp), the hub's tournament
