@@ -171,10 +171,10 @@ public class TMTopBodyScheduleObj : TMObj, System.IDisposable
 				textPeriodStatus.text = _textInfoList.dic ["TXT_TM__00108"].str;
 				break;
 			case TMDataManager.STATE.QUALIFIERS_DAY_INTERVAL_TO_QUALIFIERS_EVE:
-				textPeriodStatus.text = string.Format (_textInfoList.dic ["TXT_TM__00287"].str, TMDataManager.work.Day);
+				textPeriodStatus.text = string.Format (_textInfoList.dic ["TXT_TM__00287"].str, dispDay);
 				break;
 			case TMDataManager.STATE.QUALIFIERS_DAY_INTERVAL_TO_FINALS_EVE:
-				textPeriodStatus.text = string.Format (_textInfoList.dic ["TXT_TM__00218"].str, TMDataManager.work.Day);
+				textPeriodStatus.text = string.Format (_textInfoList.dic ["TXT_TM__00218"].str, dispDay);
 				break;
 			// The current-day intervals reuse the same period text as the between-period
 			// intervals.

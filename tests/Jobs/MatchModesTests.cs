@@ -325,6 +325,9 @@ namespace Tests.Jobs
                 // their back: the top beneath them (after a match too), whose back goes to the hub (the entry's top stands alone:
                 // its back goes home, and the hub opens the top again)
                 AssertInOrder( scenes, "TMTop", "TMReward", "GachaResult", "TMReward", "TMTop", "MTHome" );
+                // after a day's last period its period text names the day that ended, the one its day label shows
+                Assert.All( lines.Zip( lines.Skip( 1 ), ( d, t ) => new[] { d, t } ).Where( p => p[ 1 ].Contains( "/textPeriodStatus: 予選" ) ),
+                    p => Assert.EndsWith( "/textDayValue: " + p[ 1 ].Split( '選' )[ 1 ].Split( '日' )[ 0 ], p[ 0 ] ) );
                 Assert.Contains( lines, l => l.EndsWith( "gift/textNotice: サポーター報酬は10位までのチームが対象です（100pt以上）。" ) );
                 Assert.Contains( lines.SkipWhile( l => !l.EndsWith( "GachaResultBaseObj.OnOkButtonClicked" ) ), l => l.StartsWith( "  TMReward/" )
                     && l.EndsWith( scenes.Contains( "TMMatchResult" ) ? "/textRank: 1" : "/textRank: ---" ) );
