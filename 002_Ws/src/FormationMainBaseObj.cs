@@ -98,7 +98,12 @@ public class FormationMainBaseObj : MonoBehaviour
 		views.AddRange( _deckInfo._objSubCards );
 		_deckInfo._txtDeckName.text = team.teamName;
 		_deckInfo._ipDeckName.text = team.teamName;
-		_deckInfo._txtFormationName.text = MasterData.Formation[formationId].FormationName;
+		_deckInfo._ipDeckName.interactable = false;
+		// 相手がまだ決まっていない（VSのマッチング前）ときフォーメーションは 0: 名前は出さない
+		if( formationId > 0 )
+		{
+			_deckInfo._txtFormationName.text = MasterData.Formation[formationId].FormationName;
+		}
 		foreach( MatchDataManager.MatchCard card in team.matchCardList )
 		{
 			var category = card.posIndex < (int)CSDEF.FORMATION.POSITION_NO.MAX ? Constants.Card.CATEGORY.MAIN : Constants.Card.CATEGORY.SUB;
@@ -106,6 +111,12 @@ public class FormationMainBaseObj : MonoBehaviour
 			StartCoroutine( loadCardImage( views[(int)card.posIndex].GetComponent<FormationMainCardInfo>(), card.userCardId ) );
 		}
 		checkSaveButton();
+	}
+
+	// 編集できない側（相手）のチームを見ているか: 編集の操作は効かない
+	private static bool isReadOnly()
+	{
+		return MatchFormationManager.IsMatch() && !MatchFormationManager.canEdit;
 	}
 
 	// デッキの編成中データをユーザーデータから作る
@@ -258,7 +269,7 @@ public class FormationMainBaseObj : MonoBehaviour
 
 	public void OnClickSave()
 	{
-		if( _bRunButton ) return;
+		if( _bRunButton || isReadOnly() ) return;
 		_bRunButton = true;
 		USnd.AudioManager.Play( SoundManager.SE_OK );
 		StartCoroutine( saveDeck() );
@@ -270,7 +281,7 @@ public class FormationMainBaseObj : MonoBehaviour
 	//--------------------------------------------
 	public void OnClickDeck( int deckId )
 	{
-		if( _bRunButton || deckId == FormationDataManager._nowSelectDeckId ) return;
+		if( _bRunButton || isReadOnly() || deckId == FormationDataManager._nowSelectDeckId ) return;
 		_bRunButton = true;
 		USnd.AudioManager.Play( SoundManager.SE_SWITCH );
 		StartCoroutine( changeDeck( (uint)deckId ) );
@@ -295,7 +306,7 @@ public class FormationMainBaseObj : MonoBehaviour
 
 	public void OnClickResetDeck()
 	{
-		if( _bRunButton ) return;
+		if( _bRunButton || isReadOnly() ) return;
 		_bRunButton = true;
 		USnd.AudioManager.Play( SoundManager.SE_OK );
 		StartCoroutine( resetDeck() );
@@ -316,7 +327,7 @@ public class FormationMainBaseObj : MonoBehaviour
 	//--------------------------------------------
 	public void OnClickEdit()
 	{
-		if( _bRunButton ) return;
+		if( _bRunButton || isReadOnly() ) return;
 		_bRunButton = true;
 		USnd.AudioManager.Play( SoundManager.SE_OK );
 		_bEdit = true;
@@ -338,7 +349,7 @@ public class FormationMainBaseObj : MonoBehaviour
 	//--------------------------------------------
 	public void onClickReserve()
 	{
-		if( _bRunButton ) return;
+		if( _bRunButton || isReadOnly() ) return;
 		_bRunButton = true;
 		USnd.AudioManager.Play( SoundManager.SE_OK );
 		_bReserveSelect = true;
@@ -379,7 +390,7 @@ public class FormationMainBaseObj : MonoBehaviour
 	//--------------------------------------------
 	public void OnClickRole()
 	{
-		if( _bRunButton ) return;
+		if( _bRunButton || isReadOnly() ) return;
 		_bRunButton = true;
 		USnd.AudioManager.Play( SoundManager.SE_OK );
 		_bRoleSelect = true;
@@ -409,7 +420,7 @@ public class FormationMainBaseObj : MonoBehaviour
 	//--------------------------------------------
 	public void OnClickSelectFormation()
 	{
-		if( _bRunButton ) return;
+		if( _bRunButton || isReadOnly() ) return;
 		_bRunButton = true;
 		USnd.AudioManager.Play( SoundManager.SE_OK );
 		_bFormationSelect = true;
@@ -419,6 +430,7 @@ public class FormationMainBaseObj : MonoBehaviour
 
 	public void OnSelectFormation( int formationId )
 	{
+		if( isReadOnly() ) return;
 		FormationDataManager._dicAllDeckData[FormationDataManager._nowSelectDeckId].FormationId = (uint)formationId;
 		OnClickCloseSelectFormation();
 	}
@@ -437,7 +449,7 @@ public class FormationMainBaseObj : MonoBehaviour
 	/// </summary>
 	public void OnClickAuto()
 	{
-		if( _bRunButton ) return;
+		if( _bRunButton || isReadOnly() ) return;
 		_bRunButton = true;
 		USnd.AudioManager.Play( SoundManager.SE_OK );
 		int formationId;
@@ -465,7 +477,7 @@ public class FormationMainBaseObj : MonoBehaviour
 	//--------------------------------------------
 	public void OnClickTeamSkill()
 	{
-		if( _bRunButton || _teamSkill == null ) return;
+		if( _bRunButton || isReadOnly() || _teamSkill == null ) return;
 		_bRunButton = true;
 		USnd.AudioManager.Play( SoundManager.SE_OK );
 		_popup._imgPopUpTeamSkill.gameObject.SetActive( true );
@@ -476,7 +488,7 @@ public class FormationMainBaseObj : MonoBehaviour
 
 	public void OnClickPlanSetting()
 	{
-		if( _bRunButton ) return;
+		if( _bRunButton || isReadOnly() ) return;
 		_bRunButton = true;
 		USnd.AudioManager.Play( SoundManager.SE_OK );
 		_popup._imgPopUpPlanSetting.gameObject.SetActive( true );

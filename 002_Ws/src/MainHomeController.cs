@@ -42,6 +42,24 @@ public class MainHomeController : MonoBehaviour, ISceneInfo.BackKey, IBackKeyMes
 	void Awake()
 	{
 		_leader = GetComponent<TransitionLeader>();
+		SingletonMonoBehaviour<SceneManager>.Instance.OnSceneRequested += onSceneRequested;
+	}
+
+	void OnDestroy()
+	{
+		SingletonMonoBehaviour<SceneManager>.Instance.OnSceneRequested -= onSceneRequested;
+	}
+
+	/// <summary>
+	/// サブシーン（アイテム一覧など）を閉じて戻るホームは読み込んだまま残り、init も OnAppearSceneStart も通らない:
+	/// おカネは戻る時に init と同じく出し直す
+	/// </summary>
+	void onSceneRequested( SceneManager.Action action, string mainScenePath, string subScenePath )
+	{
+		if( action == SceneManager.Action.Back && _MainHomeBase != null )
+		{
+			_MainHomeBase._txtMoney.text = Ws.WorkData.Work.User.Money.ToString();
+		}
 	}
 
 	IEnumerator Start()

@@ -196,7 +196,7 @@ namespace Tests.Jobs
 
         // job 26 in the player: the menu's item list -> "ItemListTop" on the consumption tab; the GP drink used (confirmed,
         // user.UseRecoveryItem): GP 5 -> 10, 4 left; the material tab; a bronze boot sold from its popup (confirmed,
-        // user.SellItem): 4 left, its 50 coins paid
+        // user.SellItem): 4 left, its 50 coins paid; closed: home (kept beneath the list) shows the new money
         [Fact]
         public void PlayerItemListUsesARecoveryItemAndSellsAMaterial()
         {
@@ -207,13 +207,15 @@ namespace Tests.Jobs
                 "click ToggleMaterial", "call ItemListTopBaseObj.OnTabMaterialClicked", "frames 10",
                 "call ItemListTopBaseObj.OnClickButton ItemLIstItemPanel_0001_SP_SKILL_MATERIAL", "frames 30",
                 "call ItemListSellPopupObj.OnSellButtonClicked", "frames 30", "call BasicMessageDialog.onButtonClicked 1", "frames 60",
-                "call BasicMessageDialog.onButtonClicked 0", "frames 30", "screen" } ).ToArray() );
+                "call BasicMessageDialog.onButtonClicked 0", "frames 30", "screen", "call ItemListTopBaseObj.OnCloseButtonClicked", "frames 100",
+                "screen" } ).ToArray() );
             Assert.Contains( "  ItemListTop/_root/_subTitle: 消費アイテム", lines );
             var after = lines.SkipWhile( l => !l.EndsWith( "OnSellButtonClicked" ) ).ToList();
             Assert.Contains( "  ItemListTop/_root/_subTitle: 素材アイテム", after );
             Assert.DoesNotContain( after, l => l.Contains( "PARAM_RECOVERY" ) );
             Assert.Contains( "  ItemListTop/_root/PageMaterial/Scroll View/Viewport/Content/ItemLIstItemPanel_0001_SP_SKILL_MATERIAL/_numText: x4", after );
             Assert.Contains( "  CvMenu/HeaderRoot(Clone)/_txtNowGc: 10", after );
+            Assert.Equal( "  MainHome/_root/MainHomeBaseObj(Clone)/_txtMoney: 10050", after.Last( l => l.Contains( "_txtMoney" ) ) );
             Work.Init();
             _ssid = "";
             AsPlayer( new Ws.Net.User.GetMyInfo() );
