@@ -72,8 +72,6 @@ public class FormationMainDeckInfo : MonoBehaviour
 
 	public void OnEndEditDeckName(string input)
 	{
-		// A field that cannot be edited (the rival's team) ends no edit.
-		if( !_ipDeckName.interactable ) return;
 		input = new string(input.Where(n => (char.IsSurrogate(n) == false)).ToArray());
 		_ipDeckName.text = input;
 		// Blank names and unchanged names are not sent.

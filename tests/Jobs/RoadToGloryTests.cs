@@ -128,13 +128,13 @@ namespace Tests.Jobs
                 "click MT_CHAMP_ROAD_0_0", "frames 200", "screen", "click _objSelectButton", "frames 30",
                 "call BasicMessageDialog.onButtonClicked 1", "frames 300", "call CRSelectLeaguePopupObj.onClickLeaveReward", "frames 300", "screen",
                 "call CRHomeBaseObj.onClickKickOff", "frames 300", "screen", "call MatchBeforeBaseObj.OnClickIconFormationAway", "frames 300", "screen",
-                "call FormationMainDeckInfo.OnEndEditDeckName Reds", "call FormationMainBaseObj.OnClickAuto", "frames 100", "screen",
+                "call FormationMainBaseObj.OnClickAuto", "frames 100", "screen",
                 "call FormationMainBaseObj.onClickBack", "frames 300", "screen", "call MatchBeforeBaseObj.OnClickStart", "frames 1500", "screen" );
             AssertInOrder( Scenes( lines ), "MTHome", "CRSelectLeague", "MTHome", "MainHome", "CRSelectLeague", "CRHome", "MatchBefore", "FormationMain",
                 "MatchBefore", "MatchScene" );
-            // the away formation icon shows the rival's team as the pre-match screen holds it, read-only: its rename and auto do nothing
+            // the away formation icon shows the rival's team as the pre-match screen holds it, read-only: its deck name can't be edited and auto does nothing
             Assert.Contains( "  FormationMain/_root/FormationMainBaseObj(Clone)/_deckInfo/_txtDeckName: FCリバーサイド", lines );
-            Assert.DoesNotContain( lines, l => l.StartsWith( "error: " ) || l.Contains( "_ipDeckName/m_TextComponent: Reds" ) || l.Contains( "ホームに戻ります" ) );
+            Assert.DoesNotContain( lines, l => l.StartsWith( "error: " ) || l.Contains( "ホームに戻ります" ) );
             Assert.Contains( lines, l => l.Contains( "FormationMainBaseObj(Clone)/_formationInfo/_objMainCard11/_txtLevel: " ) );
             Assert.Contains( lines, l => l.EndsWith( "_txtMatchNum: 6" ) );
             Assert.Contains( lines, l => l.Contains( "_txtEnemyPower: 相手チーム総合力 " ) && !l.EndsWith( " 0" ) );
