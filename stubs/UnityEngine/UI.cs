@@ -391,9 +391,10 @@ namespace UnityEngine.UI
 	{
 		public class SliderEvent : UnityEvent<float> { }
 
-		private float m_MinValue;
-		private float m_MaxValue = 1f;
-		private float m_Value;
+		// the range and value as the prefab saves them (inspector values); a new slider's are Unity's defaults, 0..1
+		[SerializeField] private float m_MinValue;
+		[SerializeField] private float m_MaxValue = 1f;
+		[SerializeField] private float m_Value;
 
 		public SliderEvent onValueChanged { get; set; } = new SliderEvent();
 

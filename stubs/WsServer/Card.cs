@@ -98,16 +98,19 @@ namespace WsServer
 		/// <summary>positions in a deck (DeckWork.Pos1..Pos18UserCardId)</summary>
 		private const int DeckSize = 18;
 
-		/// <summary>a new team's squad: one card of each card in MasterCard, the first 11 in each deck (GK, 4 DF, 3 MF, 3 FW as MasterFormation 1)</summary>
+		/// <summary>a new team's squad: one card of each card in MasterCard; each deck holds the first card of each player at its
+		/// 18 positions (a deck holds a player once, as the client's formation keeps it, and only a deck full at every position is
+		/// one that UserDeck.CanUse takes): the first 11 start (GK, 4 DF, 3 MF, 3 FW as MasterFormation 1), the rest are reserves</summary>
 		private void GiveSquad(Player p)
 		{
 			ulong[] deck = new ulong[DeckSize];
 			int pos = 0;
+			HashSet<string> players = new HashSet<string>();
 			// card 0 is the blank card shown for an empty or hidden one (CardUtil.DisguiseCardId), no player's card
 			foreach (int cardId in _master["MasterCard"].Rows.Keys.Where(id => id != 0))
 			{
 				Player.Card card = p.AddCard((uint)cardId);
-				if (pos < 11)
+				if (pos < DeckSize && players.Add(_master["MasterCard"].Get(cardId, "card_player_id")))
 				{
 					deck[pos++] = card.UserCardId;
 				}

@@ -12,8 +12,9 @@ namespace WsServer
 			public string DeckName = "";
 			/// <summary>a new deck's: MasterFormation's row 1</summary>
 			public uint FormationId;
-			public uint ChPlanBtl;
-			public uint ChPlanAgg;
+			/// <summary>a new deck's: the game's initial plans (CSDEF.TEAM.CHANGE_PLAN_INITIAL_DATA), the middle of 0..10</summary>
+			public uint ChPlanBtl = 5;
+			public uint ChPlanAgg = 5;
 			/// <summary>the positions (1-based, 0: none) of the captain, FK, CK and PK takers</summary>
 			public readonly uint[] KickerPosIndex = new uint[4];
 		}

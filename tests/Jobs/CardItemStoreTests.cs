@@ -75,25 +75,40 @@ namespace Tests.Jobs
         }
 
         // job 23 in the player: footer -> "FormationMain", the deck renamed (user.SetDeckName), another formation picked
-        // (MasterFormation 3), the auto formation saved (user.SetDeck, its set-piece takers kept among the starters), the
-        // second deck chosen (user.SetCurrentDeckId) and its auto formation saved; the next start opens on the second deck,
-        // whose reset (user.ResetDeck) empties its reserves (its starters stay), and the first deck shows the new name
+        // (MasterFormation 3), the plans cleared (the middle, 5, of their 0..10), the auto formation saved (user.SetDeck, its
+        // set-piece takers kept among the starters), the second deck chosen (user.SetCurrentDeckId) and its auto formation
+        // saved (a new deck's plans, 5); the next start opens on the second deck, whose plans at 8 (the team's own request:
+        // the host moves no slider) the plan popup's OK and the save keep at 8, whose reset (user.ResetDeck) empties its
+        // reserves (its starters stay), and the first deck shows the new name
         [Fact]
         public void PlayerFormationRenamesAndSavesTheDeck()
         {
             string[] toFormation = { "call MenuManager.onClickFooterButton Button_formation", "run 300" };
+            string[] plans = { "call FormationMainBaseObj.OnClickPlanSetting", "run 10" };
             Play( NewAccountThroughTutorial );
             var lines = PlayLines( ToHome.Concat( toFormation ).Concat( new[] { "call FormationMainBaseObj.OnClickEdit", "run 30",
                 "call FormationMainDeckInfo.OnEndEditDeckName Reds", "run 60", "call FormationMainBaseObj.OnClickSelectFormation", "run 10",
-                "call FormationMainBaseObj.OnSelectFormation 3", "run 30", "call FormationMainBaseObj.OnClickAuto", "run 30",
+                "call FormationMainBaseObj.OnSelectFormation 3", "run 30", "call FormationMainBaseObj.OnClickAuto", "run 30" } )
+                .Concat( plans ).Concat( new[] { "call FormationPlanSettingBaseObj.onClickClear", "call FormationPlanSettingBaseObj.onClickOk",
                 "call FormationMainBaseObj.OnClickSave", "run 60", "call FormationMainBaseObj.OnClickDeck 2", "run 60",
                 "call FormationMainBaseObj.OnClickAuto", "run 30", "call FormationMainBaseObj.OnClickSave", "run 60" } ).ToArray() );
             Assert.EndsWith( "_txtDeckName: DECK 1", lines.First( l => l.Contains( "_txtDeckName" ) ) );
             Assert.Contains( lines, l => l.EndsWith( "_deckInfo/_txtFormationName: 3-5-2" ) );
             Assert.DoesNotContain( lines, l => l.StartsWith( "error:" ) || l.Contains( "BasicMessageDialog(Clone)/_title" ) );
+            _ssid = "";
+            AsPlayer( new Ws.Net.User.GetMyInfo() );
+            var deck = Work.User.Decks[ 2 ];
+            // the first deck's plans cleared, the second's as a new team's deck holds them
+            Assert.Equal( new[] { 5u, 5u, 5u, 5u }, new[] { Work.User.Decks[ 1 ].ChPlanBtl, Work.User.Decks[ 1 ].ChPlanAgg, deck.ChPlanBtl, deck.ChPlanAgg } );
+            AsPlayer( new Ws.Net.User.SetDeck { DeckId = 2, FormationId = deck.FormationId, ChPlanBtl = 8, ChPlanAgg = 8, PosUserCardIds = deck.GetPosUserCardIds().ToArray(),
+                CpPosIndex = deck.CpPosIndex, FkPosIndex = deck.FkPosIndex, CkPosIndex = deck.CkPosIndex, PkPosIndex = deck.PkPosIndex } );
 
-            lines = PlayLines( ToHome.Concat( toFormation ).Concat( new[] { "call FormationMainBaseObj.OnClickResetDeck", "run 60",
+            lines = PlayLines( ToHome.Concat( toFormation ).Concat( plans ).Concat( new[] { "call FormationPlanSettingBaseObj.onClickOk",
+                "call FormationMainBaseObj.OnClickSave", "run 60", "call FormationMainBaseObj.OnClickResetDeck", "run 60",
                 "call FormationMainBaseObj.OnClickDeck 1", "run 60" } ).ToArray() );
+            _ssid = "";
+            AsPlayer( new Ws.Net.User.GetMyInfo() );
+            Assert.Equal( new[] { 8u, 8u }, new[] { Work.User.Decks[ 2 ].ChPlanBtl, Work.User.Decks[ 2 ].ChPlanAgg } );
             var reset = lines.IndexOf( "> call FormationMainBaseObj.OnClickResetDeck" );
             Assert.EndsWith( "_txtDeckName: DECK 2", lines.First( l => l.Contains( "_txtDeckName" ) ) );
             Assert.Contains( lines.Take( reset ), l => l.Contains( "/_objSubCard1/_txtTotalParam" ) );
@@ -141,7 +156,7 @@ namespace Tests.Jobs
                 "call CardListTopBaseObj.OnLimitBreakExecButtonClicked", "frames 30", "call BasicMessageDialog.onButtonClicked 1", "frames 300", "screen",
                 "click _senseListItemPrefab(Clone)", "frames 10", "call CardListTopBaseObj.OnSenseSelectDecideButtonClicked", "frames 30",
                 "call SenseConfirmPopup.OnClickOkButton", "frames 60", "call BasicMessageDialog.onButtonClicked 0", "frames 30" } ).ToArray() );
-            Assert.Contains( cards, l => l.EndsWith( "_cardViewHaveNumObj/_numText: 17/100" ) );
+            Assert.Contains( cards, l => l.EndsWith( "_cardViewHaveNumObj/_numText: 20/100" ) );
             Assert.Contains( cards, l => l.EndsWith( "_selectInfo/_coinPanel/_totalCoinText: 10000" ) );
             var trained = cards.SkipWhile( l => !l.EndsWith( "OnClickClose" ) ).ToList();
             Assert.Contains( trained, l => l.EndsWith( "_itemSelectItemPrefab(Clone)/_maxItemNumText: x4" ) );
@@ -187,7 +202,7 @@ namespace Tests.Jobs
                 "frames 100", "screen", "call DTTopBaseObj.OnClickSortFilter", "frames 30", "click Item0", "call SortFilterPopup.OnOkButtonClicked",
                 "frames 100", "screen", "call DTTopBaseObj.OnClickClear", "frames 100", "call DTTopBaseObj.OnClickSortFilter", "frames 30",
                 "call SortFilterPopup.OnFilterPageActivate true", "frames 5", "click Rarity2", "call SortFilterPopup.OnOkButtonClicked", "frames 100", "screen" } ).ToArray() );
-            Assert.Contains( "  DTTop/_root/DTTopBaseObj(Clone)/TXT_CARD_NUM: 17/17", lines );
+            Assert.Contains( "  DTTop/_root/DTTopBaseObj(Clone)/TXT_CARD_NUM: 20/20", lines );
             Assert.Contains( lines, l => l.StartsWith( "  CvOverlap/DTDialogDetailObj(Clone)/playerName: " ) );
             Assert.Contains( "  DTTop/_root/DTTopBaseObj(Clone)/TXT_CARD_NUM: 1/1", lines.SkipWhile( l => !l.EndsWith( "OnClickPossess" ) ) );
             Assert.Contains( "  DTTop/_root/DTTopBaseObj(Clone)/TXT_DT__00002: レア度", lines.SkipWhile( l => !l.EndsWith( "OnOkButtonClicked" ) ) );

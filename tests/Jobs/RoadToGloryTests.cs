@@ -106,6 +106,9 @@ namespace Tests.Jobs
             AsPlayer( new Ws.Net.Mode.Store.RecoverGp() );
         }
 
+        /// <summary>the pre-match screen's home deck number</summary>
+        private const string HomeDeck = "formationUniformHome/FormationUniformObj(Clone)/TXT_NB__00039: ";
+
         private static readonly string[] KickOff = { "call MenuManager.onClickFooterButton Button_matchselect", "frames 200", "click MT_CHAMP_ROAD_0_0", "frames 200",
             "screen", "call CRHomeBaseObj.onClickKickOff", "frames 300", "screen", "call MatchBeforeBaseObj.OnClickStart", "frames 100", "screen" };
 
@@ -116,10 +119,12 @@ namespace Tests.Jobs
         }
 
         // jobs 13, 11, 3: the hub's Road to Glory lists the stages (back: the hub, whose back goes home); the first one entered
-        // shows its season, kick-off opens the pre-match screen (the player's team, the sec's NPC team) and its start the
-        // match, which the app quits midway. At the next start the title finds the match suspended; its setting resumes it
-        // (resume_on), so "OK" in the title's dialog plays it again from its start to its end, the sec's rank (CRAfterSeason)
-        // and back to the stage's home, whose back opens the hub (the resumed match stood alone), whose back goes home
+        // shows its season, kick-off opens the pre-match screen (the player's team, the sec's NPC team), where the home icon's
+        // formation screen chooses deck 2 and its formation 3-5-2, and its start the match (deck 2's), which the app quits
+        // midway. At the next start the title finds the match suspended; its setting resumes it (resume_on), so "OK" in the
+        // title's dialog plays it again from its start to its end, the sec's rank (CRAfterSeason) and back to the stage's home,
+        // whose next kick-off's pre-match screen keeps deck 2, whose back opens the hub (the resumed match stood alone), whose
+        // back goes home
         [Fact]
         public void MatchQuitMidwayIsResumedAtTheNextStart()
         {
@@ -128,9 +133,16 @@ namespace Tests.Jobs
                 "click MT_CHAMP_ROAD_0_0", "frames 200", "screen", "click _objSelectButton", "frames 30",
                 "call BasicMessageDialog.onButtonClicked 1", "frames 300", "call CRSelectLeaguePopupObj.onClickLeaveReward", "frames 300", "screen",
                 "call CRHomeBaseObj.onClickKickOff", "frames 300", "screen", "call MatchBeforeBaseObj.OnClickIconFormationAway", "frames 300", "screen",
-                "call FormationMainBaseObj.onClickBack", "frames 300", "screen", "call MatchBeforeBaseObj.OnClickStart", "frames 1500", "screen" );
+                "call FormationMainBaseObj.onClickBack", "frames 300", "screen", "call MatchBeforeBaseObj.OnClickIconFormationHome", "frames 300",
+                "call FormationMainBaseObj.OnClickDeck 2", "frames 60", "call FormationMainBaseObj.OnClickSelectFormation", "frames 10",
+                "call FormationMainBaseObj.OnSelectFormation 3", "frames 30", "call FormationMainBaseObj.onClickBack", "frames 300", "screen",
+                "call MatchBeforeBaseObj.OnClickStart", "frames 1500", "screen" );
             AssertInOrder( Scenes( lines ), "MTHome", "CRSelectLeague", "MTHome", "MainHome", "CRSelectLeague", "CRHome", "MatchBefore", "FormationMain",
                 "MatchBefore", "MatchScene" );
+            Assert.EndsWith( HomeDeck + "2", lines.Last( l => l.Contains( HomeDeck ) ) );
+            _ssid = "";
+            AsPlayer( new Ws.Net.Mode.ResumeSuspend() );
+            Assert.Equal( 3u, Work.Result.StartMatch.HomeTeam.FormationId );
             // the away formation icon shows the rival's team as the pre-match screen holds it, read-only
             Assert.Contains( "  FormationMain/_root/FormationMainBaseObj(Clone)/_deckInfo/_txtDeckName: FCリバーサイド", lines );
             Assert.Contains( lines, l => l.Contains( "FormationMainBaseObj(Clone)/_formationInfo/_objMainCard11/_txtLevel: " ) );
@@ -140,8 +152,10 @@ namespace Tests.Jobs
 
             lines = PlayLines( new[] { "frames 430", "call TitleBaseObj.OnStartButtonClicked", "frames 300", "screen", "call BasicMessageDialog.onButtonClicked 1",
                 "frames 300", "screen" }.Concat( MatchPlayed ).Concat( new[] { "call CRAfterSeasonPopupObj.onClickOkNext", "frames 300", "screen",
+                "call CRHomeBaseObj.onClickKickOff", "frames 300", "screen", "call MatchBeforeBaseObj.OnClickPageBack", "frames 300",
                 "call CRHomeBaseObj.onClickBackScene", "frames 200", "screen", "call MTHomeBaseObj.OnClickBack", "frames 200", "screen" } ).ToArray() );
-            AssertInOrder( Scenes( lines ), "Title", "MatchScene", "MatchGetExp", "CRAfterSeason", "CRHome", "MTHome", "MainHome" );
+            AssertInOrder( Scenes( lines ), "Title", "MatchScene", "MatchGetExp", "CRAfterSeason", "CRHome", "MatchBefore", "MTHome", "MainHome" );
+            Assert.EndsWith( HomeDeck + "2", lines.Last( l => l.Contains( HomeDeck ) ) );
 
             // the match's EP (about 200, a draw takes 100) wait for the season's end: the next start goes home, not to a suspended RTG gacha
             lines = PlayLines( "frames 450", "call TitleBaseObj.OnStartButtonClicked", "frames 400", "screen" );
