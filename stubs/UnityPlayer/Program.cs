@@ -26,6 +26,11 @@
 //                                            one after that label), taken by the next frame's OnGUI pass (one frame runs)
 //   gui <name> = <text>                      the text typed into the OnGUI text field after the label <name> (one frame)
 //   frames <n>                               runs n frames (1/30 s each)
+//   wait <GameObject name or path> [seconds] runs frames until the object (found as for click; "#n" too) is active, as a
+//                                            player waits for a screen: what the match thread and the server's polling
+//                                            bring comes by the machine's clock, not by a count of frames (a path under a
+//                                            placeholder is found at once, as Find grows its child). After the seconds of
+//                                            that clock (120 if none are given) it says so and goes on
 //   screen                                   the current scene, the texts of the active objects and the controls the
 //                                            last OnGUI pass drew
 //   quit
@@ -184,6 +189,9 @@ namespace UnityPlayer
 				case "frames":
 					EngineLoop.Frames(int.Parse(rest, CultureInfo.InvariantCulture));
 					break;
+				case "wait":
+					Wait(rest);
+					break;
 				case "screen":
 					Console.Write(Screen());
 					break;
@@ -204,19 +212,47 @@ namespace UnityPlayer
 			}
 		}
 
+		/// <summary>wait name [seconds]: frames until the object is active, within that many seconds of the machine's clock</summary>
+		private static void Wait(string text)
+		{
+			int space = text.LastIndexOf(' ');
+			double seconds;
+			if (space < 0 || !double.TryParse(text.Substring(space + 1), NumberStyles.Float, CultureInfo.InvariantCulture, out seconds))
+			{
+				seconds = 120;
+				space = text.Length;
+			}
+			string name = text.Substring(0, space);
+			System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+			while (Found(name) == null)
+			{
+				if (clock.Elapsed.TotalSeconds >= seconds)
+				{
+					Console.WriteLine("wait: " + name + " not active after " + seconds.ToString(CultureInfo.InvariantCulture) + " s");
+					return;
+				}
+				EngineLoop.Frame();
+			}
+		}
+
 		/// <summary>The active object of that name or path (as GameObject.Find); "name#n" the n-th of those, in the order they were made</summary>
 		private static GameObject Find(string nameOrPath)
 		{
-			int hash = nameOrPath.LastIndexOf('#');
-			int nth;
-			GameObject go = hash > 0 && int.TryParse(nameOrPath.Substring(hash + 1), NumberStyles.None, CultureInfo.InvariantCulture, out nth)
-				? UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => Matches(t, nameOrPath.Substring(0, hash))).Select(t => t.gameObject).Skip(nth - 1).FirstOrDefault()
-				: GameObject.Find(nameOrPath);
+			GameObject go = Found(nameOrPath);
 			if (go == null)
 			{
 				throw new ArgumentException("no active object " + nameOrPath);
 			}
 			return go;
+		}
+
+		private static GameObject Found(string nameOrPath)
+		{
+			int hash = nameOrPath.LastIndexOf('#');
+			int nth;
+			return hash > 0 && int.TryParse(nameOrPath.Substring(hash + 1), NumberStyles.None, CultureInfo.InvariantCulture, out nth)
+				? UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => Matches(t, nameOrPath.Substring(0, hash))).Select(t => t.gameObject).Skip(nth - 1).FirstOrDefault()
+				: GameObject.Find(nameOrPath);
 		}
 
 		private static bool Matches(Transform t, string path)

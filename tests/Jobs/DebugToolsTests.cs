@@ -111,8 +111,8 @@ namespace Tests.Jobs
         {
             Play( NewAccountThroughTutorial );
             var lines = PlayLines( ToHome.Concat( new[] { "call MenuManager.onClickFooterButton Button_debug", "frames 200", "select SceneSelecter/dropdown Vellarex",
-                "call SceneSelecterController.OnSceneSelect 0", "frames 100", "call VellarexSelectButtonListBaseObj.OnClickButtonTutorialMatch", "frames 3000",
-                "click _TextPlayer", "frames 30", "click _TextGauge", "frames 30", "click _TextGauge" } ).Concat( MatchToItsResult ).Concat( new[] { "screen" } ).ToArray() );
+                "call SceneSelecterController.OnSceneSelect 0", "frames 100", "call VellarexSelectButtonListBaseObj.OnClickButtonTutorialMatch", "frames 100",
+                "wait _ObjMaskCircle", "frames 30", "click _TextPlayer", "frames 30", "click _TextGauge", "frames 30", "click _TextGauge" } ).Concat( MatchToItsResult ).Concat( new[] { "screen" } ).ToArray() );
             Assert.Contains( "scene: MatchScene", lines );
             Assert.Equal( "scene: Vellarex", lines.Last( l => l.StartsWith( "scene: " ) ) );
             var next = Play( ToHome );
@@ -204,7 +204,7 @@ namespace Tests.Jobs
             Assert.Contains( lines, l => l.StartsWith( "  MatchRepeatSimulator/viewList2/resultLabel: エラー 2件\\nLogId " + logId + " 1回目  記録 2-1 (0-0) EP 40-30  結果 " ) );
 
             lines = tool( "MatchRepeater", new[] { "type mUserIDInput " + user, "call match_repeater.UserSettingView.OnClickRegister", "type mUserIDInput 1", "call match_repeater.UserSettingView.OnClickRegister",
-                "call MatchRepeaterController.OnClickGameStart", "frames 30000" } );
+                "call MatchRepeaterController.OnClickGameStart", "wait mViewList4", "screen", "wait mViewList0" } );
             Assert.Contains( "  MatchRepeater/mHeaderLabel: Match", lines );
             var counted = File.ReadAllLines( Directory.GetFiles( Data, "match.csv", SearchOption.AllDirectories ).Single() ).Skip( 1 ).Select( r => r.Split( ',' ) ).ToList();
             Assert.Equal( new[] { "1", user.ToString() }, counted.Select( r => r[ 0 ] ).OrderBy( u => u ).ToArray() );

@@ -79,8 +79,9 @@ namespace Tests.Jobs
         // then its EPP page (the two EP medals), the coins won and the friend request, back to the eleven match's top; then a random
         // match of the same difficulty, which the other player enters within the player's polling interval (half a second after
         // him): the entry waits one poll for others, so both are in one team
-        // the lobby polls the room every second of the clock, not of the frames: a while of frames, the screen shown now and then
-        private static readonly string[] WaitingInTheLobby = Enumerable.Repeat( new[] { "frames 100", "screen" }, 100 ).SelectMany( x => x ).ToArray();
+        // the lobby polls the room every second of the clock, not of the frames: the frames run until the guest's card shows in
+        // his position (the second card of the positions' icons), then the screen
+        private static readonly string[] WaitingInTheLobby = { "wait _iconContent/_iconPrefab(Clone)/_cardView#2", "frames 30", "screen" };
 
         [Fact]
         public void ElevenMatchRoomFromTheMatchHubThroughAMatchToTheReward()
@@ -134,10 +135,10 @@ namespace Tests.Jobs
             var lines = PlayLines( ToHome.Concat( new[] { "call MenuManager.onClickFooterButton Button_matchselect", "run 200",
                 "call MTHomeBaseObj.OnClickEM", "run 100", "call TBnxTopBaseObj.OnFriendMatchClicked", "run 10", "call TBnxTopBaseObj.OnHostClicked", "run 10",
                 "call TBnxTopBaseObj.OnDiffClicked 1", "run 100", "call TBnxCardSelectBaseObj.OnMatchingButtonClicked" } )
-                .Concat( WaitingInTheLobby ).Concat( new[] { "call TBnxLobbyBaseObj.OnKickoffButtonClicked" } ).Concat( WaitingInTheLobby )
+                .Concat( WaitingInTheLobby ).Concat( new[] { "call TBnxLobbyBaseObj.OnKickoffButtonClicked" } )
                 .Concat( MatchToItsResult ).Concat( rewards )
                 .Concat( new[] { "call TBnxTopBaseObj.OnRandomMatchClicked", "run 10", "call TBnxTopBaseObj.OnDiffClicked 1", "run 100",
-                    "call TBnxCardSelectBaseObj.OnMatchingButtonClicked" } ).Concat( WaitingInTheLobby )
+                    "call TBnxCardSelectBaseObj.OnMatchingButtonClicked" } )
                 .Concat( MatchToItsResult ).Concat( rewards )
                 .Concat( new[] { "call TBnxTopBaseObj.OnBackButtonClicked", "run 200", "call MTHomeBaseObj.OnClickBack", "run 200" } ).ToArray() );
             playing = false;
@@ -283,6 +284,13 @@ namespace Tests.Jobs
                 || TMDataManager.GetDateDayStart( TMDataManager.work.Day ) == TMDataManager.work.PeriodStartDt, state.ToString() );
         }
 
+        /// <summary>a tournament match, which plays only in a period of the day (a replay only where the entry opened the top): else
+        /// its wait gives up after 30 s</summary>
+        private static IEnumerable<string> InAPeriod( IEnumerable<string> match )
+        {
+            return match.Select( c => c.StartsWith( "wait " ) ? c + " 30" : c );
+        }
+
         // job 17 in the player: the team raised to level 5 with the game's debug request (debug.user.AddExp), the hub's tournament
         // shows the entry letter; entered in the qualifiers, its top; in a period of the day (the server's, MasterTmDaily) the
         // pre-match screen, the match against the team of another player entered (who, alone, played an NPC team) and its EP on the
@@ -312,10 +320,10 @@ namespace Tests.Jobs
                 "call TMDialogGachaNoticeObj.OnClickButtonOK", "run 300", "call TMTopFooterObj.OnClickButtonBack", "run 300",
                 "call MenuManager.onClickFooterButton Button_matchselect", "run 200", "click MT_TOURNAMENT_0_1", "run 300",
                 "call TMTopFooterObj.OnClickButtonMain", "run 300", "call TMMatchBeforeBaseObj.OnClickButtonKickOff",
-                "run 100" } ).Concat( MatchPlayed.TakeWhile( c => !c.StartsWith( "call MatchGetExpController" ) ) ).Concat( new[] { "call MatchGetExpController.OnClickOk", "run 600", "click highScore", "run 100",
+                "run 100" } ).Concat( InAPeriod( MatchPlayed.TakeWhile( c => !c.StartsWith( "call MatchGetExpController" ) ) ) ).Concat( new[] { "call MatchGetExpController.OnClickOk", "run 600", "click highScore", "run 100",
                     "call TMMatchResultEPObj.OnClickButtonOK", "run 300", "call TMTopFooterObj.OnClickButtonMenu", "frames 60",
                     "call TMTopBodyButtonGroupObj.OnClickButtonWatch", "run 100", "call TMDialogWatchObj.OnClickClose", "run 60",
-                    "call TMTopBodyButtonGroupObj.OnClickButtonWatch", "frames 100", "click buttonPlay", "run 100" } ).Concat( MatchToItsResult ).Concat( new[] {
+                    "call TMTopBodyButtonGroupObj.OnClickButtonWatch", "frames 100", "click buttonPlay", "run 100" } ).Concat( InAPeriod( MatchToItsResult ) ).Concat( new[] {
                     "run 100", "call SupportWindowUserPlate.OnPlateButtonClicked", "run 60", "call BasicMessageDialog.onButtonClicked 1", "run 60",
                     "call BasicMessageDialog.onButtonClicked 0", "run 100", "call SupportWindowPopup.OnWindowButtonClicked", "run 100",
                     "call TMTopHeaderObj.OnClickButtonReward", "run 300",

@@ -143,11 +143,11 @@ namespace Tests.Jobs
         }
 
         /// <summary>the match from MatchBefore's start to its result: the engine's thread feeds the playback (on a busy machine the
-        /// match takes more frames), so the result is shown and tapped until it is there</summary>
-        protected static readonly string[] MatchToItsResult = new[] { "frames 18000" }.Concat( Enumerable.Repeat( new[]
+        /// match takes more frames), so the frames run until the totals are there, then they are shown and tapped</summary>
+        protected static readonly string[] MatchToItsResult =
         {
-            "frames 1000", "screen", "call MatchSceneTotalObj.OnClickButtonOK", "frames 200", "call MatchSceneStatsObj.OnClickButtonOK", "frames 300",
-        }, 8 ).SelectMany( x => x ) ).ToArray();
+            "wait MatchSceneTotalObj(Clone)", "frames 100", "screen", "call MatchSceneTotalObj.OnClickButtonOK", "frames 200", "call MatchSceneStatsObj.OnClickButtonOK", "frames 300",
+        };
 
         /// <summary>the player's whole match from MatchBefore's start: the match to its result, the EXP screen, the EP lottery</summary>
         protected static readonly string[] MatchPlayed = MatchToItsResult.Concat( new[]
@@ -167,8 +167,8 @@ namespace Tests.Jobs
             "call TitleBulkDownloadPopup.OnClickBtnNoLoad", "run 300",
         }.Concat( Enumerable.Repeat( new[] { "call TutorialMainBaseObj.OnClickNext", "frames 70" }, 7 ).SelectMany( x => x ) ).Concat( new[]
         {
-            "call TutorialMainBaseObj.OnClickNext", "frames 3000", "click _TextPlayer", "frames 30", "click _TextGauge", "frames 30", "click _TextGauge",
-            "frames 30000", "call MatchSceneTotalObj.OnClickButtonOK", "frames 200", "call MatchSceneStatsObj.OnClickButtonOK", "frames 1300",
+            "call TutorialMainBaseObj.OnClickNext", "frames 100", "wait _ObjMaskCircle", "frames 30", "click _TextPlayer", "frames 30", "click _TextGauge", "frames 30", "click _TextGauge",
+            "wait MatchSceneTotalObj(Clone)", "frames 100", "call MatchSceneTotalObj.OnClickButtonOK", "frames 200", "call MatchSceneStatsObj.OnClickButtonOK", "frames 1300",
             "call TutorialMainBaseObj.OnClickNext", "frames 30", "type _ipfTeamNameLong Kawasaki", "call TutorialMainBaseObj.OnClickOkNext", "frames 30",
             "call TutorialMainBaseObj.OnClickOkNext", "frames 30", "call TutorialMainBaseObj.OnClickOkNext", "frames 30",
             "call TutorialMainBaseObj.OnClickOkNext", "frames 100",

@@ -146,13 +146,9 @@ namespace Tests.Jobs
                 "call TitleTermsOfUsePopup.OnClickBtnNext", "run 200", "call TitleBulkDownloadPopup.OnClickBtnNoLoad", "run 300",
             }.Concat( Enumerable.Repeat( new[] { "call TutorialMainBaseObj.OnClickNext", "run 70" }, 7 ).SelectMany( x => x ) ).Concat( new[]
             {
-                "call TutorialMainBaseObj.OnClickNext", "frames 100", "screen", "frames 2000", "screen", "click _TextPlayer", "frames 30", "screen",
-                "click _TextGauge", "frames 30", "screen", "click _TextGauge", "frames 16230",
-            } ).Concat( Enumerable.Repeat( new[]
-            {
-                "frames 1000", "screen", "call MatchSceneTotalObj.OnClickButtonOK", "frames 200", "call MatchSceneStatsObj.OnClickButtonOK", "frames 300",
-            }, 8 ).SelectMany( x => x ) ).Concat( new[]
-            {
+                "call TutorialMainBaseObj.OnClickNext", "frames 100", "screen", "wait _ObjMaskCircle", "frames 30", "screen", "click _TextPlayer", "frames 30", "screen",
+                "click _TextGauge", "frames 30", "screen", "click _TextGauge", "wait MatchSceneTotalObj(Clone)", "frames 100", "screen",
+                "call MatchSceneTotalObj.OnClickButtonOK", "frames 200", "call MatchSceneStatsObj.OnClickButtonOK", "frames 1300",
                 "screen", "call TutorialMainBaseObj.OnClickNext", "frames 30", "type _ipfTeamNameLong Kawasaki", "call TutorialMainBaseObj.OnClickOkNext", "frames 30",
                 "call TutorialMainBaseObj.OnClickOkNext", "frames 30", "call TutorialMainBaseObj.OnClickOkNext", "frames 30", "screen",
                 "call TutorialMainBaseObj.OnClickOkNext", "frames 100", "screen", "call TutorialMainBaseObj.OnClickNext", "frames 300", "screen",
