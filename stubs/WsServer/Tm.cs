@@ -136,7 +136,8 @@ namespace WsServer
 				period = 1;
 			}
 			period = Math.Min(hours.Count, period);
-			DateTime periodStart = start.AddDays(day - 1).AddHours(period > 0 ? hours[period - 1] : 0);
+			// the day answered, by its date (the EP scores are kept by the date of the match, played in the day's periods)
+			DateTime date = start.AddDays(day - 1), periodStart = date.AddHours(period > 0 ? hours[period - 1] : 0);
 			taikai["Day"] = day;
 			taikai["Period"] = period;
 			taikai["PeriodStartDt"] = DateText(periodStart);
@@ -162,13 +163,14 @@ namespace WsServer
 			user["CurrentGachaLevel"] = TmGachaLevel(p, tmNo, rec);
 			user["Rank"] = rec != null ? TmRanking(tmNo).FindIndex(r => r.Key == p) + 1 : 0;
 			List<uint> scores;
-			user["EpHiScores"] = TmScores(rec != null && rec.EpHiScores.TryGetValue(now.Date, out scores) ? scores : new List<uint>());
+			user["EpHiScores"] = TmScores(rec != null && rec.EpHiScores.TryGetValue(date, out scores) ? scores : new List<uint>());
 			user["BestEpHiScores"] = TmScores(rec != null ? rec.BestEpHiScores : new List<uint>());
-			// the days before today: their scores and the player's rank among the entered players by that day's total
+			// the days before the day answered (after a day's last period, the next day's: the day ended is fixed): their scores
+			// and the player's rank among the entered players by that day's total
 			if (rec != null)
 			{
 				var results = ans.State("Mode", "Tm", "Taikais", tmId.ToString(), "FixedDailyResults");
-				foreach (KeyValuePair<DateTime, List<uint>> d in rec.EpHiScores.Where(d => d.Key < now.Date))
+				foreach (KeyValuePair<DateTime, List<uint>> d in rec.EpHiScores.Where(d => d.Key < date))
 				{
 					uint dayNo = (uint)(d.Key - start).TotalDays + 1;
 					long total = d.Value.Sum(e => (long)e);

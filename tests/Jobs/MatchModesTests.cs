@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Ws.Net;
@@ -281,6 +282,43 @@ namespace Tests.Jobs
             // after a day's last period the top counts down to the day's start (TMTopBodyScheduleObj.SetRestTime): the first period
             Assert.True( state != TMDataManager.STATE.QUALIFIERS_DAY_INTERVAL_TO_QUALIFIERS_EVE && state != TMDataManager.STATE.QUALIFIERS_DAY_INTERVAL_TO_FINALS_EVE
                 || TMDataManager.GetDateDayStart( TMDataManager.work.Day ) == TMDataManager.work.PeriodStartDt, state.ToString() );
+            // a qualifier day whose last period ended before the run (a copy of the assets, today's periods the six hours before
+            // it, those after 0 h): its match's EP is the day's result, fixed once the server answers the next day (TMTop's days
+            // result), not the next day's EP
+            var now = WsServer.Server.NowJst();
+            var today = ( (int)now.DayOfWeek + 6 ) % 7 + 1;
+            if ( today > 5 )
+            {
+                return;
+            }
+            var from = WsServer.Master.FindAssets();
+            var assets = Path.Combine( Path.GetTempPath(), "ws-assets-" + Guid.NewGuid().ToString( "N" ) );
+            foreach ( var file in Directory.GetFiles( from, "*", SearchOption.AllDirectories ) )
+            {
+                Directory.CreateDirectory( Path.GetDirectoryName( assets + file.Substring( from.Length ) ) );
+                File.Copy( file, assets + file.Substring( from.Length ) );
+            }
+            var table = Path.Combine( assets, "ws/masterdata/mastertmdaily/MasterTmDaily.json" );
+            var json = (Dictionary<string, object>)MiniJSON.Json.Deserialize( File.ReadAllText( table ) );
+            var row = (List<object>)( (Dictionary<string, object>)( (List<object>)json[ "data" ] )[ today - 1 ] )[ "l" ];
+            for ( var n = 0; n < 6; n++ )
+            {
+                row[ 5 + n ] = Math.Max( 0, now.Hour - 6 + n ).ToString();
+            }
+            File.WriteAllText( table, MiniJSON.Json.Serialize( json ) );
+            _server = new WsServer.Server( WsServer.Master.Load( assets ) );
+            _ssid = (string)Send( new Ws.Net.Account.SignIn { token = (string)Send( new Ws.Net.Account.Regist { device_id = "tm" } )[ "token" ] } )[ "ssid" ];
+            Send( new Ws.Net.User.CreateUser { TeamName = "Yokohama", ShortTeamName = "Yok", EmblemId = 1 } );
+            Send( new Ws.Net.Mode.Tm.EnterTaikai { TmId = 1, TmNo = TMDataManager.work.TmNo } );
+            Send( new Ws.Net.Mode.Tm.EnterMatch { TmId = 1, TmNo = TMDataManager.work.TmNo, DeckId = 1 } );
+            Send( new Ws.Net.Mode.Tm.Polling { TmId = 1, TmNo = TMDataManager.work.TmNo } );
+            Send( new Ws.Net.Match.EndMatch { SelfScore = 2, RivalScore = 1, SelfEp = 123 } );
+            var taikai = Work.Mode.Tm.Taikais.First();
+            Assert.Equal( (uint)today + 1, taikai.Day );
+            Assert.Equal( (uint)today, taikai.LastDailyResult.Day );
+            Assert.Equal( 123u, taikai.LastDailyResult.EpHiScores.Sum( e => e.Value ) );
+            Assert.Equal( 1u, taikai.FixedDailyResults[ (uint)today ].Rank );
+            Assert.Empty( taikai.User.EpHiScores );
         }
 
         // job 17 in the player: the team raised to level 5 with the game's debug request (debug.user.AddExp), the hub's tournament
