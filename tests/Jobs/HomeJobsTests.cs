@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Ws.Net;
@@ -37,21 +36,12 @@ namespace Tests.Jobs
 
             private static string SpecialBonusToday()
             {
-                var from = WsServer.Master.FindAssets();
-                var to = Path.Combine( Path.GetTempPath(), "ws-assets-" + Guid.NewGuid().ToString( "N" ) );
-                foreach ( var file in Directory.GetFiles( from, "*", SearchOption.AllDirectories ) )
+                return AssetsWithRow( "ws/masterdata/mastersploginbonus/MasterSpLoginBonus.json", 0, row =>
                 {
-                    Directory.CreateDirectory( Path.GetDirectoryName( to + file.Substring( from.Length ) ) );
-                    File.Copy( file, to + file.Substring( from.Length ) );
-                }
-                var table = Path.Combine( to, "ws/masterdata/mastersploginbonus/MasterSpLoginBonus.json" );
-                var json = (Dictionary<string, object>)MiniJSON.Json.Deserialize( File.ReadAllText( table ) );
-                var row = (List<object>)( (Dictionary<string, object>)( (List<object>)json[ "data" ] )[ 0 ] )[ "l" ];
-                row[ 1 ] = WsServer.Server.DateText( WsServer.Server.NowJst().AddDays( -1 ) );
-                row[ 2 ] = WsServer.Server.DateText( WsServer.Server.NowJst().AddDays( 1 ) );
-                row[ 5 ] = "0";
-                File.WriteAllText( table, MiniJSON.Json.Serialize( json ) );
-                return to;
+                    row[ 1 ] = WsServer.Server.DateText( WsServer.Server.NowJst().AddDays( -1 ) );
+                    row[ 2 ] = WsServer.Server.DateText( WsServer.Server.NowJst().AddDays( 1 ) );
+                    row[ 5 ] = "0";
+                } );
             }
 
             [Fact]

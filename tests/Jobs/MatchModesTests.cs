@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Ws.Net;
@@ -292,21 +291,13 @@ namespace Tests.Jobs
             {
                 return;
             }
-            var from = WsServer.Master.FindAssets();
-            var assets = Path.Combine( Path.GetTempPath(), "ws-assets-" + Guid.NewGuid().ToString( "N" ) );
-            foreach ( var file in Directory.GetFiles( from, "*", SearchOption.AllDirectories ) )
+            var assets = AssetsWithRow( "ws/masterdata/mastertmdaily/MasterTmDaily.json", today - 1, row =>
             {
-                Directory.CreateDirectory( Path.GetDirectoryName( assets + file.Substring( from.Length ) ) );
-                File.Copy( file, assets + file.Substring( from.Length ) );
-            }
-            var table = Path.Combine( assets, "ws/masterdata/mastertmdaily/MasterTmDaily.json" );
-            var json = (Dictionary<string, object>)MiniJSON.Json.Deserialize( File.ReadAllText( table ) );
-            var row = (List<object>)( (Dictionary<string, object>)( (List<object>)json[ "data" ] )[ today - 1 ] )[ "l" ];
-            for ( var n = 0; n < 6; n++ )
-            {
-                row[ 5 + n ] = Math.Max( 0, now.Hour - 6 + n ).ToString();
-            }
-            File.WriteAllText( table, MiniJSON.Json.Serialize( json ) );
+                for ( var n = 0; n < 6; n++ )
+                {
+                    row[ 5 + n ] = Math.Max( 0, now.Hour - 6 + n ).ToString();
+                }
+            } );
             _server = new WsServer.Server( WsServer.Master.Load( assets ) );
             _ssid = (string)Send( new Ws.Net.Account.SignIn { token = (string)Send( new Ws.Net.Account.Regist { device_id = "tm" } )[ "token" ] } )[ "ssid" ];
             Send( new Ws.Net.User.CreateUser { TeamName = "Yokohama", ShortTeamName = "Yok", EmblemId = 1 } );

@@ -47,6 +47,22 @@ namespace Tests.Jobs
             _listener.Stop();
         }
 
+        /// <summary>A copy of the assets folder with one row of one master table (its path under the folder) changed; gives the copy's folder.</summary>
+        protected static string AssetsWithRow( string table, int index, Action<List<object>> change )
+        {
+            var from = WsServer.Master.FindAssets();
+            var to = Path.Combine( Path.GetTempPath(), "ws-assets-" + Guid.NewGuid().ToString( "N" ) );
+            foreach ( var file in Directory.GetFiles( from, "*", SearchOption.AllDirectories ) )
+            {
+                Directory.CreateDirectory( Path.GetDirectoryName( to + file.Substring( from.Length ) ) );
+                File.Copy( file, to + file.Substring( from.Length ) );
+            }
+            var json = (Dictionary<string, object>)MiniJSON.Json.Deserialize( File.ReadAllText( Path.Combine( to, table ) ) );
+            change( (List<object>)( (Dictionary<string, object>)( (List<object>)json[ "data" ] )[ index ] )[ "l" ] );
+            File.WriteAllText( Path.Combine( to, table ), MiniJSON.Json.Serialize( json ) );
+            return to;
+        }
+
         /// <summary>One start of the app: the commands ("run n": n frames, each followed by "screen"); gives every line the player printed.</summary>
         protected List<string> PlayLines( params string[] commands )
         {
