@@ -127,18 +127,9 @@ namespace WsServer
 				{
 					continue;
 				}
-				uint lvMax = LevelMax(card);
-				float rate = lvMax > 1 ? Math.Min(1f, (card.Level - 1) / (float)(lvMax - 1)) : 1f;
-				Dictionary<string, object> param = new Dictionary<string, object>();
-				for (int n = 0; n < ParamColumns.Length; n++)
-				{
-					uint min = uint.Parse(_master["MasterCard"].Get((int)card.CardId, ParamColumns[n] + "_min"));
-					uint max = uint.Parse(_master["MasterCard"].Get((int)card.CardId, ParamColumns[n] + "_max"));
-					param[(n + 1).ToString()] = new Dictionary<string, object> { { "Param", n + 1 }, { "Value", min + (uint)Math.Round((max - (float)min) * rate) } };
-				}
 				cards[(i + 1).ToString()] = new Dictionary<string, object>
 				{
-					{ "PosIndex", i + 1 }, { "Card", card.State() }, { "UniformNumber", i + 1 }, { "Params", param },
+					{ "PosIndex", i + 1 }, { "Card", card.State() }, { "UniformNumber", i + 1 }, { "Params", CardParams(card) },
 					{ "User", new Dictionary<string, object> { { "UserId", p.UserId }, { "TeamName", p.Team.ContainsKey("TeamName") ? p.Team["TeamName"] : "" }, { "ShortTeamName", p.Team.ContainsKey("ShortTeamName") ? p.Team["ShortTeamName"] : "" } } },
 					{ "Knack1Enabled", card.KnackIds[0] > 0 }, { "Knack2Enabled", card.KnackIds[1] > 0 }, { "Knack3Enabled", card.KnackIds[2] > 0 },
 				};
@@ -147,7 +138,22 @@ namespace WsServer
 			return team;
 		}
 
-		/// <summary>an NPC team of MasterNpc: its cards at their given parameters</summary>
+		/// <summary>a card's match parameters at its level, as the client's card values: min..max by (level - 1) / (max level - 1)</summary>
+		private Dictionary<string, object> CardParams(Player.Card card)
+		{
+			uint lvMax = LevelMax(card);
+			float rate = lvMax > 1 ? Math.Min(1f, (card.Level - 1) / (float)(lvMax - 1)) : 1f;
+			Dictionary<string, object> param = new Dictionary<string, object>();
+			for (int n = 0; n < ParamColumns.Length; n++)
+			{
+				uint min = uint.Parse(_master["MasterCard"].Get((int)card.CardId, ParamColumns[n] + "_min"));
+				uint max = uint.Parse(_master["MasterCard"].Get((int)card.CardId, ParamColumns[n] + "_max"));
+				param[(n + 1).ToString()] = new Dictionary<string, object> { { "Param", n + 1 }, { "Value", min + (uint)Math.Round((max - (float)min) * rate) } };
+			}
+			return param;
+		}
+
+		/// <summary>an NPC team of MasterNpc: its cards valued at their given level</summary>
 		private Dictionary<string, object> NpcTeam(uint npcId, long uniformSide)
 		{
 			Master.Table npc = _master["MasterNpc"];
@@ -172,12 +178,8 @@ namespace WsServer
 				{
 					continue;
 				}
-				Dictionary<string, object> param = new Dictionary<string, object>();
-				for (int n = 0; n < ParamColumns.Length; n++)
-				{
-					param[(n + 1).ToString()] = new Dictionary<string, object> { { "Param", n + 1 }, { "Value", uint.Parse(_master["MasterCard"].Get(Convert.ToInt32(card["CardId"]), ParamColumns[n] + "_max")) } };
-				}
-				cards[pos.ToString()] = new Dictionary<string, object> { { "PosIndex", pos }, { "Card", card }, { "UniformNumber", pos }, { "Params", param } };
+				Player.Card level = new Player.Card { CardId = Convert.ToUInt32(card["CardId"]), Level = Convert.ToUInt32(card["Level"]), LbCnt = Convert.ToUInt32(card["LbCnt"]) };
+				cards[pos.ToString()] = new Dictionary<string, object> { { "PosIndex", pos }, { "Card", card }, { "UniformNumber", pos }, { "Params", CardParams(level) } };
 			}
 			team["Cards"] = cards;
 			return team;

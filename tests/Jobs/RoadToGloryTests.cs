@@ -144,6 +144,9 @@ namespace Tests.Jobs
             _ssid = "";
             AsPlayer( new Ws.Net.Mode.ResumeSuspend() );
             Assert.Equal( 3u, Work.Result.StartMatch.HomeTeam.FormationId );
+            // the NPC team plays as strong as the pre-match screen showed it: its starters' values at their level add up to the away total
+            Assert.Contains( "  MatchBefore/_root/MatchBeforeBaseObj(Clone)/formationUniformAway/FormationUniformObj(Clone)/TXT_NB__00101: "
+                + Work.Result.StartMatch.AwayTeam.Cards.Where( c => c.PosIndex <= 11 ).Sum( c => c.Params.Sum( p => (long)p.Value ) ), lines );
             // the away formation icon shows the rival's team as the pre-match screen holds it, read-only: its deck name can't be edited and auto does nothing
             Assert.Contains( "  FormationMain/_root/FormationMainBaseObj(Clone)/_deckInfo/_txtDeckName: FCリバーサイド", lines );
             Assert.DoesNotContain( lines, l => l.StartsWith( "error: " ) || l.Contains( "ホームに戻ります" ) );
