@@ -501,7 +501,8 @@ public class FormationMainBaseObj : MonoBehaviour
 	//--------------------------------------------
 	public IEnumerator userCardDetailPopupProc( ulong userCardId, bool ban_flag, GameObject target )
 	{
-		DialogManager.Instance.ShowUserCard( MatchFormationManager.GetCardWork( userCardId ) );
+		// outside a match the player's own card (GetCardWork reads a match's data there)
+		DialogManager.Instance.ShowUserCard( MatchFormationManager.IsMatch() ? MatchFormationManager.GetCardWork( userCardId ) : Work.User.Cards[ userCardId ] );
 		yield return new WaitWhile( () => DialogManager.Instance.IsActive() );
 	}
 

@@ -22,6 +22,8 @@
 //   type <InputField name or path> <text>    the text typed into the field (or into the Text that shows it)
 //   select <Dropdown name or path> <option>  the option picked from the dropdown's list (the list is the prefab's, not
 //                                            written: an option it lacks is added); a handler wired to the pick is a call
+//   select <Slider name or path> <value>     the slider moved to the value as a finger's drag moves it (its value, its
+//                                            onValueChanged)
 //   gui <name>                               a click on the OnGUI button or toggle of that name ("label/text" for the
 //                                            one after that label), taken by the next frame's OnGUI pass (one frame runs)
 //   gui <name> = <text>                      the text typed into the OnGUI text field after the label <name> (one frame)
@@ -31,8 +33,8 @@
 //                                            bring comes by the machine's clock, not by a count of frames (a path under a
 //                                            placeholder is found at once, as Find grows its child). After the seconds of
 //                                            that clock (120 if none are given) it says so and goes on
-//   screen                                   the current scene, the texts of the active objects and the controls the
-//                                            last OnGUI pass drew
+//   screen                                   the current scene, the texts of the active objects, the values of the
+//                                            active sliders and the controls the last OnGUI pass drew
 //   quit
 using System;
 using System.Collections;
@@ -162,6 +164,13 @@ namespace UnityPlayer
 					break;
 				case "select":
 					string[] pick = rest.Split(new[] { ' ' }, 2);
+					Slider slider = Find(pick[0]).GetComponents<Slider>().FirstOrDefault();
+					if (slider != null)
+					{
+						// a finger's drag: the value set (clamped to the range), its onValueChanged
+						slider.value = float.Parse(pick[1], CultureInfo.InvariantCulture);
+						break;
+					}
 					Dropdown dropdown = Find(pick[0]).GetComponent<Dropdown>();
 					if (dropdown.options.All(o => o.text != pick[1]))
 					{
@@ -332,6 +341,13 @@ namespace UnityPlayer
 				if (t.isActiveAndEnabled && !string.IsNullOrEmpty(t.text))
 				{
 					sb.AppendLine("  " + PathOf(t.transform) + ": " + t.text.Replace("\n", "\\n"));
+				}
+			}
+			foreach (Slider s in UnityEngine.Object.FindObjectsOfType<Slider>())
+			{
+				if (s.isActiveAndEnabled)
+				{
+					sb.AppendLine("  slider " + PathOf(s.transform) + ": " + s.value.ToString(CultureInfo.InvariantCulture));
 				}
 			}
 			foreach (string control in GUIInput.Drawn)

@@ -76,10 +76,11 @@ namespace Tests.Jobs
 
         // job 23 in the player: footer -> "FormationMain", the deck renamed (user.SetDeckName), another formation picked
         // (MasterFormation 3), the plans cleared (the middle, 5, of their 0..10), the auto formation saved (user.SetDeck, its
-        // set-piece takers kept among the starters), the second deck chosen (user.SetCurrentDeckId) and its auto formation
-        // saved (a new deck's plans, 5); the next start opens on the second deck, whose plans at 8 (the team's own request:
-        // the host moves no slider) the plan popup's OK and the save keep at 8, whose reset (user.ResetDeck) empties its
-        // reserves (its starters stay), and the first deck shows the new name
+        // set-piece takers kept among the starters), the second deck chosen (user.SetCurrentDeckId), its plans' sliders moved
+        // (attack 8, the other 2) and OK'd, its auto formation saved (the third deck: a new deck's plans, 5); the next start
+        // opens on the second deck: a long press on a card shows its detail (closed: the screen as before), the plan popup
+        // shows 8 and 2 again, its OK and the save keep them, its reset (user.ResetDeck) empties its reserves (its starters
+        // stay), and the first deck shows the new name
         [Fact]
         public void PlayerFormationRenamesAndSavesTheDeck()
         {
@@ -90,26 +91,37 @@ namespace Tests.Jobs
                 "call FormationMainDeckInfo.OnEndEditDeckName Reds", "run 60", "call FormationMainBaseObj.OnClickSelectFormation", "run 10",
                 "call FormationMainBaseObj.OnSelectFormation 3", "run 30", "call FormationMainBaseObj.OnClickAuto", "run 30" } )
                 .Concat( plans ).Concat( new[] { "call FormationPlanSettingBaseObj.onClickClear", "call FormationPlanSettingBaseObj.onClickOk",
-                "call FormationMainBaseObj.OnClickSave", "run 60", "call FormationMainBaseObj.OnClickDeck 2", "run 60",
+                "call FormationMainBaseObj.OnClickSave", "run 60", "call FormationMainBaseObj.OnClickDeck 2", "run 60" } ).Concat( plans )
+                .Concat( new[] { "select _sldChangeSetting 8", "select _sldActiveSetting 2", "call FormationPlanSettingBaseObj.onClickOk",
                 "call FormationMainBaseObj.OnClickAuto", "run 30", "call FormationMainBaseObj.OnClickSave", "run 60" } ).ToArray() );
             Assert.EndsWith( "_txtDeckName: DECK 1", lines.First( l => l.Contains( "_txtDeckName" ) ) );
             Assert.Contains( lines, l => l.EndsWith( "_deckInfo/_txtFormationName: 3-5-2" ) );
             Assert.DoesNotContain( lines, l => l.StartsWith( "error:" ) || l.Contains( "BasicMessageDialog(Clone)/_title" ) );
             _ssid = "";
             AsPlayer( new Ws.Net.User.GetMyInfo() );
-            var deck = Work.User.Decks[ 2 ];
-            // the first deck's plans cleared, the second's as a new team's deck holds them
-            Assert.Equal( new[] { 5u, 5u, 5u, 5u }, new[] { Work.User.Decks[ 1 ].ChPlanBtl, Work.User.Decks[ 1 ].ChPlanAgg, deck.ChPlanBtl, deck.ChPlanAgg } );
-            AsPlayer( new Ws.Net.User.SetDeck { DeckId = 2, FormationId = deck.FormationId, ChPlanBtl = 8, ChPlanAgg = 8, PosUserCardIds = deck.GetPosUserCardIds().ToArray(),
-                CpPosIndex = deck.CpPosIndex, FkPosIndex = deck.FkPosIndex, CkPosIndex = deck.CkPosIndex, PkPosIndex = deck.PkPosIndex } );
+            var deck = Work.User.Decks[ 3 ];
+            // the first deck's plans cleared, the third's as a new team's deck holds them, the second's as its sliders were moved
+            Assert.Equal( new[] { 5u, 5u, 5u, 5u, 8u, 2u }, new[] { Work.User.Decks[ 1 ].ChPlanBtl, Work.User.Decks[ 1 ].ChPlanAgg, deck.ChPlanBtl, deck.ChPlanAgg,
+                Work.User.Decks[ 2 ].ChPlanAgg, Work.User.Decks[ 2 ].ChPlanBtl } );
 
-            lines = PlayLines( ToHome.Concat( toFormation ).Concat( plans ).Concat( new[] { "call FormationPlanSettingBaseObj.onClickOk",
+            lines = PlayLines( ToHome.Concat( toFormation ).Concat( new[] { "drag _objMainCard10 _objMainCard10", "run 30", "call UserCardDetailInfoPopup.OnClickClose", "run 30" } )
+                .Concat( plans ).Concat( new[] { "call FormationPlanSettingBaseObj.onClickOk",
                 "call FormationMainBaseObj.OnClickSave", "run 60", "call FormationMainBaseObj.OnClickResetDeck", "run 60",
                 "call FormationMainBaseObj.OnClickDeck 1", "run 60" } ).ToArray() );
             _ssid = "";
             AsPlayer( new Ws.Net.User.GetMyInfo() );
-            Assert.Equal( new[] { 8u, 8u }, new[] { Work.User.Decks[ 2 ].ChPlanBtl, Work.User.Decks[ 2 ].ChPlanAgg } );
+            Assert.Equal( new[] { 8u, 2u }, new[] { Work.User.Decks[ 2 ].ChPlanAgg, Work.User.Decks[ 2 ].ChPlanBtl } );
             var reset = lines.IndexOf( "> call FormationMainBaseObj.OnClickResetDeck" );
+            // the long press: the card's detail (its name, its level), closed: the screen as before; the plan popup: 8 and 2
+            var close = lines.IndexOf( "> call UserCardDetailInfoPopup.OnClickClose" );
+            var plansShown = lines.IndexOf( "> call FormationMainBaseObj.OnClickPlanSetting" );
+            Assert.Contains( lines.Take( close ), l => l.Contains( "UserCardDetailInfoPopup(Clone)/_txtName: " ) );
+            Assert.Contains( lines.Take( close ), l => l.EndsWith( "UserCardDetailInfoPopup(Clone)/_txtLevel: 1" ) );
+            var closedScreen = lines.Take( plansShown ).Skip( lines.LastIndexOf( "scene: FormationMain", plansShown ) ).ToList();
+            Assert.DoesNotContain( closedScreen, l => l.Contains( "UserCardDetailInfoPopup" ) );
+            Assert.Contains( closedScreen, l => l.Contains( "/_objMainCard10/_txtTotalParam" ) );
+            Assert.Contains( lines.Take( reset ).Skip( plansShown ), l => l.EndsWith( "/_sldChangeSetting: 8" ) );
+            Assert.Contains( lines.Take( reset ).Skip( plansShown ), l => l.EndsWith( "/_sldActiveSetting: 2" ) );
             Assert.EndsWith( "_txtDeckName: DECK 2", lines.First( l => l.Contains( "_txtDeckName" ) ) );
             Assert.Contains( lines.Take( reset ), l => l.Contains( "/_objSubCard1/_txtTotalParam" ) );
             var afterReset = lines.Take( lines.IndexOf( "> call FormationMainBaseObj.OnClickDeck 1" ) ).Skip( reset ).ToList();
