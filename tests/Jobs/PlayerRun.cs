@@ -172,16 +172,9 @@ namespace Tests.Jobs
             "call EPRewardLotteryBaseObj.OnSkipClicked", "frames 100", "call EPRewardLotteryBaseObj.OnOkButton", "frames 300", "screen",
         } ).ToArray();
 
-        /// <summary>A new account, through the tutorial (the screen's own steps: its intro, the tutorial match, the team), so that the
-        /// next start is a returning player's.</summary>
-        protected static readonly string[] NewAccountThroughTutorial = new[]
-        {
-            "run 450",
-            "call TitleBaseObj.OnStartButtonClicked", "run 30",
-            "call TitleGameStartPopup.OnClickBtnNewData", "run 30",
-            "call TitleTermsOfUsePopup.OnClickBtnNext", "run 150",
-            "call TitleBulkDownloadPopup.OnClickBtnNoLoad", "run 300",
-        }.Concat( Enumerable.Repeat( new[] { "call TutorialMainBaseObj.OnClickNext", "frames 70" }, 7 ).SelectMany( x => x ) ).Concat( new[]
+        /// <summary>The tutorial from its first window: the screen's own steps (its intro, the tutorial match, the team: user.CreateUser),
+        /// to its last tap ("BulkDownload").</summary>
+        protected static readonly string[] TutorialPlayed = Enumerable.Repeat( new[] { "call TutorialMainBaseObj.OnClickNext", "frames 70" }, 7 ).SelectMany( x => x ).Concat( new[]
         {
             "call TutorialMainBaseObj.OnClickNext", "frames 100", "wait _ObjMaskCircle", "frames 30", "click _TextPlayer", "frames 30", "click _TextGauge", "frames 30", "click _TextGauge",
             "wait MatchSceneTotalObj(Clone)", "frames 100", "call MatchSceneTotalObj.OnClickButtonOK", "frames 200", "call MatchSceneStatsObj.OnClickButtonOK", "frames 1300",
@@ -190,6 +183,16 @@ namespace Tests.Jobs
             "call TutorialMainBaseObj.OnClickOkNext", "frames 100",
             "call TutorialMainBaseObj.OnClickNext", "run 300",
         } ).ToArray();
+
+        /// <summary>A new account, through the tutorial, so that the next start is a returning player's.</summary>
+        protected static readonly string[] NewAccountThroughTutorial = new[]
+        {
+            "run 450",
+            "call TitleBaseObj.OnStartButtonClicked", "run 30",
+            "call TitleGameStartPopup.OnClickBtnNewData", "run 30",
+            "call TitleTermsOfUsePopup.OnClickBtnNext", "run 150",
+            "call TitleBulkDownloadPopup.OnClickBtnNoLoad", "run 300",
+        }.Concat( TutorialPlayed ).ToArray();
 
         /// <summary>A returning player's start, to "MainHome".</summary>
         protected static readonly string[] ToHome =

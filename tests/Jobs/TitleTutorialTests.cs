@@ -171,15 +171,19 @@ namespace Tests.Jobs
             Assert.Contains( lines, l => l.EndsWith( "MainHomeBaseObj(Clone)/_txtTeamName: Kawasaki" ) );
         }
 
-        // job 5: bulk download chosen at the title: after the tutorial the master's bundles download (100%), skip, home
+        // job 5: bulk download chosen at the title: after the tutorial (the team made) the master's bundles download (100%), skip,
+        // home with the team
         [Fact]
         public void BulkDownloadAfterTheTutorial()
         {
-            var lines = PlayLines( "run 450", "call TitleBaseObj.OnStartButtonClicked", "run 30", "call TitleGameStartPopup.OnClickBtnNewData", "run 30",
+            var lines = PlayLines( new[]
+            {
+                "run 450", "call TitleBaseObj.OnStartButtonClicked", "run 30", "call TitleGameStartPopup.OnClickBtnNewData", "run 30",
                 "call TitleTermsOfUsePopup.OnClickBtnNext", "run 200", "call TitleBulkDownloadPopup.OnClickBtnLoadNow", "run 300",
-                "call TutorialMainBaseObj.getUser", "run 300", "call BulkDownloadBaseObj.OnSkipButtonClicked", "run 300" );
+            }.Concat( TutorialPlayed ).Concat( new[] { "call BulkDownloadBaseObj.OnSkipButtonClicked", "run 300" } ).ToArray() );
             Assert.Contains( lines, l => l.EndsWith( "_perText: 100%" ) );
             AssertInOrder( Scenes( lines ), "TutorialMain", "BulkDownload", "MainHome" );
+            Assert.Contains( lines, l => l.EndsWith( "MainHomeBaseObj(Clone)/_txtTeamName: Kawasaki" ) );
         }
 
         // job 5: the options' data download: confirm, download to 100%, OK back to the options (whose buttons work again)
