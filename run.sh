@@ -14,7 +14,7 @@ LOG="$WS_DATA/server.log"
 mono stubs/WsServer/$BIN/WsServer.exe 0 > "$LOG" 2>&1 &
 SERVER=$!
 trap 'kill $SERVER 2>/dev/null' EXIT
-while ! grep -q listening "$LOG"; do
+while ! grep -qs listening "$LOG"; do
 	kill -0 $SERVER 2>/dev/null || { cat "$LOG"; exit 1; }
 	sleep 0.2
 done

@@ -223,8 +223,12 @@ namespace UnityPlayer
 				space = text.Length;
 			}
 			string name = text.Substring(0, space);
+			// looked up as "#n" looks (the first, "#1", where no n is given): GameObject.Find would make a missing child under a placeholder
+			int hash = name.LastIndexOf('#');
+			int nth;
+			string lookup = hash > 0 && int.TryParse(name.Substring(hash + 1), NumberStyles.None, CultureInfo.InvariantCulture, out nth) ? name : name + "#1";
 			System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
-			while (Found(name) == null)
+			while (Found(lookup) == null)
 			{
 				if (clock.Elapsed.TotalSeconds >= seconds)
 				{
