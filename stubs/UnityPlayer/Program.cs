@@ -28,10 +28,10 @@
 //                                            one after that label), taken by the next frame's OnGUI pass (one frame runs)
 //   gui <name> = <text>                      the text typed into the OnGUI text field after the label <name> (one frame)
 //   frames <n>                               runs n frames (1/30 s each)
-//   wait <GameObject name or path> [seconds] runs frames until the object (found as for click; "#n" too) is active, as a
-//                                            player waits for a screen: what the match thread and the server's polling
-//                                            bring comes by the machine's clock, not by a count of frames (a path under a
-//                                            placeholder is found at once, as Find grows its child). After the seconds of
+//   wait <GameObject name or path> [seconds] runs frames until the object (looked up as "#n" looks; "#n" too) is active,
+//                                            as a player waits for a screen: what the match thread and the server's polling
+//                                            bring comes by the machine's clock, not by a count of frames (a child missing
+//                                            under a placeholder is waited for, not made). After the seconds of
 //                                            that clock (120 if none are given) it says so and goes on
 //   screen                                   the current scene, the texts of the active objects, the values of the
 //                                            active sliders and the controls the last OnGUI pass drew
@@ -232,8 +232,12 @@ namespace UnityPlayer
 				space = text.Length;
 			}
 			string name = text.Substring(0, space);
+			// looked up as "#n" looks (the first, "#1", where no n is given): GameObject.Find would make a missing child under a placeholder
+			int hash = name.LastIndexOf('#');
+			int nth;
+			string lookup = hash > 0 && int.TryParse(name.Substring(hash + 1), NumberStyles.None, CultureInfo.InvariantCulture, out nth) ? name : name + "#1";
 			System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
-			while (Found(name) == null)
+			while (Found(lookup) == null)
 			{
 				if (clock.Elapsed.TotalSeconds >= seconds)
 				{
