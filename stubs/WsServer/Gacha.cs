@@ -82,8 +82,7 @@ namespace WsServer
 			{
 				throw new CommandError(400, "GACHA_PLAY_LIMIT");
 			}
-			uint cardNum = (uint)ULong(gacha, (int)gachaId, "card_num");
-			if (p.Cards.Count + cardNum > p.CardMax)
+			if (p.Cards.Count > p.CardMax)
 			{
 				throw new CommandError(400, "CARD_BOX_FULL");
 			}

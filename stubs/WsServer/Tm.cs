@@ -491,7 +491,7 @@ namespace WsServer
 			{
 				throw new CommandError(400, "ALREADY_EXECUTED");
 			}
-			if (p.Cards.Count >= p.CardMax)
+			if (p.Cards.Count > p.CardMax)
 			{
 				throw new CommandError(400, "CARD_BOX_FULL");
 			}

@@ -22,22 +22,35 @@ namespace Tests.Jobs
 
         // job 20 from the start: once home has read its gacha data (recovered data counts the first explanation as seen), the
         // footer's gacha button (the footer prefab is not in the commit) opens the gacha menu: a plate per gacha group (the
-        // single and ten-card draws of group 1 share one); the plate's ten-card draw, confirmed, spends the 300 PB
-        // (mode.gacha.DoGacha), plays the draw and shows the cards on the result's many-card page; once they are shown (IsEnd),
-        // OK goes back to the menu; the paid-PB draw, with none paid, asks "PB不足" (キャンセル / ストアへ), whose second
-        // button opens the PB store
+        // single and ten-card draws of group 1 share one); the paid-PB draw, with none paid, asks "PB不足" (キャンセル / ストアへ),
+        // whose second button opens the PB store; the footer's gacha again: with 95 of the box's 100 cards, the plate's ten-card
+        // draw, confirmed, spends the 300 PB (mode.gacha.DoGacha: the box may go over, 105), plays the draw and shows the cards on
+        // the result's many-card page; once they are shown (IsEnd), OK goes back to the menu; the next draw, the box over, says so
+        // and sends nothing
         [Fact]
         public void GachaMenuOpensFromTheFooter()
         {
             Play( NewAccountThroughTutorial );
             Play( ToHome.Concat( DataDeletedAndRecovered ).ToArray() );
+            for ( var i = 0; i < 75; i++ )
+            {
+                AsPlayer( new Ws.Net.DebugWscs2.User.AddCard { CardId = 4 } );
+            }
             var lines = PlayLines( "frames 450", "call TitleBaseObj.OnStartButtonClicked", "frames 400", "call WebViewManager.CloseDialog",
-                "call MenuManager.onClickFooterButton Button_gacha", "frames 200", "screen", "call GachaMenuPlateItemObj.OnClickMultiButton", "frames 60",
+                "call MenuManager.onClickFooterButton Button_gacha", "frames 200", "screen",
+                "call GachaMenuPlateItemObj#2.OnClickSingleButton", "frames 60", "screen", "click _buttons1", "run 200",
+                "call MenuManager.onClickFooterButton Button_gacha", "frames 200", "call GachaMenuPlateItemObj.OnClickMultiButton", "frames 60",
                 "click _buttons1", "run 600", "call GachaResultBaseObj.OnOkButtonClicked", "run 300",
-                "call GachaMenuPlateItemObj#2.OnClickSingleButton", "frames 60", "screen", "click _buttons1", "run 200" );
+                "call GachaMenuPlateItemObj.OnClickSingleButton", "frames 60", "screen", "click _buttons0", "run 100" );
 
             var scenes = lines.Where( l => l.StartsWith( "scene: " ) ).Select( l => l.Substring( 7 ) ).ToList();
-            AssertInOrder( scenes.Where( ( s, i ) => i == 0 || s != scenes[ i - 1 ] ).ToList(), "GachaMenu", "GachaPlay3d", "GachaResult", "GachaMenu", "PBStoreTop" );
+            AssertInOrder( scenes.Where( ( s, i ) => i == 0 || s != scenes[ i - 1 ] ).ToList(), "GachaMenu", "PBStoreTop", "GachaMenu", "GachaPlay3d", "GachaResult", "GachaMenu" );
+            Assert.Equal( "GachaMenu", scenes.Last() );
+            Assert.Contains( lines.SkipWhile( l => !l.EndsWith( "OnOkButtonClicked" ) ), l => l.EndsWith( "BasicMessageDialog(Clone)/_message: カードの所持数が上限を超えています。" ) );
+            Work.Init();
+            _ssid = "";
+            AsPlayer( new Ws.Net.User.GetMyInfo() );
+            Assert.Equal( 105, Work.User.Cards.Count );
             var plates = lines.Where( l => l.Contains( "/_content/GachaMenuPlate_" ) ).Select( l => l.Split( '/' )[ 3 ] ).Distinct();
             Assert.Equal( new[] { "GachaMenuPlate_1", "GachaMenuPlate_2" }, plates );
             Assert.EndsWith( "/_pbInfo/_freeNumText: x0", lines.Last( l => l.Contains( "/_pbInfo/_freeNumText: " ) ) );

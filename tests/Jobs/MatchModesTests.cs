@@ -325,7 +325,7 @@ namespace Tests.Jobs
         // pre-match screen, the match against the team of another player entered (who, alone, played an NPC team) and its EP on the
         // result screen, the day's best EP scores (a tap), the coins won (OK), back to the top, which shows it as the day's total EP:
         // the menu's replay dialog lists both replays, closed it plays nothing, a replay chosen plays and the top is back, offering
-        // the rival for support; the reward gacha drawn, back on the rewards
+        // the rival for support; the reward gacha drawn with the card box full (100 of 100: the box may go over), back on the rewards
         [Fact]
         public void TournamentEnteredAndPlayedInThePlayer()
         {
@@ -342,6 +342,10 @@ namespace Tests.Jobs
             var other = _ssid;
             _ssid = "";
             AsPlayer( new Ws.Net.DebugWscs2.User.AddExp { AddValue = 100000 } );
+            for ( var i = 0; i < 80; i++ )
+            {
+                AsPlayer( new Ws.Net.DebugWscs2.User.AddCard { CardId = 4 } );
+            }
             AsPlayer( new Ws.Net.Mode.Tm.GetNewInfo { TmId = 1 } );
             var taikai = Work.Mode.Tm.Taikais.First();
             var lines = PlayLines( ToHome.Concat( new[] { "call MenuManager.onClickFooterButton Button_matchselect", "run 200", "click MT_TOURNAMENT_0_1", "run 300",
