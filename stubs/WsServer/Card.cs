@@ -326,7 +326,7 @@ namespace WsServer
 			foreach (Player.Card c in cards)
 			{
 				uint rarity = Rarity(c.CardId);
-				p.Money += (uint)(ULong(_master["MasterCardRarity"], (int)rarity, "base_sell_money") * c.Level * ULong(_master["MasterCardLevel"], (int)c.Level, "sell_money_rate") / 100);
+				p.AddMoney(ULong(_master["MasterCardRarity"], (int)rarity, "base_sell_money") * c.Level * ULong(_master["MasterCardLevel"], (int)c.Level, "sell_money_rate") / 100);
 				p.RarePt += master.Get((int)c.CardId, "is_glory") == "1" ? 1u
 					: rarity == 5 ? (ULong(master, (int)c.CardId, "card_grade") >= 96 ? 50000u : 10000u) : new uint[] { 0, 1, 1, 100, 500 }[rarity];
 				p.Cards.Remove(c.UserCardId);

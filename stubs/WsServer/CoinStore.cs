@@ -95,7 +95,7 @@ namespace WsServer
 			switch (cat1)
 			{
 				case 2:
-					p.Money += num;
+					p.AddMoney(num);
 					user["Money"] = p.Money;
 					break;
 				case 3:

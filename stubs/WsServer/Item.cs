@@ -166,7 +166,7 @@ namespace WsServer
 				throw new CommandError(400, "ITEM_NOT_SELLABLE");
 			}
 			p.TakeItem(cat, id, num);
-			p.Money += uint.Parse(table.Get((int)id, "price")) * num;
+			p.AddMoney(ulong.Parse(table.Get((int)id, "price")) * num);
 			p.AddItemState(ans.State("User"));
 			ans.State("User")["Money"] = p.Money;
 		}

@@ -41,6 +41,12 @@ namespace WsServer
 			public bool AutoReceive;
 		}
 
+		/// <summary>adds money up to the game's ceiling (CSDEF.USER.MONEY_MAX)</summary>
+		public void AddMoney(ulong add)
+		{
+			Money = (uint)Math.Min(99999999, Money + add);
+		}
+
 		/// <summary>The "User" branch of the client's work data; GP max by level from MasterUserLevel</summary>
 		public Dictionary<string, object> UserState(Master master)
 		{

@@ -211,11 +211,14 @@ namespace Tests.Jobs
 
         // job 26 in the player: the menu's item list -> "ItemListTop" on the consumption tab; the GP drink used (confirmed,
         // user.UseRecoveryItem): GP 5 -> 10, 4 left; the material tab; a bronze boot sold from its popup (confirmed,
-        // user.SellItem): 4 left, its 50 coins paid; closed: home (kept beneath the list) shows the new money
+        // user.SellItem): 4 left, its 50 coins paid up to the game's ceiling (99999990 -> 99999999, as its confirmation reads);
+        // closed: home (kept beneath the list) shows the new money
         [Fact]
         public void PlayerItemListUsesARecoveryItemAndSellsAMaterial()
         {
             Play( NewAccountThroughTutorial );
+            _ssid = "";
+            AsPlayer( new Ws.Net.DebugWscs2.User.AddMoney { AddValue = 99989990 } );
             var lines = PlayLines( ToHome.Concat( new[] { "call MainHomeBaseObj.OnClickMenu", "frames 10", "call MainHomePopupObj.OnClickItemList",
                 "frames 300", "screen", "call ItemListTopBaseObj.OnClickButton ItemLIstItemPanel_0001_PARAM_RECOVERY", "frames 30",
                 "call BasicMessageDialog.onButtonClicked 1", "frames 60", "call BasicMessageDialog.onButtonClicked 0", "frames 30",
@@ -230,11 +233,11 @@ namespace Tests.Jobs
             Assert.DoesNotContain( after, l => l.Contains( "PARAM_RECOVERY" ) );
             Assert.Contains( "  ItemListTop/_root/PageMaterial/Scroll View/Viewport/Content/ItemLIstItemPanel_0001_SP_SKILL_MATERIAL/_numText: x4", after );
             Assert.Contains( "  CvMenu/HeaderRoot(Clone)/_txtNowGc: 10", after );
-            Assert.Equal( "  MainHome/_root/MainHomeBaseObj(Clone)/_txtMoney: 10050", after.Last( l => l.Contains( "_txtMoney" ) ) );
+            Assert.Equal( "  MainHome/_root/MainHomeBaseObj(Clone)/_txtMoney: 99999999", after.Last( l => l.Contains( "_txtMoney" ) ) );
             Work.Init();
             _ssid = "";
             AsPlayer( new Ws.Net.User.GetMyInfo() );
-            Assert.Equal( 10050u, Work.User.Money );
+            Assert.Equal( 99999999u, Work.User.Money );
         }
 
         // jobs 30, 33 in the player: home menu -> "OptionHome", notifications, end hour 1:00, OK; the language panel cancelled, then
