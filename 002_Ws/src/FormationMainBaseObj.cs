@@ -29,6 +29,7 @@ public class FormationMainBaseObj : MonoBehaviour
 	public FormationMainFormationInfo _formationInfo;	// スタメン配置
 	public GameObject _objFormationSelect;				// フォーメーション選択パネル
 	public GameObject _objRoleSelect;					// 役割選択パネル
+	public DropCardRoleScript _roleCaptain, _roleFk, _roleCk, _rolePk;	// 役割選択パネルの枠（カードのドロップ先）
 	public GameObject _objReserveSelect;				// 予備選手パネル
 	public Button _btnSave;
 	//--------------

@@ -3,7 +3,8 @@ using UnityEngine.EventSystems;
 
 /// <summary>
 /// 役割(キャプテン, FK, CK, PK)を決めるカード: ドラッグで指に付いて動き, 離すと元の場所へ戻る.
-/// ドロップ先(DropCardRoleScript, DropCardScript)が位置番号とカードを読む.
+/// ドロップ先(DropCardRoleScript, DropCardScript)が位置番号とカードを読む. ドラッグの間はドラッグモードで, この指のドロップだけを
+/// 位置(DropCardScript)が受ける. 編集できない側(相手)のチームはドラッグモードにならない.
 /// </summary>
 public class SelectCardRoleScript : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
 {
@@ -15,6 +16,8 @@ public class SelectCardRoleScript : MonoBehaviour, IBeginDragHandler, IDragHandl
 	public void OnBeginDrag(PointerEventData e)
 	{
 		_startPosition = transform.localPosition;
+		FormationDataManager._bDragMode = !MatchFormationManager.IsMatch() || MatchFormationManager.canEdit;
+		FormationDataManager._bDragPointerId = e.pointerId;
 	}
 
 	public void OnDrag(PointerEventData e)
@@ -25,5 +28,7 @@ public class SelectCardRoleScript : MonoBehaviour, IBeginDragHandler, IDragHandl
 	public void OnEndDrag(PointerEventData e)
 	{
 		transform.localPosition = _startPosition;
+		FormationDataManager._bDragMode = false;
+		FormationDataManager._bDragPointerId = int.MaxValue;
 	}
 }

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 
 /// <summary>
-/// 予備のカード: 押すと予備のスクロール(DragScrollRect)のつかむカードになる.
+/// 予備のカード: 押すと予備のスクロール(DragScrollRect)のつかむカードになり, その指がドラッグの指になる.
 /// つかんだまま 0.5 秒動かさなければ詳細ポップアップを開く(動かすとスクロールが stopCheckCardDetail で止める).
 /// </summary>
 public class SelectCardScript : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
@@ -15,6 +15,7 @@ public class SelectCardScript : MonoBehaviour, IPointerDownHandler, IPointerUpHa
 	public void OnPointerDown(PointerEventData e)
 	{
 		_parentScroll._targetCardScript = this;
+		FormationDataManager._bDragPointerId = e.pointerId;
 	}
 
 	public void OnPointerUp(PointerEventData e)

@@ -939,6 +939,7 @@ namespace UnityEngine
 			go.layer = source.layer;
 			go.m_activeSelf = source.m_activeSelf;
 			go.m_blank = source.m_blank;
+			go.m_scripted = source.m_scripted;
 			map[source] = go;
 			Transform st = source.m_transform;
 			Transform t = st is RectTransform || rect ? EnsureRectTransform(go) : go.m_transform;

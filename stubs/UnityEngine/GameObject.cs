@@ -22,6 +22,8 @@ namespace UnityEngine
 		internal SceneData m_scene;
 		// 埋め草のプレハブとその空の子: 中身の分からないプレハブの一部なので、求められたコンポーネントを持たせる
 		internal bool m_blank;
+		// インスペクタのデータがゲームのスクリプトを全て置いたオブジェクト: 埋め草でも、ほかのスクリプトは育たない
+		internal bool m_scripted;
 
 		public string tag = "Untagged";
 		public int layer;
@@ -112,7 +114,7 @@ namespace UnityEngine
 				// 埋め草のオブジェクトに RectTransform を求めるのは UI のプレハブ: UI のオブジェクトにする
 				return EngineLoop.EnsureRectTransform(this);
 			}
-			return m_blank && !type.IsAbstract && typeof(Component).IsAssignableFrom(type) && !typeof(Transform).IsAssignableFrom(type) && !EngineLoop.IsVariantOfScript(this, type) ? EngineLoop.Grow(this, type) : null;
+			return m_blank && !type.IsAbstract && typeof(Component).IsAssignableFrom(type) && !typeof(Transform).IsAssignableFrom(type) && !EngineLoop.IsVariantOfScript(this, type) && !(m_scripted && type.Assembly != typeof(Object).Assembly) ? EngineLoop.Grow(this, type) : null;
 		}
 
 		public T[] GetComponents<T>()

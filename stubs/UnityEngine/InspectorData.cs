@@ -14,7 +14,10 @@
 //          declared type is abstract (or a base class): one name (plain or full) for a single field or for every element
 //          of an array or list, or an array of names, one per element (null or "" leaves that element to the filling).
 //          e.g. {"_views": [{}, {}], "_views$type": ["ViewA", "ViewB"]}. Both keys work inside a [Serializable] class's
-//          object too (e.g. {"_tabs": [{"panel$type": "PanelA"}]}).
+//          object too (e.g. {"_tabs": [{"panel$type": "PanelA"}]}). An array of names for a single GameObject field: the
+//          object holds all those components, and they are all the game's scripts it has: asked for another, it grows none
+//          (engine parts still grow), as a list item's prefab without a script that other items carry
+//          (e.g. {"_objItem$type": ["ItemInfo", "ItemPress"]}).
 //   an element's own object: the key "$object" in a [Serializable] class element's object names the blank child that holds
 //          the element's GameObject/Component references as its children, for code that shows or hides an element through
 //          a reference's parent (e.g. {"_popups": [{"$object": "Popup0"}, {"$object": "Popup1"}]}).
@@ -38,7 +41,8 @@
 //   one object, two fields: the sibling key "<field>$is" names another field, or a path of fields into the object it points
 //          to, whose object this GameObject/Component field points to too (e.g. {"TXT_SEARCH$is":
 //          "_searchInputField.m_TextComponent"}: the text that the code reads is the input field's text component); a number
-//          in the path is an element of the array or list before it (e.g. {"TXT_TYPE_A$is": "types.0"}).
+//          in the path is an element of the array or list before it (e.g. {"TXT_TYPE_A$is": "types.0"}); "" is the component's
+//          own object (e.g. {"_objDropCard$is": ""}: a drop target that marks itself).
 //   parents: the sibling key "<field>$parent" names another field of the same component (or [Serializable] class element)
 //          whose object holds, as the prefab nests them, the child object that this GameObject/Component field points to,
 //          for code that shows or hides a panel with what it holds (e.g. {"_objRows$parent": "_objPanel"}).
@@ -46,6 +50,9 @@
 //          that the field points to (a Component field's, or the one that "<field>$type" put on a GameObject field's object),
 //          read over its type's own file, for templates whose prefabs set that type's fields apart (e.g.
 //          {"elementLarge$type": "TMRewardElementItemObj", "elementLarge$values": {"type": 1}}).
+//   positions: the sibling key "<field>$position" ({"x": 0, "y": 400}) is the local position in its parent of the child object
+//          that a GameObject/Component field points to, as the prefab lays it out, for code that reads where things are on the
+//          screen (the direction of a drag between two of them).
 //   when   applied to each instance of that type that the stand-in fills (placeholder prefabs, their blank children,
 //          the components grown on them, scene controllers), before Awake; the filling rule then fills the empty slots
 //          (blank children for GameObject/Component elements, new instances for [Serializable] classes).
@@ -71,6 +78,7 @@ namespace UnityEngine
 		private const string IsKeySuffix = "$is";
 		private const string ParentKeySuffix = "$parent";
 		private const string ValuesKeySuffix = "$values";
+		private const string PositionKeySuffix = "$position";
 
 		private static readonly Dictionary<Type, string> s_inspector = new Dictionary<Type, string>();
 
@@ -146,6 +154,14 @@ namespace UnityEngine
 				if (values.TryGetValue(f.Name + IsKeySuffix, out path) && path is string)
 				{
 					PlaceSame(target, f, (string)path, owner, chain);
+				}
+				object position;
+				if (values.TryGetValue(f.Name + PositionKeySuffix, out position) && position is Dictionary<string, object>)
+				{
+					// "<field>$position": フィールドの指す子の、親の中の位置
+					object local = Vector3.zero;
+					JsonUtility.Fill(local, position, 0);
+					FieldObject(target, f, owner, chain).transform.localPosition = (Vector3)local;
 				}
 				object active;
 				if (values.TryGetValue(f.Name + ActiveKeySuffix, out active) && active is bool)
@@ -238,7 +254,18 @@ namespace UnityEngine
 			IList slots = f.GetValue(target) as IList;
 			if (slots == null)
 			{
-				if (f.GetValue(target) == null)
+				if (f.GetValue(target) == null && list != null && list.Count > 0 && f.FieldType == typeof(GameObject))
+				{
+					// GameObject のフィールドに名の配列: そのオブジェクトの持つゲームのスクリプトの全て (ほかは育たない)
+					GameObject go = (GameObject)NewTyped(f.FieldType, list[0] as string, f.Name, owner, chain);
+					foreach (object name in list.Cast<object>().Skip(1))
+					{
+						AddComponent(go, FindGameType(name as string, typeof(Component)), c => FillFields(c, go, chain.Concat(new[] { c }).ToList(), new List<Type>()));
+					}
+					go.m_scripted = true;
+					f.SetValue(target, go);
+				}
+				else if (f.GetValue(target) == null)
 				{
 					f.SetValue(target, NewTyped(f.FieldType, names as string, f.Name, owner, chain));
 				}
@@ -357,6 +384,12 @@ namespace UnityEngine
 		// "<field>$is": フィールドは、別のフィールド (の指す物のフィールド...、数は配列やリストの要素) の指すオブジェクトを指す。空きは埋め草と同じ空の子
 		private static void PlaceSame(object target, FieldInfo f, string path, GameObject owner, List<Component> chain)
 		{
+			if (path.Length == 0)
+			{
+				// "": コンポーネントの自分のオブジェクト
+				f.SetValue(target, f.FieldType == typeof(GameObject) ? (object)owner : owner.GetComponent(f.FieldType));
+				return;
+			}
 			object value = target;
 			object held = target;
 			FieldInfo list = null;

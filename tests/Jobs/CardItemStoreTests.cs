@@ -88,7 +88,8 @@ namespace Tests.Jobs
             Play( NewAccountThroughTutorial );
             var lines = PlayLines( ToHome.Concat( toFormation ).Concat( new[] { "call FormationMainBaseObj.OnClickEdit", "run 30",
                 "call FormationMainDeckInfo.OnEndEditDeckName Reds", "run 60", "call FormationMainBaseObj.OnClickSelectFormation", "run 10",
-                "call FormationMainBaseObj.OnSelectFormation 3", "run 30", "call FormationMainBaseObj.OnClickAuto", "run 30" } )
+                "call FormationMainBaseObj.OnSelectFormation 3", "run 30", "call FormationMainBaseObj.OnClickAuto", "run 30",
+                "drag _objMainCard10 _objMainCard11", "run 30", "call FormationChangeConfirmBaseobj.onClickOk" } )
                 .Concat( plans ).Concat( new[] { "call FormationPlanSettingBaseObj.onClickClear", "call FormationPlanSettingBaseObj.onClickOk",
                 "call FormationMainBaseObj.OnClickSave", "run 60", "call FormationMainBaseObj.OnClickDeck 2", "run 60",
                 "call FormationMainBaseObj.OnClickAuto", "run 30", "call FormationMainBaseObj.OnClickSave", "run 60" } ).ToArray() );
@@ -98,6 +99,8 @@ namespace Tests.Jobs
             _ssid = "";
             AsPlayer( new Ws.Net.User.GetMyInfo() );
             var deck = Work.User.Decks[ 2 ];
+            // deck 1's starters 10 and 11 swapped by the drag (confirmed, saved); deck 2's auto formation of the same cards has them in order
+            Assert.Equal( new[] { deck.Pos11UserCardId, deck.Pos10UserCardId }, new[] { Work.User.Decks[ 1 ].Pos10UserCardId, Work.User.Decks[ 1 ].Pos11UserCardId } );
             // the first deck's plans cleared, the second's as a new team's deck holds them
             Assert.Equal( new[] { 5u, 5u, 5u, 5u }, new[] { Work.User.Decks[ 1 ].ChPlanBtl, Work.User.Decks[ 1 ].ChPlanAgg, deck.ChPlanBtl, deck.ChPlanAgg } );
             AsPlayer( new Ws.Net.User.SetDeck { DeckId = 2, FormationId = deck.FormationId, ChPlanBtl = 8, ChPlanAgg = 8, PosUserCardIds = deck.GetPosUserCardIds().ToArray(),
