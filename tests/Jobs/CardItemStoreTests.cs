@@ -89,7 +89,8 @@ namespace Tests.Jobs
             Play( NewAccountThroughTutorial );
             var lines = PlayLines( ToHome.Concat( toFormation ).Concat( new[] { "call FormationMainBaseObj.OnClickEdit", "run 30",
                 "call FormationMainDeckInfo.OnEndEditDeckName Reds", "run 60", "call FormationMainBaseObj.OnClickSelectFormation", "run 10",
-                "call FormationMainBaseObj.OnSelectFormation 3", "run 30", "call FormationMainBaseObj.OnClickAuto", "run 30" } )
+                "call FormationMainBaseObj.OnSelectFormation 3", "run 30", "call FormationMainBaseObj.OnClickAuto", "run 30",
+                "drag _objMainCard10 _objMainCard11", "run 30", "call FormationChangeConfirmBaseobj.onClickOk" } )
                 .Concat( plans ).Concat( new[] { "call FormationPlanSettingBaseObj.onClickClear", "call FormationPlanSettingBaseObj.onClickOk",
                 "call FormationMainBaseObj.OnClickSave", "run 60", "call FormationMainBaseObj.OnClickDeck 2", "run 60" } ).Concat( plans )
                 .Concat( new[] { "select _sldChangeSetting 8", "select _sldActiveSetting 2", "call FormationPlanSettingBaseObj.onClickOk",
@@ -103,6 +104,8 @@ namespace Tests.Jobs
             // the first deck's plans cleared, the third's as a new team's deck holds them, the second's as its sliders were moved
             Assert.Equal( new[] { 5u, 5u, 5u, 5u, 8u, 2u }, new[] { Work.User.Decks[ 1 ].ChPlanBtl, Work.User.Decks[ 1 ].ChPlanAgg, deck.ChPlanBtl, deck.ChPlanAgg,
                 Work.User.Decks[ 2 ].ChPlanAgg, Work.User.Decks[ 2 ].ChPlanBtl } );
+            // deck 1's starters 10 and 11 swapped by the drag (confirmed, saved); deck 2's auto formation of the same cards has them in order
+            Assert.Equal( new[] { Work.User.Decks[ 2 ].Pos11UserCardId, Work.User.Decks[ 2 ].Pos10UserCardId }, new[] { Work.User.Decks[ 1 ].Pos10UserCardId, Work.User.Decks[ 1 ].Pos11UserCardId } );
 
             lines = PlayLines( ToHome.Concat( toFormation ).Concat( new[] { "drag _objMainCard10 _objMainCard10", "run 30", "call UserCardDetailInfoPopup.OnClickClose", "run 30" } )
                 .Concat( plans ).Concat( new[] { "call FormationPlanSettingBaseObj.onClickOk",
