@@ -232,12 +232,8 @@ namespace UnityPlayer
 				space = text.Length;
 			}
 			string name = text.Substring(0, space);
-			// looked up as "#n" looks (the first, "#1", where no n is given): GameObject.Find would make a missing child under a placeholder
-			int hash = name.LastIndexOf('#');
-			int nth;
-			string lookup = hash > 0 && int.TryParse(name.Substring(hash + 1), NumberStyles.None, CultureInfo.InvariantCulture, out nth) ? name : name + "#1";
 			System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
-			while (Found(lookup) == null)
+			while (Found(name, false) == null)
 			{
 				if (clock.Elapsed.TotalSeconds >= seconds)
 				{
@@ -259,13 +255,14 @@ namespace UnityPlayer
 			return go;
 		}
 
-		private static GameObject Found(string nameOrPath)
+		// grow: false looks a plain name up as "#1" does, where GameObject.Find would make a missing child under a placeholder
+		private static GameObject Found(string nameOrPath, bool grow = true)
 		{
 			int hash = nameOrPath.LastIndexOf('#');
 			int nth;
 			return hash > 0 && int.TryParse(nameOrPath.Substring(hash + 1), NumberStyles.None, CultureInfo.InvariantCulture, out nth)
 				? UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => Matches(t, nameOrPath.Substring(0, hash))).Select(t => t.gameObject).Skip(nth - 1).FirstOrDefault()
-				: GameObject.Find(nameOrPath);
+				: grow ? GameObject.Find(nameOrPath) : Found(nameOrPath + "#1");
 		}
 
 		private static bool Matches(Transform t, string path)
