@@ -84,6 +84,7 @@ public class FormationChangeConfirmBaseobj : MonoBehaviour
 		USnd.AudioManager.Play(Ws.SoundManager.SE_OK);
 		uint deckId = FormationDataManager._nowSelectDeckId;
 		List<ulong> deck = FormationDataManager._dicAllDeckUserCardIds[deckId];
+		List<ulong> before = new List<ulong>(deck);
 		deck[_posNumbers[0] - 1] = _userCardIds[0];
 		if (_userCardIds.Length > 1)
 		{
@@ -93,6 +94,16 @@ public class FormationChangeConfirmBaseobj : MonoBehaviour
 		{
 			// 予備から入った: 予備の一覧を作り直す
 			FormationDataManager.dispCardObjectSortFilter();
+		}
+		// 役割(キャプテン・FK・CK・PK)の選手がスタメン(1～11)から外れたら、その位置に入った選手が役割を継ぐ
+		List<ulong> roles = FormationDataManager._dicAllMatchRole[deckId];
+		for (int i = 0; i < roles.Count; i++)
+		{
+			int pos = before.IndexOf(roles[i]);
+			if (roles[i] != 0 && pos < (int)CSDEF.FORMATION.POSITION_NO.MAX && !deck.GetRange(0, (int)CSDEF.FORMATION.POSITION_NO.MAX).Contains(roles[i]))
+			{
+				roles[i] = deck[pos];
+			}
 		}
 		foreach (int posNumber in _posNumbers)
 		{

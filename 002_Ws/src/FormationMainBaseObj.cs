@@ -398,6 +398,17 @@ public class FormationMainBaseObj : MonoBehaviour
 		FormationDataManager._bRoleSetting = true;
 		FormationDataManager._lstTempMatchRole = new List<ulong>( FormationDataManager._dicAllMatchRole[FormationDataManager._nowSelectDeckId] );
 		_objRoleSelect.SetActive( true );
+		// 各枠に今の役割の選手を出す（ドロップしたときと同じ）
+		foreach( DropCardRoleScript slot in new[] { _roleCaptain, _roleFk, _roleCk, _rolePk } )
+		{
+			slot._targetUserCardId = FormationDataManager._lstTempMatchRole[(int)slot._teamRole - 1];
+			FormationDataManager.setRoleCardData( slot._objDropCard, slot._targetUserCardId );
+			if( slot._targetUserCardId != 0 )
+			{
+				LocalCardData.LocalCard card = FormationDataManager._localCardDataAll[slot._targetUserCardId];
+				StartCoroutine( _fdm.getPlayerImage( slot._objDropCard.GetComponent<FormationMainRoleInfo>()._objCardView, card.CardId, card.UserCardData.IsKira, CSDEF.CARD.SIZE.SMALL ) );
+			}
+		}
 		StartCoroutine( resetTapButtons() );
 	}
 

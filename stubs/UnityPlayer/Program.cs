@@ -34,7 +34,8 @@
 //                                            under a placeholder is waited for, not made). After the seconds of
 //                                            that clock (120 if none are given) it says so and goes on
 //   screen                                   the current scene, the texts of the active objects, the values of the
-//                                            active sliders and the controls the last OnGUI pass drew
+//                                            active sliders, the cards the active card views show and the controls
+//                                            the last OnGUI pass drew
 //   quit
 using System;
 using System.Collections;
@@ -349,6 +350,16 @@ namespace UnityPlayer
 				if (s.isActiveAndEnabled)
 				{
 					sb.AppendLine("  slider " + PathOf(s.transform) + ": " + s.value.ToString(CultureInfo.InvariantCulture));
+				}
+			}
+			// the card that each active card view of the game shows (its image: art that no text names)
+			Type cardView = EngineLoop.GameAssembly.GetType("CardView");
+			foreach (Behaviour view in cardView == null ? new Behaviour[0] : UnityEngine.Object.FindObjectsOfType(cardView).Cast<Behaviour>())
+			{
+				uint cardId = (uint)cardView.GetProperty("CardId").GetValue(view, null);
+				if (view.isActiveAndEnabled && cardId != 0 && cardId != uint.MaxValue)
+				{
+					sb.AppendLine("  card " + PathOf(view.transform) + ": " + cardId);
 				}
 			}
 			foreach (string control in GUIInput.Drawn)

@@ -106,13 +106,19 @@ namespace Tests.Jobs
                 Work.User.Decks[ 2 ].ChPlanAgg, Work.User.Decks[ 2 ].ChPlanBtl } );
             // deck 1's starters 10 and 11 swapped by the drag (confirmed, saved); deck 2's auto formation of the same cards has them in order
             Assert.Equal( new[] { Work.User.Decks[ 2 ].Pos11UserCardId, Work.User.Decks[ 2 ].Pos10UserCardId }, new[] { Work.User.Decks[ 1 ].Pos10UserCardId, Work.User.Decks[ 1 ].Pos11UserCardId } );
+            // at the end of the next start: deck 1's captain swapped out by its first reserve (OK, saved): the role panel shows the newcomer, who is saved as captain
+            var captainPos = Work.User.Decks[ 1 ].CpPosIndex;
+            var newcomer = Work.User.Decks[ 1 ].Pos12UserCardId;
 
             lines = PlayLines( ToHome.Concat( toFormation ).Concat( new[] { "drag _objMainCard10 _objMainCard10", "run 30", "call UserCardDetailInfoPopup.OnClickClose", "run 30" } )
                 .Concat( plans ).Concat( new[] { "call FormationPlanSettingBaseObj.onClickOk",
                 "call FormationMainBaseObj.OnClickSave", "run 60", "call FormationMainBaseObj.OnClickResetDeck", "run 60",
-                "call FormationMainBaseObj.OnClickDeck 1", "run 60" } ).ToArray() );
+                "call FormationMainBaseObj.OnClickDeck 1", "run 60", "drag _objSubCard1 _objMainCard" + captainPos, "call FormationChangeConfirmBaseobj.onClickOk",
+                "call FormationMainBaseObj.OnClickRole", "run 30", "call FormationMainBaseObj.OnClickCloseRole", "call FormationMainBaseObj.OnClickSave", "run 60" } ).ToArray() );
             _ssid = "";
             AsPlayer( new Ws.Net.User.GetMyInfo() );
+            Assert.Equal( newcomer, Work.User.Decks[ 1 ].GetPosUserCardIds()[ (int)Work.User.Decks[ 1 ].CpPosIndex - 1 ] );
+            Assert.Contains( lines, l => l.EndsWith( "_objRoleSelect/_roleCaptain/_objCardView: " + Work.User.Cards[ newcomer ].CardId ) );
             Assert.Equal( new[] { 8u, 2u }, new[] { Work.User.Decks[ 2 ].ChPlanAgg, Work.User.Decks[ 2 ].ChPlanBtl } );
             var reset = lines.IndexOf( "> call FormationMainBaseObj.OnClickResetDeck" );
             // the long press: the card's detail (its name, its level), closed: the screen as before; the plan popup: 8 and 2
