@@ -48,21 +48,22 @@ namespace WsServer
 		[Command("debug.user.AddExp")]
 		private void DebugAddExp(Request req, Answer ans)
 		{
-			AddUserExp(req.Player, (uint)req.Long("AddValue"));
+			AddUserExp(req.Player, (uint)Math.Max(0, req.Long("AddValue")));
 			ans.GameState["User"] = req.Player.UserState(_master);
 		}
 
 		[Command("debug.user.AddPb")]
 		private void DebugAddPb(Request req, Answer ans)
 		{
-			req.Player.Pb += (uint)req.Long("AddValue");
+			req.Player.Pb = (uint)Math.Max(0, Math.Min(99999, req.Player.Pb + req.Long("AddValue")));
 			ans.State("User")["Pb"] = req.Player.Pb;
 		}
 
 		[Command("debug.user.AddMoney")]
 		private void DebugAddMoney(Request req, Answer ans)
 		{
-			Grant(req.Player, 2, 0, 0, (uint)req.Long("AddValue"), ans);
+			req.Player.Money = (uint)Math.Max(0, req.Player.Money + req.Long("AddValue"));
+			Grant(req.Player, 2, 0, 0, 0, ans);
 		}
 
 		[Command("debug.user.AddCard")]
