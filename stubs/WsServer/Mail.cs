@@ -54,10 +54,15 @@ namespace WsServer
 			ans.State("User")["Mails"] = p.MailState();
 		}
 
-		/// <summary>opens one mail: its present lands, the mail leaves the mailbox (missions counting mails go on); gives the present (the client's RewardWork)</summary>
+		/// <summary>opens one mail: its present lands, the mail leaves the mailbox (missions counting mails go on); gives the present (the client's RewardWork);
+		/// a present that doesn't fit (Fits) is not given, the mail stays, and gives null</summary>
 		private Dictionary<string, object> Open(Player p, Player.Mail mail, Answer ans)
 		{
 			Dictionary<string, object> reward = MailReward(mail);
+			if (!Fits(p, (uint)reward["RewardCat1"], (uint)reward["RewardCat2"], (uint)reward["RewardCat3"], (uint)reward["RewardValue"]))
+			{
+				return null;
+			}
 			if ((uint)reward["RewardCat1"] == ScratchCardCat)
 			{
 				Scratch(p, (uint)reward["RewardCat2"], (uint)reward["RewardValue"], ans);
@@ -69,6 +74,12 @@ namespace WsServer
 			p.Mails.Remove(mail.UserMailId);
 			p.MailsOpened++;
 			return reward;
+		}
+
+		/// <summary>whether a reward fits: an item not past its cap (CSDEF.USER.*_ITEM_MAX), a card not into a box already over its limit</summary>
+		private static bool Fits(Player p, uint cat1, uint cat2, uint cat3, uint num)
+		{
+			return cat1 == 4 ? p.ItemNum(cat2, cat3) + num <= 99999 : cat1 != 3 || p.Cards.Count <= p.CardMax;
 		}
 
 		/// <summary>the present of a mail (the client's RewardWork): the one it carries, else its MasterReward row's</summary>
@@ -88,7 +99,7 @@ namespace WsServer
 			return reward;
 		}
 
-		/// <summary>opens the mail UserMailId; one already opened (or gone past its expiry) is refused</summary>
+		/// <summary>opens the mail UserMailId; one already opened (or gone past its expiry) is refused; one whose present doesn't fit stays (IsExceeded)</summary>
 		[Command("user.OpenMail")]
 		private void OpenMail(Request req, Answer ans)
 		{
@@ -104,13 +115,17 @@ namespace WsServer
 				throw new CommandError(400, "MAIL_EXPIRED");
 			}
 			var result = ans.State("Result", "User", "OpenMail");
-			result["Reward"] = Open(p, mail, ans);
-			result["IsExceeded"] = false;
+			Dictionary<string, object> reward = Open(p, mail, ans);
+			if (reward != null)
+			{
+				result["Reward"] = reward;
+			}
+			result["IsExceeded"] = reward == null;
 			ans.State("User")["Mails"] = p.MailState(id);
 			ans.State("User")["Mission"] = MissionState(p);
 		}
 
-		/// <summary>opens every mail of the mailbox that has not expired, but a scratch card's (opened one by one, to scratch it)</summary>
+		/// <summary>opens every mail of the mailbox that has not expired, but a scratch card's (opened one by one, to scratch it); those whose present doesn't fit stay (IsExceeded)</summary>
 		[Command("user.OpenMails")]
 		private void OpenMails(Request req, Answer ans)
 		{
@@ -122,12 +137,16 @@ namespace WsServer
 			foreach (Player.Mail mail in mails)
 			{
 				Dictionary<string, object> reward = Open(p, mail, ans);
+				if (reward == null)
+				{
+					continue;
+				}
 				reward["Index"] = rewards.Count;
 				rewards[rewards.Count.ToString()] = reward;
 			}
 			var result = ans.State("Result", "User", "OpenMails");
 			result["Rewards"] = rewards;
-			result["IsExceeded"] = false;
+			result["IsExceeded"] = mails.Any(m => p.Mails.ContainsKey(m.UserMailId));
 			result["hasBatchUnavailableMails"] = scratchLeft;
 			ans.State("User")["Mails"] = p.MailState(mails.Select(m => m.UserMailId).ToArray());
 			ans.State("User")["Mission"] = MissionState(p);

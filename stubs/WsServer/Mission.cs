@@ -69,7 +69,7 @@ namespace WsServer
 			return state;
 		}
 
-		/// <summary>the reward of a mission's norma: only the next one, once its count is reached; one already taken is refused</summary>
+		/// <summary>the reward of a mission's norma: only the next one, once its count is reached; one already taken is refused; one that doesn't fit (Fits) is not given (IsExceeded)</summary>
 		[Command("mode.mission.ReceiveReward")]
 		private void ReceiveReward(Request req, Answer ans)
 		{
@@ -90,6 +90,12 @@ namespace WsServer
 			if (no > next || MissionProgress(p, id) < uint.Parse(normas.Get(row, "norma_value")))
 			{
 				throw new CommandError(400, "MISSION_NOT_CLEARED");
+			}
+			if (!Fits(p, uint.Parse(normas.Get(row, "reward_cat1")), uint.Parse(normas.Get(row, "reward_cat2")), uint.Parse(normas.Get(row, "reward_cat3")),
+				uint.Parse(normas.Get(row, "reward_num"))))
+			{
+				ans.State("Result", "Mode", "Mission", "ReceiveReward")["IsExceeded"] = true;
+				return;
 			}
 			Grant(p, uint.Parse(normas.Get(row, "reward_cat1")), uint.Parse(normas.Get(row, "reward_cat2")), uint.Parse(normas.Get(row, "reward_cat3")),
 				uint.Parse(normas.Get(row, "reward_num")), ans);

@@ -27,7 +27,8 @@ namespace Tests.Jobs
         // job 6: the first login of the day shows the login bonus with the reward of login 1 (MasterReward); a special login bonus
         // running today (the shipped one, animated and moved to today in a copy of the assets) plays its movie (a blank placeholder)
         // to one dialog per reward (OK each), then home; of its three mails, one opened alone shows the single text, then
-        // "receive all" shows the bulk text alone
+        // "receive all" shows the bulk text alone; the Training Cone's, at its cap (CSDEF.USER.ENHANCE_ITEM_MAX 99,999), is opened
+        // by neither: "所持数の上限を超える..." each time, the mail and the item's 99,999 stay
         public class LoginBonus : PlayerRun
         {
             public LoginBonus() : base( SpecialBonusToday() )
@@ -48,16 +49,26 @@ namespace Tests.Jobs
             public void LoginBonusOfTheDayThenHome()
             {
                 Play( NewAccountThroughTutorial );
+                AsPlayer( new Ws.Net.DebugWscs2.User.AddItem { ItemCatId = 3, ItemId = 2, Num = 99994 } );
                 var lines = PlayLines( ToHome.Concat( new[] { "call SpLoginBonusHomeBaseObj.onClickOk", "run 30", "call SpLoginBonusHomeBaseObj.onClickOk", "run 100",
-                    "call WebViewManager.CloseDialog", "call MainHomeBaseObj.OnClickPresent", "run 60", "call MailBoxMainBaseObj.OnClickGet 1", "run 60",
-                    "call MailBoxMainBaseObj.OnClickCloseMessage", "run 30", "call MailBoxMainBaseObj.OnClickBulkGet", "run 30", "click _buttons1", "frames 60", "screen" } ).ToArray() );
+                    "call WebViewManager.CloseDialog", "call MainHomeBaseObj.OnClickPresent", "run 60", "call MailBoxMainBaseObj.OnClickGet 2", "wait _objMessageError",
+                    "screen", "call MailBoxMainBaseObj.OnClickCloseErrorMessage", "frames 5", "call MailBoxMainBaseObj.OnClickGet 1", "run 60",
+                    "call MailBoxMainBaseObj.OnClickCloseMessage", "run 30", "call MailBoxMainBaseObj.OnClickBulkGet", "run 30", "click _buttons1", "frames 60", "screen",
+                    "call MailBoxMainBaseObj.OnClickCloseErrorMessage", "frames 60", "screen" } ).ToArray() );
                 AssertInOrder( Scenes( lines ), "Title", "LoginBonusAgent", "LoginBonusHome", "SpLoginBonusHome", "MainHome" );
                 Assert.Contains( lines, l => l.Contains( "_txtPopUpItemName: 1000" ) );
                 Assert.Contains( lines, l => l.EndsWith( "SpLoginBonusHomeBaseObj(Clone)/_txtPopUpItemName: Training Cone ×1" ) );
                 Assert.Contains( lines, l => l.EndsWith( "/_txtGetItemSingle: マネーx5000" ) );
                 var bulk = lines.Skip( lines.LastIndexOf( "scene: MainHome" ) ).ToList();
-                Assert.Contains( bulk, l => l.EndsWith( "/_txtGetItemBulk: Training Conex1\\nマネーx1000" ) );
+                Assert.Contains( bulk, l => l.EndsWith( "/_txtGetItemBulk: マネーx1000" ) );
                 Assert.DoesNotContain( bulk, l => l.Contains( "_txtGetItemSingle" ) );
+                Assert.Contains( lines.SkipWhile( l => !l.EndsWith( "OnClickGet 2" ) ), l => l.EndsWith( "/_txtErrorMessage: 所持数の上限を超えるため、受け取れません。" ) );
+                Assert.Contains( lines.SkipWhile( l => !l.EndsWith( "click _buttons1" ) ), l => l.EndsWith( "/_txtErrorMessage: 所持数の上限を超えるため、受け取れないプレゼントがあります。" ) );
+                Assert.Contains( bulk, l => l.EndsWith( "/_txtAllMailNum: 1" ) );
+                Assert.Contains( bulk, l => l.EndsWith( "/_objLoopItem(Clone)/_txtItemName: Training Cone" ) );
+                _ssid = "";
+                AsPlayer( new Ws.Net.User.GetMyInfo() );
+                Assert.Equal( 99999u, Work.User.Items[ 3 ][ 2 ].ItemNum );
             }
         }
 
