@@ -80,6 +80,11 @@ public class DropCardScript : MonoBehaviour,
 			// lastPress is used to identify the dragged reserve card instead of pointerDrag.
 			if (e.lastPress != null && e.lastPress.GetComponent<SelectCardScript>() != null) // ドロップされたのがカードなら（初期化問題により使用不可のためlastPressを使用）
 			{
+				// 無効のカード(同じ選手がデッキにいるときの, その選手のほかのカード)にはドロップできません。
+				if ( _objDropCard.GetComponentInChildren< FormationMainCardInfo >()._objDisabled.activeSelf )
+				{
+					return;
+				}
 				// ドロップ先を取りに行く
 				_targetUserCardId = e.lastPress.GetComponent<SelectCardScript>()._targetUserCardId;
 				

@@ -90,7 +90,8 @@ namespace Tests.Jobs
             var lines = PlayLines( ToHome.Concat( toFormation ).Concat( new[] { "call FormationMainBaseObj.OnClickEdit", "run 30",
                 "call FormationMainDeckInfo.OnEndEditDeckName Reds", "run 60", "call FormationMainBaseObj.OnClickSelectFormation", "run 10",
                 "call FormationMainBaseObj.OnSelectFormation 3", "run 30", "call FormationMainBaseObj.OnClickAuto", "run 30",
-                "drag _objMainCard10 _objMainCard11", "run 30", "call FormationChangeConfirmBaseobj.onClickOk" } )
+                "drag _objMainCard10 _objMainCard11", "run 30", "call FormationChangeConfirmBaseobj.onClickOk", "call FormationMainBaseObj.onClickReserve",
+                "wait _objReserveCardItem(Clone)", "drag _objReserveCardItem(Clone) _objMainCard1", "screen", "call FormationMainBaseObj.onClickCloseReserve" } )
                 .Concat( plans ).Concat( new[] { "call FormationPlanSettingBaseObj.onClickClear", "call FormationPlanSettingBaseObj.onClickOk",
                 "call FormationMainBaseObj.OnClickSave", "run 60", "call FormationMainBaseObj.OnClickDeck 2", "run 60" } ).Concat( plans )
                 .Concat( new[] { "select _sldChangeSetting 8", "select _sldActiveSetting 2", "call FormationPlanSettingBaseObj.onClickOk",
@@ -98,6 +99,9 @@ namespace Tests.Jobs
             Assert.EndsWith( "_txtDeckName: DECK 1", lines.First( l => l.Contains( "_txtDeckName" ) ) );
             Assert.Contains( lines, l => l.EndsWith( "_deckInfo/_txtFormationName: 3-5-2" ) );
             Assert.DoesNotContain( lines, l => l.StartsWith( "error:" ) || l.Contains( "BasicMessageDialog(Clone)/_title" ) );
+            // a reserve list card whose player is in the deck (a new team has two cards of two of its players) dropped on the keeper: no swap asked
+            var dropped = lines.IndexOf( "> drag _objReserveCardItem(Clone) _objMainCard1" );
+            Assert.DoesNotContain( lines.Skip( dropped ).Take( lines.IndexOf( "> call FormationMainBaseObj.onClickCloseReserve" ) - dropped ), l => l.Contains( "_imgPopUpChangeConfirm" ) );
             _ssid = "";
             AsPlayer( new Ws.Net.User.GetMyInfo() );
             var deck = Work.User.Decks[ 3 ];
