@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine (UnityEngine.dll): Time advances a fixed step (1/30 s) per frame of EngineLoop, so runs repeat exactly.
+// Stand-in for the Unity engine (UnityEngine.dll): Time advances a fixed step (1/30 s) per frame of EngineLoop; a match's engine
+// thread and the server polls run on the machine's clock, not on it, so matches don't repeat exactly from run to run.
 namespace UnityEngine
 {
 	public static class Time
