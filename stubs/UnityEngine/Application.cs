@@ -3,6 +3,8 @@
 // temporaryCachePath: its "cache" subfolder; dataPath: the assets root (see Resources in Assets.cs).
 // The player stands for an Android device (the shipped bundle table, MasterBundleVer, and the device plug-in stand-ins
 // are Android's), with the network reachable and the system language Japanese.
+// logMessageReceived is called for the main thread's logs only, as Unity's is (the main thread: the one that last reset the
+// engine, EngineLoop.Reset); a log from another thread (the match engine's) does not reach it.
 using System;
 using System.IO;
 
@@ -43,6 +45,8 @@ namespace UnityEngine
 
 		public static event LogCallback logMessageReceived;
 
+		internal static System.Threading.Thread MainThread = System.Threading.Thread.CurrentThread;
+
 		public static string persistentDataPath
 		{
 			get
@@ -82,7 +86,7 @@ namespace UnityEngine
 
 		internal static void OnLog(string condition, Exception exception, LogType type)
 		{
-			if (logMessageReceived != null)
+			if (logMessageReceived != null && System.Threading.Thread.CurrentThread == MainThread)
 			{
 				logMessageReceived(condition, exception != null ? exception.StackTrace : Environment.StackTrace, type);
 			}

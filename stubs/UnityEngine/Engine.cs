@@ -4,7 +4,7 @@
 //   EngineLoop.GameAssembly  the game's assembly (Assembly-CSharp). If not set, the loaded assembly named "Assembly-CSharp" is used.
 //   EngineLoop.Reset()       drops every object (they compare equal to null afterwards), coroutine, loaded asset and scene;
 //                            starts over with one empty active scene "Main" and Time at 0; PlayerPrefs are read again
-//                            from (a possibly new) persistentDataPath.
+//                            from (a possibly new) persistentDataPath; the calling thread is the main thread.
 //   EngineLoop.Frame()       runs one frame: Time advances 1/30 s; due async operations (scene loads, asset loads) finish;
 //                            Start for behaviours not yet started (those a Start adds too); Update; coroutines; LateUpdate; OnGUI; coroutines waiting for the
 //                            end of the frame; Destroy()ed objects go.
@@ -73,6 +73,7 @@ namespace UnityEngine
 			Time.Reset();
 			Resources.ClearCache();
 			PlayerPrefs.Reload();
+			Application.MainThread = System.Threading.Thread.CurrentThread;
 		}
 
 		public static void Frames(int n)

@@ -103,6 +103,13 @@ namespace UnityPlayer
 			{
 				new GameObject(name, typeof(RectTransform), typeof(Canvas), typeof(CanvasScaler), typeof(GraphicRaycaster));
 			}
+			// A debug build's boot scene holds the log viewer (LogCallback, its children Inspector/LogCallback.json) on its own
+			// object and canvas, not under CvDebug or CvDebugDisp, which CommonController hides at the start.
+			GameObject log = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("LogCallback"));
+			log.name = "LogCallback";
+			log.AddComponent<Canvas>();
+			log.AddComponent<CanvasScaler>();
+			log.AddComponent<GraphicRaycaster>();
 			// The boot scene's CommonController holds the debug settings prefab (a placeholder holding DebugSetting, whose
 			// GUI skin is blank art), set before its Awake as a scene's serialized fields are.
 			GameObject common = new GameObject("CommonController");

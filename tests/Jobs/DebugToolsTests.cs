@@ -142,6 +142,20 @@ namespace Tests.Jobs
             Assert.Equal( "scene: MainHome", lines.Last( l => l.StartsWith( "scene: " ) ) );
         }
 
+        // job 37: the boot scene's own log viewer (LogCallback): its button shows the view, cleared; a money amount typed and
+        // its coin button send debug.user.AddMoney (the server's money 10000 -> 15000), whose logged line shows in a new node
+        [Fact]
+        public void LogViewerAddsMoneyAndShowsItsLogLine()
+        {
+            Play( NewAccountThroughTutorial );
+            var lines = PlayLines( ToHome.Concat( new[] { "click DebugButton", "click ClearButton", "type InputCoin 5000", "click CoinButton",
+                "wait NodeButton", "screen" } ).ToArray() );
+            Assert.Contains( "/Text: [AddMoney] 5000 追加しました", lines.Last( l => l.StartsWith( "  LogCallback/DebugView/ScrollView/Content/node" ) ) );
+            _ssid = "";
+            AsPlayer( new Ws.Net.User.GetMyInfo() );
+            Assert.Equal( 15000u, Work.User.Money );
+        }
+
         // job 35: the match simulator's replay (MatchView) re-runs each fetched match on the engine from its recorded init
         // data, each result in the slot of its record (the same seed gives the same score), then leaves for its result view
         [Fact]
