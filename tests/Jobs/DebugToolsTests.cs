@@ -143,7 +143,8 @@ namespace Tests.Jobs
         }
 
         // job 37: the boot scene's own log viewer (LogCallback): its button shows the view, cleared; a money amount typed and
-        // its coin button send debug.user.AddMoney (the server's money 10000 -> 15000), whose logged line shows in a new node
+        // its coin button send debug.user.AddMoney (the server's money 10000 -> 15000), whose logged line shows in a new node;
+        // then -20000 -> 0
         [Fact]
         public void LogViewerAddsMoneyAndShowsItsLogLine()
         {
@@ -154,6 +155,11 @@ namespace Tests.Jobs
             _ssid = "";
             AsPlayer( new Ws.Net.User.GetMyInfo() );
             Assert.Equal( 15000u, Work.User.Money );
+            // a negative amount is signed: 15000 - 20000 leaves 0 (not wrapped past the ceiling)
+            PlayLines( ToHome.Concat( new[] { "click DebugButton", "click ClearButton", "type InputCoin -20000", "click CoinButton", "wait NodeButton" } ).ToArray() );
+            _ssid = "";
+            AsPlayer( new Ws.Net.User.GetMyInfo() );
+            Assert.Equal( 0u, Work.User.Money );
         }
 
         // job 35: the match simulator's replay (MatchView) re-runs each fetched match on the engine from its recorded init
