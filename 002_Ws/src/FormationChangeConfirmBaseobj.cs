@@ -93,7 +93,9 @@ public class FormationChangeConfirmBaseobj : MonoBehaviour
 		else
 		{
 			// 予備から入った: 予備の一覧を作り直す
+			_fdm.getCardSortFilter(FormationDataManager._localCardDataAll, FormationDataManager._sortTarget, FormationDataManager._filterTarget);
 			FormationDataManager.dispCardObjectSortFilter();
+			FormationDataManager._objFormationMainBaseObj.setReserveCardImage();
 		}
 		// 役割(キャプテン・FK・CK・PK)の選手がスタメン(1～11)から外れたら、その位置に入った選手が役割を継ぐ
 		List<ulong> roles = FormationDataManager._dicAllMatchRole[deckId];

@@ -91,7 +91,9 @@ namespace Tests.Jobs
                 "call FormationMainDeckInfo.OnEndEditDeckName Reds", "run 60", "call FormationMainBaseObj.OnClickSelectFormation", "run 10",
                 "call FormationMainBaseObj.OnSelectFormation 3", "run 30", "call FormationMainBaseObj.OnClickAuto", "run 30",
                 "drag _objMainCard10 _objMainCard11", "run 30", "call FormationChangeConfirmBaseobj.onClickOk", "call FormationMainBaseObj.onClickReserve",
-                "wait _objReserveCardItem(Clone)", "drag _objReserveCardItem(Clone) _objMainCard1", "screen", "call FormationMainBaseObj.onClickCloseReserve" } )
+                "wait _objReserveCardItem(Clone)", "drag _objReserveCardItem(Clone) _objMainCard1", "screen",
+                "drag _objReserveCardItem(Clone) _objMainCard8", "call FormationChangeConfirmBaseobj.onClickOk", "screen",
+                "drag _objReserveCardItem(Clone) _objMainCard8", "call FormationChangeConfirmBaseobj.onClickOk", "screen", "call FormationMainBaseObj.onClickCloseReserve" } )
                 .Concat( plans ).Concat( new[] { "call FormationPlanSettingBaseObj.onClickClear", "call FormationPlanSettingBaseObj.onClickOk",
                 "call FormationMainBaseObj.OnClickSave", "run 60", "call FormationMainBaseObj.OnClickDeck 2", "run 60" } ).Concat( plans )
                 .Concat( new[] { "select _sldChangeSetting 8", "select _sldActiveSetting 2", "call FormationPlanSettingBaseObj.onClickOk",
@@ -101,7 +103,14 @@ namespace Tests.Jobs
             Assert.DoesNotContain( lines, l => l.StartsWith( "error:" ) || l.Contains( "BasicMessageDialog(Clone)/_title" ) );
             // a reserve list card whose player is in the deck (a new team has two cards of two of its players) dropped on the keeper: no swap asked
             var dropped = lines.IndexOf( "> drag _objReserveCardItem(Clone) _objMainCard1" );
-            Assert.DoesNotContain( lines.Skip( dropped ).Take( lines.IndexOf( "> call FormationMainBaseObj.onClickCloseReserve" ) - dropped ), l => l.Contains( "_imgPopUpChangeConfirm" ) );
+            var swapped = lines.IndexOf( "> drag _objReserveCardItem(Clone) _objMainCard8" );
+            Assert.DoesNotContain( lines.Skip( dropped ).Take( swapped - dropped ), l => l.Contains( "_imgPopUpChangeConfirm" ) );
+            // the open list after card 12 (card 8's player) replaced card 8: it offers card 8, not 12; card 8 dragged back swaps again
+            var back = lines.IndexOf( "> drag _objReserveCardItem(Clone) _objMainCard8", swapped + 1 );
+            var reserveList = lines.Skip( swapped ).Take( back - swapped ).Where( l => l.Contains( "_objReserveCardItem(Clone)/_objCardView" ) ).ToList();
+            Assert.Contains( reserveList, l => l.EndsWith( ": 8" ) );
+            Assert.DoesNotContain( reserveList, l => l.EndsWith( ": 12" ) );
+            Assert.EndsWith( "_objMainCard8/_objCardView: 8", lines.Take( lines.IndexOf( "> call FormationMainBaseObj.onClickCloseReserve" ) ).Skip( back ).Last( l => l.Contains( "_objMainCard8/_objCardView" ) ) );
             _ssid = "";
             AsPlayer( new Ws.Net.User.GetMyInfo() );
             var deck = Work.User.Decks[ 3 ];
