@@ -49,7 +49,10 @@ public class BannerPageScrollRect : UnityEngine.UI.ScrollRect {
 		StopMovement();
 		
 		// Rounds the drag offset to whole pages, e.g. x = 700 with width 620 gives 1.
-		int pageIndex = Mathf.RoundToInt(content.anchoredPosition.x / pageWidth);
+		float restX = 0f;
+		if (content.GetComponentsInChildren<UnityEngine.UI.Image>().Length % 2 == 0)
+			restX = pageWidth * 0.5f;
+		int pageIndex = Mathf.RoundToInt((content.anchoredPosition.x - restX) / pageWidth);
 		
 		if (pageIndex == prevPageIndex)
 		{
@@ -122,6 +125,8 @@ public class BannerPageScrollRect : UnityEngine.UI.ScrollRect {
 	
 	// バナー自動スライド開始
 	public void startAutoBannerImage() {
+		if (b_run_banner)
+			return;
 		_corBannerImage = StartCoroutine( autoBannerImage() );
 	}
 	
