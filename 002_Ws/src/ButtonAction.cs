@@ -159,7 +159,7 @@ public class ButtonAction : UIBehaviour,
             if (pivot != new Vector2(0.5f, 0.5f))
             {
                 Vector3 anchor = actionRect.localPosition;
-                Vector2 rectSize = actionRect.sizeDelta;
+                Vector2 rectSize = actionRect.rect.size;
                 actionRect.pivot = new Vector2(0.5f, 0.5f);
                 if (pivot.x != 0.5f)
                 {
@@ -337,7 +337,7 @@ public class ButtonAction : UIBehaviour,
             return;
         }
         oldCanvasFlag = nowFlag;
-        if (!isColorChanged)
+        if (enableFlag && !isColorChanged)
         {
             float value = oldCanvasFlag ? 1 / brightness : brightness;
             setChildBrightness(this.gameObject, value);
