@@ -443,7 +443,7 @@ public class CardInfoPlate : MonoBehaviour {
 		var knackMax = (int)rarityData.MaxKnackNum;
 		const int SENSE_MAX = 5;
 		// Limited to 0..SENSE_MAX so the "now" count never shows more than the maximum.
-		var senseFixCnt = Mathf.Clamp((int)_baseFixSenseCnt, 0, SENSE_MAX);
+		var senseFixCnt = Mathf.Clamp((int)(_baseFixSenseCnt + _addFixSenseCnt), 0, SENSE_MAX);
 		// Index 0 holds the card's fixed sense; indexes 1–3 hold the acquired ones.
 		uint[] senseIds = { masterCard.KnackId, 0, 0, 0 };
 		// 感性リミは、senseFixCntがMAXよりも小さい場合はいつでも開けられるので
