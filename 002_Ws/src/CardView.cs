@@ -189,7 +189,7 @@ public class CardView : MonoBehaviour, IPointerClickHandler {
 
         var prefab = op.GetAsset<GameObject>();
 
-        if (prefab != null) {
+        if (prefab != null && _cardSize == size && _effectObj == null) {
             _effectObj = GameObject.Instantiate(prefab, transform, false);
             effectEnable(IsKira);
         }
@@ -203,6 +203,10 @@ public class CardView : MonoBehaviour, IPointerClickHandler {
         // it runs.
         LWFLoader.CreateLWF(rect, "ws/menu/menu_common", ASSET_LARGE_LWF, ASSET_LARGE_INFO, 0, null, (id, obj) => {
             isLoad = true;
+            if (_cardSize != CSDEF.CARD.SIZE.LARGE || _effectObj != null) {
+                Destroy(obj.gameObject);
+                return;
+            }
             _effectObj = obj.gameObject;
             effectEnable(IsKira);
         });
