@@ -190,9 +190,9 @@ public static class CoinStoreCommon
                 uint[][] buyCounterInfos = new []
                 {
                     new uint[] {element.MaxBuyCnt, counter.BuyCnt},
-                    new uint[] {element.MaxDailyBuyCnt, counter.DailyBuyCnt},
-                    new uint[] {element.MaxWeeklyBuyCnt, counter.WeeklyBuyCnt},
-                    new uint[] {element.MaxMonthlyBuyCnt, counter.MonthlyBuyCnt}
+                    new uint[] {element.MaxDailyBuyCnt, GetBuyCount((uint)element.Id, BUYCOUNT_TYPE.Daily, baseDt)},
+                    new uint[] {element.MaxWeeklyBuyCnt, GetBuyCount((uint)element.Id, BUYCOUNT_TYPE.Weekly, baseDt)},
+                    new uint[] {element.MaxMonthlyBuyCnt, GetBuyCount((uint)element.Id, BUYCOUNT_TYPE.Monthly, baseDt)}
                 };
                 foreach (var info in buyCounterInfos)
                 {
