@@ -203,7 +203,7 @@ public class DTTopBaseObj : MonoBehaviour,IBackKeyMessage
 		get
 		{
 			// Decoded once from the base64 card book flags; it stays null if the card book is
-			// missing or the flags are empty, and any later indexing then fails.
+			// missing or the flags are empty, and then no card counts as obtained.
 			if(_flagGet == null)
 			{
 				if(WorkData.Work.Result.User.GetCardBook.Exists()
@@ -302,7 +302,7 @@ public class DTTopBaseObj : MonoBehaviour,IBackKeyMessage
 			                      {
 				// The length check comes first so a BookId beyond the flag bits is filtered out
 				// and never indexed.
-				return card.BookId < _FlagGet.Length
+				return _FlagGet != null && card.BookId < _FlagGet.Length
 						&& card.EmissionStartDt <= now 
 						&& card.IsVisibleBook
 						&& _FlagGet[(int)card.BookId];
@@ -401,16 +401,17 @@ public class DTTopBaseObj : MonoBehaviour,IBackKeyMessage
 			foreach(var card in master)
 			{
 				total++;
-				// Indexes the flags without a bounds check, so it relies on cards reaching here
-				// having BookId inside the flag length.
-				if(_FlagGet[(int)card.BookId])
+				// A card counts as not obtained when the flags are missing or its BookId lies
+				// beyond the flag length.
+				var isGet = _FlagGet != null && card.BookId < _FlagGet.Length && _FlagGet[(int)card.BookId];
+				if(isGet)
 				{
 					get++;
 				}
 				
 				if( _isNoPossess )
 				{
-					dic.Add((uint)card.Id,_FlagGet[(int)card.BookId]);
+					dic.Add((uint)card.Id,isGet);
 				}
 				else
 				{
@@ -469,7 +470,7 @@ public class DTTopBaseObj : MonoBehaviour,IBackKeyMessage
 		}
 		_scroll.IsLoadIcon = true;
 		// 指定位置から画面全体見えてしまうので上10行だけ生成しておく
-		for(uint idx = _scroll.RowMaxNow;idx > _scroll.RowMaxNow - 10;idx--)
+		for(uint idx = _scroll.RowMaxNow;idx > _scroll.RowMaxNow - Math.Min(_scroll.RowMaxNow, 10u);idx--)
 		{
 			yield return StartCoroutine(_scroll.SetUpElementRow(idx));
 		}
