@@ -62,7 +62,7 @@ public class DTTopController : MonoBehaviour, ISceneInfo.BackKey, IBackKeyMessag
                 go.GetComponent<CanvasGroup>().alpha = 1;
             }
 
-            AsBundleManager.UnloadAssetBundle(SCDataManager.BUNDLE_PATH_SC_BASE);
+            AsBundleManager.UnloadAssetBundle(DTDataManager.BUNDLE_PATH_DT_BASE);
         }
 
         _leader.IsLoading = false;
@@ -90,6 +90,9 @@ public class DTTopController : MonoBehaviour, ISceneInfo.BackKey, IBackKeyMessag
             return;
         }
 
-        ((IBackKeyMessage)_DTTop).OnBackKeyRecieved();
+        if (_DTTop != null)
+        {
+            ((IBackKeyMessage)_DTTop).OnBackKeyRecieved();
+        }
     }
 }
