@@ -108,9 +108,7 @@ namespace Ws{
 				if( 0 <= openIdx ){
 					//添え字付きのキーの場合は、対象のリストを抽出する
 					var val = p.Substring( openIdx+1, p.Length-openIdx-2 );
-					// Parsed as int even for dictionary lookups, so bracket text must be numeric
-					// or this throws.
-					var idx = int.Parse( val );
+					// Parsed as int only for list lookups, so dictionary keys may be any text.
 					
 					var key = p.Substring( 0, openIdx );
 					// A missing key logs and returns null rather than throwing.
@@ -120,7 +118,7 @@ namespace Ws{
 					}
 					var valType = ret_dic[ key ].GetType();
 					if( valType == typeof(List<object>) ){
-						targetValue = ((List<object>)ret_dic[key])[idx];
+						targetValue = ((List<object>)ret_dic[key])[int.Parse( val )];
 					}else if( valType == typeof(Dictionary<string,object>) ){
 						targetValue = ((Dictionary<string,object>)ret_dic[key])[val];
 					}
@@ -396,7 +394,7 @@ namespace Ws{
 				// picks the second.
 				var r = UnityEngine.Random.Range(0, total);
 				var cur = 0;
-				foreach (TSource s in source)
+				foreach (TSource s in sourceOverZero)
 				{
 					cur += selector(s);
 					if (r < cur)
