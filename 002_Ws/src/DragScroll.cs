@@ -71,7 +71,7 @@ public class DragScroll : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
     void Update()
     {
         //指定秒数押したら親に送る
-        if (_isPress)
+        if (_enable && _isPress)
         {
             _time += Time.deltaTime;
             if (_time > _chkTime)
