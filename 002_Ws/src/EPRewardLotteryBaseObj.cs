@@ -151,9 +151,8 @@ public class EPRewardLotteryBaseObj : MonoBehaviour, TouchEx.ILongTouchMessage
 
         // リザルト演出
         yield return epProc(totalSec, (int idx) => {
-            // The index is the box index, so this relies on there being at least as many rewards
-            // as boxes that are passed.
-            addRewardList(_data.rewards[idx]);
+            // The index is the box index, so a passed box beyond the reward count adds nothing.
+            if (idx < _data.rewards.Count) addRewardList(_data.rewards[idx]);
         });
 
         this.isTotalEpBusy = false;
@@ -210,10 +209,11 @@ public class EPRewardLotteryBaseObj : MonoBehaviour, TouchEx.ILongTouchMessage
                 // whole EP reaches it.
                 int nowEp = (int)(winEp * rate);
                 // ボックスセット処理
-                if (boxIndex < this._normaBoxList.Count) {
+                while (boxIndex < this._normaBoxList.Count) {
                     var elm = this._normaBoxList[boxIndex];
 
                     int boxEp = System.Convert.ToInt32(elm.ep);
+                    if (boxEp > nowEp) break;
                     if (boxEp <= nowEp) {
                         if (boxPassProc != null) boxPassProc(boxIndex);
 
