@@ -157,9 +157,13 @@ public class EvleraGachaController : MonoBehaviour
         if(_cardTermToggle.isOn)
             cards = cards.Where(c => DateTime.Compare(c.EmissionStartDt,now) <= 0 && DateTime.Compare(now,c.EmissionEndDt) <= 0).ToList();
         
-        // Loops until enough cards pass the rarity filter; if no card in the filtered list has a
-        // selected rarity, or the list is empty, this never ends or throws on First.
-        while (local.rewardItemList.Count < intParse(_cardNumText.text,1))
+        // 対象レア度のカードだけ
+        if (targetRarities.Count > 0)
+            cards = cards.Where(c => targetRarities.Contains((int)c.CardRarityId)).ToList();
+
+        // Loops until enough cards pass the rarity filter; stops at once if no card is left to
+        // draw.
+        while (cards.Count > 0 && local.rewardItemList.Count < intParse(_cardNumText.text,1))
         {
             // When the kira toggle is off, each card is kira with a 10% chance.
             bool itemIsKira = _cardKiraToggle.isOn ? true : UnityEngine.Random.Range(0, 100) < 10;
