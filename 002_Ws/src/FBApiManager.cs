@@ -50,13 +50,16 @@ public class FBApiManager
     {
         // Waits for this manager's previous call and then for any other request on the shared web
         // API before claiming the flag.
-        if (_isRequest)
+        while (_isRequest || Ws.Net.WebApiManager.Instance.IsBusy())
         {
-            yield return new WaitWhile(() => _isRequest == true);
-        }
-        if (Ws.Net.WebApiManager.Instance.IsBusy())
-        {
-            yield return new WaitWhile(() => Ws.Net.WebApiManager.Instance.IsBusy() == true);
+            if (_isRequest)
+            {
+                yield return new WaitWhile(() => _isRequest == true);
+            }
+            if (Ws.Net.WebApiManager.Instance.IsBusy())
+            {
+                yield return new WaitWhile(() => Ws.Net.WebApiManager.Instance.IsBusy() == true);
+            }
         }
         // Set only after both waits, so a caller entering during the wait still sees the earlier
         // call as busy.
