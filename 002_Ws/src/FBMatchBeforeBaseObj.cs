@@ -99,7 +99,7 @@ public class FBMatchBeforeBaseObj : MonoBehaviour
 		// This runs after LoadObj, which took _state from the room data and drew the panels with
 		// it. The state set here shows up only after the next UpdateMatchInfo or
 		// UpdateFormationUniform.
-		_state = CSDEF.MODE_FM.MATCH_STATE.WAITING_FOR_GUEST_ENTRY;
+		_state = Ws.WorkData.Work.Mode.Fm.Room.MatchState;
 
 		_TextInfoList.Set();
 
