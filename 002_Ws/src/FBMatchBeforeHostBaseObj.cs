@@ -284,7 +284,7 @@ public class FBMatchBeforeHostBaseObj : FBMatchBeforeBaseObj, TouchEx.ILongTouch
 		else {
 			// クリック状態を戻す
 			_isClick = false;
-			StartButton.GetComponent<ButtonAction>().SetEnableRepeat(false);
+			SetActiveStartButton(_state == CSDEF.MODE_FM.MATCH_STATE.WAITING_FOR_HOST_START_MATCH && WSCCommon.IsEnoughParam(MatchDataManager.startInfo.costType, MatchDataManager.startInfo.costValue));
 			if(_leader != null) {
 				_leader.SetInteractable(true);
 			}
