@@ -119,10 +119,11 @@ public class FBMatchResultBaseObj : MonoBehaviour, IBackKeyMessage {
 				return _storeCoinReward.IsBusy;
 			});
 
-			// OK appears only after the animation finishes or is skipped. If the reward object
-			// failed to load, OK is never shown.
-			SetActiveButtonOK(true);
 		}
+
+		// OK appears after the animation finishes or is skipped, or at once if the reward
+		// object failed to load.
+		SetActiveButtonOK(true);
 	}
 	
 	//------------------------------------------------------------------------------
@@ -143,11 +144,15 @@ public class FBMatchResultBaseObj : MonoBehaviour, IBackKeyMessage {
 	//------------------------------------------------------------------------------
 	public void OnClickButtonOK() {
 		// ストアコイン獲得表示が開いていたら閉じる
-		if (_storeCoinReward != null && _storeCoinReward.IsOpened) {
+		if (_storeCoinReward == null || _storeCoinReward.IsOpened) {
 			// SE
 			USnd.AudioManager.Play(SoundManager.SE_OK);
 
-			_storeCoinReward.Close();
+			if (_storeCoinReward != null) {
+				_storeCoinReward.Close();
+			} else {
+				SetActiveButtonOK(false);
+			}
 
 			// OK押下後の処理
 			StartCoroutine(ProcessButtonOK());
