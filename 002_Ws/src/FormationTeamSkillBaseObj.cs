@@ -48,6 +48,10 @@ public class FormationTeamSkillBaseObj : MonoBehaviour {
 	/// </summary>
 	public void loopItem(uint deckId)
 	{
+		_imgMainCard = new List<GameObject>();
+		_mainUserCardId = new List<ulong>();
+		_imgTargetCard = new List<GameObject>();
+		_targetUserCardId = new List<ulong>();
 		// ページ内のボタンを生成
 		foreach (Transform child in _objLoopTop.transform) {
 			// Destroy is deferred to the end of the frame, so old rows still exist while new ones
@@ -109,8 +113,7 @@ public class FormationTeamSkillBaseObj : MonoBehaviour {
 			}
 		}
 
-		// The same list objects are stored for every deckId and never cleared, so a later call
-		// keeps appending to lists already saved for earlier decks.
+		// Each call builds fresh lists, which are stored for this deckId.
 		_imgAllDeckMainCard[deckId] = _imgMainCard;
 		_allDeckMainUserCardId[deckId] = _mainUserCardId;
 		_imgAllDeckTargetCard[deckId] = _imgTargetCard;
