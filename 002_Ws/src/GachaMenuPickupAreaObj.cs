@@ -110,9 +110,10 @@ public class GachaMenuPickupAreaObj : MonoBehaviour, TouchEx.ILongTouchMessage
 	{
 		nextSpr = null;
 		int idx = currentIdx;
-		// Tries at most Count-1 other slots, so the current index is never returned as a found
-		// sprite. If nothing loads, idx ends one step before where it started.
-		for (int i = 0; i < _pickupIds.Count - 1; i++)
+		// With a valid current index, tries at most Count-1 other slots, so the current index is
+		// never returned as a found sprite; from -1 it tries every slot. If nothing loads, idx ends
+		// one step before where it started.
+		for (int i = 0; i < (currentIdx < 0 ? _pickupIds.Count : _pickupIds.Count - 1); i++)
 		{
 			idx++;
 			if (idx >= _pickupIds.Count)
@@ -199,8 +200,8 @@ public class GachaMenuPickupAreaObj : MonoBehaviour, TouchEx.ILongTouchMessage
 		{
 			// 開始
 			Sprite sprite;
-			// Starting from -1, the search tries only indexes 0 to Count-2. With ids A,B,C it
-			// checks A then B and stops there even if both are missing.
+			// Starting from -1, the search tries every index from 0 to Count-1 and stops at the
+			// first one with a sprite.
 			_spriteIndex = nextIndexAndSprite(-1, out sprite);
 			ExtImage.SetSpriteAndEnabled(_itemImg[0], sprite);
 			if (pickupCount > 1)
@@ -275,7 +276,7 @@ public class GachaMenuPickupAreaObj : MonoBehaviour, TouchEx.ILongTouchMessage
 	{
 		// During a slide the long press reports the incoming item. Otherwise it reports the one on
 		// show. Index -1 gives id 0, which is ignored.
-		uint pickupId = (_moveMode == Mode.Wait ? getPickupId(_spriteIndex) : getPickupId(_moveIndex));
+		uint pickupId = (_moveMode == Mode.Move ? getPickupId(_moveIndex) : getPickupId(_spriteIndex));
 		if (pickupId != 0)
 		{
 			notifyPickup(pickupId);
