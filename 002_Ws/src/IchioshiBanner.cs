@@ -185,6 +185,7 @@ public class IchioshiBanner : MonoBehaviour {
   public void HideAd() {
     // 広告の非表示
     ShowBanner = false;
+    isInitializeStarted = false;
     UnityApplilinkPlugin.CloseRecommendAdArea();
   }
 
