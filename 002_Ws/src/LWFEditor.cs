@@ -38,7 +38,7 @@ public class LWFEditor : LWFObject
 		TextAsset textAssetInfo = NonResources.Load<TextAsset> (lwfPath + "/" + infoName + ".bytes");
 		if (textAssetInfo != null) {
 			int lineIndex = 0;
-			string[] lines = textAssetInfo.text.Split ( new string[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries );
+			string[] lines = textAssetInfo.text.Split ( new string[] { "\r\n", "\n", "\r" }, StringSplitOptions.RemoveEmptyEntries );
 			// 読み込んだ行分ループ
 			foreach (var line in lines) {
 				// 一行目は固定
