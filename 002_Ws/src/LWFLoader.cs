@@ -127,9 +127,9 @@ public class LWFLoader : MonoBehaviour
             //   xxx/texture   形式
             if ( isResourcesLoad )
             {
-                // With a slash under Resources two entries come back, so the caller treats the
-                // whole line as a name with an empty bundle.
-                results = new string[]{ lineText, string.Empty };
+                // With a slash under Resources three entries come back: the last path part as the
+                // name and the whole line as the path.
+                results = new string[]{ lineText.Substring(slashIndex+1), lineText, string.Empty };
             }
             else
             {
@@ -252,9 +252,8 @@ public class LWFLoader : MonoBehaviour
             if ( infos != null )
             {
                 bool isFirstLine = false;   // 先頭行は1回しか見ないフラグ付き変数
-                // Lines split on the platform newline, so files with other line endings may arrive
-                // as one line.
-                string[] lines = infos.text.Split(new string[]{System.Environment.NewLine}, StringSplitOptions.RemoveEmptyEntries );
+                // Lines split on CR LF, LF or CR line endings.
+                string[] lines = infos.text.Split(new string[]{"\r\n", "\n", "\r"}, StringSplitOptions.RemoveEmptyEntries );
 
                 foreach (string line in lines)
                 {
