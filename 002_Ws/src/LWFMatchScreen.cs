@@ -50,7 +50,7 @@ public class LWFMatchScreen : MonoBehaviour
 					int cnt = 0;
 					// Info file: the first line is "add" (any case) for additive blending; each
 					// later line names one texture.
-					string[] lines = infos.text.Split (new string[]{System.Environment.NewLine}, System.StringSplitOptions.RemoveEmptyEntries);
+					string[] lines = infos.text.Split (new string[]{"\r\n", "\n", "\r"}, System.StringSplitOptions.RemoveEmptyEntries);
 					foreach ( string line in lines ) {
 						if ( cnt == 0 ) {
 							useAdd = line.Trim().ToLower().CompareTo( "add" ) == 0;
