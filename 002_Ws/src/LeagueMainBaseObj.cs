@@ -190,14 +190,14 @@ public class LeagueMainBaseObj : MonoBehaviour
         _txtLose.text = LoseCnt + "負";
         _txtLoseRanking.text = LoseCnt + "負";
 
-        // A larger rank number than before shows the up marker, a smaller one the down marker;
+        // A smaller rank number than before shows the up marker, a larger one the down marker;
         // equal shows stay.
-        if (Rank > PrevRank)
+        if (Rank < PrevRank)
         {
             _objUp.SetActive(true);
             _objUpRanking.SetActive(true);
         }
-        else if (Rank < PrevRank)
+        else if (Rank > PrevRank)
         {
             _objDown.SetActive(true);
             _objDownRanking.SetActive(true);
@@ -337,9 +337,8 @@ public class LeagueMainBaseObj : MonoBehaviour
         objScript._objReplayOn.SetActive(false);
         objScript._btnReplay.gameObject.SetActive(false);
 
-        // Played means the section number is below the normal league NextSecNo, even when the
-        // special league is being shown.
-        if (Work.Mode.League.NextSecNo > secNo)
+        // Played means the section number is below the NextSecNo of the league being shown.
+        if ((LeagueDataManager._bSpLeague ? Work.Mode.SpLeague.NextSecNo : Work.Mode.League.NextSecNo) > secNo)
         {
             // For example 2 - 1 shows win, 1 - 2 lose and 1 - 1 draw.
             if (myScore > rivalScore)
