@@ -659,6 +659,7 @@ public class MTHomeBaseObj : UnityEngine.MonoBehaviour, System.IDisposable
                 AudioManager.Play(SoundManager.SE_CANCEL);
                 MTDataManager.typeDisp = MTDataManager.TYPE_DISP.GENERAL;
                 StartCoroutine(UpdateObj(true));
+                _isBusy = false;
             }
             else
             {
@@ -864,6 +865,7 @@ public class MTHomeBaseObj : UnityEngine.MonoBehaviour, System.IDisposable
             AudioManager.Play(SoundManager.SE_SELECT);
             MTDataManager.typeDisp = MTDataManager.TYPE_DISP.SPECIAL;
             StartCoroutine(UpdateObj(true));
+            _isBusy = false;
         }
     }
     private void OnClickSPGuerrilla()
