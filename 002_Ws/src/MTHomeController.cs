@@ -116,9 +116,12 @@ public class MTHomeController : MonoBehaviour, ISceneInfo.BackKey, IBackKeyMessa
     /// </summary>
     private void OnDisappearSceneStart()
     {
-        // Assumes Start found an MTHomeBaseObj; if the prefab failed to load, _MTHome is null
+        // If the prefab failed to load or had no MTHomeBaseObj, _MTHome is null
         // here.
-        _MTHome.Dispose();
+        if (_MTHome != null)
+        {
+            _MTHome.Dispose();
+        }
     }
     
     /// <summary>
