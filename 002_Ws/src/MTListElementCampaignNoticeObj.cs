@@ -43,7 +43,7 @@ public class MTListElementCampaignNoticeObj : MonoBehaviour
             //被ってたら複数表示するようにしておく
             
             //現在有効、または今後開催のキャンペーン
-            if (WSCCommon.IsWithinPeriod((System.DateTime)campaignInfo.timeStart, (System.DateTime)campaignInfo.timeEnd, now) || campaignInfo.timeStart >= now )
+            if (WSCCommon.IsWithinPeriod((System.DateTime)campaignInfo.timeStart, campaignInfo.timeEnd ?? System.DateTime.MaxValue, now) || campaignInfo.timeStart >= now )
             {
                 //まだ何も追加されていなければ、一番近い時間のキャンペーンとして追加する
                 if (campaignInfosTemp.Count <= 0)
@@ -106,7 +106,7 @@ public class MTListElementCampaignNoticeObj : MonoBehaviour
         foreach (var cp in _CampaignInfos)
         {
             // 現在有効なキャンペーン
-            if (WSCCommon.IsWithinPeriod((System.DateTime)cp.timeStart, (System.DateTime)cp.timeEnd))
+            if (WSCCommon.IsWithinPeriod((System.DateTime)cp.timeStart, cp.timeEnd ?? System.DateTime.MaxValue))
             {
                 flagNow = true;
                 break;
