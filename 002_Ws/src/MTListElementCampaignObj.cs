@@ -42,7 +42,7 @@ public class MTListElementCampaignObj : MonoBehaviour
         foreach (var info in campaignList)
         {
             // Only campaigns running now are listed; upcoming ones are left to the notice object.
-            if (WSCCommon.IsWithinPeriod((System.DateTime)info.timeStart, (System.DateTime)info.timeEnd))
+            if (WSCCommon.IsWithinPeriod((System.DateTime)info.timeStart, info.timeEnd ?? System.DateTime.MaxValue))
             {
                 campaigns.Add(info);
             }
