@@ -684,6 +684,9 @@ public class MainHomeBaseObj : MonoBehaviour {
 					foreach (var cardId in deckCards) {
 						if (captanCardId != cardId && Array.IndexOf(filterCards, cardId) < 0) {
 							int nPosNumber = deckCards.IndexOf(cardId);
+							if (nPosNumber >= 11) {
+								continue;
+							}
 							CSDEF.CARD.ROLE posRole = formationData[nPosNumber];
 							var posRole4 = CardUtil.TransRoleToRole4(posRole);
 							if (posRole4 == iPosFound) {
