@@ -16,6 +16,7 @@ public class MasterDataText : MonoBehaviour
 
     private void Start()
     {
+        text = GetComponent<Text>();
         // Load runs as a coroutine, so the message is written in Start and the coroutine then ends
         // one frame later.
         StartCoroutine(Load());
