@@ -363,7 +363,7 @@ public class MatchBeforeBaseObj : MonoBehaviour, IBackKeyMessage, EPRewardExplai
 		{
 			_isClick = true;		// 多重呼び出し対策
 			//ローディング中に戻るボタンが押せる不具合対応
-			MenuManager.Instance.SetInteractable(true);
+			MenuManager.Instance.SetInteractable(false);
 			_leader.SetInteractable(false);
 			// Repeat is turned off so holding the button can't fire the start again.
 			startButton.transform.gameObject.GetComponent<ButtonAction>().SetEnableRepeat( false );
