@@ -100,13 +100,12 @@ namespace MatchScene
 
             var element = elementObj.GetComponent<MatchSceneStatsDetailElementObj>();
 
+            // The index is taken and incremented before SetUp starts, so coroutines running at the
+            // same time each get their own index.
+            int index = _Index++;
+
             //背景と敢闘賞カードの値を渡す。
-            yield return StartCoroutine(element.SetUp(_Index, cardId, isKira, skill, score, shoot, assist, passcut, tackle, save));
-
-
-            // The index is incremented only after SetUp finishes, so coroutines running at the
-            // same time can share the same index and get the same background.
-            _Index++;
+            yield return StartCoroutine(element.SetUp(index, cardId, isKira, skill, score, shoot, assist, passcut, tackle, save));
         }
         #endregion
 
