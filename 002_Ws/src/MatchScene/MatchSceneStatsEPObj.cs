@@ -102,11 +102,8 @@ namespace MatchScene
             var element = elementObj.GetComponent<MatchSceneStatsEPElementObj>();
 
             //背景と敢闘賞カードの値を渡す。
-            yield return StartCoroutine(element.SetUp(_Index, cardId, isKira, role4, ep, rankEp));
-
-
-            // Incremented after the awaited SetUp, so rows started together may share an index.
-            _Index++;
+            // Incremented as SetUp is started, so rows started together each get their own index.
+            yield return StartCoroutine(element.SetUp(_Index++, cardId, isKira, role4, ep, rankEp));
         }
         #endregion
         #endregion
