@@ -29,6 +29,12 @@ namespace MatchScene
         }
 
 
+        void OnDestroy()
+        {
+            OnDestory();
+        }
+
+
         void OnDestory()
         {
             EventManager.GetInstance().OnScenePlayed -= OnScenePlayed;
