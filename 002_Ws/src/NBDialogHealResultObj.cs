@@ -131,13 +131,15 @@ public class NBDialogHealResultObj : DialogBase
 				break;
 		}
 
-		// The callback may fire later; the wait below polls Icon, so a load that yields a null
-		// sprite would keep this coroutine waiting.
+		// The callback may fire later; the wait below polls a flag set by the callback, so a load
+		// that yields a null sprite still lets this coroutine finish.
+		bool isLoaded = false;
 		Ws.TextureLoader.IconAgent.ExecSprite( (spr) => {
 			Icon = spr;
+			isLoaded = true;
 		}, catReward, catItem, id );
 
-		yield return new WaitWhile(() => Icon == null);
+		yield return new WaitWhile(() => !isLoaded);
 
 		IconUse.sprite = Icon;
 		IconUse.transform.gameObject.SetActive( true );
