@@ -357,10 +357,9 @@ public class OptionPushDataManager : MonoBehaviour {
 	public static void timeControl(int id,int totalSecPush,uint pushTimeStart,uint pushTimeEnd,string messege = ""){
 		//通知時間が加味した時間
 		DateTime nowTime = WTTime.GetNowJST ();
-		// Only the hour of day of the firing time is compared with the quiet hours; minutes are
-		// dropped. Example: now 22:40 plus 7200 s gives (22+2)%24 = 0, so hour 0 is checked even
-		// though the reminder fires at 00:40.
-		int totalHourPush = (nowTime.Hour + (int)(totalSecPush/3600)) % 24;
+		// Only the hour of day of the firing time is compared with the quiet hours. Example: now
+		// 22:40 plus 1800 s fires at 23:10, so hour 23 is checked.
+		int totalHourPush = nowTime.AddSeconds(totalSecPush).Hour;
 
 		//デバッグログ、アラートなどによる確認
 		Debug.Log("回復時間は何時？>>>>"+totalHourPush+"時");
