@@ -319,7 +319,7 @@ public class SCTopStampScrollView : MonoBehaviour
                 StartCoroutine(SetColLast());
             }
 
-            if (content.GetComponent<RectTransform>().anchoredPosition.x > _anchoredPosPrev.x - ((_elementWidth + _elementSpace) * 2))
+            if (content.GetComponent<RectTransform>().anchoredPosition.x > _anchoredPosPrev.x)
             {
                 StartCoroutine(SetColFirst());
             }
