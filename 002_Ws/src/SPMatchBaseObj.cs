@@ -697,6 +697,10 @@ public class SPMatchBaseObj : MonoBehaviour
         }
 
         _objCampaign.SetActive(false);
+        foreach (Transform child in _objCampaign.transform)
+        {
+            GameObject.Destroy(child.gameObject);
+        }
         if (campaignText != string.Empty)
         {
             GameObject objCampaign = Instantiate(_prefabCampaign, _objCampaign.transform, false);
