@@ -231,8 +231,11 @@ public class SceneTest00BaseObj : MonoBehaviour
 				info.rect.anchoredPosition = new Vector2( posx, posy);
 			}
 
-			// Assumes the loader has already assigned obj; a tap fired before loading finishes
-			// would dereference null.
+			// A tap fired before the loader has assigned obj is skipped.
+			if( info.obj == null)
+			{
+				continue;
+			}
 			info.obj.lwf.GotoAndPlayMovie("_root", 2);
 		}
 	}
