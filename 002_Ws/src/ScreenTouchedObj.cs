@@ -44,12 +44,16 @@ public class ScreenTouchedObj : MonoBehaviour
 
 
     /// <summary>
-    /// Destroyed objects stay in the list and swallow clicks until they are removed. An auto-remove
+    /// Destroyed objects on top of the list are dropped when the screen is clicked. An auto-remove
     /// entry is popped only after it has been notified.
     /// </summary>
     void onClickEvent(PointerEventData ped)
     {
         // 最終オブジェクトのみに通知する.
+
+        while (_entryInfo.Count > 0 && _entryInfo[_entryInfo.Count-1].obj == null) {
+            _entryInfo.RemoveAt(_entryInfo.Count-1);
+        }
 
         if (_entryInfo.Count > 0) {
             int index = _entryInfo.Count-1;
