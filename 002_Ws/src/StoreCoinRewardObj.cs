@@ -91,6 +91,7 @@ public class StoreCoinRewardObj : PopupBase
 	private float _reverbAllSec = 0.5f;
 
 	private Sprite _iconSprite = null;
+	private Vector3? _totalPanelBasePos = null;
 	public bool IsOpened { get; private set; }
 	public bool IsBusy { get; private set; }
 
@@ -124,9 +125,10 @@ public class StoreCoinRewardObj : PopupBase
 		if (_totalPanelPrefab != null)
 		{
 			RectTransform rectTrasform = _totalPanelPrefab.GetComponent<RectTransform>();
+			if (_totalPanelBasePos == null) { _totalPanelBasePos = rectTrasform.localPosition; }
 			// Moves the total panel by 700 minus the list height: a height of 500 moves it up 200,
 			// and 800 moves it down 100.
-			rectTrasform.localPosition += new Vector3(0, (float)((long)DEFAULT_LIST_HEIGHT - itemListHeight), 0);
+			rectTrasform.localPosition = _totalPanelBasePos.Value + new Vector3(0, (float)((long)DEFAULT_LIST_HEIGHT - itemListHeight), 0);
 		}
 
 		if (_frame != null && _titleBG != null)
