@@ -358,9 +358,11 @@ public class SupportWindowPopup : MonoBehaviour , SupportWindowUserPlate.ISuppor
         {
             return;
         }
-        // IsBusy is left as it is and plates are not destroyed here; a reopen adds new plates
-        // beside any old ones.
+        // IsBusy is left as it is; plates are destroyed here so a reopen starts from an empty
+        // list.
         this.IsOpened = false;
+        this.ResetList();
+        this._plateDic.Clear();
 
         var backKey = this._basePlate.GetComponent< PopupBase >();
         backKey.SetBackKeyMessageTransferObject( null );
