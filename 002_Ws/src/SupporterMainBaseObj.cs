@@ -195,11 +195,11 @@ public class SupporterMainBaseObj : MonoBehaviour, SupportWindowUserPlate.ISuppo
 
         int userNumPerReq = 40;
         List<ulong> reqUserIds = new List<ulong>();
-        // Paging applies only when the list is longer than forty; GetRange throws if currentIndex
-        // plus forty runs past the end, so callers must keep the index at least forty below the
-        // count. Example: with 100 ids the index may be at most 60.
+        // Paging applies only when the list is longer than forty; the index is held at least forty
+        // below the count so GetRange stays in range. Example: with 100 ids the index is at most 60.
         if (targetUserIds.Count > userNumPerReq)
         {
+            currentIndex = Math.Min(currentIndex, targetUserIds.Count - userNumPerReq);
             reqUserIds = targetUserIds.GetRange(currentIndex, userNumPerReq);
         }
         else
@@ -261,7 +261,7 @@ public class SupporterMainBaseObj : MonoBehaviour, SupportWindowUserPlate.ISuppo
 
                     targetDicPlate[userId] = objScript;
                 }
-                else
+                else if (targetDicPlate.ContainsKey(userId))
                 {
                     // プレートをリスト内の最後に移動（順番を守るため）
                     targetDicPlate[userId].transform.SetAsLastSibling();
@@ -658,10 +658,9 @@ public class SupporterMainBaseObj : MonoBehaviour, SupportWindowUserPlate.ISuppo
 
                     // A user who already supports you becomes mutual; their supporter plate is
                     // switched to BOTH with a Release button without rebuilding that list.
-                    if (_supporterUserIds.Contains(user.UserId))
+                    if (_supporterUserIds.Contains(user.UserId) && this._supporterWindowUserPlates.ContainsKey(user.UserId))
                     {
-                        // This assumes the user's plate is on the loaded supporter page; the
-                        // indexer throws if it is not.
+                        // Only a plate on the loaded supporter page is updated here.
                         SupportWindowUserPlate targetPlate = this._supporterWindowUserPlates[user.UserId];
 
                         OtherUserWork changeUser = Work.Mode.Supporter.Users[user.UserId];
