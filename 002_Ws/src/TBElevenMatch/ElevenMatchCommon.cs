@@ -134,9 +134,8 @@ namespace TBElevenMatch
         /// <param name="userCardId"></param>
         /// <returns>有効ならtrue</returns>
         public static bool IsValidUserCardId( UInt64 userCardId ) {
-            // Since both conditions are joined with &&, an id of 0 is only rejected when no key 0
-            // exists. A nonzero id that is missing still reaches the indexer below.
-            if( userCardId == 0 && !Ws.WorkData.Work.User.ContainsKey( userCardId ) ) {
+            // An id of 0, or an id that is not present, is rejected before the indexer below.
+            if( userCardId == 0 || !Ws.WorkData.Work.User.Cards.ContainsKey( userCardId ) ) {
                 return false;
             }
 
