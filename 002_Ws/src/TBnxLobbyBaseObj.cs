@@ -855,6 +855,7 @@ public class TBnxLobbyBaseObj : UnityEngine.MonoBehaviour,
         Ws.Log.Info(Ws.Log.Category.ElevenMatch, "CHAT:  Host=" + host);
         Ws.Log.Info(Ws.Log.Category.ElevenMatch, "CHAT:  Jid=" + jid);
         XmppPlugin.connect(host, jid, pass);
+        _chatSetuped = true;
 
         Ws.Log.Info(Ws.Log.Category.ElevenMatch, "CHAT: Check connect room");
 
