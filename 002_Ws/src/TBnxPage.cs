@@ -142,7 +142,7 @@ public class TBnxPage : MonoBehaviour
 		iTween.ValueTo(gameObject, iTween.Hash(
 			"from", 1.0f,
 			"to", 0.0f,
-			"sec", PAGE_MOVE_SEC,
+			"time", PAGE_MOVE_SEC,
 			"onupdate", "onUpdatePageIn",
 			"easeType", iTween.EaseType.easeOutElastic
 			));
@@ -158,7 +158,7 @@ public class TBnxPage : MonoBehaviour
 		iTween.ValueTo(gameObject, iTween.Hash(
 			"from", 0.0f,
 			"to", -1.0f,
-			"sec", PAGE_MOVE_SEC,
+			"time", PAGE_MOVE_SEC,
 			"onupdate", "onUpdatePageOut",
 			"oncomplete", "onCompletePageOut",
 			"easeType", iTween.EaseType.easeOutExpo
