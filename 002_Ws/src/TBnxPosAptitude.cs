@@ -28,8 +28,9 @@ public class TBnxPosAptitude : MonoBehaviour
 		}
 
 		MasterCard masCard = MasterData.Card[cardId];
-		// Roles with no matching plate are skipped; plates the card does not list keep their
-		// current value.
+		clear();
+		// Roles with no matching plate are skipped; plates the card does not list are reset
+		// to NONE.
 		foreach(var apt in masCard.GetPosApts())
 		{
 			var role = apt.Key;
