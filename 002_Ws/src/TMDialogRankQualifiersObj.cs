@@ -29,6 +29,8 @@ public class TMDialogRankQualifiersObj : TMDialogBaseObj
 
 	private bool _isSetUp = false;
 
+	private int _lastQualifierDay = 0;
+
 	private List<GameObject> _listElement = new List<GameObject>();
 
 	public override IEnumerator Init()
@@ -58,6 +60,8 @@ public class TMDialogRankQualifiersObj : TMDialogBaseObj
 				}
 			}
 		}
+
+		_lastQualifierDay = day;
 
 		for (int j = 1; j <= this.buttonToggle.datas.Length; j++)
 		{
@@ -140,7 +144,8 @@ public class TMDialogRankQualifiersObj : TMDialogBaseObj
 
 		int index = this.buttonToggle.GetIndexActive();
 		// The tab index is zero-based and days are one-based.
-		uint day = (uint)(index + 1);
+		// The final tab shows the last qualifier day, as labeled in OpenPreProcess.
+		uint day = (uint)Mathf.Min(index + 1, _lastQualifierDay);
 
 		if (_listElement.Count > 0)
 		{
@@ -198,6 +203,12 @@ public class TMDialogRankQualifiersObj : TMDialogBaseObj
 			objNonData.SetActive(false);
 
 			yield return UpdateCache(day);
+
+			// The opening's first load adds nothing once a tab change has started another load.
+			if (_isSetUp && this.buttonToggle.GetIndexActive() != 0)
+			{
+				yield break;
+			}
 
 			// If the fetch failed, there is no cache entry and the no-data notice is shown.
 			if (TMDataManager.cacheRankQualifiers.ContainsKey(day))
