@@ -44,9 +44,9 @@ public class TMDialogRewardListObj : TMDialogBaseObj
 
 		// Clears the rows left from the previous opening. DestroyImmediate is used so they are
 		// gone before the new rows are added in the same frame.
-		foreach ( Transform t in this.content.transform )
+		for ( int i = this.content.transform.childCount - 1; i >= 0; i-- )
 		{
-			DestroyImmediate( t.gameObject );
+			DestroyImmediate( this.content.transform.GetChild( i ).gameObject );
 		}
 		this.elementTitle.GetComponent<CanvasGroup>().alpha = 0.0f;
 		this.elementElement.GetComponent<CanvasGroup>().alpha = 0.0f;
