@@ -129,7 +129,10 @@ public class TMRewardController : MonoBehaviour, Ws.ISceneInfo.BackKey, Ws.IBack
             return;
         }
 
-        ((Ws.IBackKeyMessage)_TMReward).OnBackKeyRecieved();
+        if (_TMReward != null)
+        {
+            ((Ws.IBackKeyMessage)_TMReward).OnBackKeyRecieved();
+        }
     }
     
     /// <summary>
