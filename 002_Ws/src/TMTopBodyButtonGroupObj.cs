@@ -107,9 +107,12 @@ public class TMTopBodyButtonGroupObj : TMObj, System.IDisposable
 
 	public override IEnumerator UpdateObj ()
 	{
-		// Every refresh clears the click guard, so a running dialog no longer blocks other buttons
-		// after the next refresh.
-		_isClickButton = false;
+		// While a dialog, scene change or web view started by a button is running, the refresh is
+		// skipped so the click guard keeps blocking other buttons.
+		if (_isClickButton)
+		{
+			yield break;
+		}
 		_state = TMDataManager.GetStateServer ();
 		
 		bool isActiveRank = false;
