@@ -191,6 +191,7 @@ public class TransitionLeader : MonoBehaviour, ITransition {
 				continue;
 			}
 			ITransition[] transitionArray = gameObj.GetComponents<ITransition>();
+			if (transitionArray.Length == 0) continue;
 			// A target with several ITransition components is skipped, because only one completion
 			// per target can be tracked.
 			if (transitionArray.Length > 1) {
@@ -216,7 +217,7 @@ public class TransitionLeader : MonoBehaviour, ITransition {
 		if (workerDic[actIdx].Count == 0) {
 			completeDelegateCall();
 		}
-		return false;
+		return nowAction != Transition.Action.None;
 	}
 	
 	private void transitionLeaderEventCall(ITransitionEventArgs args) {
