@@ -400,7 +400,7 @@ public class TransitionWorkerSimple : MonoBehaviour,ITransition
 	/// 退場トランジションを途中切り上げ
 	/// </summary>
 	public void SkipDisappear() {
-		updateParam(1.0f,false);
+		updateParam(0.0f,false);
 	}
 	#endregion
 }
