@@ -110,7 +110,9 @@ public class TutorialMainController :
 								prefab3dModelObj		= async3dModelObj.GetAsset<GameObject>();
 									
 								//3DModel用は特定のLayerに変更する
-								prefab3dModelObj.layer		= LayerMask.NameToLayer( "Sub2" );
+								if( prefab3dModelObj != null ) {
+									prefab3dModelObj.layer		= LayerMask.NameToLayer( "Sub2" );
+								}
 
 								AsBundleManager.UnloadAssetBundle(TUTORIAL_MAIN_BUNDLE);
 							}
