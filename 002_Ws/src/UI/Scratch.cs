@@ -94,8 +94,11 @@ namespace UI
 				}
 			}
 			_Tex2D.Apply();
-			// A new sprite is created on every repaint, including each drag event.
-			_ImageMask.sprite = Sprite.Create(_Tex2D, new Rect(0f, 0f, _Tex2D.width, _Tex2D.height), Vector2.zero);
+			// The sprite is created once for the texture; later repaints update it through Apply.
+			if (null == _ImageMask.sprite || _ImageMask.sprite.texture != _Tex2D)
+			{
+				_ImageMask.sprite = Sprite.Create(_Tex2D, new Rect(0f, 0f, _Tex2D.width, _Tex2D.height), Vector2.zero);
+			}
 		}
 
 		//テクスチャの更新を行う
