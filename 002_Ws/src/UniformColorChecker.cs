@@ -234,7 +234,7 @@ public class UniformColorChecker
 		// 同じ色にならない方を採用
 		float lowerDiff = mainUserDiff + subRivalDiff;
 		float crossDiff = mainRivalDiff + subUserDiff;
-		if(lowerDiff < crossDiff)
+		if(lowerDiff > crossDiff)
 		{
 			diff = lowerDiff;
 			if(mainUserDiff > COLOR_THRESHOLD && subRivalDiff > COLOR_THRESHOLD)
