@@ -70,11 +70,13 @@ public class VellarexSelectBaseObj : MonoBehaviour
         matchResult3.gameObject.SetActive(false);
         uniformColorCheck.gameObject.SetActive(false);
         matchStart.gameObject.SetActive(false);
+        rankSort.gameObject.SetActive(false);
         tmEntry.gameObject.SetActive(false);
         tmDayResult.gameObject.SetActive(false);
         animePlayer.gameObject.SetActive(false);
         snsChecker.gameObject.SetActive(false);
         cardEffect.gameObject.SetActive(false);
+        scratch.gameObject.SetActive(false);
         review.gameObject.SetActive(false);
         
         switch (mode)
