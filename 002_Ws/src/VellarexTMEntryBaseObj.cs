@@ -19,7 +19,7 @@ public class VellarexTMEntryBaseObj : MonoBehaviour
         _callback = callback;
         if (_objTMEntry != null)
         {
-            UnityEngine.Object.DestroyImmediate(_objTMEntry);
+            _objTMEntry.SetActive(false);
             _objTMEntry = null;
         }
         // TM開催告知ベースプレハブより、取得
