@@ -275,7 +275,7 @@ public class VsModeResultApResult : MonoBehaviour {
 			this._objMyBonusItemIcon.SetActive(true);
 			// A scarf multiplies the shown bonus by 1 plus the rate divided by 100. The green text
 			// colour marks the boosted value.
-			bonusApMy *= (1 + (Work.Mode.Vs.ScarfApBonusRate/100));
+			bonusApMy = (uint)(bonusApMy * (100 + Work.Mode.Vs.ScarfApBonusRate) / 100);
 			this._txtMyBonusChallengeAp.color = new Color(44f/255f, 190f/255f, 58f/255f);
 		} else {
 			this._txtMyBonusChallengeAp.color = new Color(62f/255f, 34f/255f, 20f/255f);
@@ -343,7 +343,7 @@ public class VsModeResultApResult : MonoBehaviour {
 		this._objRivalBonusItemIcon.SetActive(false);
 		if ( Work.Result.Mode.Vs.EndMatch.BonusChallenge.RivalChallengeScarfNum > 0 ) {
 			this._objRivalBonusItemIcon.SetActive(true);
-			bonusApRival *= (1 + (Work.Mode.Vs.ScarfApBonusRate/100));
+			bonusApRival = (uint)(bonusApRival * (100 + Work.Mode.Vs.ScarfApBonusRate) / 100);
 			this._txtRivalBonusChallengeAp.color = new Color(44f/255f, 190f/255f, 58f/255f);
 		} else {
 			this._txtRivalBonusChallengeAp.color = new Color(62f/255f, 34f/255f, 20f/255f);
