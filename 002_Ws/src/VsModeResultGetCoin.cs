@@ -50,6 +50,9 @@ public class VsModeResultGetCoin : MonoBehaviour {
 		if (WorkData.Work.Result.Mode.Vs.EndMatch.StoreCoinReward.StoreCoins.Exists() == false)
 			yield break;
 
+		if (_storeCoinReward == null)
+			yield break;
+
 		gameObject.GetComponent<CanvasGroup>().alpha = 1.0f;
 
 		_dataStoreCoinReward = new StoreCoinRewardObj.DataParam();
