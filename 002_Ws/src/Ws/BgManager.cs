@@ -226,6 +226,11 @@ namespace Ws
 				id = BUNDLE_BG_ID.Fest;
 			}
 
+			// フェード中の場合は、切り替えない
+			if( this._isFading && !isSameBgDisplayed( id ) ){
+				return;
+			}
+
 			// The outgoing effect stays on only when the same background is requested again;
 			// otherwise it is hidden before the new one is applied.
 			this.SetEffect( this._activeBundleBgId, ( effect && isSameBgDisplayed( id ) && isBundleBgEffectEnable( this._activeBundleBgId ) ) ? true : false );
