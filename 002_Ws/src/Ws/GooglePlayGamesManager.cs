@@ -127,15 +127,15 @@ namespace Ws
 					return;
 				}
 
-				// The result is read right after Authenticate starts, so with asynchronous sign-in
-				// the callback can get false while sign-in later succeeds; only dummyProc records
-				// the real outcome.
-				Social.localUser.Authenticate( dummyProc );
-				bool success = IsAuthenticated();
-				if(callback != null)
-				{
-					callback(success);
-				}
+				// The callback gets the outcome once Authenticate finishes; dummyProc records it
+				// first.
+				Social.localUser.Authenticate( (bool success) => {
+					dummyProc(success);
+					if(callback != null)
+					{
+						callback(success);
+					}
+				});
 			}
 			else
 			{
@@ -520,11 +520,14 @@ namespace Ws
 				                                showDeleteButton, 
 				                                (SelectUIStatus status, ISavedGameMetadata saveGame) => {
 					
-					// Any status other than a pick or a close reopens the picker, so repeated
-					// errors keep reopening it.
+					// Any status other than a pick or a close is logged and passed to the callback.
 					if (status != SelectUIStatus.SavedGameSelected && status != SelectUIStatus.UserClosedUI)
 					{
-						showSaveDataUI(user, callback);
+						logger( getTag() + "セーブデータ選択エラー: " + status );
+						if(callback != null)
+						{
+							callback(status, saveGame);
+						}
 					}
 					else
 					{
