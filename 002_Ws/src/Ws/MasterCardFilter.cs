@@ -96,7 +96,7 @@ namespace Ws
         public CSDEF.CARD.TYPE CardType
         {
             get{
-                return MasterData.Manager.Data.GetEnum<CSDEF.CARD.TYPE>(MsName , idKey,"card_type ");
+                return MasterData.Manager.Data.GetEnum<CSDEF.CARD.TYPE>(MsName , idKey,"card_type");
             }
         }	
         public uint CardGroupId
