@@ -97,10 +97,11 @@ namespace Ws
 				Debug.LogErrorFormat("MasterData.GetInt failed (name:{0}, id:{1}, column:{2})", masterDataName, id, columnName);
 				return result;
 			}
-			// On a parse failure TryParse sets result to 0, so the caller's defaultValue is lost
-			// and 0 is returned.
+			// On a parse failure TryParse sets result to 0, so result is reset to the caller's
+			// defaultValue.
 			if (!int.TryParse(_masterDataDics[masterDataName].Get(id, columnName), out result))
 			{
+				result = defaultValue;
 				Debug.LogErrorFormat("MasterData.GetInt parse failed (name:{0}, id:{1}, column:{2})", masterDataName, id, columnName);
 			}
 			return result;
@@ -116,6 +117,7 @@ namespace Ws
 			}
 			if (!uint.TryParse(_masterDataDics[masterDataName].Get(id, columnName), out result))
 			{
+				result = defaultValue;
 				Debug.LogErrorFormat("MasterData.GetUint parse failed (name:{0}, id:{1}, column:{2})", masterDataName, id, columnName);
 			}
 			return result;
@@ -131,6 +133,7 @@ namespace Ws
 			}
 			if (!ulong.TryParse(_masterDataDics[masterDataName].Get(id, columnName), out result))
 			{
+				result = defaultValue;
 				Debug.LogErrorFormat("MasterData.GetUlong parse failed (name:{0}, id:{1}, column:{2})", masterDataName, id, columnName);
 			}
 			return result;
