@@ -48,8 +48,18 @@ namespace Ws.Net
                 req.BeginGetResponse(delegate (IAsyncResult ar)
                 {
                     // 応答を受信
-                    var webRequest = (HttpWebRequest)ar.AsyncState;
-                    var res = (HttpWebResponse)webRequest.EndGetResponse(ar);
+                    HttpWebResponse res;
+                    try
+                    {
+                        var webRequest = (HttpWebRequest)ar.AsyncState;
+                        res = (HttpWebResponse)webRequest.EndGetResponse(ar);
+                    }
+                    catch (Exception ex4)
+                    {
+                        IsEnd = true;
+                        Debug.LogWarning(ex4.Message);
+                        return;
+                    }
 
                     // MemoryStream を生成
                     buff = new byte[256];
@@ -87,25 +97,35 @@ namespace Ws.Net
             Stream stream = (Stream)ar.AsyncState;
 
             // 受信した MemoryStream を別MemoryStreamに書き込み
-            int size = stream.EndRead(ar);
-            if (size > 0)
+            try
             {
-                buffSt.Write(buff, 0, size);
-                stream.BeginRead(buff, 0, buff.Length, new AsyncCallback(ReadCallback), stream);
+                int size = stream.EndRead(ar);
+                if (size > 0)
+                {
+                    buffSt.Write(buff, 0, size);
+                    stream.BeginRead(buff, 0, buff.Length, new AsyncCallback(ReadCallback), stream);
+                    return;
+                }
             }
-            else
+            catch (Exception ex)
             {
-                // 受付完了
-                response = Encoding.UTF8.GetString(this.buffSt.ToArray());
-
-                // MemoryStreamを閉じる
                 buffSt.Close();
                 stream.Close();
                 IsEnd = true;
-
-                // Called on the response thread, after IsEnd is set.
-                cb(this);
+                Debug.LogWarning(ex.Message);
+                return;
             }
+
+            // 受付完了
+            response = Encoding.UTF8.GetString(this.buffSt.ToArray());
+
+            // MemoryStreamを閉じる
+            buffSt.Close();
+            stream.Close();
+            IsEnd = true;
+
+            // Called on the response thread, after IsEnd is set.
+            cb(this);
         }
 
         private HttpWebRequest CreateRequest(string postData)
