@@ -117,6 +117,7 @@ namespace Ws {
                 // Only matches whose master entry has Id 1 count toward event schedules.
                 var currentEmMatches = emMatches.Where(match => MasterData.EmMatch[match.EmId].Id == 1);
                 var currentCampaignCount = 0;
+                var eventDiffFound = false;
                 foreach(var currentEmMatch in currentEmMatches) {
                     currentCampaignCount += currentEmMatch.Campaigns.Count;
                     // With nothing saved, isEventDiff keeps its last value; on the first pass that
@@ -131,6 +132,7 @@ namespace Ws {
 							    	isEventDiff = false;
 							    } else {
 							    	isEventDiff = true;
+							    	eventDiffFound = true;
 							    	break;
 							    }
 						    }
@@ -139,6 +141,9 @@ namespace Ws {
                 }
 
 
+				if (eventDiffFound) {
+					isEventDiff = true;
+				}
 				Log.Info (Log.Category.PushManager, String.Format ("isEventDiff: {0}", isEventDiff));
 				Log.Info (Log.Category.PushManager, String.Format("savedEventSchedules.Count: {0} | currentSchedulesCount: {1}", savedEventSchedules.Count, currentCampaignCount));
 				// Fewer current campaigns than saved ones means some were removed even when every
@@ -155,6 +160,7 @@ namespace Ws {
                 // Only guerrilla match groups feed the training schedule comparison.
                 var guerrillaMatches = matches.Where(match => MasterData.SpMatchGroup[match.SpMatchGroupId].SpMatchCat == CSDEF.SP_MATCH.CAT.GUERRILLA);
                 var currentTrainSchedulesCount = 0;
+                var trainDiffFound = false;
                 foreach(var guerrillaMatch in guerrillaMatches) {
                     currentTrainSchedulesCount += guerrillaMatch.Schedules.Count;
                     // With nothing saved, isTrainDiff keeps its previous value, so the initial
@@ -166,6 +172,7 @@ namespace Ws {
 							    	isTrainDiff = false;
 							    } else {
 							    	isTrainDiff = true;
+							    	trainDiffFound = true;
 							    	break;
 							    }
 						    }
@@ -173,6 +180,9 @@ namespace Ws {
 				    }
                 }
 
+				if (trainDiffFound) {
+					isTrainDiff = true;
+				}
 				Log.Info (Log.Category.PushManager, String.Format("isTrainDiff: {0}", isTrainDiff));
 				Log.Info (Log.Category.PushManager, String.Format ("savedTrainSchedules.Count: {0} | currentSchedulesCount: {1}", savedTrainSchedules.Count, currentTrainSchedulesCount));
 				// A shrink in the schedule count, e.g. 4 saved and 2 current, reschedules even
