@@ -43,9 +43,10 @@ namespace Ws
 			// new state.
 			dic.Clear();
 			// Counts only keys; a values list shorter than keys throws, and a duplicate key in the
-			// lists makes Add throw.
+			// lists is skipped so the first entry for that key is kept.
 			for (int i = 0; i < keys.Count; i++)
 			{
+				if (dic.ContainsKey (keys[i])) continue;
 				dic.Add (keys[i], values[i]);
 			}
 		}
