@@ -155,13 +155,13 @@ namespace Ws.WorkData
                 string fullKeyTmp = fullKey + "." + key;
 
                 // 値がDictionaryかどうか
-                if (srcDic[key].GetType() == typeof(Dictionary<string, object>))
+                if (srcDic[key] != null && srcDic[key].GetType() == typeof(Dictionary<string, object>))
                 {
                     // Dictionairyの場合
                     Dictionary<string, object> tmpSrcDic = (Dictionary<string, object>)srcDic[key];
 
                     // キーが存在しなければ追加
-                    if (!destDic.ContainsKey(key))
+                    if (!destDic.ContainsKey(key) || destDic[key] == null)
                     {
                         destDic[key] = new Dictionary<string, object>();
                     }
@@ -205,8 +205,8 @@ namespace Ws.WorkData
                     bool isSecret = key.IndexOf("Password", StringComparison.OrdinalIgnoreCase) >= 0;
                     Log.Info(Log.Category.WorkData, string.Format("[{0}] [{1}] {2} -> {3}", 
                         "OW", fullKeyTmp,
-                        isSecret ? "***" : (destDic.ContainsKey(key)?destDic[key].ToString():"null"),
-                        isSecret ? "***" : srcDic[key].ToString()));
+                        isSecret ? "***" : (destDic.ContainsKey(key) && destDic[key] != null ? destDic[key].ToString() : "null"),
+                        isSecret ? "***" : (srcDic[key] != null ? srcDic[key].ToString() : "null")));
                     // A non-dictionary value also replaces a dictionary branch at the same key.
                     destDic[key] = srcDic[key];
                 }
