@@ -238,9 +238,8 @@ namespace Ws.WorkData
                 return null;
             }
             var list = (System.Collections.Generic.List<object>)this.Dic[key];
-            // Cast<int> on boxed long elements throws InvalidCastException when the list is
-            // enumerated.
-            return list.Cast<int>().ToList();
+            // Elements are boxed long, so each is unboxed as long before narrowing to int.
+            return list.Select(o => (int)((long)o)).ToList();
         }
 
         public System.Collections.Generic.List<T> GetList<T>(string key)
