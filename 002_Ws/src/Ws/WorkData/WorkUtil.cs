@@ -26,6 +26,8 @@ namespace Ws.WorkData
             // 何倍の割合か + もとの値
             value += increaseAmount * value_New;
 
+            value = System.Math.Max(System.Math.Min(value, max), min);
+
             return value;
         }
 
