@@ -215,11 +215,12 @@ namespace Ws
         }
         public static void SavePlayerId( string playerId )
         {
-            if( s_DataPack.isLoaded == false )
+            load_data();
             {
                 // 空白文字列が保存されようとしていたら、nullに変更。
                 s_DataPack.PlayerId = ( string.IsNullOrEmpty( playerId ) == true ) ? ( null ) : ( playerId );
             }
+            save_data();
         }
 
         //--------------------------------------------------------------------------
@@ -231,7 +232,9 @@ namespace Ws
         }
         public static void SaveAuthToken( string authToken )
         {
-            if( s_DataPack.isLoaded == false ) { s_DataPack.AuthToken = authToken; }
+            load_data();
+            s_DataPack.AuthToken = authToken;
+            save_data();
         }
 
         //--------------------------------------------------------------------------
