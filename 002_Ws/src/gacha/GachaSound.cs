@@ -67,7 +67,9 @@ namespace gacha
 		}
 
 		public void LoadSoundsPlayed() {
-			_soundsPlayed = _soundsPlayedSaved;
+			_soundsPlayed = _soundsPlayedSaved != null
+				? new Dictionary<GachaSoundConfigs.GachaSoundConfig, List<int>>(_soundsPlayedSaved)
+				: new Dictionary<GachaSoundConfigs.GachaSoundConfig, List<int>>();
 		}
 
 
