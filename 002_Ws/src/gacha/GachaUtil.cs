@@ -30,8 +30,10 @@ namespace gacha
             // applied.
             if (layer > -1)
             {
+                obj.layer = layer;
                 SetLayerRecursive(obj, layer);
             }
+            obj.SetActive(isActive);
             return obj.GetComponent<T>();
         }
 
