@@ -41,10 +41,10 @@ namespace match
 				if (m_buffer.Length >= value) { return; }
 				// Top is read before the buffer is swapped, because it depends on the old length.
 				int top = Top;
-				int extend = value - m_buffer.Length;
+				int extend = (m_tail < top || m_count == 0) ? 0 : value - m_buffer.Length;
 				T[] buffer = new T[value];
 				for (int i = 0; i < top; ++i) { buffer[i] = m_buffer[i]; }
-				// Elements from Top to the old end move up by the added size, so a wrapped run
+				// When the run wraps, elements from Top to the old end move up by the added size, so it
 				// stays contiguous. Example: length 16 grown to 24 shifts slots 5..15 to 13..23.
 				for (int i = top; i < m_buffer.Length; ++i) { buffer[i + extend] = m_buffer[i]; }
 				// The head index moves with the shifted run; m_tail and Top stay consistent after
