@@ -64,6 +64,7 @@ namespace match
 				}
 				
 			}
+			UnityEngine.Debug.Log(builder.ToString());
 		}
 
 		/// <summary>
