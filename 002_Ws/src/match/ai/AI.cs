@@ -155,16 +155,19 @@ namespace match.ai
 					}
 					catch (NeedRestartAI)
 					{
-						Interlocked.Exchange(ref g_started, 0);
-						S2MatchInterface.s2mTerm();
-						isInitializeDone = false;
-						var isSuccess = S2MatchInterface.s2mInit(ref s2MatchInitData);
-						if (!isSuccess)
+						lock (m_lock)
 						{
-							throw new Exception();
+							Interlocked.Exchange(ref g_started, 0);
+							S2MatchInterface.s2mTerm();
+							isInitializeDone = false;
+							var isSuccess = S2MatchInterface.s2mInit(ref s2MatchInitData);
+							if (!isSuccess)
+							{
+								throw new Exception();
+							}
+							isInitializeDone = true;
+							Interlocked.Exchange(ref g_started, 1);
 						}
-						isInitializeDone = true;
-						Interlocked.Exchange(ref g_started, 1);
 						s2MatchData = new S2MatchInterface.s2mData();
 						frameCount = -1;
 					}
