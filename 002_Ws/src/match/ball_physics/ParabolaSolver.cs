@@ -102,8 +102,11 @@ namespace match.ball_physics
         }
         // 接地中
         var rt = m_ma; // ロール中の減速強度
-        velocity.x -= (float)rt * dt;
-        velocity.z -= (float)rt * dt;
+        var xzm = UnityEngine.Mathf.Sqrt(velocity.x * velocity.x + velocity.z * velocity.z);
+        if (xzm > 0) {
+          velocity.x -= (float)rt * dt * velocity.x / xzm;
+          velocity.z -= (float)rt * dt * velocity.z / xzm;
+        }
         return velocity;
       }
     }
@@ -142,7 +145,7 @@ namespace match.ball_physics
       m_rigidBody = rigidBody;
       m_collision = collision;
       m_ma = world.M / rigidBody.Mass;
-      m_constantForce.y += world.Gravity;
+      m_constantForce.y = world.Gravity;
     }
 
 
@@ -339,7 +342,7 @@ namespace match.ball_physics
           }
 
           // もう一度、着地までにかかる時間を求める
-          tNextGround = (float)CalcTimeAtHeight(velocity.y, r_);
+          tNextGround = (float)CalcTimeAtHeight(velocity.y, 0);
           m_nextGroundTime = tNextGround;
           // 跳ねまわる残り時間がしきい値以下であれば、空中を跳ねている状態の計算を省略する
           if (tNextGround <= GroundBoundTimeThreshold) {
@@ -386,7 +389,7 @@ namespace match.ball_physics
         // 回転
         float angulerVelocity;
         if (!isGround) {
-          angulerVelocity = m_angulerVelocity * nextTime;
+          angulerVelocity = m_angulerVelocity * dt;
         }
         else {
           var v = UnityEngine.Mathf.Sqrt(mv.x * mv.x + mv.z * mv.z);
