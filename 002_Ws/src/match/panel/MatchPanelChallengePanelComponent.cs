@@ -178,13 +178,14 @@ namespace match.panel
 						// The challenge fails once that side's yellow count goes past Norma.
 						if (challengeData2.Norma < this._DicCardYellowNum[playerId.Side])
 						{
+							int num = (i != (int)MatchCommon.Common.Data.OurTeamSide) ? 1 : 0;
 							if (playerId.Side == MatchCommon.Common.Data.OurTeamSide)
 							{
-								this.SealStampLeft[i].SetDisable();
+								this.SealStampLeft[num].SetDisable();
 							}
 							else
 							{
-								this.SealStampRight[i].SetDisable();
+								this.SealStampRight[num].SetDisable();
 							}
 						}
 					}
