@@ -268,7 +268,7 @@ namespace match.panel {
 				rectTransform.anchorMax = new Vector2(1, 1);
 				rectTransform.sizeDelta = new Vector2(0, 0);
 				layer.transform.SetParent(canvas.transform, false);
-				layer.transform.SetSiblingIndex(canvas.transform.childCount - offset);
+				layer.transform.SetSiblingIndex(canvas.transform.childCount - 1);
 
 				layers[(int)panelLayer] = rectTransform;
 			}
@@ -561,8 +561,9 @@ namespace match.panel {
 				return;
 			}
 
-			// Replaces any running cut-in; the old one is disposed but not removed from the CutIn
-			// layer list here.
+			// Replaces any running cut-in; the old one is removed from the CutIn layer list and
+			// disposed here.
+			DelPanel(PanelLayer.CutIn, m_cutIn);
 			Util.Dispose(ref m_cutIn);
 			AddPanel(PanelLayer.CutIn, cutIn);
 			m_cutIn = cutIn;
