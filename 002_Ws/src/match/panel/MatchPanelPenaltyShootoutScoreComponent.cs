@@ -199,9 +199,8 @@ namespace match.panel
                     Scores[teamIndex].ScoreLamps[lampIndex].Failed.enabled = true;
                 }
 
-                // The Off image stays enabled under the lit image, so the lit image relies on
-                // being drawn above it.
-                Scores[teamIndex].ScoreLamps[lampIndex].Off.enabled = true;
+                // The Off image is turned off so only the lit image is shown.
+                Scores[teamIndex].ScoreLamps[lampIndex].Off.enabled = false;
 
                 // 蹴った回数を加算
                 ++m_kickCount[teamIndex];
