@@ -188,6 +188,9 @@ internal class MatchPanelStampPanelComponent: MonoBehaviour
 		
 		// Hiding the window removes only other players' balloons; the user's own stay.
 		foreach(var stamp in m_stamps[(int)StampTarget.Other]) {
+			if(stamp == null || m_freeList.Contains(stamp)) {
+				continue;
+			}
 			stamp.ForcedFinish();
 		}
 
