@@ -56,9 +56,9 @@ internal class SpeedChangerPanel: IPanel
 		eventMan.OnPlaybackStateChanged  += onPlaybackStateChanged;
 		eventMan.OnOutOfPlayStarted      += onOutOfPlayStarted;
 		
-		// A negative velocity marks the first frame, which snaps to the target instead of damping
+		// A NaN velocity marks the first frame, which snaps to the target instead of damping
 		// from a stale speed.
-		m_speedVelocity = -1.0f;
+		m_speedVelocity = float.NaN;
 		
 		// activate
 		Enable = true;
@@ -90,7 +90,7 @@ internal class SpeedChangerPanel: IPanel
 	{
 		match.stage.MatchStageMan.Speed = match.playback.MatchPlaybackManager.DefaultPlaybackSpeed;
 		
-		m_speedVelocity = -1.0f;
+		m_speedVelocity = float.NaN;
 	}
 	public void UpdateDelta(float deltaTime)
 	{
@@ -138,7 +138,7 @@ internal class SpeedChangerPanel: IPanel
 			}
 
 			// スロー演出
-			if(m_speedVelocity >= 0.0f) {
+			if(!float.IsNaN(m_speedVelocity)) {
 				// Velocity is zeroed on set plays and skip changes, so damping restarts from rest
 				// instead of carrying old momentum.
 				s = Mathf.SmoothDamp(match.stage.MatchStageMan.Speed, s,
