@@ -326,7 +326,7 @@ namespace match.playback
                         {
                             m_importantMovingFence = targetTime;
                         }
-                        SetAITargetEnable(true);
+                        Ball.SetAITargetEnable(true);
                         Ball.CorrectPitch = false;
                         break;
                     case BallMoveType.Throw:
@@ -335,7 +335,7 @@ namespace match.playback
                             m_importantMovingFence = targetTime;
                         }
                         Ball.Anchor = null;
-                        SetAITargetEnable(true);
+                        Ball.SetAITargetEnable(true);
                         Ball.DisableAITargetHeight();
                         Ball.CorrectPitch = false;
                         break;
