@@ -1834,7 +1834,7 @@ namespace match.playback
             }
             else
             {
-                m_players[(int)side, outPlayerNo].IsDelayedActivation = true;
+                m_players[(int)side, inPlayerNo].IsDelayedActivation = true;
                 if (!delayActivation)
                 {
                     ChangedPlayerActivation(side, inPlayerNo);
