@@ -91,7 +91,7 @@ namespace match.playback
             m_positionCorrector = new PositionCorrector();
             m_rotationCorrector = new RotationCorrector();
             m_basePos = m_rootTransform.localPosition;
-            m_baseRotY = m_currentRotY;
+            m_baseRotY = QuaternionEx.EulerAngleYDeg(m_rootTransform.localRotation);
             m_basePosOffset = Vector3.zero;
 
             m_anims = new LinkedList<PlayerAnimation>();
@@ -102,8 +102,7 @@ namespace match.playback
             m_animPlayer = Anim3DPlayer.Create(hierarchies, m_binder);
             m_blendAnimPlayer = Anim3DPlayer.Create(hierarchies, m_binder);
 
-            // Rotation is read after m_baseRotY was copied from a still-zero m_currentRotY, so the
-            // base yaw starts at 0.
+            // The base yaw and the current yaw both start from the root transform's rotation.
             m_currentRotY = QuaternionEx.EulerAngleYDeg(m_rootTransform.localRotation);
             m_currentTime = 0.0f;
             resetAnim();
