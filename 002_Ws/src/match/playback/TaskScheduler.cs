@@ -47,6 +47,7 @@ namespace match.playback
         if (time > nextTime) {
           break;
         }
+        m_currentTime = time;
         subTask(first);
         var enumerator = first.Value.Task;
         if (enumerator.MoveNext()) {
