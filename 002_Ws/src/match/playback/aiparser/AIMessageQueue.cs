@@ -300,7 +300,10 @@ namespace match.playback.aiparser
 
         public void Insert(MatchAIMessage message)
         {
-            m_insertQueue.Push(message);
+            lock (m_lock)
+            {
+                m_insertQueue.Push(message);
+            }
         }
 
         public void DebugPush(float aiTime, AIMessageHandle func)
