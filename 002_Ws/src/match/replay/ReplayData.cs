@@ -80,6 +80,8 @@ namespace match.replay {
 			m_tail			= 0;
 			m_current		= 0;
 			m_lastFoundFrameNo = 0;
+			m_eventTop		= 0;
+			m_eventTail		= 0;
 		}
 		public int FrameCount {
 			get {
@@ -304,12 +306,11 @@ namespace match.replay {
 				x0t = x1;
 				x1t = x0;
 			}
-			// The shift is the distance to the nearest bound, but it is always added, so a player
-			// beyond the upper bound is moved further right, not back.
+			// The shift moves the player back onto the nearest bound.
 			if (cp.x < x0t) {
 				diff = x0t - cp.x;
 			} else if (x1t < cp.x) {
-				diff = cp.x - x1t;
+				diff = x1t - cp.x;
 			} else {
 				return;
 			}
