@@ -180,9 +180,9 @@ namespace match.stage
 
 		public void FinishAllStages()
 		{
-			// While the init stage is at the bottom of the stack, nothing is torn down, so a stage
+			// While the init stage is the only stage, a retire or abort tears nothing down, so a stage
 			// change during start-up cannot drop it.
-			if (m_stages.Count > 0 && m_stages[0].Stage is InitStage)
+			if (m_stages.Count == 1 && m_stages[0].Stage is InitStage && !m_halt && g_instance == this)
 			{
 				return;
 			}
@@ -535,10 +535,11 @@ namespace match.stage
 					MatchResourceMan.HideMatchObjects();
 					return;
 				}
+				return;
 			}
 
-			// Current is read even after MoveNext returned false, when the stage just finished and
-			// was popped.
+			// Current is read only while the stage is still running; a finished stage's last value
+			// is not applied again.
 			var cur = task.Current;
 			if (cur == null)
 			{
