@@ -48,8 +48,8 @@ namespace match_repeat_simulator
                 if (view.GetViewName() == viewName)
                 {
                     isOpen = true;
-                    // Every switch adds to history, including BackView's, so going back pops one
-                    // entry and then pushes the target again.
+                    // Every switch adds to history, including BackView's, so going back pops the
+                    // current and target entries and then pushes the target again.
                     PushHistory(viewName);
                 }
                 view.OnChange(isOpen);
@@ -65,6 +65,7 @@ namespace match_repeat_simulator
                 return;
             PopHistory();
             ViewName viewName = PeekHistory();
+            PopHistory();
 
             ChangeView(viewName);
         }
