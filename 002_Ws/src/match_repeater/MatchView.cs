@@ -101,11 +101,11 @@ namespace match_repeater
 			mSetLabel.text = mSharedParam.mCurrentSetId.ToString();
 			mMatchLabel.text = mSharedParam.mCurrentMatchId.ToString();
 
-			// config is a local variable and is never reassigned here, so if it starts as null
-			// this loop never ends.
+			// config is reloaded from the shared param each frame until it has been assigned.
 			while (config == null)
 			{
 				yield return 0;
+				config = mSharedParam.mMatchConfig;
 			}
 
 			yield return StartCoroutine(ConfigRepeaterSetupper.ApplyAIData(true, mSharedParam.mTeams));
