@@ -68,9 +68,8 @@ namespace match_repeater
 		//ユーザー書き出し-------------------
 		public void OnClickExportUserData()
 		{
-			// The existence check uses the path in the input field, but the files are deleted from
-			// the path shown in the label. These differ until the path is registered.
-			if (!System.IO.Directory.Exists(GetExportPath(RelativePath)))
+			// The existence check and the deletion both use the path shown in the label.
+			if (!System.IO.Directory.Exists(ExportPath))
 			{
 				SetMessage("出力先が存在しません");
 				return;
@@ -102,8 +101,8 @@ namespace match_repeater
 
 		string GetExportPath(string relativePath)
 		{
-			// The export path is relative to Application.dataPath. The IDs are joined without a
-			// separator, so the path needs a trailing slash.
+			// The export path is relative to Application.dataPath. File names are joined to it
+			// with Path.Combine.
 			return Application.dataPath + "/" + relativePath;
 		}
 
@@ -130,7 +129,7 @@ namespace match_repeater
 					{
 						userInfos.Add(userId, node.Serialize());
 
-						System.IO.File.WriteAllText(ExportPath + userId.ToString() + ".txt", node.Serialize());
+						System.IO.File.WriteAllText(System.IO.Path.Combine(ExportPath, userId.ToString() + ".txt"), node.Serialize());
 					}
 				));
 
@@ -141,7 +140,7 @@ namespace match_repeater
 				}
 			}
 
-			System.IO.File.WriteAllText(ExportPath + USER_TEXT_NAME, users);
+			System.IO.File.WriteAllText(System.IO.Path.Combine(ExportPath, USER_TEXT_NAME), users);
 
 			if (finishAction != null) finishAction(true);
 		}
