@@ -145,8 +145,8 @@ namespace match_simulator
 		}
 
 		/// <summary>
-		/// Shows loading before the request; only the default branch hides it again here, otherwise
-		/// ResultView hides it once results are shown.
+		/// Shows loading before the request; the default branch and ParseResult's error paths hide it
+		/// again, otherwise ResultView hides it once results are shown.
 		/// </summary>
 		public void OnClickGameStart()
 		{
@@ -208,6 +208,7 @@ namespace match_simulator
 			if ( dataList.Count == 0 )
 			{
 				SetError("有効なレスポンスがありません");
+				GetLoading().SetActive(false);
 				return;
 			}
             
@@ -267,6 +268,7 @@ namespace match_simulator
 			catch(System.Exception)
 			{
 				SetError("GetEndMatchInfo json error");
+				GetLoading().SetActive(false);
 				return;
 			}
 
