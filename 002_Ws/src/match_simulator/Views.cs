@@ -84,6 +84,7 @@ namespace match_simulator
 			PopHistory();
 
 			var name = PeekHistory();
+			PopHistory();
 			ChangeView(name);
 		}
 
