@@ -326,11 +326,9 @@ namespace match_viewer
             int index = side;
             /// フォーメーションと攻撃防御方針コピー
             mMatchParam.GetTeam(index).mFormationId = mMatchParam.mAIParam.mEditData.aFormation[side].nID;
-            // The plan array is read at [side] and [side + 1], so HOME and AWAY overlap at index
-            // 1. Each side's offensive and aggressive plans come from neighbouring slots, not
-            // separate pairs.
-            mMatchParam.GetTeam(index).mPlanOffensive = mMatchParam.mAIParam.mEditData.match.auMemberChangePlan[side];
-            mMatchParam.GetTeam(index).mPlanAggressive = mMatchParam.mAIParam.mEditData.match.auMemberChangePlan[side + 1];
+            // The plan array holds one pair per side: [side * 2] offensive, [side * 2 + 1] aggressive.
+            mMatchParam.GetTeam(index).mPlanOffensive = mMatchParam.mAIParam.mEditData.match.auMemberChangePlan[side * 2];
+            mMatchParam.GetTeam(index).mPlanAggressive = mMatchParam.mAIParam.mEditData.match.auMemberChangePlan[side * 2 + 1];
             for (int j = 0; j < 18; ++j)
             {
                 /// カード情報をコピー
@@ -573,8 +571,10 @@ namespace match_viewer
             // The old row is kept so it can be reselected after Copy, because Delete works on
             // mCurrentContent and Copy moves the selection to the new row.
             var temp = mCurrentContent;
-            // If Copy fails it returns early, and then Delete still removes the old files.
+            // If Copy fails it returns early and the selection stays on the old row, so nothing is deleted.
             Copy(mRenameInput.text);
+            if (mCurrentContent == temp)
+                return;
             Select(temp);
             Delete();
 
