@@ -53,8 +53,8 @@ namespace match_viewer
         private IEnumerator Run()
         {
             MatchParam param = MatchParam.Instance;
+            while (param.mMatchConfig == null) { yield return 0; }
             match.MatchConfig config = param.mMatchConfig;
-            while (config == null) { yield return 0; }
 
             // The seed is copied before the teams are applied, so SetInfo shows the seed the match
             // will use.
@@ -202,8 +202,8 @@ namespace match_viewer
             MatchViewerData.Team team = mMatchParam.GetTeam(side);
             mMatchParam.mAIParam.mEditData.match.uRandSeed = mMatchParam.mData.mSeed;
             mMatchParam.mAIParam.mEditData.aFormation[side].nID = team.mFormationId;
-            mMatchParam.mAIParam.mEditData.match.auMemberChangePlan[side] = team.mPlanOffensive;
-            mMatchParam.mAIParam.mEditData.match.auMemberChangePlan[side + 1] = team.mPlanAggressive;
+            mMatchParam.mAIParam.mEditData.match.auMemberChangePlan[side * 2] = team.mPlanOffensive;
+            mMatchParam.mAIParam.mEditData.match.auMemberChangePlan[side * 2 + 1] = team.mPlanAggressive;
             for (int i = 0; i < CSDEF.CONST.MATCH_MEMBER_MAX; i++)
             {
                 MatchViewerData.Player player = team.mPlayers[i];
