@@ -133,6 +133,7 @@ namespace match_viewer
 
 			PopHistory();
 			var prevView = PeekHistory();
+			PopHistory();
 			ChangeView( prevView );
 		}
 
