@@ -23,8 +23,8 @@ namespace model3d {
       public bool    Bib;
 
       /// <summary>
-      /// Returns how many of the four UserCustom elements are present; this count adds to the
-      /// owner's layer total. On a parse error the fields read so far are kept, and so is the count
+      /// Returns how many of the three pattern elements hold a non-zero part number; this count adds
+      /// to the owner's layer total. On a parse error the fields read so far are kept, and so is the count
       /// up to that point.
       /// </summary>
       public int Read(XmlDocument doc) {
@@ -36,25 +36,24 @@ namespace model3d {
           var n = un.SelectSingleNode("BasePattern");
           if(n != null) {
             BasePartsNo = int.Parse(n.InnerText);
-            ++c;
+            if(BasePartsNo != 0) ++c;
           }
           n = un.SelectSingleNode("MainPattern");
           if(n != null) {
             MainPartsNo = int.Parse(n.InnerText);
-            ++c;
+            if(MainPartsNo != 0) ++c;
           }
           n = un.SelectSingleNode("SubPattern");
           if(n != null) {
             SubPartsNo = int.Parse(n.InnerText);
-            ++c;
+            if(SubPartsNo != 0) ++c;
           }
           n = un.SelectSingleNode("Bib");
           if(n != null) {
-            // Any non-zero value turns Bib on. A zero leaves it as it was but still counts.
+            // Any non-zero value turns Bib on. A zero leaves it as it was. Bib adds no entry.
             if( int.Parse(n.InnerText) != 0 ) {
               Bib = true;
             }
-            ++c;
           }
         } catch {
         }
