@@ -146,6 +146,9 @@ namespace model3d
 
 						for (int i = 0; i < config.Layers.Length; ++i) {
 							var asset = tasks[i];
+							if (asset == null) {
+								continue;
+							}
 							yield return Task.Wait(asset);
 
 							if (!prefetchOnly) {
