@@ -97,10 +97,15 @@ namespace model3d
 			// The build is released only when the last holder disposes.
 			--m_ref;
 			if (m_ref <= 0) {
-				// The key is removed from both tables because one handle only ever sits in one of
-				// them.
-				g_db.Remove(m_key);
-				g_prefetch.Remove(m_key);
+				// The key is removed only from a table whose entry is still this handle, since a
+				// newer build may have replaced it.
+				EditUniformHandle entry;
+				if (g_db.TryGetValue(m_key, out entry) && entry == this) {
+					g_db.Remove(m_key);
+				}
+				if (g_prefetch.TryGetValue(m_key, out entry) && entry == this) {
+					g_prefetch.Remove(m_key);
+				}
 				Util.Dispose(ref m_editUniform);
 			}
 			base.Dispose();
