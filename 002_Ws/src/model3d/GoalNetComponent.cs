@@ -128,9 +128,9 @@ namespace model3d
 						m_currentMeshes[m_activeTarget] = m_meshes[(int)State.Active];
 
 						if (InToOut) {
-							GoalNet.ImpulseIn(pos.x, pos.y, pos.z, BallRadius);
+							GoalNet.ImpulseIn(src.x, src.y, src.z, BallRadius);
 						} else {
-							GoalNet.ImpulseOut(pos.x, pos.y, pos.z, BallRadius);
+							GoalNet.ImpulseOut(src.x, src.y, src.z, BallRadius);
 						}
 
 						// Only the first side hit in a frame gets an impulse.
