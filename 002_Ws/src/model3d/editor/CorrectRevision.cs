@@ -77,8 +77,8 @@ namespace model3d.editor {
           var re = new System.Text.RegularExpressions.Regex("^([0-9]+)\\s+(.*)");
           var dic = new System.Collections.Generic.Dictionary<string, int>();
           var r = p.StandardOutput;
-          while(!p.HasExited) {
-            var line = r.ReadLine();
+          string line;
+          while((line = r.ReadLine()) != null) {
             if(string.IsNullOrEmpty(line)) continue;
             var m = re.Match(line);
             if(!m.Success) continue;
