@@ -28,6 +28,8 @@ namespace model_viewer
 		private bool 			   			mCardBgLoaded     = false;
 		private bool 			   			mCardPlayerLoaded = false;
 
+		private int							mLoadRequestId = 0;
+
 		// 前回ロードした時のパラメータ
 		private CardParam					mCardParam;
 		
@@ -80,6 +82,7 @@ namespace model_viewer
 			}
 
 			// Reset before requesting so callbacks from this request wait for both new textures.
+			var requestId = ++mLoadRequestId;
 			mCardBgLoaded     = false;
 			mCardPlayerLoaded = false;
 
@@ -94,6 +97,7 @@ namespace model_viewer
 				TextureLoader.CardAgent.Exec(
 					( Texture2D texture) =>
 					{
+						if( requestId != mLoadRequestId ){ return; }
 						if( texture == null )
 						{
 							mErrorTitle.text = ERROR_LOAD_TITLE_TEXT;
@@ -124,6 +128,7 @@ namespace model_viewer
 				TextureLoader.CardAgent.Exec(
 					( Texture2D texture) =>
 					{
+						if( requestId != mLoadRequestId ){ return; }
 						if( texture == null )
 						{
 							mErrorTitle.text = ERROR_LOAD_TITLE_TEXT;
