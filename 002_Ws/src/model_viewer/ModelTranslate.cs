@@ -258,6 +258,7 @@ namespace model_viewer
                     break;
                 case 2:
                     // 2本指でスケール変更
+                    isTranslate = false;
                     if ( isScale )
                     {
                         Vector2 pos1 = Input.touches[0].position;
@@ -305,6 +306,7 @@ namespace model_viewer
                 // Three or more fingers pan the model by 0.8 of the drag distance.
                 default:
                     // 3本指移動
+                    isScale = false;
                     if ( isTranslate )
                     {
                         var diff = CurrentPosition - BeforePosition;
