@@ -158,6 +158,9 @@ namespace resident_man
 			for (;;) {
 				// Searching from Length - 2 skips a trailing '/', so a directory path moves up to
 				// its parent instead of matching itself.
+				if (path.Length < 2) {
+					return null;
+				}
 				var slash = path.LastIndexOf ('/', path.Length - 2);
 				if (slash < 0) {
 					return null;
