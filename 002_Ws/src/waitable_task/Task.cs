@@ -380,7 +380,7 @@ namespace waitable_task
         }
         public override string ToString()
         {
-            return "task:" + m_func.GetType().ToString();
+            return "task:" + (m_func != null ? m_func.GetType().ToString() : GetType().ToString());
         }
 
         [Conditional("DEBUG")]
