@@ -69,8 +69,7 @@ public class TMMatchResultCoinObj : TMObj, System.IDisposable
 			{
 				//生成
 				GameObject	go		= GameObject.Instantiate( prefab, this.gameObject.transform, false );
-				// Stays null if the bundle or prefab fails to load, and PlayAnimation calls Open
-				// on it without checking.
+				// Stays null if the bundle or prefab fails to load; PlayAnimation then shows OK at once.
 				_storeCoinReward	= go.GetComponent<StoreCoinRewardObj>();
 			}
 
@@ -102,10 +101,13 @@ public class TMMatchResultCoinObj : TMObj, System.IDisposable
 		}
 
 		//店舗コイン開始
-		_storeCoinReward.Open( _dataStoreCoinReward, () => { OnClickButtonOK(); } );
+		if( _storeCoinReward != null )
+		{
+			_storeCoinReward.Open( _dataStoreCoinReward, () => { OnClickButtonOK(); } );
 
-		//店舗コイン終わるまで待機
-		yield return new WaitWhile( () => { if( Input.GetMouseButtonDown(0) ) { _storeCoinReward.Skip();} return _storeCoinReward.IsBusy; } );
+			//店舗コイン終わるまで待機
+			yield return new WaitWhile( () => { if( Input.GetMouseButtonDown(0) ) { _storeCoinReward.Skip();} return _storeCoinReward.IsBusy; } );
+		}
 
 		//OKボタン表示
 		TMDataManager.SetActive( ref buttonOK, true );
