@@ -59,7 +59,8 @@ namespace Tests.Jobs
             Assert.True( Gp( "GetNowGp" ) > Gp( "GetRecoveryMaxGp" ) );
         }
 
-        // job 28: the store's daily buy count as the game counts it (CoinStoreCommon): a purchase counts today, not from the next day;
+        // job 28: the store's daily buy count as the game counts it (CoinStoreCommon): a purchase counts today, not from the next day,
+        // and the store lists the item again the next day;
         // the VS store's coins as it counts them after an exchange
         [Fact]
         public void CoinStorePurchaseCountsTowardsTheDailyLimitUntilTheNextDay()
@@ -69,6 +70,16 @@ namespace Tests.Jobs
             var now = Ws.WTTime.GetNowJST();
             Assert.Equal( 1u, CoinStoreCommon.GetBuyCount( 2, CoinStoreCommon.BUYCOUNT_TYPE.Daily, now ) );
             Assert.Equal( 0u, CoinStoreCommon.GetBuyCount( 2, CoinStoreCommon.BUYCOUNT_TYPE.Daily, now.Date.AddDays( 1 ) ) );
+            // its daily limit (1) reached today, the store (master data loaded) lists it again the next day, not today
+            new GameObject( "MasterData" ).AddComponent<Ws.MasterData>();
+            Ws.MasterData.Init();
+            Ws.MasterData.Manager.StartCoroutine( Ws.MasterData.Manager.Load() );
+            for ( var i = 0; i < 3000 && !Ws.MasterData.CoinStoreItem.IsLoaded(); i++ )
+            {
+                EngineLoop.Frame();
+            }
+            Assert.DoesNotContain( 2u, CoinStoreCommon.GetBuyableItemIds( CSDEF.COIN_STORE.STORE_ID.LEAGUE, now ) );
+            Assert.Contains( 2u, CoinStoreCommon.GetBuyableItemIds( CSDEF.COIN_STORE.STORE_ID.LEAGUE, now.Date.AddDays( 1 ) ) );
             // the VS store's (6) first item, for the VS coins a new team has
             Send( new Ws.Net.Mode.CoinStore.BuyCoinStoreItem { CoinStoreItemId = 6, Value = 1 } );
             Assert.Equal( 80u, CoinStoreCommon.GetStoreCoinNum( CSDEF.COIN_STORE.STORE_ID.VS ) );
