@@ -345,7 +345,7 @@ public class WSCCommon
 					int cnt = 0;
 					// First non-empty line of the info file is the blend flag ("add", any case,
 					// means additive); every later line names a texture in the same bundle.
-					string[] lines = infos.text.Split(new string[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries);
+					string[] lines = infos.text.Split(new string[] { "\r\n", "\n", "\r" }, StringSplitOptions.RemoveEmptyEntries);
 					foreach (string line in lines)
 					{
 						if(cnt == 0)
@@ -444,7 +444,7 @@ public class WSCCommon
 				if(infos != null)
 				{
 					int cnt = 0;
-					string[] lines = infos.text.Split(new string[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries);
+					string[] lines = infos.text.Split(new string[] { "\r\n", "\n", "\r" }, StringSplitOptions.RemoveEmptyEntries);
 					foreach (string line in lines)
 					{
 						if(cnt == 0)
