@@ -203,7 +203,7 @@ public class EmblemObj : MonoBehaviour {
 							int cnt = 0;
 							// Line 1 of the info text is the blend flag; each later line names one
 							// texture in the bundle. Blank lines are skipped and do not count.
-							string[] lines = info.text.Split(new string[]{Environment.NewLine}, StringSplitOptions.RemoveEmptyEntries);
+							string[] lines = info.text.Split(new string[]{"\r\n", "\n", "\r"}, StringSplitOptions.RemoveEmptyEntries);
 							foreach (string line in lines) {
 								if (cnt == 0) {
 									// 加算ブレンドの有無
