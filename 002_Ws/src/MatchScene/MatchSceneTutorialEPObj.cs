@@ -89,12 +89,17 @@ namespace MatchScene
             }
             _ObjMaskCircle.SetActive(false);
 
-            // Subscriptions are removed in OnDestory, which Unity does not call as a lifecycle
-            // message under that name, so handlers stay attached unless it is invoked elsewhere.
+            // Subscriptions are removed in OnDestory, called from OnDestroy.
             MatchEventMan.GetInstance().OnExcitementPointGet += OnExcitementPointGet;
             EventManager.GetInstance().OnTutorialStepChenged += OnTutorialStepChenged;
 
             yield return null;
+        }
+
+
+        void OnDestroy()
+        {
+            OnDestory();
         }
 
 
