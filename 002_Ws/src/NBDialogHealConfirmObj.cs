@@ -259,6 +259,7 @@ public class NBDialogHealConfirmObj : DialogBase
 	private IEnumerator SetIconUse()
 	{
 		Sprite icon = null;
+		bool isLoaded = false;
 		REWARD.CATE catReward = REWARD.CATE.NONE;
 		uint catItem = 0u;
 		uint id = 0u;
@@ -283,10 +284,10 @@ public class NBDialogHealConfirmObj : DialogBase
 		TextureLoader.IconAgent.ExecSprite(delegate(Sprite spr)
 		{
 			icon = spr;
+			isLoaded = true;
 		}, catReward, catItem, id);
-		// Waits until a non-null sprite arrives; if the loader never returns one, this wait never
-		// ends.
-		yield return new WaitWhile(() => icon == null);
+		// Waits until the loader calls back, also with a null sprite.
+		yield return new WaitWhile(() => !isLoaded);
 		this.IconUse.sprite = icon;
 		this.IconUse.transform.gameObject.SetActive(true);
 	}
