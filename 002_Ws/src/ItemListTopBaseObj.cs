@@ -505,13 +505,14 @@ public class ItemListTopBaseObj : MonoBehaviour, ItemPanelItemObj.IEventNotify
 
 		// アイコンの取得
 		Sprite itemIcon = null;
+		bool isLoaded = false;
 		Ws.TextureLoader.ItemIconAgent.ExecSprite (
 			(Sprite spr) => { 
 				itemIcon = spr;
+				isLoaded = true;
 		}, localData.category, localData.itemId);
-		// This waits until a non-null sprite arrives, so a load that returns null keeps the
-		// coroutine here with _isBusy still set.
-		yield return new WaitWhile (() => itemIcon == null);
+		// This waits until the loader calls back, also with a null sprite.
+		yield return new WaitWhile (() => !isLoaded);
 
 		Ws.DialogManager.IconInfo icon = new Ws.DialogManager.IconInfo ();
 		icon.spriteList = new Sprite[]{ itemIcon };
@@ -641,14 +642,16 @@ public class ItemListTopBaseObj : MonoBehaviour, ItemPanelItemObj.IEventNotify
 		// メインの画像を読み込み
 
 		Sprite itemIcon = null;
+		bool isLoaded = false;
 		Ws.TextureLoader.ItemIconAgent.ExecSprite (
 			(Sprite spr) => {
 				itemIcon = spr; 
+				isLoaded = true;
 			},
 			localData.category,
 			localData.itemId
 		);
-		yield return new WaitWhile (() => itemIcon == null);
+		yield return new WaitWhile (() => !isLoaded);
 
 		Ws.DialogManager.IconInfo iconInfo = new Ws.DialogManager.IconInfo ();
 		iconInfo.spriteList = new Sprite[]{ itemIcon };
