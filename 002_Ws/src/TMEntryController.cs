@@ -105,6 +105,9 @@ public class TMEntryController : MonoBehaviour, ISceneInfo.BackKey, IBackKeyMess
 
     public void OnBackKeyRecieved()
     {
-        ((IBackKeyMessage)this._TMEntry).OnBackKeyRecieved();
+        if (this._TMEntry != null)
+        {
+            ((IBackKeyMessage)this._TMEntry).OnBackKeyRecieved();
+        }
     }
 }
