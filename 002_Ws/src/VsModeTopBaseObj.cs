@@ -716,8 +716,8 @@ public class VsModeTopBaseObj : MonoBehaviour
             USnd.AudioManager.Play(SoundManager.SE_OK);
 
             _txtBonusAp.color = new Color(56f / 255f, 230f / 255f, 72f / 255f);
-            // The shown AP is multiplied by 1 + ScarfApBonusRate / 100.
-            _txtBonusAp.text = "+" + (WorkData.Work.Mode.Vs.User.VsChallengeAp * (1 + WorkData.Work.Mode.Vs.ScarfApBonusRate / 100)).ToString();
+            // The shown AP is raised by ScarfApBonusRate percent.
+            _txtBonusAp.text = "+" + (WorkData.Work.Mode.Vs.User.VsChallengeAp * (100 + WorkData.Work.Mode.Vs.ScarfApBonusRate) / 100).ToString();
         }
         else
         {
