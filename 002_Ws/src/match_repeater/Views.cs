@@ -81,6 +81,7 @@ namespace match_repeater
 
 			PopHistory();
 			ViewName viewName = PeekHistory();
+			PopHistory();
 			ChangeView( viewName );
 		}
 
