@@ -213,7 +213,11 @@ namespace Tests.Jobs
             Func<string, string[], List<string>> tool = ( scene, commands ) => PlayLines( ToHome.Concat( new[] { "call MenuManager.onClickFooterButton Button_debug", "frames 200",
                 "select SceneSelecter/dropdown " + scene, "call SceneSelecterController.OnSceneSelect 0", "frames 100" } ).Concat( commands ).Concat( new[] { "screen" } ).ToArray() );
 
-            var lines = tool( "MatchSimulator", new[] { "type userIdInput " + user, "type matchSettingIdInput 2", "call match_simulator.SettingView.OnClickGameStart", "frames 60" } );
+            // a match type with no recorded match: the error shows and the loading overlay is hidden again
+            var lines = tool( "MatchSimulator", new[] { "type userIdInput " + user, "type matchSettingIdInput 3", "call match_simulator.SettingView.OnClickGameStart", "frames 60", "screen", "wait loading 1",
+                "type matchSettingIdInput 2", "call match_simulator.SettingView.OnClickGameStart", "frames 60" } );
+            Assert.Contains( "  MatchSimulator/viewList0/errorText: 有効なレスポンスがありません", lines );
+            Assert.Contains( "wait: loading not active after 1 s", lines );
             Assert.Contains( "  MatchSimulator/header: 試合結果", lines );
             Assert.Contains( "  MatchSimulator/viewList2/logIdText: " + logId, lines );
             Assert.Contains( lines, l => l.StartsWith( "  MatchSimulator/viewList2/scrollContents0/textPrefab(Clone): HOME(user)" ) );
