@@ -99,6 +99,9 @@ public class FBFriendRequestController : MonoBehaviour, Ws.ISceneInfo.BackKey, W
 	//
 	public void OnBackKeyRecieved()
 	{
-		((Ws.IBackKeyMessage)_FBFriendRequest).OnBackKeyRecieved();
+		if (_FBFriendRequest != null)
+		{
+			((Ws.IBackKeyMessage)_FBFriendRequest).OnBackKeyRecieved();
+		}
 	}
 }
