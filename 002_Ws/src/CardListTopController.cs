@@ -120,7 +120,9 @@ public class CardListTopController : MonoBehaviour, ISceneInfo.BackKey, Ws.IBack
 	/// Back key input goes straight to the base object, which must implement Ws.IBackKeyMessage.
 	/// </summary>
 	public void OnBackKeyRecieved() {
-		((Ws.IBackKeyMessage)_base).OnBackKeyRecieved();
+		if (_base != null) {
+			((Ws.IBackKeyMessage)_base).OnBackKeyRecieved();
+		}
 	}
 
 }
