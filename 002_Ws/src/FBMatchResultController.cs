@@ -97,6 +97,8 @@ public class FBMatchResultController : MonoBehaviour, ISceneInfo.BackKey, IBackK
 	/// </summary>
 	public void OnBackKeyRecieved() {
 		// 子クラスのバックキーを通知する
-		((IBackKeyMessage)this._FBMatchResult).OnBackKeyRecieved();
+		if (this._FBMatchResult != null) {
+			((IBackKeyMessage)this._FBMatchResult).OnBackKeyRecieved();
+		}
 	}
 }
