@@ -152,6 +152,9 @@ public class SCTopController : MonoBehaviour, Ws.ISceneInfo.BackKey, Ws.IBackKey
 			USnd.AudioManager.Play(Ws.SoundManager.SE_NG, -1f);
 			return;
 		}
-		((Ws.IBackKeyMessage)_SCTop).OnBackKeyRecieved();
+		if (_SCTop != null)
+		{
+			((Ws.IBackKeyMessage)_SCTop).OnBackKeyRecieved();
+		}
 	}
 }
