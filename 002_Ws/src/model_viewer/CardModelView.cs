@@ -201,11 +201,11 @@ namespace model_viewer
 			}
 
 			// 既存のモデルを削除
-			foreach( Transform model in this.mModelRoot.transform )
+			for( int i = this.mModelRoot.transform.childCount - 1; i >= 0; i-- )
 			{
 				// DestroyImmediate removes children at once so the new model is not created beside
 				// an old one still pending destruction.
-				GameObject.DestroyImmediate( model.gameObject );
+				GameObject.DestroyImmediate( this.mModelRoot.transform.GetChild( i ).gameObject );
 			}
 
 			var modelView = GameObject.FindObjectOfType< ModelViewerController >();
@@ -248,9 +248,9 @@ namespace model_viewer
 		void OnViewerEnd()
 		{
 			// 既存のモデルを削除
-			foreach( Transform model in this.mModelRoot.transform )
+			for( int i = this.mModelRoot.transform.childCount - 1; i >= 0; i-- )
 			{
-				GameObject.DestroyImmediate( model.gameObject );
+				GameObject.DestroyImmediate( this.mModelRoot.transform.GetChild( i ).gameObject );
 			}
 			// Flags the stored parameters after the model is removed.
 			mCardParam.isDestroy = true;
