@@ -273,7 +273,7 @@ public class CardListTopBaseObj : MonoBehaviour, CardListItemObj.IEventNotify, I
 
 	/////////////////////////////////////////////////////////
 	// 破棄
-	void OnDestory()
+	void OnDestroy()
 	{
 		// この画面のいかなる状態でも高速回転インジケータをリセットする.
 		resetSpinner();
