@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Tests.Jobs
 {
-    // Issue 15 (jobs 22-26, 28, 29, 30): cards, card directory, stamps, items, coin store, supporters, options in the player;
+    // Jobs 22-26, 28, 29, 30: cards, card directory, stamps, items, coin store, supporters, options in the player;
     // and the counts the game's own code makes of the server stand-in's answers merged into its work data (Work.Import): GP
     // (ExUserWork) and the coin store's buy counts (CoinStoreCommon).
     public class CardItemStoreTests : PlayerRun

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Tests.Jobs
 {
-    // Issue 16 (jobs 34-35): the developer scenes as the first commit reaches them (DevSettings' SceneSelecter start, here
+    // Jobs 34-35: the developer scenes as the first commit reaches them (DevSettings' SceneSelecter start, here
     // chosen by WS_SCENE_SELECTER=1; a scene picked from its dropdown); the match tools' own rules through the game's code.
     public class DebugToolsTests : PlayerRun
     {

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Tests.Jobs
 {
-    // Issue 15 (jobs 20, 27, 28, 31, 32, 33): gacha, PB store, coin store, data linkage, user info, push setting, in the
+    // Jobs 20, 27, 28, 31, 32, 33: gacha, PB store, coin store, data linkage, user info, push setting, in the
     // player from the program's start.
     public class GachaDeckStoreTests : PlayerRun
     {

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Tests.Jobs
 {
-    // Issue 13 (jobs 2, 6-9): the login bonus, the home's menu and news, the mailbox and the missions in the player from the
+    // Jobs 2, 6-9: the login bonus, the home's menu and news, the mailbox and the missions in the player from the
     // program's start.
     public class HomeJobsTests : PlayerRun
     {

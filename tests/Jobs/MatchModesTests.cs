@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Tests.Jobs
 {
-    // Issue 14 (jobs 15-18): VS mode, eleven match, tournament, friend match, in the player from the match hub (where a mode
+    // Jobs 15-18: VS mode, eleven match, tournament, friend match, in the player from the match hub (where a mode
     // needs two players, the other is a player of the player's server driven by the test with the game's requests).
     public class MatchModesTests : PlayerRun
     {

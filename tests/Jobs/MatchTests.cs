@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Tests.Jobs
 {
-    // Issue 14 (job 12): a match in the player, from the pre-match screen to the EXP and EP screens.
+    // Job 12: a match in the player, from the pre-match screen to the EXP and EP screens.
     public class MatchTests : PlayerRun
     {
         // job 12, from the start in the player: the hub's present match, MatchBefore's start, the match scene (the engine run and

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Tests.Jobs
 {
-    // Issues 13 and 14 (jobs 11, 13, 14 and the resume of job 3): Road to Glory, the pre-match screen and the special match
+    // Jobs 11, 13, 14 and the resume of job 3: Road to Glory, the pre-match screen and the special match
     // in the player from the match hub (a league match played, quit and resumed, a season ended).
     public class RoadToGloryTests : PlayerRun
     {

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests.Jobs
 {
-    // Issue 15 (job 21): a scratch card, given by a mission's reward, waits in the mailbox; opening its mail scratches it
+    // Job 21: a scratch card, given by a mission's reward, waits in the mailbox; opening its mail scratches it
     // (user.OpenMail's ScratchCardResults, drawn from the card's MasterRewardProb group) and goes to "Scratch".
     public class ScratchTests : PlayerRun
     {

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Tests.Jobs
 {
-    // Issue 13 (jobs 3-5): taking data over and recovering deleted data from the title, the tutorial with its match and
+    // Jobs 3-5: taking data over and recovering deleted data from the title, the tutorial with its match and
     // team setup, the bulk download and the re-download from the options, in the player from the program's start.
     public class TitleTutorialTests : PlayerRun
     {

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Tests.Start
 {
-    // Issue 12 (jobs 1, 2): the program's start (stubs/UnityPlayer, run as the start script runs it) against the server
+    // Jobs 1, 2: the program's start (stubs/UnityPlayer, run as the start script runs it) against the server
     // stand-in (stubs/WsServer): a new player goes boot -> "Initial" -> "Title" -> new account -> "TutorialMain" (a returning
     // player's start: HomeJobsTests.LoginBonusOfTheDayThenHome).
     public class StartTests : Tests.Jobs.PlayerRun
