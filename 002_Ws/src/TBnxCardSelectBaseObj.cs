@@ -241,7 +241,7 @@ public class TBnxCardSelectBaseObj : MonoBehaviour
     {
         Ws.MasterFormation mstFormation = Ws.MasterData.Formation[_formationId];
         // Position numbers are 1-based in formation order; 0 is kept to mean "no such position".
-        IEnumerable<ble<ROLE, uint>> mstRoles = mstFormation.GetPosRoles().Select((r, n) => new ble<ROLE, uint>(r, (uint)(n + 1)));
+        IEnumerable<PosRoleNo<ROLE, uint>> mstRoles = mstFormation.GetPosRoles().Select((r, n) => new PosRoleNo<ROLE, uint>(r, (uint)(n + 1)));
         var fnGetPosNo = new Func<ROLE, int, uint>((role, idx) => {
             // Picks the idx-th position of this role in formation order, matching the marker order
             // in _markDic.

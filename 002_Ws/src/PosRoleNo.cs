@@ -3,9 +3,9 @@ using System;
 /// <summary>
 /// ポジションの役割と番号の組
 /// </summary>
-public class ble<T1, T2> : Tuple<T1, T2>
+public class PosRoleNo<T1, T2> : Tuple<T1, T2>
 {
-    public ble(T1 role, T2 no) : base(role, no)
+    public PosRoleNo(T1 role, T2 no) : base(role, no)
     {
     }
 
