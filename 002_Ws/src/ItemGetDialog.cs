@@ -183,11 +183,11 @@ public class ItemGetDialog : MonoBehaviour, Ws.IBackKeyMessage {
 
 
         // Grouping keeps first-seen order, so the first groups fill the icon slots.
-        IGrouping<ckg<CSDEF.REWARD.CATE, uint, uint>, RewardItem>[] groups =
-            targets.GroupBy(rw => new ckg<CSDEF.REWARD.CATE, uint, uint>(rw.RewardCat1, rw.RewardCat2, rw.RewardCat3)).ToArray();
+        IGrouping<GroupKey<CSDEF.REWARD.CATE, uint, uint>, RewardItem>[] groups =
+            targets.GroupBy(rw => new GroupKey<CSDEF.REWARD.CATE, uint, uint>(rw.RewardCat1, rw.RewardCat2, rw.RewardCat3)).ToArray();
 
 
-        IEnumerable<IGrouping<ckg<CSDEF.REWARD.CATE, uint, uint>, RewardItem>> mailGroups =
+        IEnumerable<IGrouping<GroupKey<CSDEF.REWARD.CATE, uint, uint>, RewardItem>> mailGroups =
             groups.Where(r => r.First().RewardIsMail == true);
         if (mailGroups.Count() > 0) {
             // "以下のアイテムは配布ボックスに送られました。"
