@@ -171,7 +171,7 @@ namespace Garvetra.WT.WebApi
                         // エラー時.
                         var result = new Dictionary<string, object>();
                         result[ "commandName"  ] = this.Name;
-                        result[ "resultCode"   ] = ( responseCode.HasValue ) ? (int)responseCode.Value : (int)999;
+                        result[ "resultCode"   ] = ( responseCode.HasValue ) ? (int)responseCode.Value : (int)WTResultCodes.OTHER;
                         result[ "gameState"    ] = new Dictionary<string, object>();  // 処理ブランクの為から空文字や空Dictionaryを設定
                         result[ "result"       ] = new Dictionary<string, object>();
                         result[ "errorMessage" ] = string.Empty;
@@ -180,7 +180,7 @@ namespace Garvetra.WT.WebApi
                     }
                     else
                     {
-                        throw new WTException( WTResultCodes.REQUEST_ERROR, string.Format( "リクエスト処理中に例外が発生しました。(STATUS:{0}, CODE:121)", ( responseCode.HasValue ) ? (int)responseCode.Value : (int)999 ), ex );
+                        throw new WTException( WTResultCodes.REQUEST_ERROR, string.Format( "リクエスト処理中に例外が発生しました。(STATUS:{0}, CODE:121)", ( responseCode.HasValue ) ? (int)responseCode.Value : (int)WTResultCodes.OTHER ), ex );
                     }
                 }
             }
@@ -188,7 +188,7 @@ namespace Garvetra.WT.WebApi
             {
                 // 予期しないエラー.
                 if ( ex != null ) { throw ex; }
-                throw new WTException( WTResultCodes.REQUEST_ERROR, string.Format( "リクエスト処理中に例外が発生しました。(STATUS:{0}, CODE:122)", ( responseCode.HasValue ) ? (int)responseCode.Value : (int)999 ), ex );
+                throw new WTException( WTResultCodes.REQUEST_ERROR, string.Format( "リクエスト処理中に例外が発生しました。(STATUS:{0}, CODE:122)", ( responseCode.HasValue ) ? (int)responseCode.Value : (int)WTResultCodes.OTHER ), ex );
 
             }
         }

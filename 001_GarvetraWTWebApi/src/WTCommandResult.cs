@@ -47,7 +47,7 @@ namespace Garvetra.WT.WebApi
             {
                 int resultCode = Convert.ToInt32( GetData<object>( RKEY_RESULT_CODE, WTResultCodes.OTHER ) );
                 // 範囲外の値を受け取った場合は、その他エラーとして値を返す
-                return (WTResultCodes)( EnumEx.IsDefined<WTResultCodes>( resultCode ) ? resultCode : 999 );
+                return (WTResultCodes)( EnumEx.IsDefined<WTResultCodes>( resultCode ) ? resultCode : (int)WTResultCodes.OTHER );
             }
         }
 
