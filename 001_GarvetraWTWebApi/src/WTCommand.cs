@@ -151,7 +151,7 @@ namespace Garvetra.WT.WebApi
             if ( state != null )
             {
                 // リクエスト解析結果返却.
-                if ( responseCode.HasValue && ( responseCode.GetValueOrDefault() == HttpStatusCode.OK && responseCode.HasValue ) )
+                if ( responseCode == HttpStatusCode.OK )
                 {
                     var respData = MiniJSON.Json.Deserialize( responseJson ) as IDictionary<string, object>;
                     var result = CreateResult( respData );
