@@ -233,6 +233,15 @@ namespace Tests.Jobs
             var counted = File.ReadAllLines( Directory.GetFiles( Data, "match.csv", SearchOption.AllDirectories ).Single() ).Skip( 1 ).Select( r => r.Split( ',' ) ).ToList();
             Assert.Equal( new[] { "1", user.ToString() }, counted.Select( r => r[ 0 ] ).OrderBy( u => u ).ToArray() );
             Assert.All( counted, r => Assert.True( r.Skip( 1 ).Sum( int.Parse ) >= 1 ) );
+            // detail.csv: a team's goals (column 8) add up to its score in score.csv, and its shots (column 9) are kept
+            var folder = Path.GetDirectoryName( Directory.GetFiles( Data, "match.csv", SearchOption.AllDirectories ).Single() );
+            var scores = File.ReadAllLines( Path.Combine( folder, "score.csv" ) ).Skip( 1 ).Select( r => r.Split( ',' ) )
+                .SelectMany( r => new[] { r[ 0 ] + "," + r[ 1 ] + "," + r[ 3 ], r[ 0 ] + "," + r[ 2 ] + "," + r[ 4 ] } ).OrderBy( r => r ).ToList();
+            var players = File.ReadAllLines( Path.Combine( folder, "detail.csv" ) ).Skip( 1 ).Select( r => r.Split( ',' ) ).ToList();
+            Assert.Equal( 4, scores.Count );
+            Assert.Equal( scores, players.GroupBy( p => p[ 0 ] + "," + p[ 2 ] ).Select( g => g.Key + "," + g.Sum( p => int.Parse( p[ 8 ] ) ) ).OrderBy( r => r ).ToList() );
+            Assert.All( players, p => Assert.True( int.Parse( p[ 9 ] ) >= int.Parse( p[ 8 ] ) ) );
+            Assert.True( players.Sum( p => int.Parse( p[ 9 ] ) ) > 0 );
         }
 
         private static S2MatchInterface.s2mResultData Result( ushort home, ushort away )

@@ -455,9 +455,11 @@ namespace match_repeater
 				}
 				content.mTotalParamBaseAdd = totalParamAdd;
 
-				// The Goal column is filled from uShoot, and mShoot is never set, so the Shoot
-				// column is always 0.
-				content.mGoal = pl.uShoot;
+				// Goals are the scorers of this side and index; the scorer list is valid for the
+				// total score of both sides.
+				int scoredNum = result.GetTeamStats(CSDEF.TEAM.SIDE.HOME).uScore + result.GetTeamStats(CSDEF.TEAM.SIDE.AWAY).uScore;
+				content.mGoal = result.aScoredPlayers.Take(scoredNum).Count(s => s.uSide == sideIndex && s.uNo == index);
+				content.mShoot = pl.uShoot;
 				content.mPass = pl.uPass;
 				content.mCK = pl.uCK;
 				content.mIndirectFK = pl.uFK;
