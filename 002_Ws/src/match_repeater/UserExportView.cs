@@ -162,8 +162,8 @@ namespace match_repeater
 				}
 			);
 
-			// Waits for any server reply. A reply that reports failure still goes on to read the
-			// work data.
+			// Waits for any server reply. A reply that reports failure hands on no team, as the
+			// work data still holds an earlier request's.
 			yield return new WaitWhile(() => res == null);
 
 			yield return 1;
@@ -173,7 +173,7 @@ namespace match_repeater
 			Ws.WorkData.Result.StartMatch.StartMatchWork wk = Ws.WorkData.Work.Result.StartMatch;
 
 			Ws.WorkData.Result.StartMatch.MatchTeamWork home = wk.HomeTeam;
-			if (homeNode != null) homeNode(home);
+			if (homeNode != null && !res.HasError) homeNode(home);
 		}
 
 		public override Views.ViewName GetViewName()
