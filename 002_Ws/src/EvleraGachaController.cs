@@ -188,13 +188,13 @@ public class EvleraGachaController : MonoBehaviour
         if (_rewardCat1Dropdown.value > 0)
         {
             // The extra reward is appended after the cards, so it counts toward the wide-sekiban
-            // threshold; an empty or non-numeric count throws in UInt32.Parse.
+            // threshold; an empty or non-numeric count falls back to 1.
             local.rewardItemList.Add(new GachaCommon.RewardItemElm()
             {
                 rewardCat1 = (CSDEF.REWARD.CATE)_rewardCat1Dropdown.value,
                 rewardCat2 = (uint)_rewardCat2Dropdown.value,
                 rewardCat3 = (uint)_rewardCat3Dropdown.value,
-                rewardNum = UInt32.Parse(_rewardNumInputField.text),
+                rewardNum = (uint)intParse(_rewardNumInputField.text, 1),
                 cardId = 0,
                 isKira = false,
                 isNew = false,
@@ -214,7 +214,7 @@ public class EvleraGachaController : MonoBehaviour
 			// Each ball gets an equal share of 1,000,000; for 3 balls that is floor(333333.33) =
 			// 333333.
 			float p = 1.0f / ballIds.Count () * 1000000f;
-			local.flowBallList.Add (new GachaCommon.FlowBallElm () { ballId = UInt32.Parse(s), prob = (uint)Math.Floor (p)});
+			local.flowBallList.Add (new GachaCommon.FlowBallElm () { ballId = (uint)intParse(s, 1), prob = (uint)Math.Floor (p)});
 		}
 
 		// The first listed ball is the one shot.

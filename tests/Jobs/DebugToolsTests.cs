@@ -88,6 +88,7 @@ namespace Tests.Jobs
                 Scene( "Vellarex", "call VellarexSelectButtonListBaseObj.OnClickButtonImageCheck", "frames 60" ),
                 Scene( "Vellarex", new[] { "call VellarexSelectButtonListBaseObj.OnClickButtonScratch", "frames 100" }.Concat( Enumerable.Repeat( new[] {
                     "call ScratchBaseObj.OnClickOpenAll", "frames 200", "click _TweenTapScreen", "frames 30", "screen", "call BasicMessageDialog.onButtonClicked 1", "frames 200" }, 2 ).SelectMany( c => c ) ).ToArray() ),
+                Scene( "EvleraGacha", "call EvleraGachaController.OnValueChangeCardNum 1", "select _rewardCat1Dropdown MONEY", "call EvleraGachaController.OnClickDoCustomGacha", "wait GachaResult 60" ),
                 Scene( "EvleraGacha", "call EvleraGachaController.OnValueChangeCardNum 1", "type _ballIdsInputField 1001", "call EvleraGachaController.OnClickDoCustomGacha", "frames 300" ),
             }.SelectMany( c => c ).ToArray() );
             Assert.DoesNotContain( lines, l => l.StartsWith( "error:" ) );
@@ -102,6 +103,8 @@ namespace Tests.Jobs
             Assert.Equal( "scene: Vellarex", scratch.Last( l => l.StartsWith( "scene: " ) ) );
             Assert.DoesNotContain( scratch.Skip( scratch.LastIndexOf( "> call BasicMessageDialog.onButtonClicked 1" ) ), l => l.Contains( "ScratchBaseObj(Clone)" ) );
             AssertInOrder( scenes( lines ), "Vellarex", "GachaResult" );
+            // EvleraGacha's custom draw with its ball ids and its extra reward's count left empty (ball 1, a count of 1) goes on too
+            Assert.Contains( "scene: GachaResult", lines.SkipWhile( l => l != "> select _rewardCat1Dropdown MONEY" ).TakeWhile( l => l != "> type _ballIdsInputField 1001" ) );
         }
 
         // job 34: Vellarex's tutorial match, played by a team that has finished the tutorial (its help windows tapped, its
