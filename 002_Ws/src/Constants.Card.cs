@@ -20,7 +20,6 @@ public static partial class Constants
             RESERVE = 0,	// 予備
             MAIN,			// メイン
             SUB,			// サブ
-            SURROUND,		// 先発 (デッキの先頭11枠)
             NONE = RESERVE,
 
         };

@@ -5,7 +5,7 @@ internal static class ExDeckWork
 {
 	public static Card.CATEGORY GetCardCategory(this DeckWork deck, ulong userCardId)
 	{
-		var category = Card.CATEGORY.RESERVE;
+		var category = Card.CATEGORY.NONE;
 
 		if (userCardId != 0)
 		{
@@ -14,9 +14,9 @@ internal static class ExDeckWork
 			{
 				if (id == userCardId)
 				{
-					// The first 11 positions count as SURROUND and later ones as RESERVE; an id of
-					// 0 or one not found is RESERVE.
-					category = (index < 11) ? Card.CATEGORY.SURROUND : Card.CATEGORY.RESERVE;
+					// The first 11 positions count as MAIN and later ones as SUB; an id of
+					// 0 or one not found is NONE.
+					category = (index < 11) ? Card.CATEGORY.MAIN : Card.CATEGORY.SUB;
 					break;
 				}
 				index++;

@@ -200,7 +200,9 @@ namespace Tests.Jobs
                 "call CardListTopBaseObj.OnLimitBreakButtonClickedFromCursor", "frames 60", "call CardListItemObj.OnClicked", "frames 30",
                 "call CardListTopBaseObj.OnLimitBreakExecButtonClicked", "frames 30", "call BasicMessageDialog.onButtonClicked 1", "frames 300", "screen",
                 "click _senseListItemPrefab(Clone)", "frames 10", "call CardListTopBaseObj.OnSenseSelectDecideButtonClicked", "frames 30",
-                "call SenseConfirmPopup.OnClickOkButton", "frames 60", "call BasicMessageDialog.onButtonClicked 0", "frames 30" } ).ToArray() );
+                "call SenseConfirmPopup.OnClickOkButton", "frames 60", "call BasicMessageDialog.onButtonClicked 0", "frames 30",
+                "call CardListTopBaseObj.OnBackButtonClicked", "frames 60", "call CardListTopBaseObj.OnSortButtonClicked", "frames 30", "click Item1#1", "click Item3#1", "call SortFilterPopup.OnOkButtonClicked",
+                "frames 60", "screen" } ).ToArray() );
             Assert.Contains( cards, l => l.EndsWith( "_cardViewHaveNumObj/_numText: 20/100" ) );
             Assert.Contains( cards, l => l.EndsWith( "_selectInfo/_coinPanel/_totalCoinText: 10000" ) );
             var trained = cards.SkipWhile( l => !l.EndsWith( "OnClickClose" ) ).ToList();
@@ -213,6 +215,10 @@ namespace Tests.Jobs
             var limitBroken = cards.SkipWhile( l => !l.EndsWith( "OnLimitBreakExecButtonClicked" ) ).ToList();
             Assert.Contains( limitBroken, l => l.EndsWith( "_cardInfo/_maxLevelNum: 11" ) );
             Assert.Contains( limitBroken, l => l.EndsWith( "_senseListFixItemPrefab(Clone)/_nameText: Super Sub" ) );
+            // sorted by state (starters, reserves, the rest): a card in a deck's reserve slots (card 201) is labelled as used in a deck
+            var byState = cards.SkipWhile( l => !l.EndsWith( "SortFilterPopup.OnOkButtonClicked" ) ).ToList();
+            var reserve = byState.First( l => l.EndsWith( "/_cardView: 201" ) ).Trim().Split( ' ' )[ 1 ].Replace( "/_cardView:", "" );
+            Assert.Contains( byState, l => l.EndsWith( reserve + "/_textSingleCenter: デッキ使用中" ) );
             // limit breaks of a card with its own knack (card 12: knack 1, 60% of a rarity-1 draw) never draw that one
             Send( new Ws.Net.DebugWscs2.User.AddMoney { AddValue = 10000 } );
             var copies = Enumerable.Range( 0, 8 ).Select( i => { Send( new Ws.Net.DebugWscs2.User.AddCard { CardId = 12 } ); return FreeCards().Max(); } ).ToArray();
