@@ -49,15 +49,6 @@ public class LeagueSpecialEntryBaseObj : MonoBehaviour
 
         this._LeagueMainPopupObj = leagueMainPopupObj;
 
-        // エントリ情報
-        WSCCommon wscCom = new WSCCommon();
-        // Scroll sizes are checked before the text is set, so they measure the layout as it stood
-        // before this init's text.
-        yield return StartCoroutine(wscCom.checkScrollSize(_scrPrecondition));
-
-        // リーグスケジュール情報
-        yield return StartCoroutine(wscCom.checkScrollSize(_scrGameSchedule));
-
         // スペシャルリーグ情報からスケジュールを取得
         // ----------------------------------------
         WorkData.Mode.SpLeague.SpLeagueWork spLeagueWork = WorkData.Work.Mode.SpLeague;
@@ -85,6 +76,14 @@ public class LeagueSpecialEntryBaseObj : MonoBehaviour
 
         uint days = spLeagueWork.MaxDay;
         WorkData.WorkNodeDic<WorkData.Common.UintValueWork> hours = spLeagueWork.MatchStartHours;
+
+        // エントリ情報
+        WSCCommon wscCom = new WSCCommon();
+        // Scroll sizes are checked after the text is set, so they measure this init's text.
+        yield return StartCoroutine(wscCom.checkScrollSize(_scrPrecondition));
+
+        // リーグスケジュール情報
+        yield return StartCoroutine(wscCom.checkScrollSize(_scrGameSchedule));
 
         gameObject.GetComponent<CanvasGroup>().alpha = 1.0f;
 
