@@ -184,14 +184,14 @@ public class SpLoginBonusHomeBaseObj : MonoBehaviour, IBackKeyMessage
                 isLastDialog = false;
             }
 
+            isActive = true;
             _objLBDialog.SetBackKeyMessageTransferObject(gameObject);
             _objLBDialog.onOpenPopUp();
             yield return new WaitForSeconds(0.2f);
             AudioManager.Play(SoundManager.SE_ITEM_GET);
 
             // The loop pauses here until onClickOk clears isActive for a reward that is not the
-            // last.
-            isActive = true;
+            // last; isActive is set before the dialog opens, so an OK during the wait above counts.
             yield return new WaitWhile(() => isActive == true);
         }
 

@@ -26,9 +26,10 @@ namespace Tests.Jobs
 
         // job 6: the first login of the day shows the login bonus with the reward of login 1 (MasterReward); a special login bonus
         // running today (the shipped one, animated and moved to today in a copy of the assets) plays its movie (a blank placeholder)
-        // to one dialog per reward (OK each), then home; of its three mails, one opened alone shows the single text, then
-        // "receive all" shows the bulk text alone; the Training Cone's, at its cap (CSDEF.USER.ENHANCE_ITEM_MAX 99,999), is opened
-        // by neither: "所持数の上限を超える..." each time, the mail and the item's 99,999 stay
+        // to one dialog per reward (OK each; the first pressed as soon as its dialog opens), then home; of its three mails, one
+        // opened alone shows the single text, then "receive all" shows the bulk text alone; the Training Cone's, at its cap
+        // (CSDEF.USER.ENHANCE_ITEM_MAX 99,999), is opened by neither: "所持数の上限を超える..." each time, the mail and the item's
+        // 99,999 stay
         public class LoginBonus : PlayerRun
         {
             public LoginBonus() : base( SpecialBonusToday() )
@@ -50,13 +51,15 @@ namespace Tests.Jobs
             {
                 Play( NewAccountThroughTutorial );
                 AsPlayer( new Ws.Net.DebugWscs2.User.AddItem { ItemCatId = 3, ItemId = 2, Num = 99994 } );
-                var lines = PlayLines( ToHome.Concat( new[] { "call SpLoginBonusHomeBaseObj.onClickOk", "run 30", "call SpLoginBonusHomeBaseObj.onClickOk", "run 100",
+                var lines = PlayLines( ToHome.Take( ToHome.Length - 1 ).Concat( new[] { "wait SpLoginBonusHomeBaseObj(Clone)/_objPopUp/_windowAction", "screen",
+                    "call SpLoginBonusHomeBaseObj.onClickOk", "run 30", "call SpLoginBonusHomeBaseObj.onClickOk", "run 100",
                     "call WebViewManager.CloseDialog", "call MainHomeBaseObj.OnClickPresent", "run 60", "call MailBoxMainBaseObj.OnClickGet 2", "wait _objMessageError",
                     "screen", "call MailBoxMainBaseObj.OnClickCloseErrorMessage", "frames 5", "call MailBoxMainBaseObj.OnClickGet 1", "run 60",
                     "call MailBoxMainBaseObj.OnClickCloseMessage", "run 30", "call MailBoxMainBaseObj.OnClickBulkGet", "run 30", "click _buttons1", "frames 60", "screen",
                     "call MailBoxMainBaseObj.OnClickCloseErrorMessage", "frames 60", "screen" } ).ToArray() );
                 AssertInOrder( Scenes( lines ), "Title", "LoginBonusAgent", "LoginBonusHome", "SpLoginBonusHome", "MainHome" );
                 Assert.Contains( lines, l => l.Contains( "_txtPopUpItemName: 1000" ) );
+                Assert.Contains( lines.TakeWhile( l => !l.EndsWith( "SpLoginBonusHomeBaseObj.onClickOk" ) ), l => l.EndsWith( "SpLoginBonusHomeBaseObj(Clone)/_txtPopUpItemName: 5000マネー" ) );
                 Assert.Contains( lines, l => l.EndsWith( "SpLoginBonusHomeBaseObj(Clone)/_txtPopUpItemName: Training Cone ×1" ) );
                 Assert.Contains( lines, l => l.EndsWith( "/_txtGetItemSingle: マネーx5000" ) );
                 var bulk = lines.Skip( lines.LastIndexOf( "scene: MainHome" ) ).ToList();
